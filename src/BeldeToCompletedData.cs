@@ -1,0 +1,8 @@
+public class BeldeToCompletedData
+{
+	public int ChallengeId;
+
+	public int EndDate;
+
+	public bool Removed;
+}

@@ -1,0 +1,8 @@
+public class BeldeToLocData
+{
+	public BeldeToChallengeLanguage LanguageId;
+
+	public string Title;
+
+	public string Description;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CashAction {
+	public int Cash;
+
+	public CashAction(int cash) {
+		Cash = cash;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DailyEvents : MonoBehaviour
+{
+    #region unity
+    #endregion
+}

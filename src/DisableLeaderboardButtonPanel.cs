@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DisableLeaderboardButtonPanel : MonoBehaviour
+{
+    #region unity
+
+    void OnEnable()
+    {
+    }
+
+    #endregion
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DontDestroyOnLoad : MonoBehaviour {
+
+	private void Awake(){
+		DontDestroyOnLoad(this);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GCManager : MonoBehaviour {
+	
+	public int FrameFreq = 30;
+
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised when an in-app purchase request fails, with a description.
+/// </summary>
+public delegate void ISolnoLioInAppOnError(string error);

@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Places trap bundles on cave ceilings; in versus races the bundle set and spacing come from the
+/// current race data.
+/// </summary>
+public class ItemPlacerTrapsBundleCaveCeiling : ItemPlacerRandomBundleOnCaveCeiling
+{
+    /// <summary>
+    /// Shared scratch list reused by every call, so filtering allocates only the returned array.
+    /// </summary>
+    static List<ItemsBundle> filterHelper = new List<ItemsBundle>(32);
+
+    public override bool ShouldAddItems(TrackChunkBehavior chunkBehavior)
+    {
+        if (TrackManager.Instance.TutorialActive || IntroductionManager.Instance.IsIntroductionActive())
+        {
+            return false;
+        }
+
+        if (chunkBehavior.chunk.sidewallMeshGenerator.type != SidewallMeshGeneratorType.Cave) return false;
+
+        if (!GameModeManager.AllowAutomaticTraps())
+        {
+            return false;
+        }
+
+        // Chunks at or beyond the race track length get no traps in versus modes.
+        if (GameModeManager.IsAnyVersusMode() &&
+            chunkBehavior.chunk.absoluteDistance >= VersusManager.Instance.CurrentVersus.track.length)
+        {
+            return false;
+        }
+
+        return true;
+    }
+
+    /// <summary>
+    /// Called once per reset, on the first AddItem, because the base class caches the result until
+    /// Reset.
+    /// </summary>
+    protected override ItemsBundle[] FilterActiveBundles(ItemsBundle[] bundles)
+    {
+        if (GameModeManager.IsAnyVersusMode())
+        {
+            return FilterValidBundles(bundles,
+                                      VersusManager.Instance.CurrentVersus.track.itemsCaveCeilingBundlesIds);
+        }
+
+        return base.FilterActiveBundles(bundles);
+    }
+
+    /// <summary>
+    /// Keeps bundles whose GameObject name is listed in validIds; an empty or unmatched list yields
+    /// an empty array, which disables placement.
+    /// </summary>
+    private static ItemsBundle[] FilterValidBundles(ItemsBundle[] bundles, string[] validIds)
+    {
+        filterHelper.Clear();
+
+        for (int i = 0; i < bundles.Length; ++i)
+        {
+            if (Array.IndexOf(validIds, bundles[i].gameObject.name) >= 0)
+            {
+                filterHelper.Add(bundles[i]);
+            }
+        }
+
+        return filterHelper.ToArray();
+    }
+
+    /// <summary>
+    /// base.Reset runs first so the versus values below overwrite nothing that the base clears.
+    /// </summary>
+    public override void Reset()
+    {
+        base.Reset();
+
+        if (GameModeManager.IsAnyVersusMode())
+        {
+            VersusData currentVersusData = VersusManager.Instance.CurrentVersus;
+
+
+            this.averageItemSeparationMeters = currentVersusData.trapsBundlePacerCaveCeiling.averageSeparationMeters;
+
+            this.startingDistanceWithoutItems = currentVersusData.trapsBundlePacerCaveCeiling.startingDistanceWithoutItems;
+            this.minDistanceBetweenItemsGroup = currentVersusData.trapsBundlePacerCaveCeiling.minDistanceBetweenGroups;
+            this.maxDistanceBetweenItemsGroup = currentVersusData.trapsBundlePacerCaveCeiling.maxDistanceBetweenGroups;
+
+            this.maxItemsInGroup = currentVersusData.trapsBundlePacerCaveCeiling.maxItemsInGroup;
+
+            // Versus bundles are placed at fixed scale and with no extra rotation.
+            this.minScale = this.maxScale = 1.0f;
+            this.minRotation = this.maxRotation = 0;
+            this.maxFloorAngleTolerance = 10.0f;
+        }
+    }
+}

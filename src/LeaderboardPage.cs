@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class LeaderboardPage : GUI3DPooledPage<LeaderboardScoreData, LeaderboardPage>
+{
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class NpcTrigger : MonoBehaviour
+{
+    public Avatar avatar;
+
+    /// <summary>
+    /// Touching the player kills this racer, not the player.
+    /// </summary>
+    void OnTriggerEnter(Collider other)
+    {
+        PlayerAvatar player = other.GetComponent<PlayerAvatar>();
+        if (player)
+        { 
+            avatar.Kill(0);
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Resurrect button.
+/// </summary>
+public class ResurrectButton : MonoBehaviour
+{
+	/// <summary>
+	/// Release handler is wired up but does nothing.
+	/// </summary>
+	private GUI3DInteractiveObject button;
+	
+	void OnEnable()
+	{
+		if (button == null)
+		{
+			button = GetComponent<GUI3DInteractiveObject>();
+		}
+	
+		button.ReleaseEvent += OnRelease; 
+	}
+	
+	void OnDisable()
+	{
+		if (button == null)
+		{
+			button = GetComponent<GUI3DInteractiveObject>();
+		}
+	
+		button.ReleaseEvent -= OnRelease; 
+	}
+	
+	public void OnRelease(GUI3DOnReleaseEvent evt)
+	{
+	}
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Parameterless callback invoked by the sound manager.
+/// </summary>
+public delegate void SoundManagerCallback();

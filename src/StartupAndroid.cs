@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class StartupAndroid:MonoBehaviour
+{
+	public void Awake()
+	{
+		// Debug logging is turned on in every build that runs this script.
+		PlayGameServices.enableDebugLog(true);
+		PlayGameServices.init("YOUR_CLIENT_ID.apps.googleusercontent.com",true,true,true);
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class StretchableBloodSplatPool : CycledPool<StretchableBloodSplat>
+{
+    protected override void Initialize()
+    {
+        if (ConfigParams.Instance.UseGore())
+            base.Initialize();
+    }
+}

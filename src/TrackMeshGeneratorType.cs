@@ -1,0 +1,10 @@
+/// <summary>
+/// Track mesh generators; None is the zero default.
+/// </summary>
+public enum TrackMeshGeneratorType
+{
+    None,
+    Default,
+    Empty,
+    Water
+}

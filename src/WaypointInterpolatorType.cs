@@ -1,0 +1,9 @@
+/// <summary>
+/// Waypoint interpolation methods; CubicHermitSpline is zero and therefore the default value.
+/// </summary>
+public enum WaypointInterpolatorType
+{
+    CubicHermitSpline,
+    Lineal,
+    DeCasteljau
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Waypoint modifiers; None is zero.
+/// </summary>
+public enum WaypointModifierType
+{
+    None,
+    CaveLighting
+}
