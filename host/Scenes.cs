@@ -1,0 +1,22 @@
+using UnityEngine;
+
+namespace Host
+{
+	/// <summary>
+	/// Builds each scene the game loads by name, in code: the objects the scripts find and the inspector fields they read.
+	/// </summary>
+	public static class Scenes
+	{
+		public static void RegisterAll()
+		{
+			Application.RegisterScene("Startup", Startup);
+		}
+
+		private static void Startup()
+		{
+			GameObject startup = new GameObject("Startup");
+			startup.AddComponent<global::Startup>();
+			startup.AddComponent<Locale>();
+		}
+	}
+}

@@ -1,0 +1,15 @@
+// Stand-in for Unity's Light (and LightShadows): holds its settings; nothing is lit.
+namespace UnityEngine
+{
+	public class Light : Behaviour
+	{
+		public LightShadows shadows;
+	}
+
+	public enum LightShadows
+	{
+		None = 0,
+		Hard = 1,
+		Soft = 2
+	}
+}
