@@ -29,9 +29,9 @@ public class MiniJSONUtils
 			if (int.TryParse((string)value, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
 				return i;
 			double d;
-			if (double.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
-				return Convert.ToInt32(d);
-			return defaultValue;
+			if (!double.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+				return defaultValue;
+			value = d;
 		}
 		try
 		{
