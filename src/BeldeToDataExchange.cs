@@ -84,13 +84,13 @@ public class BeldeToMission
     /// </summary>
     public bool Validate(out string error)
     {
-        if (MissionType == MissionType.NONE)
+        if (MissionType == MissionType.None)
         {
             error = "Invalid Mission Type";
             return false;
         }
 
-        if (MissionIconType == MissionIconType.NONE)
+        if (MissionIconType == MissionIconType.None)
         {
             error = "Invalid Mission Icon";
             return false;
@@ -119,7 +119,7 @@ public class BeldeToRequirements
     public BeldeToTrackType TrackType;          // DB: TrackType: DEFAULT(0)
     public BeldeToTrackLevel TrackLevel;        // DB: TrackLevel: DEFAULT(SNOW)
     public int MaxDeaths;                       // DB: MaxDeaths: DEFAULT(0)
-    public BeldeToVehicleType Vehicle;          // DB: Vehicle: DEFAULT(SNOW_MOBILE)
+    public BeldeToVehicleType Vehicle;          // DB: Vehicle: DEFAULT(SNOWMOBILE)
     public string VehicleShopItemId;            // DB: VehicleShopItemId: DEFAULT('')
     public bool VehicleIndestructible;          // DB: VehicleIndestructible: DEFAULT(false)
     public BeldeToWeatherType WeatherId;        // DB: WeatherId: DEFAULT(SNOW)
@@ -148,7 +148,7 @@ public class BeldeToRequirements
         // follow the same rule.
         TrackLevel = (BeldeToTrackLevel)MiniJSONUtils.GetInt32(ht, "TrackLevel", (int)BeldeToTrackLevel.SNOW);
         MaxDeaths = MiniJSONUtils.GetInt32(ht, "MaxDeaths");
-        Vehicle = (BeldeToVehicleType)MiniJSONUtils.GetInt32(ht, "Vehicle", (int)BeldeToVehicleType.SNOW_MOBILE);
+        Vehicle = (BeldeToVehicleType)MiniJSONUtils.GetInt32(ht, "Vehicle", (int)BeldeToVehicleType.SNOWMOBILE);
         VehicleShopItemId = MiniJSONUtils.GetString(ht, "VehicleShopItemId", string.Empty);
         VehicleIndestructible = MiniJSONUtils.GetBool(ht, "VehicleIndestructible");
         WeatherId = (BeldeToWeatherType)MiniJSONUtils.GetInt32(ht, "WeatherId", (int)BeldeToWeatherType.SNOW);
@@ -176,7 +176,7 @@ public class BeldeToRequirements
         // sent explicitly, or a 0 left out would read back as SNOW.
         MiniJSONUtils.SetInt32IfNotDefault(res, "TrackLevel", (int)TrackLevel, (int)BeldeToTrackLevel.SNOW);
         MiniJSONUtils.SetInt32IfNotDefault(res, "MaxDeaths", MaxDeaths);
-        MiniJSONUtils.SetInt32IfNotDefault(res, "Vehicle", (int)Vehicle, (int)BeldeToVehicleType.SNOW_MOBILE);
+        MiniJSONUtils.SetInt32IfNotDefault(res, "Vehicle", (int)Vehicle, (int)BeldeToVehicleType.SNOWMOBILE);
         MiniJSONUtils.SetStringIfNotDefault(res, "VehicleShopItemId", VehicleShopItemId, string.Empty);
         MiniJSONUtils.SetBoolIfNotDefault(res, "VehicleIndestructible", VehicleIndestructible);
         MiniJSONUtils.SetInt32IfNotDefault(res, "WeatherId", (int)WeatherId, (int)BeldeToWeatherType.SNOW);

@@ -1,0 +1,7 @@
+/// <summary>
+/// Track a challenge is played on.
+/// </summary>
+public enum BeldeToTrackType
+{
+	FLATLAND
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// The challenge (mob) of the current run: the one a TestMobsBehaviour holds. SessionStarted
+/// starts each run with the mob neither won nor finished.
+/// </summary>
+public class MobMissionManager : MonoBehaviorSingleton<MobMissionManager>
+{
+	private bool currentMobWon;
+	private bool currentMobFinished;
+
+	public BeldeToData CurrentMob
+	{
+		get
+		{
+			TestMobsBehaviour testMobs = (TestMobsBehaviour)FindObjectOfType(typeof(TestMobsBehaviour));
+			if (testMobs != null)
+			{
+				return testMobs.testMobData;
+			}
+			return null;
+		}
+	}
+
+	public bool IsMobActive
+	{
+		get { return CurrentMob != null; }
+	}
+
+	public bool CurrentMobWon
+	{
+		get { return currentMobWon; }
+	}
+
+	public bool CurrentMobFinished
+	{
+		get { return currentMobFinished; }
+	}
+
+	public void SessionStarted()
+	{
+		currentMobWon = false;
+		currentMobFinished = false;
+	}
+}
