@@ -8,6 +8,7 @@ using UnityEngine;
 /// </summary>
 public class BeldeToMainForm : MonoBehaviour {
 	private const int PANEL_WIDTH = 950;
+	private const string CHALLENGES_FILE = "BeldeToChallenges.json";
 	
 	/// <summary>
 	/// Set in Awake so other code can post messages through ShowMessage and ShowError.
@@ -262,7 +263,7 @@ public class BeldeToMainForm : MonoBehaviour {
 	}
 	
 	private void onClaimPrizeRes(bool res, BeldeToClaimPrize claimPrizeData) {
-		Debug.Log(string.Format("onClaimPrizeRes. res: {0} challengeIsValid: {1} challengeIsFinished: {2} canClaimPrize: {3}", res, claimPrizeData.ChallengeIsValid, claimPrizeData.ChallengeIsFinished, claimPrizeData.CanClaimPrize));
+		Debug.Log(string.Format("onClaimPrizeRes. res: {0} challengeIsValid: {1} challengeIsFinished: {2} canClaimPrize: {3}", res, claimPrizeData != null && claimPrizeData.ChallengeIsValid, claimPrizeData != null && claimPrizeData.ChallengeIsFinished, claimPrizeData != null && claimPrizeData.CanClaimPrize));
 	}
 
 	private void SaveChallengesToFile(BeldeToData[] challengesToSave) {
@@ -272,13 +273,13 @@ public class BeldeToMainForm : MonoBehaviour {
 			ht[mob.ChallengeId.ToString()] = mob.Serialize();
 		}
 
-		// The encoded JSON is kept only in a local variable.
 		string ser = MiniJSON.jsonEncode(ht);
+		System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, CHALLENGES_FILE), ser);
 	}
 
 	private bool LoadChallengesFromFile(BeldeToData[] existingMobs) {
-		// ser stays null, so the parsed list is always empty and this method returns false.
-		string ser = null;
+		string path = System.IO.Path.Combine(Application.persistentDataPath, CHALLENGES_FILE);
+		string ser = System.IO.File.Exists(path) ? System.IO.File.ReadAllText(path) : null;
 
 		System.Collections.Generic.List<BeldeToData> serDatas = new System.Collections.Generic.List<BeldeToData>();
 		if (!string.IsNullOrEmpty(ser)) {

@@ -113,9 +113,20 @@ public class BeldeToManager : MonoBehaviour
     //-----------------------------------------------------------------
     public static void Add(BeldeToData data, BlackLordRes addChallengeCb)
     {
-        // Adding challenges is not supported here, so the callback always gets a failure.
-        if (addChallengeCb != null)
-            addChallengeCb(false, null);
+        if (Instance.curCmd == CurCmd.NONE)
+        {
+            Instance.curCmd = CurCmd.GET_TOKEN;
+            Instance.nextCmd = NextCmd.ADD_NEW;
+            Instance.addChallengeCb = addChallengeCb;
+            Instance.data = data;
+            CmdGetToken.GetToken(onGetTokenRes);
+        }
+        else
+        {
+            Debug.LogWarning(string.Format("BeldeToManager. Warning. Cannot send Add command because the current command is: {0}", Instance.curCmd));
+            if (addChallengeCb != null)
+                addChallengeCb(false, null);
+        }
     }
 
     public static void GetChallenge(int challengeId, BeldeToLanguage language, BeldeToGetChallengeRes getChallengeCb)
@@ -196,9 +207,20 @@ public class BeldeToManager : MonoBehaviour
 
     public static void RemoveChallanges(List<int> challengeIds, BlackLordRes removeChallengeCb)
     {
-        // Removal is not supported here, so the callback always gets a failure.
-        if (removeChallengeCb != null)
-            removeChallengeCb(false, null);
+        if (Instance.curCmd == CurCmd.NONE)
+        {
+            Instance.curCmd = CurCmd.GET_TOKEN;
+            Instance.nextCmd = NextCmd.REMOVE_CHALLENGES;
+            Instance.removeChallengeCb = removeChallengeCb;
+            Instance.challengeIds = challengeIds;
+            CmdGetToken.GetToken(onGetTokenRes);
+        }
+        else
+        {
+            Debug.LogWarning(string.Format("BeldeToManager. Warning. Cannot send RemoveChallenges command because the current command is: {0}", Instance.curCmd));
+            if (removeChallengeCb != null)
+                removeChallengeCb(false, null);
+        }
     }
 
     public static void PlayerUpdate(int challengeId, BeldeToUpdateChallengeRes onUpdateChallengeCb)
@@ -302,6 +324,14 @@ public class BeldeToManager : MonoBehaviour
         {
             switch (Instance.nextCmd)
             {
+                case NextCmd.ADD_NEW:
+                    Instance.curCmd = CurCmd.ADD_NEW;
+                    CmdBeldeToAddChallenge.AddChallenge(Instance.data.Encode(), token, Instance.onAddChallengeRes);
+                    break;
+                case NextCmd.REMOVE_CHALLENGES:
+                    Instance.curCmd = CurCmd.REMOVE_CHALLENGES;
+                    CmdBeldeToRemoveChallenges.RemoveChallenges(Instance.challengeIds, token, Instance.onRemoveChallengesRes);
+                    break;
                 case NextCmd.GET_CHALLENGE:
                     Instance.curCmd = CurCmd.GET_CHALLENGE;
                     CmdBeldeToGetChallenge.GetChallenge(Instance.challengeId, Instance.language, token, Instance.onGetChallengeRes);
@@ -331,6 +361,8 @@ public class BeldeToManager : MonoBehaviour
             Instance.curCmd = CurCmd.NONE;
             switch (Instance.nextCmd)
             {
+                case NextCmd.ADD_NEW: if (Instance.addChallengeCb != null) Instance.addChallengeCb(false, null); break;
+                case NextCmd.REMOVE_CHALLENGES: if (Instance.removeChallengeCb != null) Instance.removeChallengeCb(false, null); break;
                 case NextCmd.GET_CHALLENGE: if (Instance.getChallengeCb != null) Instance.getChallengeCb(false, null); break;
                 case NextCmd.GET_CHALLENGE_LIST: if (Instance.getChallengeListCb != null) Instance.getChallengeListCb(false, null); break;
                 case NextCmd.GET_CHALLENGE_STATUS: if (Instance.getGetChallengeStatusCb != null) Instance.getGetChallengeStatusCb(false, null); break;
@@ -388,14 +420,16 @@ public class BeldeToManager : MonoBehaviour
         if (Instance.getChallengeListCb != null)
         {
             var list = new List<BeldeToData>();
-            // This branch parses the reply even when res is false.
-            var arr = (ArrayList)MiniJSON.jsonDecode(json);
-            for (int i = 0; i < arr.Count; i++)
+            if (res)
             {
-                list.Add(new BeldeToData((Hashtable)arr[i]));
-            }
+                var arr = (ArrayList)MiniJSON.jsonDecode(json);
+                for (int i = 0; i < arr.Count; i++)
+                {
+                    list.Add(new BeldeToData((Hashtable)arr[i]));
+                }
 
-            BeldeToChallengeListCache.UpdateChallengeList(list);
+                BeldeToChallengeListCache.UpdateChallengeList(list);
+            }
 
             Instance.getChallengeListCb(res, list);
         }
