@@ -21,6 +21,9 @@ namespace Host
 		public static int Main(string[] args)
 		{
 			TextReader script = args.Length > 0 ? new StreamReader(args[0]) : Console.IsInputRedirected ? Console.In : new StringReader("frames 120\nscreen");
+			// The game's server stand-in, at the sandbox address the scenes give GarvaRoInfo.
+			Server.GameServer server = new Server.GameServer();
+			server.Start(Scenes.ServerPort);
 			Scenes.RegisterAll();
 			Application.LoadLevel("Startup");
 			PlayerLoop.Frame();
@@ -35,6 +38,7 @@ namespace Host
 			}
 			PlayerLoop.Broadcast("OnApplicationQuit");
 			PlayerPrefs.Save();
+			server.Stop();
 			return PlayerLoop.Errors.Count == 0 ? 0 : 1;
 		}
 

@@ -1,3 +1,5 @@
+// BlackLordInfo is the same backend settings object under the game's other name for its server.
+global using BlackLordInfo = GarvaRoInfo;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,6 @@
 // Stand-in for Unity's WWW and WWWForm: real HTTP through HttpClient, in the background; isDone, error, text and bytes.
+// Frames here take no real time, so the first isDone check waits (up to Settle of real time) for the reply: a run sees
+// each answer at the same frame whatever the machine's speed, and the game's frame-counted timeouts keep their meaning.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -46,7 +48,21 @@ namespace UnityEngine
 			});
 		}
 
-		public bool isDone { get { return task.IsCompleted; } }
+		private static readonly TimeSpan Settle = TimeSpan.FromSeconds(5);
+		private bool settled;
+
+		public bool isDone
+		{
+			get
+			{
+				if (!settled)
+				{
+					settled = true;
+					task.Wait(Settle);
+				}
+				return task.IsCompleted;
+			}
+		}
 		public string error { get { return isDone ? failure : null; } }
 		public byte[] bytes { get { return isDone ? body : new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
