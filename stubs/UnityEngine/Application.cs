@@ -9,6 +9,7 @@ namespace UnityEngine
 		private static readonly List<string> levelNames = new List<string>();
 		private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
 		private static string pendingLevel;
+		internal static bool buildingScene;
 
 		public static int targetFrameRate = -1;
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
@@ -40,7 +41,15 @@ namespace UnityEngine
 				if (go.transform.parent == null && !go.keepOnLoad && !go.destroyed) PlayerLoop.DestroyNow(go);
 			loadedLevelName = name;
 			Time.LevelLoaded();
-			if (builders.TryGetValue(name, out Action build)) build();
+			if (builders.TryGetValue(name, out Action build))
+			{
+				// As when the engine loads a scene: every object and its inspector fields exist before the first Awake runs.
+				buildingScene = true;
+				try { build(); }
+				finally { buildingScene = false; }
+				foreach (GameObject go in GameObject.SceneObjects())
+					if (go.transform.parent == null && !go.destroyed) GameObject.Activate(go);
+			}
 			else Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
 			PlayerLoop.Broadcast("OnLevelWasLoaded", loadedLevel);
 		}

@@ -20,7 +20,7 @@ namespace UnityEngine
 		// Runs Awake the first time the object is active, then OnEnable or OnDisable when the behaviour's running state changes.
 		internal void RefreshState()
 		{
-			if (destroyed || owner == null) return;
+			if (destroyed || owner == null || Application.buildingScene) return;
 			bool active = owner.activeInHierarchy;
 			if (active && !awakeCalled)
 			{
