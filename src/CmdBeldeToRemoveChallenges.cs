@@ -49,7 +49,7 @@ public class CmdBeldeToRemoveChallenges
           if (num1 != -1)
           {
             string str2 = str1.Substring(num1 + "[res]".Length, str1.IndexOf("[/res]") - num1 - "[/res]".Length + 1);
-            CmdBeldeToRemoveChallenges.beRes(true, (object) str2);
+            CmdBeldeToRemoveChallenges.beRes(true, str2);
           }
           else
           {
@@ -59,13 +59,13 @@ public class CmdBeldeToRemoveChallenges
               string str2 = str1.Substring(num2 + "[err]".Length, str1.IndexOf("[/err]") - num2 - "[/err]".Length + 1);
               if (BlackLordInfo.Instance.showDebugMessages)
                 Debug.Log((object) string.Format("CmdBeldeToRemoveChallenges. Response: {0}", (object) str2));
-              CmdBeldeToRemoveChallenges.beRes(false, (object) str2);
+              CmdBeldeToRemoveChallenges.beRes(false, str2);
             }
             else
             {
               if (BlackLordInfo.Instance.showDebugMessages)
                 Debug.Log((object) string.Format("CmdBeldeToRemoveChallenges. Error parsing the response from server. Response: {0}", (object) str1));
-              CmdBeldeToRemoveChallenges.beRes(false, (object) string.Format("Error parsing the response from server. Response: {0} Error: {1}", (object) str1, (object) CmdBeldeToRemoveChallenges.www.error));
+              CmdBeldeToRemoveChallenges.beRes(false, string.Format("Error parsing the response from server. Response: {0} Error: {1}", str1, CmdBeldeToRemoveChallenges.www.error));
             }
           }
         }
@@ -73,14 +73,14 @@ public class CmdBeldeToRemoveChallenges
         {
           if (BlackLordInfo.Instance.showDebugMessages)
             Debug.Log((object) string.Format("CmdBeldeToRemoveChallenges. Server Response: null"));
-          CmdBeldeToRemoveChallenges.beRes(false, (object) "The response was null");
+          CmdBeldeToRemoveChallenges.beRes(false, "The response was null");
         }
       }
       else
       {
         if (BlackLordInfo.Instance.showDebugMessages)
           Debug.Log((object) string.Format("CmdBeldeToRemoveChallenges. Error parsing the response from server. Error: {0}", (object) CmdBeldeToRemoveChallenges.www.error));
-        CmdBeldeToRemoveChallenges.beRes(false, (object) CmdBeldeToRemoveChallenges.www.error);
+        CmdBeldeToRemoveChallenges.beRes(false, CmdBeldeToRemoveChallenges.www.error);
       }
     }
     else
@@ -91,7 +91,7 @@ public class CmdBeldeToRemoveChallenges
       if (BlackLordInfo.Instance.showDebugMessages)
         Debug.Log((object) "CmdBeldeToRemoveChallenges. Command timeout");
       CmdBeldeToRemoveChallenges.waiting = false;
-      CmdBeldeToRemoveChallenges.beRes(false, (object) CmdBeldeToRemoveChallenges.www.error);
+      CmdBeldeToRemoveChallenges.beRes(false, CmdBeldeToRemoveChallenges.www.error);
     }
   }
 }
