@@ -10,6 +10,8 @@ namespace Host
 		public static void RegisterAll()
 		{
 			Application.RegisterScene("Startup", Startup);
+			Application.RegisterScene("MainMenu", MainMenu);
+			Application.RegisterScene("InGame", InGame);
 		}
 
 		private static void Startup()
@@ -17,6 +19,44 @@ namespace Host
 			GameObject startup = new GameObject("Startup");
 			startup.AddComponent<global::Startup>();
 			startup.AddComponent<Locale>();
+		}
+
+		private static void MainMenu()
+		{
+			Sound<SoundListMenu, MainMenuMusicMgr>();
+		}
+
+		private static void InGame()
+		{
+			Sound<SoundListInGame, InGameMusicMgr>();
+		}
+
+		/// <summary>
+		/// A scene's sound: the SoundManager with the scene's sound list, then the scene's music manager. Build it first in the scene:
+		/// the list fills in its Start, which must come before the Start of anything that plays a sound.
+		/// </summary>
+		public static void Sound<TList, TMusic>() where TList : SoundList where TMusic : MonoBehaviour
+		{
+			RegisterClips<TList>();
+			GameObject sound = new GameObject("SoundManager");
+			sound.AddComponent<TList>();
+			sound.AddComponent<SoundManager>();
+			new GameObject(typeof(TMusic).Name).AddComponent<TMusic>();
+		}
+
+		// The game's audio clips are not here: each sound of the list gets a blank clip, as long as the list's cut time, or 1 s.
+		private static void RegisterClips<TList>() where TList : SoundList
+		{
+			GameObject lists = new GameObject("SoundClips");
+			TList list = lists.AddComponent<TList>();
+			PlayerLoop.Send(lists, "Start");
+			for (int id = 0; list.GetSoundProp(id) != null; id++)
+			{
+				SoundProp sp = list.GetSoundProp(id);
+				if (sp.name.Length > 0)
+					Resources.Register(sp.name, new AudioClip { name = sp.name, length = sp.duration > 0f ? sp.duration : 1f });
+			}
+			Object.DestroyImmediate(lists);
 		}
 	}
 }
