@@ -197,19 +197,18 @@ public class GameLogic : MonoBehaviorSingleton<GameLogic>
 					// Always grants an extra life
 					CharHelper.GetAvatar().inventory.AddLife();
 				}
+			}
+			
+			// The snowboard bonus is checked whatever the hat is.
+			currentHat = MonoBehaviorSingletonCreate<Shop>.Instance.GetCurrentSnowboard();
+			if (null != currentHat && 4010 == currentHat.Id)
+			{
+				int randNum = UnityEngine.Random.Range(1, 11);
 				
-				// Reached only when a hat is equipped; the snowboard bonus is checked whatever the
-				// hat is, and no null check is made on the snowboard.
-				currentHat = MonoBehaviorSingletonCreate<Shop>.Instance.GetCurrentSnowboard();
-				if (4010 == currentHat.Id)
+				// 30% chance to get a warp boost
+				if (randNum <= 3)
 				{
-					int randNum = UnityEngine.Random.Range(1, 11);
-					
-					// 30% chance to get safety spring
-					if (randNum <= 3)
-					{
-						CharHelper.GetAvatarFlags().WarpHit(CharHelper.GetAvatar().attributes.EarlyStartDuration, CharHelper.GetAvatar().attributes.EarlyStartSpeed, false);
-					}
+					CharHelper.GetAvatarFlags().WarpHit(CharHelper.GetAvatar().attributes.EarlyStartDuration, CharHelper.GetAvatar().attributes.EarlyStartSpeed, false);
 				}
 			}
 		}

@@ -48,6 +48,11 @@ public class GhostAvatar : Avatar
 		}
 	}
 
+	protected override AvatarStateMachine CreateStateMachine()
+	{
+		return new GhostStateMachine();
+	}
+
 	public void FollowPath(GhostRecordedPosition[] positions, Vector3 startPosition)
 	{
 		ghostRecordingPlayer.FollowPath(positions, startPosition);

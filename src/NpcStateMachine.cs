@@ -21,6 +21,7 @@ public class NpcStateMachine : AvatarStateMachine {
         AddAction(new ActHitWall(avatar));
         AddAction(new ActBraking(avatar));
         AddAction(new ActSlaloming(avatar));
+        AddAction(new ActWaterSkipping(avatar));
     }
 	
     protected override void InitEventMatrix()

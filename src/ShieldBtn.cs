@@ -9,7 +9,7 @@ public class ShieldBtn : MonoBehaviour
 {
     private  GUI3DInteractiveObject button;
     public GUI3DText Counter;
-    public static bool isPause = true;
+    public static bool isPause = false;
     /// <summary>
     /// Counter is filled only when shields are above zero here; Update rewrites it every frame
     /// anyway.
@@ -67,6 +67,7 @@ public class ShieldBtn : MonoBehaviour
                     // The click sound still plays for a dead avatar, but the pause and popup are
                     // skipped.
                     if(! CharHelper.GetAvatarAlive()) return ;
+                    isPause = true;
                     PauseManager.Instance.SetPause(true);
                     GUI3DPopupManager.Instance.ShowPopup("SpecialGiftPopup",
                         GUI3DLocalization.Instance.GetText("Popups", "SpecialGiftDescription", "!BAD_TEXT!"), 
@@ -83,6 +84,10 @@ public class ShieldBtn : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+	    if (isPause && !PauseManager.Pause)
+	    {
+	        isPause = false;
+	    }
 	    // Start or Select on a controller, or joystick button 11, acts as a press on this button.
 	    bool pressed = Input.GetKeyDown(KeyCode.JoystickButton11);
 	    pressed = pressed || (MogaInput.Instance.IsConnected() && (MogaInput.Instance.GetButtonStartDown() || MogaInput.Instance.GetButtonSelectDown()));

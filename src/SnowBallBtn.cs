@@ -3,7 +3,7 @@ using UnityEngine;
 public class SnowBallBtn : MonoBehaviour
 {
     private  GUI3DInteractiveObject button;
-    public static bool isPause = true;
+    public static bool isPause = false;
     void OnEnable()
     {  
         if(button == null)
@@ -46,6 +46,7 @@ public class SnowBallBtn : MonoBehaviour
                 // The click sound plays even when the avatar is dead; only the pause and gift
                 // popup are skipped.
                 if(! CharHelper.GetAvatarAlive()) return ;
+                isPause = true;
                 PauseManager.Instance.SetPause(true);
                 GUI3DPopupManager.Instance.ShowPopup("SpecialGiftPopup",
                     GUI3DLocalization.Instance.GetText("Popups", "SpecialGiftDescription", "!BAD_TEXT!"), 
@@ -61,6 +62,10 @@ public class SnowBallBtn : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+	    if (isPause && !PauseManager.Pause)
+	    {
+	        isPause = false;
+	    }
 	    // Controller Start or Select, or joystick button 11, triggers the same release as a tap.
 	    bool pressed = Input.GetKeyDown(KeyCode.JoystickButton11);
 	    pressed = pressed || (MogaInput.Instance.IsConnected() && (MogaInput.Instance.GetButtonStartDown() || MogaInput.Instance.GetButtonSelectDown()));
