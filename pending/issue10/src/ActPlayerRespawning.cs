@@ -1,0 +1,78 @@
+using UnityEngine;
+
+/// <summary>
+/// Back to life after a death with lives left, or a resurrect: the avatar is carried back to the
+/// middle of the track (SPLINE), dropped onto it (FALL) and rides on once it lands.
+/// </summary>
+public class ActPlayerRespawning : AvatarAction
+{
+	private const float CARRY_TIME = 0.5f;
+	private const float DROP_HEIGHT = 4f;
+
+	private ActRespawningState respawnState = ActRespawningState.DONE;
+	private Vector3 carryFrom;
+	private Vector3 carryTo;
+
+	public ActPlayerRespawning(Avatar avatar) : base(ActionCode.RESPAWNING, avatar)
+	{
+	}
+
+	public ActRespawningState RespawnState
+	{
+		get { return respawnState; }
+	}
+
+	public override void OnEnter(ActionCode from)
+	{
+		if (flags.waitingResurrect)
+		{
+			flags.waitingResurrect = false;
+			flags.numberOfUsedResurrects++;
+		}
+		flags.dead = false;
+		flags.deathType = AvatarDeathType.None;
+		flags.hitWall = flags.touchedByAcid = flags.touchedByLava = false;
+		flags.sideImpactSpeed = 0f;
+
+		PlayerAvatar player = Player;
+		if (player != null)
+		{
+			if (player.ragdoll)
+			{
+				player.ragdoll.DisableRagdoll();
+			}
+			player.avatarDeadTransformToFollow = avatar.trans;
+		}
+
+		TrackChunkHitInfo hit = physics.lastChunkBelowHitInfo;
+		carryFrom = avatar.trans.position;
+		carryTo = hit.chunk != null ? hit.waypoint.position + hit.waypoint.normal * DROP_HEIGHT : carryFrom + Vector3.up * DROP_HEIGHT;
+		physics.velocity = Vector3.zero;
+		physics.LeaveFloor();
+		respawnState = ActRespawningState.SPLINE;
+	}
+
+	public override void OnUpdate(float dt)
+	{
+		switch (respawnState)
+		{
+		case ActRespawningState.SPLINE:
+			avatar.trans.position = Vector3.Lerp(carryFrom, carryTo, Mathf.Clamp01(ActionTime / CARRY_TIME));
+			if (ActionTime >= CARRY_TIME)
+			{
+				physics.UpdateLastChunkBelowInfo();
+				physics.velocity = physics.Forward * attributes.MinSpeed;
+				respawnState = ActRespawningState.FALL;
+			}
+			break;
+		case ActRespawningState.FALL:
+			Ride(dt, attributes.MinSpeed, GetAcceleration());
+			if (physics.IsOnFloor())
+			{
+				respawnState = ActRespawningState.DONE;
+				sm.SwitchTo(ActionCode.SLIDING);
+			}
+			break;
+		}
+	}
+}

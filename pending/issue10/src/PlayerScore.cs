@@ -1,0 +1,51 @@
+/// <summary>
+/// The run's score, read by the result screens: metres ridden times the adrenaline level, kept in
+/// the avatar's flags; the best score is kept in the saved game data.
+/// </summary>
+public class PlayerScore
+{
+	private PlayerAvatar avatar;
+
+	public PlayerScore(PlayerAvatar avatar)
+	{
+		this.avatar = avatar;
+	}
+
+	public int Score
+	{
+		get { return avatar.flags.score; }
+	}
+
+	public int Highscore
+	{
+		get
+		{
+			GameData data = GameDataBase<GameData>.Instance;
+			return data != null ? data.GetHighscore() : 0;
+		}
+	}
+
+	/// <summary>
+	/// Adds the metres ridden forward, times the adrenaline level.
+	/// </summary>
+	public void AddDistance(float distance)
+	{
+		AvatarFlags flags = avatar.flags;
+		flags.scoreDistance += distance * avatar.adrenaline.GetLevel();
+		int whole = (int)flags.scoreDistance;
+		flags.score += whole;
+		flags.scoreDistance -= whole;
+	}
+
+	/// <summary>
+	/// Keeps the score as the best one when it beats it.
+	/// </summary>
+	public void SaveScore()
+	{
+		GameData data = GameDataBase<GameData>.Instance;
+		if (data != null && Score > data.GetHighscore())
+		{
+			data.SetHighscore(Score);
+		}
+	}
+}

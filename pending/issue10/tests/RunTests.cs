@@ -1,0 +1,239 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The run, from the InGame scene: GameLogic.Start resets every system and places the player on the track, and the
+	/// player's state machine (PlayerStateMachine) moves it by its event matrix.
+	/// </summary>
+	public class RunTests : GameTest
+	{
+		private PlayerAvatar player;
+
+		private ActionCode State
+		{
+			get { return player.avatarStateMachine.GetCurrentState(); }
+		}
+
+		private void StartRun()
+		{
+			Load("InGame");
+			PlayerLoop.Frames(30);
+			player = CharHelper.GetAvatar();
+		}
+
+		private void HitObstacle()
+		{
+			GameObject rock = new GameObject("Rock");
+			rock.AddComponent<MeshCollider>();
+			rock.transform.position = player.trans.position + player.physics.Forward;
+			PlayerLoop.Send(player.gameObject, "OnCollisionEnter", new Collision(rock.GetComponent<Collider>()));
+		}
+
+		[Fact]
+		public void ARunPlacesThePlayerOnTheTrackAndItSlidesOn()
+		{
+			StartRun();
+			Vector3 start = player.trans.position;
+
+			PlayerLoop.Frames(120);
+
+			Assert.Equal(ActionCode.SLIDING, State);
+			Assert.True(player.physics.IsOnFloor());
+			Assert.NotNull(player.physics.lastChunkBelowHitInfo.chunk);
+			Assert.True(player.physics.GetSpeed() > player.attributes.MinSpeed);
+			Assert.True(Vector3.Dot(player.trans.position - start, player.physics.Forward) > 10f);
+			Assert.True(player.score.Score > 0);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void TapJumpsTapAgainInTheAirDoubleJumpsAndTheAvatarLands()
+		{
+			StartRun();
+
+			Input.PressKey(KeyCode.Space);
+			PlayerLoop.Frame();
+			Assert.Equal(ActionCode.JUMPING, State);
+			PlayerLoop.Frames(10);
+			Assert.False(player.physics.IsOnFloor());
+
+			Input.PressKey(KeyCode.Space);
+			PlayerLoop.Frame();
+			Assert.Equal(ActionCode.DOUBLE_JUMPING, State);
+
+			PlayerLoop.Frames(120);
+			Assert.Equal(ActionCode.SLIDING, State);
+			Assert.True(player.physics.IsOnFloor());
+		}
+
+		[Fact]
+		public void HoldingTheJumpSprintsOnLandingAndReleasingEndsTheSprint()
+		{
+			StartRun();
+
+			Input.SetKey(KeyCode.Space, true);
+			PlayerLoop.Frames(90);
+			Assert.Equal(ActionCode.SPRINTING, State);
+
+			Input.SetKey(KeyCode.Space, false);
+			PlayerLoop.Frame();
+			Assert.Equal(ActionCode.SLIDING, State);
+		}
+
+		[Fact]
+		public void BrakeSlowsToTheMinimumAndBrakeWhileSteeringSlaloms()
+		{
+			StartRun();
+			PlayerLoop.Frames(120);
+
+			Input.SetKey(KeyCode.DownArrow, true);
+			PlayerLoop.Frame();
+			Assert.Equal(ActionCode.BRAKING, State);
+			PlayerLoop.Frames(120);
+			Assert.True(player.physics.GetSpeed() <= player.attributes.MinSpeed + 0.5f);
+
+			// Steering long after the brake began stays a brake; a new brake while steering is a slalom.
+			Input.SetKey(KeyCode.RightArrow, true);
+			PlayerLoop.Frame();
+			Assert.Equal(ActionCode.BRAKING, State);
+			Input.SetKey(KeyCode.DownArrow, false);
+			PlayerLoop.Frame();
+			Assert.Equal(ActionCode.SLIDING, State);
+			Input.SetKey(KeyCode.DownArrow, true);
+			PlayerLoop.Frame();
+			Assert.Equal(ActionCode.SLALOMING, State);
+			Assert.Equal(1f, player.flags.brakingDirection);
+		}
+
+		[Fact]
+		public void AnObstacleKillsAndTheRunEndsWithTheResurrectOffer()
+		{
+			StartRun();
+
+			HitObstacle();
+			PlayerLoop.Frame();
+			Assert.Equal(ActionCode.DEAD, State);
+			Assert.False(CharHelper.GetAvatarAlive());
+
+			PlayerLoop.Frames(120);
+			Assert.Equal("Resurrect", MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.CurrentState);
+			Assert.Single(MonoBehaviorSingleton<GameLogic>.Instance.GetDeathScores());
+			Assert.Equal(ActionCode.DEAD, State);
+		}
+
+		[Fact]
+		public void AReadyShieldTakesTheHitInstead()
+		{
+			StartRun();
+			player.flags.usedShieldsSinceLastDead = 0;
+
+			HitObstacle();
+			PlayerLoop.Frame();
+			Assert.Equal(ActionCode.HIT_WALL, State);
+			PlayerLoop.Frames(60);
+
+			Assert.Equal(ActionCode.SLIDING, State);
+			Assert.True(player.Alive);
+			Assert.Equal(1, player.flags.usedShieldsSinceLastDead);
+		}
+
+		[Fact]
+		public void ResurrectContinuesTheRunWithTheLivesRefilled()
+		{
+			StartRun();
+			HitObstacle();
+			PlayerLoop.Frames(120);
+
+			MonoBehaviorSingleton<GameLogic>.Instance.Resurrect();
+			PlayerLoop.Frame();
+			Assert.Equal(ActionCode.RESPAWNING, State);
+			PlayerLoop.Frames(120);
+
+			Assert.Equal(ActionCode.SLIDING, State);
+			Assert.True(player.Alive);
+			Assert.Equal(player.inventory.GetMaxLives(), player.inventory.GetLives());
+			Assert.Equal(1, player.flags.numberOfUsedResurrects);
+			Assert.Equal(4, player.inventory.GetResurrectCost());
+			Assert.False(PauseManager.Pause);
+		}
+
+		[Fact]
+		public void WithALifeLeftADeathRespawnsWithoutEndingTheRun()
+		{
+			StartRun();
+			player.inventory.AddLife();
+
+			player.Kill((int)AvatarDeathType.Obstacle);
+			PlayerLoop.Frames(300);
+
+			Assert.Equal(ActionCode.SLIDING, State);
+			Assert.True(player.Alive);
+			Assert.Empty(MonoBehaviorSingleton<GameLogic>.Instance.GetDeathScores());
+		}
+
+		[Fact]
+		public void FallingBelowTheTrackIsAFallDeathUnlessASafetySpringIsInStock()
+		{
+			StartRun();
+			player.trans.position -= player.physics.Up * 20f;
+			PlayerLoop.Frames(2);
+			Assert.Equal(ActionCode.DEAD_BY_FALL, State);
+			Assert.Equal(AvatarDeathType.FallIntoAbyss, player.flags.deathType);
+
+			MonoBehaviorSingleton<GameLogic>.Instance.Reset();
+			PlayerLoop.Frames(30);
+			PlayerAccount.GameData.PurchaseItem(203, 0, 1);
+			player.trans.position -= player.physics.Up * 20f;
+			PlayerLoop.Frames(60);
+			Assert.Equal(ActionCode.SAFETY_SPRING, State);
+			PlayerLoop.Frames(120);
+			Assert.True(player.Alive);
+			Assert.True(player.physics.IsOnFloor());
+			Assert.Equal(0, player.inventory.GetSafetySprings());
+		}
+
+		[Fact]
+		public void LosingFocusPausesAndTheCountdownResumes()
+		{
+			StartRun();
+
+			PlayerLoop.Broadcast("OnApplicationFocus", false);
+			PlayerLoop.Frame();
+			Assert.True(PauseManager.Pause);
+			Vector3 paused = player.trans.position;
+			PlayerLoop.Frames(30);
+			Assert.Equal(paused, player.trans.position);
+
+			PauseManager.Instance.ResumeWithCountDown();
+			PlayerLoop.Frames(60);
+			Assert.True(PauseManager.Pause);
+			PlayerLoop.Frames(150);
+			Assert.False(PauseManager.Pause);
+		}
+
+		[Fact]
+		public void AfterThreeWallHitsTheReaperCatchesASlowPlayer()
+		{
+			StartRun();
+			ReaperManager reaper = MonoBehaviorSingleton<ReaperManager>.Instance;
+			int hits = MonoBehaviorSingleton<DifficultyParameters>.Instance.GetParametersByDifficulty().reaperMaxPlayerHitWalls;
+			for (int i = 0; i < hits; i++)
+			{
+				PlayerLoop.Frames(60);
+				player.flags.hitWall = true;
+				PlayerLoop.Frame();
+				Assert.Equal(ActionCode.HIT_WALL, State);
+			}
+			PlayerLoop.Frame();
+			Assert.True(reaper.Active);
+
+			Input.SetKey(KeyCode.DownArrow, true);
+			PlayerLoop.Frames(600);
+
+			Assert.Equal(AvatarDeathType.KilledByReaper, player.flags.deathType);
+			Assert.False(reaper.Active);
+		}
+	}
+}
