@@ -32,7 +32,7 @@ public class SelectQualitySettings : MonoBehaviour
 		// Every checkbox in the option needs a QualitySettingCheckbox component, otherwise this
 		// line throws.
 		QualitySettingCheckbox component = evt.ActiveCheckbox.GetComponent<QualitySettingCheckbox>();
-		ConfigParams.Quality qualitySetting = component.QualitySetting;
+		Quality qualitySetting = component.QualitySetting;
 		ConfigParams.Instance.SetQualitySettings(qualitySetting);
 		// The player is only notified when present, which lets this option work outside the main
 		// menu.

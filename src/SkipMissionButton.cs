@@ -20,9 +20,9 @@ public class SkipMissionButton : MonoBehaviour
         
         // Only an active-mission GUI supplies an index; otherwise MissionIdx keeps its previous
         // value, initially 0.
-        var MissionActiveGUI = this.MissionGUI as MissionActiveGUI;
-        if(MissionActiveGUI != null){
-            MissionIdx = MissionActiveGUI.activeMissionIndex;
+        var missionActiveGUI = this.MissionGUI as MissionActiveGUI;
+        if(missionActiveGUI != null){
+            MissionIdx = missionActiveGUI.activeMissionIndex;
         }
         
         // Subscribed here and removed in OnDisable, so toggling the object never leaves the
@@ -61,8 +61,8 @@ public class SkipMissionButton : MonoBehaviour
     
     private void OnClose(GUI3DPopupManager.PopupResult res)
     {
-        // Any result other than OK leaves the button as it is.
-        if (res == GUI3DPopupManager.PopupResult.OK)
+        // Any result other than Yes leaves the button as it is.
+        if (res == GUI3DPopupManager.PopupResult.Yes)
         {
             // Fetched again because the popup may have changed the mission at this index; a null
             // mission then hides the button.
