@@ -10,7 +10,8 @@ namespace Host
 	///   press CAPTION   press the on-screen button with that caption on the next frame
 	///   type N TEXT     type TEXT into the text field number N (as printed on the screen)
 	///   key NAME        press a key (a KeyCode name) for one frame
-	///   tap NAME        tap the GUI object with that name (the mouse messages the engine sends it)
+	///   tap NAME        tap the object with that name: a GUI3D object through the pointer (pressed on its place, released on
+	///                   the next frame), any other through the mouse messages the engine sends it
 	///   load SCENE      load a scene by name
 	///   pause | resume  the application loses or regains focus
 	///   screen          print what the last frame drew
@@ -55,7 +56,7 @@ namespace Host
 					Frames(1);
 					break;
 				case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); Frames(1); break;
-				case "tap": Tap(arg); Frames(1); break;
+				case "tap": Tap(arg); break;
 				case "load": Application.LoadLevel(arg); Frames(1); break;
 				case "pause": PlayerLoop.Broadcast("OnApplicationFocus", false); PlayerLoop.Broadcast("OnApplicationPause", true); Frames(1); break;
 				case "resume": PlayerLoop.Broadcast("OnApplicationPause", false); PlayerLoop.Broadcast("OnApplicationFocus", true); Frames(1); break;
@@ -75,9 +76,19 @@ namespace Host
 				Console.WriteLine("?? no object named " + name);
 				return;
 			}
+			Vector3? place = GUI3DScreen.PlaceOf(target);
+			if (place.HasValue)
+			{
+				Input.SetMouse(place.Value, 0, true);
+				Frames(1);
+				Input.SetMouse(place.Value, 0, false);
+				Frames(1);
+				return;
+			}
 			PlayerLoop.Send(target, "OnMouseDown");
 			PlayerLoop.Send(target, "OnMouseUpAsButton");
 			PlayerLoop.Send(target, "OnMouseUp");
+			Frames(1);
 		}
 
 		private static void Frames(int count)
@@ -100,6 +111,8 @@ namespace Host
 		private static void PrintScreen(bool always)
 		{
 			string screen = string.Join("\n", GUIRecorder.LastFrame);
+			string gui = string.Join("\n", GUI3DScreen.Describe());
+			if (gui.Length > 0) screen = screen.Length > 0 ? screen + "\n" + gui : gui;
 			if (!always && screen == lastScreen) return;
 			lastScreen = screen;
 			Console.WriteLine("== screen (frame " + Time.frameCount + ")");

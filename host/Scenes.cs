@@ -10,6 +10,8 @@ namespace Host
 		public static void RegisterAll()
 		{
 			Application.RegisterScene("Startup", Startup);
+			Application.RegisterScene("MainMenu", MenuScenes.MainMenu);
+			Application.RegisterScene("MoreGames", MenuScenes.MoreGames);
 		}
 
 		private static void Startup()
@@ -17,6 +19,7 @@ namespace Host
 			GameObject startup = new GameObject("Startup");
 			startup.AddComponent<global::Startup>();
 			startup.AddComponent<Locale>();
+			MenuScenes.Startup();
 		}
 	}
 }

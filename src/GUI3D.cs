@@ -145,6 +145,21 @@ public class GUI3D : GUI3DPanel
 		}
 	}
 
+	/// <summary>
+	/// Goes away at once, without the outros.
+	/// </summary>
+	public void HideNow()
+	{
+		if (!IsShowing && !IsHiding)
+			return;
+		IsShowing = false;
+		foreach (GUI3DTransition t in GetComponentsInChildren<GUI3DTransition>())
+		{
+			t.TransitionEndEvent -= OnHideTransitionEnd;
+		}
+		Deactivate();
+	}
+
 	private void OnHideTransitionEnd(GUI3DOnTransitionEndEvent evt)
 	{
 		evt.Target.TransitionEndEvent -= OnHideTransitionEnd;

@@ -139,7 +139,7 @@ public class GUI3DPopupManager : GUI3D
 			GUI3DPopup replaced = current;
 			current = null;
 			ClearIcon();
-			replaced.gameObject.SetActive(false);
+			replaced.HideNow();
 		}
 		popup.Params = parameters;
 		if (text != null && popup.TextField != null)
@@ -187,7 +187,7 @@ public class GUI3DPopupManager : GUI3D
 		if (popup != current)
 		{
 			if (immediate)
-				popup.gameObject.SetActive(false);
+				popup.HideNow();
 			else
 				popup.Hide();
 		}

@@ -1,0 +1,303 @@
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The 3D menu library and the menu flow, through the host's scenes: the pointer and the pad reach the buttons the way
+	/// the GUI routes them.
+	/// </summary>
+	public class GUI3DMenuTests : GameTest
+	{
+		private static GUI3DTransitionManager Flow
+		{
+			get { return MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager; }
+		}
+
+		/// <summary>A tap on a GUI object: the mouse pressed on its place on the screen, released on the next frame.</summary>
+		private static void Tap(string name)
+		{
+			GameObject go = GameObject.Find(name);
+			Assert.NotNull(go);
+			Vector3 place = go.GetComponent<GUI3DInteractiveObject>().RealPosition();
+			Input.SetMouse(place, 0, true);
+			PlayerLoop.Frame();
+			Input.SetMouse(place, 0, false);
+			PlayerLoop.Frame();
+		}
+
+		private static void Key(KeyCode key)
+		{
+			Input.PressKey(key);
+			PlayerLoop.Frames(2);
+		}
+
+		/// <summary>The main menu, reached from the start of the program, with its first screen shown.</summary>
+		private static void StartAtMainMenu()
+		{
+			Load("Startup");
+			PlayerLoop.Frames(40);
+		}
+
+		private static bool Highlighted(string button)
+		{
+			Renderer r = GameObject.Find(button).GetComponent<Renderer>();
+			return r.sharedMaterial.HasProperty("_Additive");
+		}
+
+		[Fact]
+		public void StartupGoesOnToTheMainMenu()
+		{
+			Load("Startup");
+			PlayerLoop.Frames(40);
+
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Equal("MainMenu", Flow.CurrentState);
+			Assert.True(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("MainMenu"));
+			Assert.False(Flow.ExecutingTransition);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void NamedTransitionsMoveBetweenScreens()
+		{
+			StartAtMainMenu();
+			List<string> states = new List<string>();
+			Flow.OnChangeState += states.Add;
+
+			Tap("SettingsButton");
+			Assert.True(Flow.ExecutingTransition);
+			Assert.Equal("MainMenu", Flow.CurrentState);
+			PlayerLoop.Frames(40);
+			Assert.Equal("Settings", Flow.CurrentState);
+			Assert.False(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("MainMenu"));
+			Assert.False(GameObject.Find("GUI3D").transform.Find("MainMenu").gameObject.activeSelf);
+
+			Tap("BackButton");
+			PlayerLoop.Frames(40);
+			Assert.Equal("MainMenu", Flow.CurrentState);
+			Assert.Equal(new[] { "Settings", "MainMenu" }, states);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void TransitionsLoadTheirScenes()
+		{
+			StartAtMainMenu();
+
+			Tap("MoreGamesButton");
+			PlayerLoop.Frames(40);
+			Assert.Equal("MoreGames", Application.loadedLevelName);
+			Assert.Equal("MoreGames", Flow.CurrentState);
+
+			// Back goes through the ExitGame popup to MoreGamesTransitions' scene transition, which fades out first.
+			Tap("BackButton");
+			PlayerLoop.Frames(20);
+			Tap("YesButton");
+			PlayerLoop.Frames(20);
+			Assert.Equal("MoreGames", Application.loadedLevelName);
+			Assert.True(CameraFade.Instance.Alpha > 0f);
+			PlayerLoop.Frames(40);
+			Assert.Equal(Loader.GetMainMenuLevelName(), Application.loadedLevelName);
+
+			Tap("PlayButton");
+			PlayerLoop.Frames(40);
+			Assert.Equal("InGame", Application.loadedLevelName);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void TransitionsAskedForMeanwhileWaitWhenQueuedAndAreDroppedOtherwise()
+		{
+			StartAtMainMenu();
+			bool? dropped = null;
+			bool? queuedEnd = null;
+
+			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoSettings");
+			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoMoreGames", res => dropped = res, false);
+			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("Back", res => queuedEnd = res, true);
+			Assert.False(dropped);
+			PlayerLoop.Frames(40);
+			Assert.Equal("Settings", Flow.CurrentState);
+			Assert.Null(queuedEnd);
+			PlayerLoop.Frames(40);
+			Assert.True(queuedEnd);
+			Assert.Equal("MainMenu", Flow.CurrentState);
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+
+			bool? unknown = null;
+			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("Back", res => unknown = res, false);
+			Assert.False(unknown);
+			Assert.False(Flow.ExecutingTransition);
+		}
+
+		[Fact]
+		public void APopupClosesWithItsButtonsResultAndTheCallbackRuns()
+		{
+			StartAtMainMenu();
+			Tap("MoreGamesButton");
+			PlayerLoop.Frames(40);
+
+			Tap("BackButton");
+			PlayerLoop.Frames(20);
+			Assert.Equal("ExitGame", GUI3DPopupManager.Instance.CurrentPopup.name);
+
+			// While the popup is open only its buttons take presses: the back button under it does nothing.
+			Tap("NoButton");
+			PlayerLoop.Frames(20);
+			Assert.Null(GUI3DPopupManager.Instance.CurrentPopup);
+			Assert.False(GameObject.Find("GUI3D").transform.Find("Popups/ExitGame").gameObject.activeSelf);
+			Assert.Equal("MoreGames", Application.loadedLevelName);
+			Assert.False(Flow.ExecutingTransition);
+
+			Tap("BackButton");
+			PlayerLoop.Frames(20);
+			Tap("YesButton");
+			Assert.True(Flow.ExecutingTransition);
+			PlayerLoop.Frames(40);
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void EachPopupButtonGivesItsResultToEveryListenerInTurn()
+		{
+			Load("MoreGames");
+			PlayerLoop.Frames(20);
+			GUI3DPopupManager popups = GUI3DPopupManager.Instance;
+			StringBuilder heard = new StringBuilder();
+			GUI3DPopup exit = GameObject.Find("GUI3D").transform.Find("Popups/ExitGame").GetComponent<GUI3DPopup>();
+			exit.CloseEvent += r => heard.Append("event " + r + ", ");
+
+			foreach (string button in new[] { "YesButton", "NoButton", "CloseButton" })
+			{
+				popups.ShowPopup("ExitGame", r => heard.Append("callback " + r + ", "), "param");
+				popups.AddClosePopUpCallback(r => heard.Append("once " + r + "; "));
+				Assert.Equal(new object[] { "param" }, popups.CurrentPopup.Params);
+				PlayerLoop.Frames(20);
+				Tap(button);
+				PlayerLoop.Frames(20);
+				Assert.Null(popups.CurrentPopup);
+			}
+
+			Assert.Equal("event Yes, callback Yes, once Yes; event No, callback No, once No; event Cancel, callback Cancel, once Cancel; ", heard.ToString());
+
+			// A popup shown meanwhile takes the place of the open one, which closes without results.
+			StringBuilder second = new StringBuilder();
+			popups.ShowPopup("ExitGame", r => second.Append("dropped "));
+			popups.ShowPopup("ExitGame", "Sure?", r => second.Append("kept " + r));
+			Assert.True(exit.gameObject.activeSelf);
+			Assert.Equal("Sure?", exit.TextField.Text);
+			popups.CloseCurrentPopup(GUI3DPopupManager.PopupResult.No, true);
+			Assert.Equal("kept No", second.ToString());
+			Assert.False(exit.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void ThePadMovesTheHighlightAndFiresTheSelectedButton()
+		{
+			StartAtMainMenu();
+			Assert.True(Highlighted("PlayButton"));
+			Assert.False(Highlighted("SettingsButton"));
+
+			Key(KeyCode.RightArrow);
+			Assert.True(Highlighted("SettingsButton"));
+			Assert.False(Highlighted("PlayButton"));
+
+			Key(KeyCode.Return);
+			PlayerLoop.Frames(40);
+			Assert.Equal("Settings", Flow.CurrentState);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void ThePadsHighlightWrapsAround()
+		{
+			StartAtMainMenu();
+
+			Key(KeyCode.LeftArrow);
+			Assert.True(Highlighted("MoreGamesButton"));
+			Key(KeyCode.RightArrow);
+			Assert.True(Highlighted("PlayButton"));
+			Key(KeyCode.UpArrow);
+			Assert.True(Highlighted("MoreGamesButton"));
+
+			Key(KeyCode.Return);
+			PlayerLoop.Frames(40);
+			Assert.Equal("MoreGames", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void ThePadMovesToTheOpenPopupsDefaultButton()
+		{
+			Load("MoreGames");
+			PlayerLoop.Frames(40);
+			Key(KeyCode.Return);
+			PlayerLoop.Frames(20);
+			Assert.Equal("ExitGame", GUI3DPopupManager.Instance.CurrentPopup.name);
+			Assert.True(Highlighted("YesButton"));
+			Assert.False(Highlighted("BackButton"));
+
+			Key(KeyCode.Return);
+			PlayerLoop.Frames(40);
+			Assert.Null(GUI3DPopupManager.Instance.CurrentPopup);
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void TheSkinFileParsesAndABadOneIsRefused()
+		{
+			Load("MainMenu");
+			GUI3DGlobalParameters parameters = GUI3DGlobalParameters.Instance;
+			Assert.Equal(GUI3DSkinType.Flag, parameters.GetSkinType("Objects", "Flag"));
+			Assert.Equal("Button_Pressed", parameters.GetSkin("Menu", "Button").PressedTexture);
+			Assert.True(parameters.GetSkin("ShopHDIcons", "Jetpack").IsVolatile);
+			Assert.Equal(GUI3DSkinType.None, parameters.GetSkinType("Objects", "NoSuchSkin"));
+			Assert.Contains("Mission_Icons", parameters.GetGroups());
+
+			PlayerLoop.Reset();
+			Resources.Register("GUI3D/duplicate-ids", new TextAsset { bytes = Encoding.UTF8.GetBytes(
+				"Objects\n{\n\tFlag Image = 1\n\t{\n\t\tTextureName = \"Flag\";\n\t}\n\tOther Image = 1\n\t{\n\t}\n}\n") });
+			GameObject go = new GameObject("GUI");
+			go.SetActive(false);
+			go.AddComponent<GUI3DGlobalParameters>().SkinFile = "duplicate-ids";
+			go.SetActive(true);
+			Assert.Empty(GUI3DGlobalParameters.Instance.GetGroups());
+			Assert.Equal(GUI3DSkinType.None, GUI3DGlobalParameters.Instance.GetSkinType("Objects", "Flag"));
+			Assert.Contains("Error: The skin file GUI3D/duplicate-ids could not be read", Debug.Lines);
+		}
+
+		[Fact]
+		public void TheSettingsScreenChangesTheSettings()
+		{
+			StartAtMainMenu();
+			Tap("SettingsButton");
+			PlayerLoop.Frames(40);
+			Assert.True(ConfigParams.Instance.UseGore());
+			Assert.True(GameObject.Find("GoreCheckbox").GetComponent<GUI3DCheckbox>().Checked);
+
+			Tap("GoreCheckbox");
+			Assert.False(ConfigParams.Instance.UseGore());
+			Assert.Equal(0, PlayerPrefs.GetInt("UseGore", 1));
+			Tap("GoreCheckbox");
+			Assert.True(ConfigParams.Instance.UseGore());
+
+			Tap("AboutButton");
+			PlayerLoop.Frames(20);
+			GUI3DPopup about = GUI3DPopupManager.Instance.CurrentPopup;
+			Assert.Equal("AboutPopup", about.name);
+			Assert.Equal("About", about.Title.Text);
+			Assert.Equal(GUI3DLocalization.Instance.GetText("Settings", "AboutText"), about.TextField.Text);
+			Assert.NotEqual("", about.TextField.Text);
+			Tap("OkButton");
+			Assert.Null(GUI3DPopupManager.Instance.CurrentPopup);
+
+			// The decimal separator comes from the device through the Locale object's native callback.
+			PlayerLoop.Send(GameObject.Find("Startup"), "SetCurrencyDecimalSeparatorFromXCode", ",");
+			Assert.Equal(",", ConfigParams.Instance.decSep);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+	}
+}
