@@ -11,6 +11,7 @@ namespace Host
 		{
 			Application.RegisterScene("Startup", Startup);
 			Application.RegisterScene("MainMenu", MainMenu);
+			Application.RegisterScene("MoreGames", MenuScenes.MoreGames);
 			Application.RegisterScene("InGame", InGame);
 			Application.RegisterScene("ServerTesters", ServerTesters);
 		}
@@ -23,6 +24,7 @@ namespace Host
 			GameObject startup = new GameObject("Startup");
 			startup.AddComponent<global::Startup>();
 			startup.AddComponent<Locale>();
+			MenuScenes.Startup();
 
 			// The game server's settings (sandbox: the server stand-in) and the managers that talk to it.
 			GameObject garvaRo = new GameObject("GarvaRo");
@@ -46,6 +48,7 @@ namespace Host
 		private static void MainMenu()
 		{
 			Sound<SoundListMenu, MainMenuMusicMgr>();
+			MenuScenes.MainMenu();
 		}
 
 		private static void InGame()
