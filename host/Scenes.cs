@@ -30,6 +30,7 @@ namespace Host
 			garvaRo.AddComponent<PlayerInfoManager>();
 			garvaRo.AddComponent<ServerDate>();
 			garvaRo.AddComponent<ReceiptValidator>();
+			garvaRo.AddComponent<StartupQuery>();
 		}
 
 		// Debug screens over the game server (after Startup, which holds the managers).

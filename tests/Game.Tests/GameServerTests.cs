@@ -136,6 +136,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void StartupQueryFillsStartupInfoManager()
+		{
+			// A mob challenge running now, put on the server as the admin console does it (a token, then fmi).
+			string token = null;
+			bool? added = null;
+			CmdGetToken.GetToken((res, str) => token = str);
+			RunUntil(() => { CmdGetToken.Update(); return token != null; });
+			BeldeToData mob = new BeldeToData { ChallengeId = 7, QualifObjective = 10, StartDate = DateUtil.ConvertToInt32(DateTime.UtcNow.AddDays(-1)), ChallengeDurationInDays = 3 };
+			CmdBeldeToAddChallenge.AddChallenge(mob.Encode(), token, (res, str) => added = res);
+			RunUntil(() => { CmdBeldeToAddChallenge.Update(); return added != null; });
+			StartupInfoManager.StartupInfo = null;
+
+			bool? answered = null;
+			StartupQuery.SendStartupInfoAllButGameData("dev-1", "player-1", BeldeToLanguage.DEFAULT, (res, info) => answered = res);
+			RunUntil(() => answered != null);
+
+			Assert.True(answered);
+			Assert.True(StartupInfoManager.IsStartupInfoAvailable());
+			Assert.Equal(7, StartupInfoManager.StartupInfo.mobCurrent.ChallengeId);
+			Assert.True(StartupInfoManager.StartupInfo.interstitialsEnabled);
+
+			// A mobs-only query keeps the settings.
+			answered = null;
+			StartupQuery.SendStartupInfoBeldeTosOnly("dev-1", "player-1", BeldeToLanguage.DEFAULT, (res, info) => answered = res);
+			RunUntil(() => answered != null);
+			Assert.True(StartupInfoManager.StartupInfo.interstitialsEnabled);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
 		public void WithTheServerDownEveryCallbackGetsFalse()
 		{
 			server.Stop();
@@ -153,6 +183,8 @@ namespace Game.Tests
 			ServerDate.Instance.GetServerDate(d => date = d);
 			ReceiptValidator.Instance.ValidateReceipt("eA==", true, (res, isValid) => results.Add(res));
 			RunUntil(() => results.Count == 7 && date != null);
+			StartupQuery.SendStartupInfoAll("dev-1", "player-1", BeldeToLanguage.DEFAULT, (res, info) => results.Add(res));
+			RunUntil(() => results.Count == 8);
 
 			Assert.All(results, Assert.False);
 			Assert.Equal(DateTime.MinValue, date);
