@@ -22,6 +22,11 @@ public class GUI3DObject : MonoBehaviour, IGUI3DObject
 
 	public Color color = Color.white;
 
+	/// <summary>
+	/// The material the object is drawn with: its skin's, or, for an object without a skin, the one it was given.
+	/// </summary>
+	public Material ImageMaterial;
+
 	private GUI3DPanel panel;
 
 	private bool visible = true;
@@ -32,14 +37,12 @@ public class GUI3DObject : MonoBehaviour, IGUI3DObject
 		{
 			RefreshMaterial(Skin, true);
 		}
-	}
-
-	/// <summary>
-	/// The material the object is drawn with; null before it has a skin.
-	/// </summary>
-	public Material ImageMaterial
-	{
-		get { return renderer != null ? renderer.sharedMaterial : null; }
+		else if (ImageMaterial != null)
+		{
+			Renderer r = renderer != null ? renderer : gameObject.AddComponent<MeshRenderer>();
+			r.sharedMaterial = ImageMaterial;
+			RefreshUV();
+		}
 	}
 
 	public bool IsSkinned
@@ -57,7 +60,7 @@ public class GUI3DObject : MonoBehaviour, IGUI3DObject
 	/// </summary>
 	public void RefreshMaterial(GUI3DSkinType skin, bool force)
 	{
-		if (skin == Skin && !force && ImageMaterial != null)
+		if (skin == Skin && !force && renderer != null && renderer.sharedMaterial != null)
 		{
 			return;
 		}
@@ -97,6 +100,7 @@ public class GUI3DObject : MonoBehaviour, IGUI3DObject
 			r = gameObject.AddComponent<MeshRenderer>();
 		}
 		r.sharedMaterial = material;
+		ImageMaterial = material;
 		if (material != null)
 		{
 			material.color = color;

@@ -312,6 +312,8 @@ public class GUI3DSkin
         string str = String.Empty;
         string group = String.Empty;
 
+        try
+        {
         for (int i = 0; i < pieces.Length; )
         {
             string piece = String.Empty;
@@ -436,8 +438,8 @@ public class GUI3DSkin
                                 case "IsVolatile":
                                     {
                                         // Convert.ToBoolean accepts "True" or "False" in any case,
-                                        // which matches what Save writes. Any other text throws
-                                        // rather than returning null.
+                                        // which matches what Save writes. Any other text rejects
+                                        // the file.
                                         skin.IsVolatile = Convert.ToBoolean(str);
                                     }
                                     break;
@@ -637,6 +639,18 @@ public class GUI3DSkin
             {
                 return null;
             }
+        }
+
+        }
+        catch (IndexOutOfRangeException)
+        {
+            Debug.LogError("Unexpected end of skins.txt...");
+            return null;
+        }
+        catch (FormatException)
+        {
+            Debug.LogError("Bad IsVolatile value in skins.txt...");
+            return null;
         }
 
         return skins.ToArray();

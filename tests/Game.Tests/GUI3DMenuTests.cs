@@ -257,16 +257,22 @@ namespace Game.Tests
 			Assert.Equal(GUI3DSkinType.None, parameters.GetSkinType("Objects", "NoSuchSkin"));
 			Assert.Contains("Mission_Icons", parameters.GetGroups());
 
-			PlayerLoop.Reset();
-			Resources.Register("GUI3D/duplicate-ids", new TextAsset { bytes = Encoding.UTF8.GetBytes(
-				"Objects\n{\n\tFlag Image = 1\n\t{\n\t\tTextureName = \"Flag\";\n\t}\n\tOther Image = 1\n\t{\n\t}\n}\n") });
-			GameObject go = new GameObject("GUI");
-			go.SetActive(false);
-			go.AddComponent<GUI3DGlobalParameters>().SkinFile = "duplicate-ids";
-			go.SetActive(true);
-			Assert.Empty(GUI3DGlobalParameters.Instance.GetGroups());
-			Assert.Equal(GUI3DSkinType.None, GUI3DGlobalParameters.Instance.GetSkinType("Objects", "Flag"));
-			Assert.Contains("Error: The skin file GUI3D/duplicate-ids could not be read", Debug.Lines);
+			// A duplicate id, a value without its ';', a file that stops short: each is refused, and no skin is left.
+			string skin = "Objects\n{\n\tFlag Image = 1\n\t{\n\t\tTextureName = \"Flag\";\n\t}\n";
+			string[] bad = { skin + "\tOther Image = 1\n\t{\n\t}\n}\n", skin.Replace("\"Flag\";", "Flag;") + "}\n", skin.Substring(0, 50) };
+			for (int i = 0; i < bad.Length; i++)
+			{
+				PlayerLoop.Reset();
+				Resources.Register("GUI3D/bad-skins-" + i, new TextAsset { bytes = Encoding.UTF8.GetBytes(bad[i]) });
+				GameObject go = new GameObject("GUI");
+				go.SetActive(false);
+				go.AddComponent<GUI3DGlobalParameters>().SkinFile = "bad-skins-" + i;
+				go.SetActive(true);
+				Assert.Empty(GUI3DGlobalParameters.Instance.GetGroups());
+				Assert.Equal(GUI3DSkinType.None, GUI3DGlobalParameters.Instance.GetSkinType("Objects", "Flag"));
+				Assert.Contains("Error: The skin file GUI3D/bad-skins-" + i + " could not be read", Debug.Lines);
+				Assert.Empty(PlayerLoop.Errors);
+			}
 		}
 
 		[Fact]
