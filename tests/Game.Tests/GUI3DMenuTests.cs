@@ -28,6 +28,17 @@ namespace Game.Tests
 			PlayerLoop.Frame();
 		}
 
+		/// <summary>The same with a finger on a touch screen.</summary>
+		private static void Touch(string name)
+		{
+			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
+			Input.SetTouches(new Touch { position = place, phase = TouchPhase.Began });
+			PlayerLoop.Frame();
+			Input.SetTouches(new Touch { position = place, phase = TouchPhase.Ended });
+			PlayerLoop.Frame();
+			Input.SetTouches();
+		}
+
 		private static void Key(KeyCode key)
 		{
 			Input.PressKey(key);
@@ -75,7 +86,7 @@ namespace Game.Tests
 			Assert.False(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("MainMenu"));
 			Assert.False(GameObject.Find("GUI3D").transform.Find("MainMenu").gameObject.activeSelf);
 
-			Tap("BackButton");
+			Touch("BackButton");
 			PlayerLoop.Frames(40);
 			Assert.Equal("MainMenu", Flow.CurrentState);
 			Assert.Equal(new[] { "Settings", "MainMenu" }, states);
