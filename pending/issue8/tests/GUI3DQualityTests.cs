@@ -1,0 +1,39 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The settings screen's quality option (SelectQualitySettings, which the host's MainMenu adds once it builds).
+	/// </summary>
+	public class GUI3DQualityTests : GameTest
+	{
+		private static void Tap(string name)
+		{
+			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
+			Input.SetMouse(place, 0, true);
+			PlayerLoop.Frame();
+			Input.SetMouse(place, 0, false);
+			PlayerLoop.Frame();
+		}
+
+		[Fact]
+		public void TheQualityOptionSetsTheQuality()
+		{
+			Load("Startup");
+			PlayerLoop.Frames(40);
+			Tap("SettingsButton");
+			PlayerLoop.Frames(40);
+
+			Tap("QualityHIGH");
+			Assert.Equal((int)Quality.HIGH, PlayerPrefs.GetInt("Quality", 0));
+			Assert.True(GameObject.Find("QualityHIGH").GetComponent<GUI3DCheckbox>().Checked);
+			Assert.False(GameObject.Find("QualitySTANDARD").GetComponent<GUI3DCheckbox>().Checked);
+
+			Tap("QualityLOW");
+			Assert.Equal((int)Quality.LOW, PlayerPrefs.GetInt("Quality", 0));
+			Assert.False(GameObject.Find("QualityHIGH").GetComponent<GUI3DCheckbox>().Checked);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+	}
+}
