@@ -14,6 +14,7 @@ namespace Host
 		private const int ButtonSkin = 11;
 		private const int CheckboxSkin = 12;
 		private const int PopupSkin = 13;
+		private const int SliderSkin = 14;
 
 		/// <summary>
 		/// Startup's GUI: it goes on to the main menu on "GoMainMenu", which SocialChecker asks for.
@@ -29,7 +30,7 @@ namespace Host
 		}
 
 		/// <summary>
-		/// The main menu: the "MainMenu" screen (Play, Settings, More games) and the "Settings" screen (gore, quality, about, back).
+		/// The main menu: the "MainMenu" screen (Play, Settings, More games) and the "Settings" screen (gore, quality, about, effects volume, back).
 		/// </summary>
 		public static void MainMenu()
 		{
@@ -63,6 +64,11 @@ namespace Host
 				x += 120;
 			}
 			Button(settings, "AboutButton", "About", 300, 280, "").gameObject.AddComponent<AboutButton>();
+			GUI3DSlider fxVolume = Child(settings, "FxVolumeSlider", 300, 180).AddComponent<GUI3DSlider>();
+			fxVolume.Skin = (GUI3DSkinType)SliderSkin;
+			fxVolume.ObjectSize = new Vector2(300, 40);
+			fxVolume.gameObject.AddComponent<FXVolume>();
+			Text(settings, "FxVolumeCaption", "Effects", 300, 220);
 			Button(settings, "BackButton", "Back", 660, 150, "Back");
 
 			GameObject popups = Popups(root);
@@ -169,13 +175,14 @@ namespace Host
 		}
 
 		/// <summary>
-		/// A popup with its background, title and text; it pops to the front when shown.
+		/// A popup with its background, title and text; it pops to the front, with its sound, when shown.
 		/// </summary>
 		public static GUI3DPopup Popup(GameObject popups, string name)
 		{
 			GameObject go = Child(popups, name, 0, 0);
 			go.SetActive(false);
 			GUI3DPopup popup = go.AddComponent<GUI3DPopup>();
+			go.AddComponent<PopFrontSound>();
 			go.AddComponent<GUI3DPopFrontTransition>();
 			GUI3DObject background = Child(go, "Background", UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2).AddComponent<GUI3DObject>();
 			background.Skin = (GUI3DSkinType)PopupSkin;

@@ -166,5 +166,63 @@ namespace Game.Tests
 			Assert.Equal(0.5f * 0.4f * 0.35f, Source(Sound.GetPlayingChannelMusic()).volume, 4);
 			Assert.Equal(0.5f * 0.8f, Sound.GetGUIGroup().Volume, 4);
 		}
+
+		/// <summary>A press of the pointer at a place on the screen, released on the next frame.</summary>
+		private static void Press(Vector3 place)
+		{
+			Input.SetMouse(place, 0, true);
+			PlayerLoop.Frame();
+			Input.SetMouse(place, 0, false);
+			PlayerLoop.Frame();
+		}
+
+		private static Vector3 Place(string name)
+		{
+			return GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
+		}
+
+		[Fact]
+		public void TheEffectsSliderSetsTheEffectsVolumeWhichTheNextStartShows()
+		{
+			Load("Startup");
+			PlayerLoop.Frames(40);
+			Press(Place("SettingsButton"));
+			PlayerLoop.Frames(40);
+			GUI3DSlider slider = GameObject.Find("FxVolumeSlider").GetComponent<GUI3DSlider>();
+			Assert.Equal(100, slider.Progress);
+
+			// A quarter of the way along the 300-pixel slider.
+			Press(Place("FxVolumeSlider") + new Vector3(-75f, 0f, 0f));
+			Assert.Equal(0.25f, Sound.FxVolume, 2);
+			Assert.Equal(0.25f, Sound.GetGUIGroup().Volume, 2);
+			Assert.Equal(0.25f, Sound.GetFXGroup().Volume, 2);
+			Assert.Equal(1f, Sound.GetMusicGroup().Volume);
+
+			PlayerPrefs.Save();
+			PlayerLoop.Reset();
+			PlayerPrefs.Reload();
+			Load("Startup");
+			PlayerLoop.Frames(40);
+			Press(Place("SettingsButton"));
+			PlayerLoop.Frames(40);
+			Assert.Equal(25, GameObject.Find("FxVolumeSlider").GetComponent<GUI3DSlider>().Progress);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void APopupPlaysThePopInSoundOfTheMenuList()
+		{
+			Load("Startup");
+			PlayerLoop.Frames(40);
+			Press(Place("SettingsButton"));
+			PlayerLoop.Frames(40);
+			Seconds(1f);
+			Assert.Empty(Playing(Sound.GetGUIGroup()));
+
+			Press(Place("AboutButton"));
+			Assert.True(GameObject.Find("AboutPopup").activeInHierarchy);
+			Assert.Contains("PopUp-in", Playing(Sound.GetGUIGroup()));
+			Assert.Empty(PlayerLoop.Errors);
+		}
 	}
 }
