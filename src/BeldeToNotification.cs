@@ -19,6 +19,13 @@ public class BeldeToNotification
 	
 	private static void clearBeldeToChallengeNotification()
 	{
+		foreach (LocalNotification notification in NotificationServices.scheduledLocalNotifications)
+		{
+			if (notification.alertBody == beldeToAlterBody)
+			{
+				NotificationServices.CancelLocalNotification(notification);
+			}
+		}
 	}
 	
 	private static void scheduleBeldeToChallengeNotification()
@@ -30,6 +37,13 @@ public class BeldeToNotification
 			if (StartupInfoManager.StartupInfo.nextMobDate <= DateTime.Now)
 			{
 				Debug.LogWarning(string.Format("[NotificationManager] BeldeToChallenge. The nextMobDate ({0}) is minor than now.", StartupInfoManager.StartupInfo.nextMobDate));
+			}
+			else
+			{
+				LocalNotification notification = new LocalNotification();
+				notification.fireDate = StartupInfoManager.StartupInfo.nextMobDate;
+				notification.alertBody = beldeToAlterBody;
+				NotificationServices.ScheduleLocalNotification(notification);
 			}
 		}
 	}

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 public class BeldeToPrizeNotification {
@@ -20,6 +21,13 @@ public class BeldeToPrizeNotification {
 	
 	public static void ClearBeldeToChallengePrizeNotification()
 	{
+		foreach (LocalNotification notification in NotificationServices.scheduledLocalNotifications)
+		{
+			if (notification.alertBody == beldeToAlterBody)
+			{
+				NotificationServices.CancelLocalNotification(notification);
+			}
+		}
 	}
 	
 	private static void scheduleBeldeToChallengePrizeNotification()
@@ -29,6 +37,14 @@ public class BeldeToPrizeNotification {
 		if (!((StartupInfoManager.StartupInfo != null) && (StartupInfoManager.StartupInfo.mobCurrent != null))) 
 		{
 			Debug.LogWarning(string.Format("[NotificationManager] BeldeToChallengePrize. StartupInfo.Instance is null.", ""));
+		}
+		// The reward can be collected once the current challenge has ended.
+		else if (!StartupInfoManager.StartupInfo.mobCurrent.Ended)
+		{
+			LocalNotification notification = new LocalNotification();
+			notification.fireDate = DateTime.Now + StartupInfoManager.StartupInfo.mobCurrent.RemainingTime;
+			notification.alertBody = beldeToAlterBody;
+			NotificationServices.ScheduleLocalNotification(notification);
 		}
 	}
 }

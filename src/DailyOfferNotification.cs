@@ -9,16 +9,28 @@ public class DailyOfferNotification
 	}
 
 	/// <summary>
-	/// Always returns false, so every NotificationManager retry schedules another one two seconds
-	/// later.
+	/// True when next Saturday's offer notification exists or its offer was asked for. False means the
+	/// offer can't be asked for yet, so NotificationManager tries again two seconds later.
 	/// </summary>
 	public static bool VerifyDailyOfferNotification()
 	{
-		return false;
+		DateTime nextSaturday = DateUtil.GetNextDateOfDayOfWeek(DateTime.Now, DayOfWeek.Saturday);
+		if (existNotificationForNextSaturday(nextSaturday))
+		{
+			return true;
+		}
+		return scheduleNotificationForNextSaturday(nextSaturday);
 	}
 	
 	private static bool existNotificationForNextSaturday( DateTime nextSaturday )
 	{
+		foreach (LocalNotification notification in NotificationServices.scheduledLocalNotifications)
+		{
+			if (notification.userInfo.Contains("DailyOffer") && notification.fireDate.Date == nextSaturday.Date)
+			{
+				return true;
+			}
+		}
 		return false;
 	}
 	
@@ -53,6 +65,12 @@ public class DailyOfferNotification
 				if ( Application.platform != RuntimePlatform.Android && Application.isEditor ) 
 				{
 				}
+				// The offer is announced on the morning of its day.
+				LocalNotification notification = new LocalNotification();
+				notification.fireDate = doi.date.Date.AddHours(10);
+				notification.alertBody = string.Format("Daily offer: {0} with a {1}% discount!", i.Name, doi.discount);
+				notification.userInfo["DailyOffer"] = doi.itemId;
+				NotificationServices.ScheduleLocalNotification(notification);
 			}
 			else 
 			{

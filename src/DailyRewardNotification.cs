@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using SimpleJSON;
 
@@ -26,11 +27,24 @@ public class DailyRewardNotification
 	{
 		if ((Application.platform == RuntimePlatform.Android)) {
 		}
+		foreach (LocalNotification notification in NotificationServices.scheduledLocalNotifications) {
+			if (notification.alertBody == dailyRewardText) {
+				return true;
+			}
+		}
 		return false;
 	}
 	
+	/// <summary>
+	/// The streak is lost once a whole calendar day passes without a reward, so the reminder comes on
+	/// the evening of tomorrow, the last day that still keeps it.
+	/// </summary>
 	private static void scheduleDailyRewardNotification()
 	{
+		LocalNotification notification = new LocalNotification();
+		notification.fireDate = DateTime.Today.AddDays(1).AddHours(20);
+		notification.alertBody = dailyRewardText;
+		NotificationServices.ScheduleLocalNotification(notification);
 	}
 	
 }

@@ -50,10 +50,15 @@ public class NotificationManager : MonoBehaviour
 	{
 		DailyRewardNotification.VerifyDailyRewardNotification();
 		BeldeToNotification.VerifiyBeldeToChallengeNotification();		
+		BeldeToPrizeNotification.VerifiyBeldeToChallengePrizeNotification();
 	}
 	
+	/// <summary>
+	/// Discards the notifications already delivered; the scheduled ones stay.
+	/// </summary>
 	public static void Clear()
 	{
+		NotificationServices.ClearLocalNotifications();
 	}
 	
 	private void retryDailyOfferCheck()

@@ -257,6 +257,9 @@ namespace UnityEngine
 			Application.ResetLevel();
 			Input.Reset();
 			GUIRecorder.Reset();
+			Social.Active = null;
+			NotificationServices.CancelAllLocalNotifications();
+			NotificationServices.ClearLocalNotifications();
 		}
 	}
 }

@@ -1,0 +1,98 @@
+// Stand-in for the Google+ Android plug-in's C# side (GooglePlusManager: static calls into the native Google+ sign-in,
+// events for its answers, built against the game's SocialUserData and SocialUserFriend). There is no Google+ here:
+// the account is a local one kept in memory, and every answer comes at once.
+using System;
+using System.Collections.Generic;
+
+public static class GooglePlusManager
+{
+	public static event Action loginDidSucceedEvent;
+	public static event Action<string> loginDidFailEvent;
+	public static event Action logoutDidSucceedEvent;
+	public static event Action<string> logoutDidFailEvent;
+	public static event Action<SocialUserData> requestUserDataSucceededEvent;
+	public static event Action<SocialUserFriend[]> requestUserFriendsSucceededEvent;
+	public static event Action<string> requestFailedEvent;
+
+	private static bool loggedIn;
+
+	/// <summary>Stand-in only: the account signed in on this device (a local player unless a test sets another).</summary>
+	public static SocialUserData account = NewLocalAccount();
+
+	/// <summary>Stand-in only: the account's friends (its circles).</summary>
+	public static List<SocialUserFriend> friends = new List<SocialUserFriend>();
+
+	/// <summary>Stand-in only: when true, Login answers with loginDidFailEvent.</summary>
+	public static bool failLogin;
+
+	/// <summary>Stand-in only: signs out and puts back the local account with no friends.</summary>
+	public static void Reset()
+	{
+		loggedIn = false;
+		failLogin = false;
+		account = NewLocalAccount();
+		friends = new List<SocialUserFriend>();
+	}
+
+	private static SocialUserData NewLocalAccount()
+	{
+		SocialUserData data = new SocialUserData();
+		data.Id = "local-user";
+		data.Name = "Player";
+		return data;
+	}
+
+	public static void Login()
+	{
+		if (failLogin)
+		{
+			loggedIn = false;
+			if (loginDidFailEvent != null) loginDidFailEvent("Sign-in failed");
+			return;
+		}
+		loggedIn = true;
+		if (loginDidSucceedEvent != null) loginDidSucceedEvent();
+	}
+
+	public static void Logout()
+	{
+		loggedIn = false;
+		if (logoutDidSucceedEvent != null) logoutDidSucceedEvent();
+	}
+
+	public static bool IsLoggedIn()
+	{
+		return loggedIn;
+	}
+
+	/// <summary>Answers a copy of the signed-in account's profile.</summary>
+	public static void RetrieveUserInfo()
+	{
+		if (!loggedIn)
+		{
+			if (requestFailedEvent != null) requestFailedEvent("Not signed in");
+			return;
+		}
+		SocialUserData data = new SocialUserData();
+		data.Id = account.Id;
+		data.Name = account.Name;
+		data.Username = account.Username;
+		data.Gender = account.Gender;
+		data.Birthday = account.Birthday;
+		data.Email = account.Email;
+		data.Location = account.Location;
+		data.LocationId = account.LocationId;
+		data.Picture = account.Picture;
+		if (requestUserDataSucceededEvent != null) requestUserDataSucceededEvent(data);
+	}
+
+	public static void RetrieveFriendsInfo()
+	{
+		if (!loggedIn)
+		{
+			if (requestFailedEvent != null) requestFailedEvent("Not signed in");
+			return;
+		}
+		if (requestUserFriendsSucceededEvent != null) requestUserFriendsSucceededEvent(friends.ToArray());
+	}
+}

@@ -1,0 +1,272 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Sign-in, friends and their pictures, the platform SDK start-ups and the local notifications.</summary>
+	public class SocialTests : GameTest
+	{
+		public SocialTests()
+		{
+			GooglePlusManager.Reset();
+		}
+
+		public override void Dispose()
+		{
+			GooglePlusManager.Reset();
+			base.Dispose();
+		}
+
+		private static void SignIn(Action<bool> callback)
+		{
+			Social.localUser.Authenticate(callback);
+		}
+
+		[Fact]
+		public void StartupSceneStartsThePlatformSdksAndTheGooglePlayUser()
+		{
+			Load("Startup");
+
+			GPSUser user = Assert.IsType<GPSUser>(Social.localUser);
+			Assert.False(user.authenticated);
+			Assert.Equal("YOUR_CLIENT_ID.apps.googleusercontent.com", PlayGameServices.clientId);
+			Assert.Equal("YOUR_UMENG_APP_KEY", Umeng.Analytics.appKey);
+			// Off the NaCl build the Chrome name reader removes itself.
+			PlayerLoop.Frame();
+			Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(ChromeUserName)));
+			Assert.Equal(string.Empty, ChromeUserName.GetUserName());
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void SigningInFetchesTheGooglePlusProfile()
+		{
+			GooglePlusManager.account.Id = "g-42";
+			GooglePlusManager.account.Name = "Ana";
+			GooglePlusManager.account.Email = "ana@example.org";
+			GooglePlusManager.account.Picture = "http://127.0.0.1/ana.png";
+			Load("Startup");
+
+			bool? result = null;
+			SignIn(ok => result = ok);
+
+			Assert.True(result);
+			GPSUser user = (GPSUser)Social.localUser;
+			Assert.True(user.authenticated);
+			Assert.Equal("g-42", user.id);
+			Assert.Equal("Ana", user.userName);
+			Assert.Equal("ana@example.org", user.UserData.Email);
+			Assert.Equal("http://127.0.0.1/ana.png", user.avatarUrl);
+		}
+
+		[Fact]
+		public void AFailedSignInLeavesThePlayerSignedOut()
+		{
+			GooglePlusManager.failLogin = true;
+			Load("Startup");
+
+			bool? result = null;
+			SignIn(ok => result = ok);
+
+			Assert.False(result);
+			Assert.False(Social.localUser.authenticated);
+			Assert.Null(((GPSUser)Social.localUser).UserData);
+		}
+
+		[Fact]
+		public void TheSignInDemoGreetsTheUserOrSaysItFailed()
+		{
+			Load("Startup");
+			Load("SocialDemo");
+
+			GameObject sign = GameObject.Find("UserLoginSign");
+			Assert.Equal("Welcome back:\nPlayer", sign.GetComponent<TextMesh>().text);
+			Assert.Equal("We meet again, Player", sign.GetComponent<GUIText>().text);
+
+			GooglePlusManager.Logout();
+			GooglePlusManager.failLogin = true;
+			Load("SocialDemo");
+
+			sign = GameObject.Find("UserLoginSign");
+			Assert.Equal("Authentication failed!", sign.GetComponent<TextMesh>().text);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void FriendsLoadOnceSignedInWithTheirPictureAt128()
+		{
+			GooglePlusManager.friends.Add(new SocialUserFriend { Id = "f1", Name = "Zoe", Picture = "http://127.0.0.1/zoe.png" });
+			GooglePlusManager.friends.Add(new SocialUserFriend { Id = "f2", Name = "Bob" });
+			GooglePlusManager.friends.Add(new SocialUserFriend { Id = "f3", Name = "Al", Picture = "http://127.0.0.1/al.png" });
+			Load("Startup");
+
+			// Not signed in yet: the first request fails and nothing is loaded.
+			SocialFriendsManager friends = MonoBehaviorSingletonCreate<SocialFriendsManager>.Instance;
+			Assert.False(friends.FriendsLoaded);
+			Assert.Null(friends.GetFriend("f1"));
+
+			int loadedEvents = 0;
+			friends.OnFacebookFriendsLoaded += () => loadedEvents++;
+			SignIn(null);
+			friends.RequestFriends();
+
+			Assert.True(friends.FriendsLoaded);
+			Assert.Equal(1, loadedEvents);
+			Assert.Equal("Zoe", friends.GetFriend("f1").Name);
+			Assert.Equal("http://127.0.0.1/zoe.png?sz=128", friends.GetFriend("f1").Picture128);
+			Assert.True(string.IsNullOrEmpty(friends.GetFriend("f2").Picture128));
+			Assert.Equal(new[] { "Zoe", "Bob", "Al" }, friends.GetFriends(false, false).Select(f => f.Name));
+			Assert.Equal(new[] { "Al", "Zoe" }, friends.GetFriends(true, true).Select(f => f.Name));
+		}
+
+		/// <summary>A picture host on 127.0.0.1: answers a PNG header of the size in the path (/w/h/...), or 404 for /missing/....</summary>
+		private sealed class PictureHost : IDisposable
+		{
+			private readonly HttpListener listener = new HttpListener();
+			public readonly string Url;
+			public int Hits;
+
+			public PictureHost()
+			{
+				for (int port = 18500; ; port++)
+				{
+					try
+					{
+						listener.Prefixes.Clear();
+						listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+						listener.Start();
+						Url = "http://127.0.0.1:" + port + "/";
+						break;
+					}
+					catch (HttpListenerException) { }
+				}
+				Task.Run(Serve);
+			}
+
+			private async Task Serve()
+			{
+				while (listener.IsListening)
+				{
+					HttpListenerContext ctx;
+					try { ctx = await listener.GetContextAsync(); } catch { return; }
+					Interlocked.Increment(ref Hits);
+					string[] parts = ctx.Request.Url.AbsolutePath.Trim('/').Split('/');
+					if (parts[0] == "missing")
+					{
+						ctx.Response.StatusCode = 404;
+						ctx.Response.Close();
+						continue;
+					}
+					byte[] png = new byte[24];
+					byte[] magic = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' };
+					magic.CopyTo(png, 0);
+					BitConverter.GetBytes(IPAddress.HostToNetworkOrder(int.Parse(parts[0]))).CopyTo(png, 16);
+					BitConverter.GetBytes(IPAddress.HostToNetworkOrder(int.Parse(parts[1]))).CopyTo(png, 20);
+					ctx.Response.ContentType = "image/png";
+					ctx.Response.OutputStream.Write(png, 0, png.Length);
+					ctx.Response.Close();
+				}
+			}
+
+			public void Dispose()
+			{
+				listener.Stop();
+			}
+		}
+
+		/// <summary>Runs frames until the condition holds (the downloads run in the background), at most a few seconds.</summary>
+		private static void FramesUntil(Func<bool> condition)
+		{
+			DateTime giveUp = DateTime.Now.AddSeconds(10);
+			while (!condition() && DateTime.Now < giveUp)
+			{
+				PlayerLoop.Frame();
+				Thread.Yield();
+			}
+		}
+
+		[Fact]
+		public void AFriendsPictureIsDownloadedIntoTheCache()
+		{
+			using (PictureHost host = new PictureHost())
+			{
+				GooglePlusManager.friends.Add(new SocialUserFriend { Id = "f1", Name = "Zoe", Picture = host.Url + "128/96/zoe.png" });
+				Load("Startup");
+				SignIn(null);
+				string url = MonoBehaviorSingletonCreate<SocialFriendsManager>.Instance.GetFriend("f1").Picture128;
+				SocialTextureLoader loader = new GameObject("Pictures").AddComponent<SocialTextureLoader>();
+				int finished = 0;
+				loader.OnRequestsFinishedEvent += () => finished++;
+
+				loader.AddRequest(url);
+				FramesUntil(() => SocialTextureCacheManager.ContainsTexture(url));
+
+				Assert.True(SocialTextureCacheManager.ContainsTexture(url));
+				Assert.Equal(128, SocialTextureCacheManager.GetTexture(url).width);
+				Assert.Equal(96, SocialTextureCacheManager.GetTexture(url).height);
+				Assert.Equal(1, finished);
+				// A cached picture is not asked for again.
+				loader.AddRequest(url);
+				PlayerLoop.Frames(10);
+				Assert.Equal(1, host.Hits);
+			}
+		}
+
+		[Fact]
+		public void AFailedPictureDownloadIsRetriedAndNotCached()
+		{
+			using (PictureHost host = new PictureHost())
+			{
+				string url = host.Url + "missing/zoe.png";
+				SocialTextureLoader loader = new GameObject("Pictures").AddComponent<SocialTextureLoader>();
+
+				loader.AddRequest(url);
+				FramesUntil(() => host.Hits >= 2);
+
+				Assert.True(host.Hits >= 2);
+				Assert.False(SocialTextureCacheManager.ContainsTexture(url));
+				Assert.Empty(PlayerLoop.Errors);
+			}
+		}
+
+		private static List<LocalNotification> Scheduled(string body)
+		{
+			return NotificationServices.scheduledLocalNotifications.Where(n => n.alertBody == body).ToList();
+		}
+
+		[Fact]
+		public void TheDailyRewardReminderIsScheduledOnceOnTheThirdDay()
+		{
+			const string text = "Your daily reward is almost expired! Come and get your free skullies!";
+			Load("Startup");
+			ConfigParams.Instance.ConsecutiveDays = 2;
+			DailyRewardNotification.VerifyDailyRewardNotification();
+			Assert.Empty(Scheduled(text));
+
+			ConfigParams.Instance.ConsecutiveDays = 3;
+			DailyRewardNotification.VerifyDailyRewardNotification();
+			DailyRewardNotification.VerifyDailyRewardNotification();
+
+			LocalNotification reminder = Assert.Single(Scheduled(text));
+			Assert.Equal(DateTime.Today.AddDays(1), reminder.fireDate.Date);
+		}
+
+		[Fact]
+		public void EngagementPhrasesAreScheduledFromTheThirdToTheSixthDayAndMovedOn()
+		{
+			EngagementPhrasesNotification.VerifyEngagementPhrasesNotification();
+			EngagementPhrasesNotification.VerifyEngagementPhrasesNotification();
+
+			LocalNotification[] scheduled = NotificationServices.scheduledLocalNotifications;
+			Assert.Equal(new[] { 3, 4, 5, 6 }, scheduled.Select(n => (int)Math.Round((n.fireDate - DateTime.Now).TotalDays)).OrderBy(d => d));
+			Assert.Equal(4, scheduled.Select(n => n.alertBody).Distinct().Count());
+		}
+	}
+}
