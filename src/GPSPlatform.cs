@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 using UnityEngine.SocialPlatforms;
+using UnityEngine.SocialPlatforms.Impl;
 
 /// <summary>
-/// The social platform of the Google Play build: its local user is a GPSUser. Scores and
-/// achievements stay on the device, as the engine's Local platform keeps them.
+/// The social platform of the Google Play build: its local user is a GPSUser.
 /// </summary>
 public class GPSPlatform : ISocialPlatform
 {
 	private GPSUser user = new GPSUser();
-	private Local device = new Local();
 
 	public ILocalUser localUser { get { return user; } }
 
@@ -40,14 +40,16 @@ public class GPSPlatform : ISocialPlatform
 		if (callback != null) callback(found.ToArray());
 	}
 
-	public void ReportProgress(string achievementID, double progress, Action<bool> callback) { device.ReportProgress(achievementID, progress, callback); }
-	public void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) { device.LoadAchievementDescriptions(callback); }
-	public void LoadAchievements(Action<IAchievement[]> callback) { device.LoadAchievements(callback); }
-	public IAchievement CreateAchievement() { return device.CreateAchievement(); }
-	public void ReportScore(long score, string board, Action<bool> callback) { device.ReportScore(score, board, callback); }
-	public void LoadScores(string leaderboardID, Action<IScore[]> callback) { device.LoadScores(leaderboardID, callback); }
-	public ILeaderboard CreateLeaderboard() { return device.CreateLeaderboard(); }
-	public void LoadScores(ILeaderboard board, Action<bool> callback) { device.LoadScores(board, callback); }
-	public void ShowAchievementsUI() { device.ShowAchievementsUI(); }
-	public void ShowLeaderboardUI() { device.ShowLeaderboardUI(); }
+	// The game keeps its leaderboards and achievements on its own server on this platform, so the
+	// platform's own ones answer that nothing was done.
+	public void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
+	public void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) { if (callback != null) callback(new IAchievementDescription[0]); }
+	public void LoadAchievements(Action<IAchievement[]> callback) { if (callback != null) callback(new IAchievement[0]); }
+	public IAchievement CreateAchievement() { return new Achievement(); }
+	public void ReportScore(long score, string board, Action<bool> callback) { if (callback != null) callback(false); }
+	public void LoadScores(string leaderboardID, Action<IScore[]> callback) { if (callback != null) callback(new IScore[0]); }
+	public ILeaderboard CreateLeaderboard() { return new Leaderboard(); }
+	public void LoadScores(ILeaderboard board, Action<bool> callback) { if (callback != null) callback(false); }
+	public void ShowAchievementsUI() { Debug.Log("GPSPlatform. No achievements screen"); }
+	public void ShowLeaderboardUI() { Debug.Log("GPSPlatform. No leaderboards screen"); }
 }
