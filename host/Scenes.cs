@@ -11,7 +11,11 @@ namespace Host
 		{
 			Application.RegisterScene("Startup", Startup);
 			Application.RegisterScene("SocialDemo", SocialDemo);
+			Application.RegisterScene("ServerTesters", ServerTesters);
 		}
+
+		/// <summary>The port of GarvaRoInfo's sandbox address (http://127.0.0.1:8888/garvarosff), where the host starts the server stand-in.</summary>
+		public const int ServerPort = 8888;
 
 		private static void Startup()
 		{
@@ -23,6 +27,15 @@ namespace Host
 			sdks.AddComponent<StartupAndroid>();
 			sdks.AddComponent<UmengEx>();
 			sdks.AddComponent<ChromeUserName>();
+
+			// The game server's settings (sandbox: the server stand-in) and the managers that talk to it.
+			GameObject garvaRo = new GameObject("GarvaRo");
+			garvaRo.AddComponent<GarvaRoInfo>().useSandboxEnv = true;
+			garvaRo.AddComponent<LeaderboardManager>();
+			garvaRo.AddComponent<LeaderboardTypeManager>();
+			garvaRo.AddComponent<PlayerInfoManager>();
+			garvaRo.AddComponent<ServerDate>();
+			garvaRo.AddComponent<ReceiptValidator>();
 		}
 
 		/// <summary>The sign-in demo (not loaded by the game): a picture that shows the user's image, and a sign that greets them.</summary>
@@ -35,6 +48,15 @@ namespace Host
 			sign.tag = "UserLogin";
 			sign.AddComponent<TextMesh>();
 			sign.AddComponent<GUIText>();
+		}
+
+		// Debug screens over the game server (after Startup, which holds the managers).
+		private static void ServerTesters()
+		{
+			GameObject testers = new GameObject("ServerTesters");
+			testers.AddComponent<ServerDateTester>();
+			testers.AddComponent<ReceiptValidatorTester>();
+			testers.AddComponent<LeaderboardTypeTester>();
 		}
 	}
 }
