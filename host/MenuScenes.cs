@@ -29,7 +29,7 @@ namespace Host
 		}
 
 		/// <summary>
-		/// The main menu: the "MainMenu" screen (Play, Settings, More games) and the "Settings" screen (gore, quality, about, back).
+		/// The main menu: the "MainMenu" screen (Play, Settings, More games) and the "Settings" screen (gore, Game Center, cloud once built, quality, about, back).
 		/// </summary>
 		public static void MainMenu()
 		{
@@ -51,6 +51,9 @@ namespace Host
 
 			GameObject settings = Screen(root, "Settings");
 			Checkbox(settings, "GoreCheckbox", "Gore", 300, 480).gameObject.AddComponent<GoreCheckbox>();
+			Checkbox(settings, "GameCenterCheckbox", "Game Center", 300, 560).gameObject.AddComponent<GameCenterCheckbox>();
+			if (typeof(GUI3DManager).Assembly.GetType("ICloudCheckbox") != null)
+				AddIfBuilt(Checkbox(settings, "ICloudCheckbox", "Cloud", 560, 560).gameObject, "ICloudCheckbox");
 			GameObject quality = Child(settings, "Quality", 0, 0);
 			quality.AddComponent<GUI3DOption>();
 			AddIfBuilt(quality, "SelectQualitySettings");

@@ -236,6 +236,92 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A friend widget as the versus screens hold it: a name text, a face with its no-picture texture, and its picture loader.</summary>
+		private static SocialFriendDataLoader FriendWidget(Texture2D nopic)
+		{
+			GameObject widget = new GameObject("FriendWidget");
+			widget.SetActive(false);
+			SocialFriendDataLoader loader = widget.AddComponent<SocialFriendDataLoader>();
+			loader.requestDispatcher = widget.AddComponent<SocialTextureLoader>();
+			GameObject name = new GameObject("Name");
+			name.transform.parent = widget.transform;
+			name.AddComponent<TextMesh>();
+			loader.username = name.AddComponent<GUI3DText>();
+			GameObject face = new GameObject("Face");
+			face.transform.parent = widget.transform;
+			face.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit")) { mainTexture = nopic };
+			loader.friendImage = face.AddComponent<GUI3DObject>();
+			widget.SetActive(true);
+			return loader;
+		}
+
+		[Fact]
+		public void TheFriendWidgetShowsTheFriendOnceTheFriendsArriveAndThePlayersOwnPicture()
+		{
+			using (PictureHost host = new PictureHost())
+			{
+				GooglePlusManager.friends.Add(new SocialUserFriend { Id = "f1", Name = "Christopher", Picture = host.Url + "64/48/chris.png" });
+				Load("Startup");
+				// Asked for before the sign-in, the friends are not there yet.
+				Assert.False(MonoBehaviorSingletonCreate<SocialFriendsManager>.Instance.FriendsLoaded);
+				SignIn(null);
+				Texture2D nopic = new Texture2D(2, 2);
+				SocialFriendDataLoader widget = FriendWidget(nopic);
+				PlayerLoop.Frame();
+				Material face = widget.friendImage.ImageMaterial;
+
+				widget.LoadFriend("f1");
+
+				Assert.Equal("Christophe...", widget.username.GetComponent<TextMesh>().text);
+				Assert.Same(nopic, face.mainTexture);
+				FramesUntil(() => face.mainTexture != nopic);
+				Assert.Equal(64, face.mainTexture.width);
+				Assert.Equal(48, face.mainTexture.height);
+
+				GamePlayer.PlayerName = "Ana";
+				GamePlayer.PlayerPicture = host.Url + "32/32/ana.png";
+				widget.LoadPlayer();
+
+				Assert.Equal("Ana", widget.username.GetComponent<TextMesh>().text);
+				FramesUntil(() => face.mainTexture.width == 32);
+				Assert.Equal(32, face.mainTexture.height);
+				Assert.Empty(PlayerLoop.Errors);
+			}
+		}
+
+		[Fact]
+		public void TheGameCenterCheckboxKeepsTheChoiceAndSignsIn()
+		{
+			Load("Startup");
+			PlayerLoop.Frames(40);
+			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoSettings", false);
+			PlayerLoop.Frames(40);
+			GUI3DCheckbox box = GameObject.Find("GameCenterCheckbox").GetComponent<GUI3DCheckbox>();
+			Vector3 place = box.RealPosition();
+			Action tap = () =>
+			{
+				Input.SetMouse(place, 0, true);
+				PlayerLoop.Frame();
+				Input.SetMouse(place, 0, false);
+				PlayerLoop.Frame();
+			};
+			Assert.True(box.Checked);
+
+			// Turned off, it is kept off and nothing signs in.
+			tap();
+			Assert.False(box.Checked);
+			Assert.False(ConfigParams.Instance.useGameCenter);
+			Assert.Equal(0, PlayerPrefs.GetInt("UseGameCenter", 1));
+			Assert.False(Social.localUser.authenticated);
+
+			tap();
+			Assert.True(box.Checked);
+			Assert.True(ConfigParams.Instance.useGameCenter);
+			Assert.Equal(1, PlayerPrefs.GetInt("UseGameCenter", 0));
+			Assert.True(Social.localUser.authenticated);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
 		private static List<LocalNotification> Scheduled(string body)
 		{
 			return NotificationServices.scheduledLocalNotifications.Where(n => n.alertBody == body).ToList();
