@@ -40,6 +40,7 @@ namespace Host
 			garvaRo.AddComponent<PlayerInfoManager>();
 			garvaRo.AddComponent<ServerDate>();
 			garvaRo.AddComponent<ReceiptValidator>();
+			garvaRo.AddComponent<StartupQuery>();
 		}
 
 		/// <summary>The sign-in demo (not loaded by the game): a picture that shows the user's image, and a sign that greets them.</summary>
