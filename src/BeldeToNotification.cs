@@ -41,7 +41,7 @@ public class BeldeToNotification
 			else
 			{
 				LocalNotification notification = new LocalNotification();
-				notification.fireDate = StartupInfoManager.StartupInfo.nextMobDate;
+				notification.fireDate = StartupInfoManager.StartupInfo.nextMobDate.ToLocalTime();
 				notification.alertBody = beldeToAlterBody;
 				NotificationServices.ScheduleLocalNotification(notification);
 			}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -342,6 +343,43 @@ namespace Game.Tests
 
 			LocalNotification reminder = Assert.Single(Scheduled(text));
 			Assert.Equal(DateTime.Today.AddDays(1), reminder.fireDate.Date);
+		}
+
+		[Fact]
+		public void TheNextChallengeAndTheChallengeRewardAreAnnouncedWhenTheyCome()
+		{
+			const string challenge = "There's a new Mob Challenge available!";
+			const string reward = "Come back and collect your Challenge Reward!";
+			StartupInfoManager.StartupInfo = new StartupInfo(new Hashtable { { "nextMobDate", DateUtil.ConvertToInt32(DateTime.UtcNow.AddHours(5)) } });
+			StartupInfoManager.StartupInfo.mobCurrent = new BeldeToData
+			{
+				StartDate = DateUtil.ConvertToInt32(DateTime.UtcNow.AddDays(-1)),
+				ChallengeDurationInDays = 3
+			};
+			try
+			{
+				BeldeToNotification.VerifiyBeldeToChallengeNotification();
+				BeldeToNotification.VerifiyBeldeToChallengeNotification();
+				BeldeToPrizeNotification.VerifiyBeldeToChallengePrizeNotification();
+
+				LocalNotification next = Assert.Single(Scheduled(challenge));
+				Assert.InRange((next.fireDate - DateTime.Now).TotalHours, 4.9, 5.1);
+				LocalNotification prize = Assert.Single(Scheduled(reward));
+				Assert.InRange((prize.fireDate - DateTime.Now).TotalDays, 1.9, 2.1);
+
+				// A challenge date already past is only warned about; an ended challenge has nothing to announce.
+				StartupInfoManager.StartupInfo.nextMobDate = DateTime.UtcNow.AddHours(-1);
+				StartupInfoManager.StartupInfo.mobCurrent.ChallengeDurationInDays = 0;
+				BeldeToNotification.VerifiyBeldeToChallengeNotification();
+				BeldeToPrizeNotification.VerifiyBeldeToChallengePrizeNotification();
+				Assert.Empty(Scheduled(challenge));
+				Assert.Empty(Scheduled(reward));
+				Assert.Contains(Debug.Lines, l => l.Contains("is minor than now"));
+			}
+			finally
+			{
+				StartupInfoManager.StartupInfo = null;
+			}
 		}
 
 		[Fact]
