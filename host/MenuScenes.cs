@@ -30,7 +30,7 @@ namespace Host
 		}
 
 		/// <summary>
-		/// The main menu: the "MainMenu" screen (Play, Settings, More games) and the "Settings" screen (gore, quality, about, effects volume, back).
+		/// The main menu: the "MainMenu" screen (Play, Settings, More games) and the "Settings" screen (gore, Game Center, cloud once built, quality, about, effects volume, back).
 		/// </summary>
 		public static void MainMenu()
 		{
@@ -52,6 +52,9 @@ namespace Host
 
 			GameObject settings = Screen(root, "Settings");
 			Checkbox(settings, "GoreCheckbox", "Gore", 300, 480).gameObject.AddComponent<GoreCheckbox>();
+			Checkbox(settings, "GameCenterCheckbox", "Game Center", 300, 560).gameObject.AddComponent<GameCenterCheckbox>();
+			if (typeof(GUI3DManager).Assembly.GetType("ICloudCheckbox") != null)
+				AddIfBuilt(Checkbox(settings, "ICloudCheckbox", "Cloud", 560, 560).gameObject, "ICloudCheckbox");
 			GameObject quality = Child(settings, "Quality", 0, 0);
 			quality.AddComponent<GUI3DOption>();
 			AddIfBuilt(quality, "SelectQualitySettings");
