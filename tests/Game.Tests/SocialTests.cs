@@ -250,8 +250,8 @@ namespace Game.Tests
 			loader.username = name.AddComponent<GUI3DText>();
 			GameObject face = new GameObject("Face");
 			face.transform.parent = widget.transform;
-			face.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit")) { mainTexture = nopic };
 			loader.friendImage = face.AddComponent<GUI3DObject>();
+			loader.friendImage.ImageMaterial = new Material(Shader.Find("Unlit")) { mainTexture = nopic };
 			widget.SetActive(true);
 			return loader;
 		}
