@@ -60,12 +60,12 @@ public class MissionIconFactory
 			//////////////// Rewards
 			missionIconSkins[ (int)MissionIconType.Life ] = "Icon_Life";
 			missionIconSkins[ (int)MissionIconType.Shield ] = "Icon_Shield";
-			missionIconSkins[ (int)MissionIconType.Lucky ] = "Icon_LuckyBreak";
+			missionIconSkins[ (int)MissionIconType.LuckyBreak ] = "Icon_LuckyBreak";
 			missionIconSkins[ (int)MissionIconType.Resurrect ] = "Icon_Resurrect";
-			missionIconSkins[ (int)MissionIconType.Spring ] = "Icon_SafetySpring";
+			missionIconSkins[ (int)MissionIconType.SafetySpring ] = "Icon_SafetySpring";
 			missionIconSkins[ (int)MissionIconType.Vault ] = "Icon_Vault";
 			missionIconSkins[ (int)MissionIconType.Warp ] = "Icon_Warp";
-			missionIconSkins[ (int)MissionIconType.Multiplier ] = "Icon_Skip";
+			missionIconSkins[ (int)MissionIconType.Skip ] = "Icon_Skip";
 			missionIconSkins[ (int)MissionIconType.Highscore ] = "Icon_Highscore";
 
 			// These slots are filled by raw index, not by enum member, so they must stay clear of
