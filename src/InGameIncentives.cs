@@ -21,8 +21,35 @@ public class InGameIncentives : MonoBehaviour
     {
         MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.OnChangeState += OnChangeState;
         IncentivesManager.AddIncentive(new Incentive("SpecialGiftIncentive", null, PRIORITY_UNIQUE, 0, 0, 0, "SpecialGift2Popup", GUI3DLocalization.Instance.GetText("Popups", "SpecialGift2Title"), GUI3DLocalization.Instance.GetText("Popups", "SpecialGift2Description"), 0, true, new SpecialGiftBagEvaluator(), null, null, null, false));
+        AddIncentive("SpecialGift2InGameIncentive", PRIORITY_UNIQUE, new SpecialGiftBag2Evaluator(), null, null, "SpecialGift2Popup");
+        AddIncentive("SpecialGift3InGameIncentive", PRIORITY_UNIQUE, new SpecialGiftBag3Evaluator(), null, null, "SpecialGift3Popup");
+        AddIncentive("TagMissionIncentive", PRIORITY_MISSION, new TagMissionEvaluator(), null, null, "TaggedMission");
+        AddIncentive("ShieldMissionIncentive", PRIORITY_MISSION, new ShopItemAmountMissionEvaluator(200, 0, 0, new MissionType[] { MissionType.UseShield }), "GoShop", OnShopTransitionEndSwitchToShield);
+        AddIncentive("SnowballMissionIncentive", PRIORITY_MISSION, new ShopItemUpgradeLevelMissionEvaluator(103, 0, 2, null, VehicleType.Snowball), "GoShop", OnShopTransitionEndSwitchToSnowball);
+        AddIncentive("SnowmobileMissionIncentive", PRIORITY_MISSION, new ShopItemUpgradeLevelMissionEvaluator(104, 0, 2, null, VehicleType.Snowmobile), "GoShop", OnShopTransitionEndSwitchToSnowmobile);
+        AddIncentive("JetpackMissionIncentive", PRIORITY_MISSION, new ShopItemUpgradeLevelMissionEvaluator(101, 0, 2, null, VehicleType.Jetpack), "GoShop", OnShopTransitionEndSwitchToJetpack);
+        AddIncentive("SprintIncentive", PRIORITY_INTERSTICIAL, new SprintIncentiveEvaluator(), null, null);
+        AddIncentive("LeaveGrimmyBehindIncentive", PRIORITY_INTERSTICIAL, new LeaveGrimmyBehindEvaluator(), null, null);
+        AddIncentive("ChangeDifficultyIncentive", PRIORITY_INTERSTICIAL, new ChangeDifficultyEvaluator(), null, null, "SelectDifficulty");
+        AddIncentive("EarlyStartIncentive", PRIORITY_INTERSTICIAL, new ShopItemAmountEvaluator(201, 0, 0), "GoShop", OnShopTransitionEndSwitchToEarlyStart);
+        AddIncentive("MagnetIncentive", PRIORITY_INTERSTICIAL, new ShopItemUpgradeLevelEvaluator(106, 0, 2, true), "GoShop", OnShopTransitionEndSwitchToMagnet);
+        AddIncentive("LuckyBreakIncentive", PRIORITY_INTERSTICIAL, new ShopItemUpgradeLevelEvaluator(108, 0, 2, true), "GoShop", OnShopTransitionEndSwitchToLuckyBreak);
+        AddIncentive("WarpIncentive", PRIORITY_INTERSTICIAL, new ShopItemUpgradeLevelEvaluator(105, 0, 2, true), "GoShop", OnShopTransitionEndSwitchToWarp);
+        AddIncentive("SkullyMultiplierIncentive", PRIORITY_INTERSTICIAL, new ShopItemUpgradeLevelEvaluator(110, 0, 2, true), "GoShop", OnShopTransitionEndSwitchToSkullyMultiplier);
+        AddIncentive("LotsOfSkulliesIncentive", PRIORITY_INTERSTICIAL, new LotsOfSkulliesEvaluator(800, false), "GoShop", OnShopTransitionEndSwitchToTabWithSomethingToBuyInSkullies);
+        AddIncentive("LotsOfBucksIncentive", PRIORITY_INTERSTICIAL, new LotsOfSkulliesEvaluator(20, true), "GoShop", OnShopTransitionEndSwitchToTabWithSomethingToBuyInBucks);
+        AddIncentive("DarkTunnelsIncentive", PRIORITY_LOCATION, new DarkTunnelsEvaluator(5001), "GoShop", OnShopTransitionEndSwitchToDarkTunnels);
         playsCount = ConfigParams.Instance.PlaysCount;
     }
+    /// <summary>
+    /// An incentive picked by its evaluator, its texts "&lt;name&gt;Title" and "&lt;name&gt;Description" in
+    /// "Popups"; Yes runs the transition, then the callback (a shop tab).
+    /// </summary>
+    private void AddIncentive(string name, int priority, PriorityEvaluator evaluator, string transition, GUI3DTransitionManager.OnTransitionExecEnd callback, string popup = "Info")
+    {
+        IncentivesManager.AddIncentive(new Incentive(name, null, priority, 1, 1, 1, popup, GUI3DLocalization.Instance.GetText("Popups", name + "Title"), GUI3DLocalization.Instance.GetText("Popups", name + "Description"), 1, false, evaluator, null, transition, callback));
+    }
+
     private void OnChangeState(string state)
     {
         if (state == IncentivesState)

@@ -212,7 +212,7 @@ public class IncentivesManager : MonoBehaviour
 
 	public void SetEnable(bool enable)
 	{
-		this.isEnabled = false;
+		this.isEnabled = enable;
 	}
 
 	/// <summary>

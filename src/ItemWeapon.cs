@@ -53,6 +53,7 @@ public class ItemWeapon : ItemActivable {
 	////////////////////////////////////////////////////////////////////
 	protected override void OnItemActivated() {
 		shootIndex		= 0;
+		MissionEventFactory.DispatchMissionEvent("traptriggered", 1);
 		// The first shot fires one full interval after activation, not immediately.
 		nextShootTime	= timeBetweenShots;
 	}

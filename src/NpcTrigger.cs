@@ -13,6 +13,7 @@ public class NpcTrigger : MonoBehaviour
         if (player)
         { 
             avatar.Kill(0);
+            GameEventDispatcher.Dispatch(this, new NpcKilledEvent(((NpcAvatar)avatar).npcType, NpcKilledEvent.KillType.Hit));
         }
     }
 }

@@ -54,6 +54,7 @@ public class ShieldBtn : MonoBehaviour
                 if(CharHelper.GetAvatar().inventory.GetShields() > 0)
                 {
                     CharHelper.GetAvatar().inventory.ConsumeShield();
+                    MissionEventFactory.DispatchMissionEvent("shieldused", 1);
                     Umeng.GA.Use("item-1",1,10);
                     // Resetting the flag makes a second press before the next death a no-op.
                     CharHelper.GetAvatar().flags.usedShieldsSinceLastDead = 0; 
