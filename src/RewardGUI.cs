@@ -240,7 +240,7 @@ public class RewardGUI : MonoBehaviour
 			this.RewardDescription.Text = $"{rewardItemCount} 圣光盾!";
 			break;
 		case RewardsManager.RewardType.EarlyStart:
-			if (this.ShieldMesh != null)
+			if (this.EarlyStartMesh != null)
 			{
 				this.EarlyStartMesh.SetActive(true);
 			}

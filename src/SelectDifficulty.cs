@@ -79,9 +79,7 @@ public class SelectDifficulty : MonoBehaviour
         this.button.ReleaseEvent -= new GUI3DInteractiveObject.OnReleaseEvent(this.OnRelease);
         if (MonoBehaviorSingletonGUI3D<GUI3DPadController>.Instance && MonoBehaviorSingletonGUI3D<GUI3DPadController>.Instance.HasMovedStick())
         {
-            // The removal uses OnPadRefreshedEvent, while OnEnable added the handler to
-            // OnPadRefreshedPopupEvent.
-            MonoBehaviorSingletonGUI3D<GUI3DPadController>.Instance.OnPadRefreshedEvent -= new GUI3DPadController.OnPadRefreshed(this.ForceSelect);
+            MonoBehaviorSingletonGUI3D<GUI3DPadController>.Instance.OnPadRefreshedPopupEvent -= new GUI3DPadController.OnPadRefreshed(this.ForceSelect);
         }
     }
 
