@@ -182,7 +182,8 @@ namespace Game.Tests
 		{
 			Load("MainMenu");
 			int level = 0;
-			GameEventDispatcher.AddListener(LevelUpEvent.EVENT_ID, (sender, e) => level = ((LevelUpEvent)e).Level);
+			OnGameEvent onLevelUp = (sender, e) => level = ((LevelUpEvent)e).Level;
+			GameEventDispatcher.AddListener(LevelUpEvent.EVENT_ID, onLevelUp);
 			int cash = Data.PlayerSoftCash;
 			Assert.Equal(DifficultyType.Easy, MonoBehaviorSingleton<LevelUpManager>.Instance.UnlockedLevel);
 
@@ -192,6 +193,7 @@ namespace Game.Tests
 			}
 
 			Assert.Equal(2, MonoBehaviorSingleton<LevelUpManager>.Instance.CurrentLevel);
+			GameEventDispatcher.RemoveListener(LevelUpEvent.EVENT_ID, onLevelUp);
 			Assert.Equal(2, level);
 			Assert.Equal(DifficultyType.Normal, MonoBehaviorSingleton<LevelUpManager>.Instance.UnlockedLevel);
 			Assert.True(Data.PlayerSoftCash >= cash + 500);
