@@ -21,6 +21,7 @@ public class ActJumping : AvatarAction
 	{
 		flags.lastJumpStartButtonPressedTime = input.LastJumpPressedTime;
 		physics.Jump(GetJumpSpeed());
+		MissionEventFactory.DispatchMissionEvent(code == ActionCode.DOUBLE_JUMPING || code == ActionCode.SNOWMOBILE_DOUBLE_JUMPING ? "actiondoublejump" : "actionjump", 1);
 	}
 
 	public override void OnUpdate(float dt)

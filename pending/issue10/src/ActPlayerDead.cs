@@ -67,6 +67,7 @@ public class ActPlayerDead : AvatarAction
 
 	private void CountDeath()
 	{
+		GameEventDispatcher.Dispatch(avatar, new PlayerDeadEvent());
 		if (avatar.inventory.LoseLife())
 		{
 			if (MonoBehaviorSingletonGUI3D<LifeLostManager>.Instance != null)

@@ -18,6 +18,7 @@ public class ActSafetySpring : AvatarAction
 		if (from == ActionCode.DEAD_BY_FALL)
 		{
 			avatar.inventory.ConsumeSafetySpring();
+			MissionEventFactory.DispatchMissionEvent("safetyspringused", 1);
 		}
 		flags.dead = false;
 		flags.deathType = AvatarDeathType.None;

@@ -13,6 +13,7 @@ public class ActSlaloming : AvatarAction
 	public override void OnEnter(ActionCode from)
 	{
 		flags.brakingDirection = Mathf.Sign(input.HorizontalRotation);
+		MissionEventFactory.DispatchMissionEvent("actionslalom", 1);
 	}
 
 	public override void OnUpdate(float dt)

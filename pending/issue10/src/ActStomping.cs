@@ -10,6 +10,7 @@ public class ActStomping : AvatarAction
 	public override void OnEnter(ActionCode from)
 	{
 		physics.Jump(-attributes.StompSpeed);
+		MissionEventFactory.DispatchMissionEvent("actionstomp", 1);
 	}
 
 	public override void OnUpdate(float dt)

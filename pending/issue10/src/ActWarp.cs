@@ -13,6 +13,7 @@ public class ActWarp : AvatarAction
 		flags.warpHit = false;
 		flags.exitWarp = false;
 		flags.warpTime = 0f;
+		MissionEventFactory.DispatchMissionEvent("warpused", 1);
 	}
 
 	public override void OnUpdate(float dt)

@@ -43,6 +43,7 @@ public class AvatarAdrenaline
 			if (level < GetMaxLevel())
 			{
 				level++;
+				MissionEventFactory.DispatchMissionEvent("reachedadrenalinemultiplier", level);
 			}
 		}
 		ResetCooldown();

@@ -83,6 +83,7 @@ public class PlayerAvatar : Avatar
 		{
 			adrenaline.Update(Time.deltaTime);
 			score.AddDistance(flags.travelledDistance - scoredDistance);
+			MissionEventFactory.DispatchRunProgress(flags, ActiveVehicleType);
 		}
 		scoredDistance = flags.travelledDistance;
 	}
@@ -105,7 +106,9 @@ public class PlayerAvatar : Avatar
 		Vehicle vehicle = MonoBehaviorSingleton<VehicleFactory>.Instance.CreateVehicle(vehicleType, characterCustomization);
 		if (vehicle != null)
 		{
+			VehicleType previous = ActiveVehicleType;
 			AddVehicle(vehicle);
+			GameEventDispatcher.Dispatch(this, new VehicleEquippedEvent(vehicleType, previous));
 		}
 	}
 }

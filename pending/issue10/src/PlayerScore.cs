@@ -34,6 +34,7 @@ public class PlayerScore
 		flags.scoreDistance += distance * avatar.adrenaline.GetLevel();
 		int whole = (int)flags.scoreDistance;
 		flags.score += whole;
+		if (whole > 0) GameEventDispatcher.Dispatch(avatar, new MissionPointsEvent(whole));
 		flags.scoreDistance -= whole;
 	}
 
