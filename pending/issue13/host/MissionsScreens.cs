@@ -3,182 +3,142 @@ using UnityEngine;
 namespace Host
 {
 	/// <summary>
-	/// The screens and popups of issue 13 that the MainMenu and InGame builders put under their GUI3DManager ("gui") and
-	/// GUI3DPopupManager ("popups"), with the scripts the code finds on them, and the states and transitions between them.
-	/// Popups start hidden (inactive); screens are shown by their state.
+	/// The screens and popups of issue 13, put under a GUI root of MenuScenes (its screens, its "Popups" and its transition
+	/// manager) with the scripts the code finds on them, and the states and transitions between them.
 	/// </summary>
 	public static class MissionsScreens
 	{
 		/// <summary>
-		/// Main menu: the missions screen (state "Missions", from the menu by "GoMissions", back by "Back"), the incentives
-		/// step ("Incentives", the state MainMenuIncentives waits for), and the popups the missions and incentives open.
+		/// Main menu: the missions screen (state "Missions", from the menu by "GoMissions", back by "Back"), the incentives step
+		/// (state "Incentives", where the menu starts: MainMenuIncentives shows the incentive, then "GoMainMenu"), and the
+		/// popups the missions and the incentives open.
 		/// </summary>
-		public static void AddMainMenu(GameObject gui, GameObject popups, GUI3DTransitionManager transitions)
+		public static void AddMainMenu(GameObject root, GameObject popups)
 		{
-			GameObject missions = Screen(gui, "Missions");
+			GUI3DTransitionManager flow = MenuScenes.Transitions(root);
+			flow.States.Add(MenuScenes.State("Incentives"));
+			flow.States.Add(MenuScenes.State("Missions", "Missions"));
+			flow.Transitions.Add(MenuScenes.Move("", "GoMissions", "Missions"));
+			flow.Transitions.Add(MenuScenes.Move("Missions", "Back", Loader.GetMainMenuLevelName()));
+
+			GameObject missions = MenuScenes.Screen(root, "Missions");
 			for (int i = 0; i < 3; i++)
 			{
-				GameObject slot = MissionView<MissionActiveGUI>(missions, "Mission" + i);
+				GameObject slot = MissionView<MissionActiveGUI>(missions, "Mission" + i, 500 - i * 110);
 				slot.GetComponent<MissionActiveGUI>().activeMissionIndex = i;
-				Button(slot, "SkipButton");
+				MenuScenes.Button(slot, "SkipButton" + i, "Skip", 820, 500 - i * 110, "");
 				slot.AddComponent<SkipMissionButton>();
 			}
-			GameObject tag = Button(missions, "TagButton");
-			tag.AddComponent<TagOnButton>();
-			gui.AddComponent<MainMenuIncentives>();
+			MenuScenes.Button(missions, "TagButton", "Tagged mission", 300, 150, "").gameObject.AddComponent<TagOnButton>();
+			MenuScenes.Button(missions, "BackButton", "Back", 660, 150, "Back");
+			root.AddComponent<MainMenuIncentives>();
 
 			AddPopups(popups);
-			GameObject daily = Popup(popups, "DailyReward");
-			DailyRewardPopup dailyPopup = daily.AddComponent<DailyRewardPopup>();
+			GUI3DPopup daily = YesNo(popups, "DailyReward");
+			DailyRewardPopup dailyPopup = daily.gameObject.AddComponent<DailyRewardPopup>();
 			dailyPopup.Days = new GUI3DFrame[4];
 			for (int i = 0; i < 4; i++)
 			{
-				dailyPopup.Days[i] = Child(daily, "Day" + (i + 1)).AddComponent<GUI3DFrame>();
+				dailyPopup.Days[i] = MenuScenes.Child(daily.gameObject, "Day" + (i + 1), 300 + i * 120, 400).AddComponent<GUI3DFrame>();
 			}
-			dailyPopup.SkulliesEarned = Text(daily, "SkulliesEarned");
+			dailyPopup.SkulliesEarned = MenuScenes.Text(daily.gameObject, "SkulliesEarned", "", 480, 300);
 			dailyPopup.FrameOnSkinGroup = "DailyReward";
 			dailyPopup.FrameOnSkinName = "DayOn";
 			dailyPopup.FrameOffSkinGroup = "DailyReward";
 			dailyPopup.FrameOffSkinName = "DayOff";
-			Popup(popups, "EnableCloud").AddComponent<EnableCloudPopup>();
-			Popup(popups, "VersusSinglePlayerAvailable").AddComponent<VersusSinglePlayerAvailablePopup>();
-
-			State(transitions, "Incentives");
-			State(transitions, "Missions", "Missions");
-			Transition(transitions, "", "GoMissions", "Missions");
+			YesNo(popups, "EnableCloud").gameObject.AddComponent<EnableCloudPopup>();
+			YesNo(popups, "VersusSinglePlayerAvailable").gameObject.AddComponent<VersusSinglePlayerAvailablePopup>();
 		}
 
 		/// <summary>
-		/// In game: the result screen (ResultScreen and its counters), the mission-complete screen, and the incentives step
-		/// after them ("Result" -GoMissionComplete-> "MissionComplete" -GoNext-> "Incentives"; "Result" -GoNext->
-		/// "Incentives"), and the popups the incentives open.
+		/// In game: the result screen (ResultScreen and its counters), the mission-complete screen and the incentives step
+		/// after them ("Result" -GoMissionComplete-> "MissionComplete" -GoNext-> "Incentives", "Result" -GoNext->
+		/// "Incentives"; InGameIncentives waits for "Incentives"), and the popups the incentives open.
 		/// </summary>
-		public static void AddInGame(GameObject gui, GameObject popups, GUI3DTransitionManager transitions)
+		public static void AddInGame(GameObject root, GameObject popups)
 		{
-			GameObject result = Screen(gui, "Result");
-			result.AddComponent<ResultScreen>();
-			Counter<MetersCounter>(result, "Meters").AddPoints = Text(result, "MetersBonus");
-			Counter<SkulliesCounter>(result, "Skullies").AddValue = Text(result, "SkulliesBonus");
-			Counter<BucksCounter>(result, "Bucks");
-			Counter<TotalSkulliesCounter>(result, "TotalSkullies");
-			Counter<TotalBucksCounter>(result, "TotalBucks");
+			GUI3DTransitionManager flow = MenuScenes.Transitions(root);
+			flow.States.Add(MenuScenes.State("Result", "Result"));
+			flow.States.Add(MenuScenes.State("MissionComplete", "MissionComplete"));
+			flow.States.Add(MenuScenes.State("Incentives"));
+			flow.Transitions.Add(MenuScenes.Move("", "GoResult", "Result"));
+			flow.Transitions.Add(MenuScenes.Move("Result", "GoMissionComplete", "MissionComplete"));
+			flow.Transitions.Add(MenuScenes.Move("Result", "GoNext", "Incentives"));
+			flow.Transitions.Add(MenuScenes.Move("MissionComplete", "GoNext", "Incentives"));
 
-			GameObject complete = Screen(gui, "MissionComplete");
+			GameObject result = MenuScenes.Screen(root, "Result");
+			result.AddComponent<ResultScreen>();
+			Counter<MetersCounter>(result, "Meters", 500).AddPoints = MenuScenes.Text(result, "MetersBonus", "", 700, 500);
+			Counter<SkulliesCounter>(result, "Skullies", 420).AddValue = MenuScenes.Text(result, "SkulliesBonus", "", 700, 420);
+			Counter<BucksCounter>(result, "Bucks", 340);
+			Counter<TotalSkulliesCounter>(result, "TotalSkullies", 260);
+			Counter<TotalBucksCounter>(result, "TotalBucks", 180);
+
+			GameObject complete = MenuScenes.Screen(root, "MissionComplete");
 			for (int i = 0; i < 3; i++)
 			{
-				MissionView<MissionActiveGUI>(complete, "Mission" + i).GetComponent<MissionActiveGUI>().activeMissionIndex = i;
+				MissionView<MissionActiveGUI>(complete, "Mission" + i, 500 - i * 110).GetComponent<MissionActiveGUI>().activeMissionIndex = i;
 			}
-			gui.AddComponent<InGameIncentives>().IncentivesState = "Incentives";
+			root.AddComponent<InGameIncentives>().IncentivesState = "Incentives";
 
 			AddPopups(popups);
-
-			State(transitions, "Result", "Result");
-			State(transitions, "MissionComplete", "MissionComplete");
-			State(transitions, "Incentives");
-			Transition(transitions, "", "GoResult", "Result");
-			Transition(transitions, "Result", "GoMissionComplete", "MissionComplete");
-			Transition(transitions, "Result", "GoNext", "Incentives");
-			Transition(transitions, "MissionComplete", "GoNext", "Incentives");
 		}
 
 		/// <summary>
-		/// The popups both scenes open: skip a mission, a tagged mission, an incentive ("Info"), the difficulty choice.
+		/// The popups both scenes open: skip a mission, a tagged mission, an incentive ("Info"), the difficulty choice, and the
+		/// gift bags the incentives offer (the shop's popup scripts, issue 9, go on those).
 		/// </summary>
 		private static void AddPopups(GameObject popups)
 		{
-			Popup(popups, "SkipMission").AddComponent<SkipMissionPopup>().Price = 5;
-			Popup(popups, "TaggedMission").AddComponent<MissionTagPopup>();
-			Popup(popups, "Info").AddComponent<InfoPopup>();
-			GameObject select = Popup(popups, "SelectDifficulty");
-			select.AddComponent<GUI3DTransition>();
-			SelectDifficultyPopup selectPopup = select.AddComponent<SelectDifficultyPopup>();
-			selectPopup.LevelUnlockText = Text(select, "LevelUnlock");
-			selectPopup.LevelNum = Text(select, "LevelNum");
-			selectPopup.LevelStar = Child(select, "LevelStar").AddComponent<GUI3DObject>();
+			YesNo(popups, "SpecialGift2Popup");
+			YesNo(popups, "SpecialGift3Popup");
+			GUI3DPopup skip = YesNo(popups, "SkipMission");
+			skip.Title.Text = "Skip mission";
+			skip.TextField.Text = "Skip this mission for 5 bucks?";
+			skip.gameObject.AddComponent<SkipMissionPopup>().Price = 5;
+			YesNo(popups, "TaggedMission").gameObject.AddComponent<MissionTagPopup>();
+			GUI3DPopup info = YesNo(popups, "Info");
+			info.Icon = MenuScenes.Child(info.gameObject, "Icon", 480, 400).AddComponent<GUI3DObject>();
+			info.gameObject.AddComponent<InfoPopup>();
+
+			GUI3DPopup select = MenuScenes.Popup(popups, "SelectDifficulty");
+			select.CloseButton = MenuScenes.Button(select.gameObject, "CloseButton", "X", 720, 450, "");
+			SelectDifficultyPopup selectPopup = select.gameObject.AddComponent<SelectDifficultyPopup>();
+			selectPopup.LevelUnlockText = MenuScenes.Text(select.gameObject, "LevelUnlock", "", 440, 260);
+			selectPopup.LevelNum = MenuScenes.Text(select.gameObject, "LevelNum", "", 620, 260);
+			selectPopup.LevelStar = MenuScenes.Child(select.gameObject, "LevelStar", 680, 260).AddComponent<GUI3DObject>();
+			int x = 300;
 			foreach (DifficultyType difficulty in new DifficultyType[] { DifficultyType.Easy, DifficultyType.Normal, DifficultyType.Hard, DifficultyType.Nightmare })
 			{
-				GameObject button = Button(select, difficulty.ToString());
-				button.AddComponent<SelectDifficulty>().Difficulty = difficulty;
+				MenuScenes.Button(select.gameObject, difficulty.ToString(), difficulty.ToString(), x, 360, "").gameObject.AddComponent<SelectDifficulty>().Difficulty = difficulty;
+				x += 120;
 			}
 		}
 
-		private static GameObject Child(GameObject parent, string name)
+		private static GUI3DPopup YesNo(GameObject popups, string name)
 		{
-			GameObject go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			return go;
+			GUI3DPopup popup = MenuScenes.Popup(popups, name);
+			popup.OkButton = MenuScenes.Button(popup.gameObject, "YesButton", "Yes", 380, 200, "");
+			popup.CancelButton = MenuScenes.Button(popup.gameObject, "NoButton", "No", 580, 200, "");
+			return popup;
 		}
 
-		private static GameObject Screen(GameObject gui, string name)
+		private static GameObject MissionView<T>(GameObject parent, string name, float y) where T : MissionGUI
 		{
-			GameObject screen = Child(gui, name);
-			screen.AddComponent<GUI3D>();
-			screen.SetActive(false);
-			return screen;
-		}
-
-		private static GameObject Popup(GameObject popups, string name)
-		{
-			GameObject go = Child(popups, name);
-			GUI3DPopup popup = go.AddComponent<GUI3DPopup>();
-			popup.Title = Text(go, "Title");
-			popup.TextField = Text(go, "Text");
-			popup.Icon = Child(go, "Icon").AddComponent<GUI3DObject>();
-			popup.OkButton = Button(go, "Ok").GetComponent<GUI3DButton>();
-			popup.CancelButton = Button(go, "Cancel").GetComponent<GUI3DButton>();
-			go.SetActive(false);
-			return go;
-		}
-
-		private static GameObject Button(GameObject parent, string name)
-		{
-			GameObject go = Child(parent, name);
-			go.AddComponent<GUI3DButton>();
-			return go;
-		}
-
-		private static GUI3DText Text(GameObject parent, string name)
-		{
-			GameObject go = Child(parent, name);
-			go.AddComponent<TextMesh>();
-			return go.AddComponent<GUI3DText>();
-		}
-
-		private static GameObject MissionView<T>(GameObject parent, string name) where T : MissionGUI
-		{
-			GameObject go = Child(parent, name);
+			GameObject go = MenuScenes.Child(parent, name, 480, y);
 			T view = go.AddComponent<T>();
-			view.NameText = Text(go, "Name");
-			view.ProgressText = Text(go, "Progress");
-			view.Icon = Child(go, "Icon").AddComponent<GUI3DObject>();
-			view.CompletedMark = Child(go, "Completed").AddComponent<GUI3DObject>();
+			view.Icon = MenuScenes.Child(go, "Icon", 120, y).AddComponent<GUI3DObject>();
+			view.NameText = MenuScenes.Text(go, "Name", "", 380, y);
+			view.ProgressText = MenuScenes.Text(go, "Progress", "", 640, y);
+			view.CompletedMark = MenuScenes.Child(go, "Completed", 720, y).AddComponent<GUI3DObject>();
 			return go;
 		}
 
-		private static T Counter<T>(GameObject screen, string name) where T : MonoBehaviour
+		private static T Counter<T>(GameObject screen, string name, float y) where T : MonoBehaviour
 		{
-			GameObject go = Child(screen, name);
-			go.AddComponent<TextMesh>();
-			go.AddComponent<GUI3DText>();
-			go.AddComponent<ValueCounterGUI>();
-			return go.AddComponent<T>();
-		}
-
-		private static void State(GUI3DTransitionManager transitions, string name, params string[] guis)
-		{
-			GUI3DTransitionManager.State state = new GUI3DTransitionManager.State();
-			state.Name = name;
-			state.GUIs = guis;
-			transitions.States.Add(state);
-		}
-
-		private static void Transition(GUI3DTransitionManager transitions, string from, string name, string to)
-		{
-			GUI3DTransitionManager.Transition t = new GUI3DTransitionManager.Transition();
-			t.From = from;
-			t.Name = name;
-			t.To = to;
-			transitions.Transitions.Add(t);
+			GUI3DText text = MenuScenes.Text(screen, name, "", 480, y);
+			text.gameObject.AddComponent<ValueCounterGUI>();
+			return text.gameObject.AddComponent<T>();
 		}
 	}
 }
