@@ -10,6 +10,8 @@ namespace Host
 		public static void RegisterAll()
 		{
 			Application.RegisterScene("Startup", Startup);
+			Application.RegisterScene("BeldeToTestSelector", BeldeToTestSelector);
+			Application.RegisterScene("BeldeToAdmin", BeldeToAdmin);
 			Application.RegisterScene("SocialDemo", SocialDemo);
 			Application.RegisterScene("MainMenu", MainMenu);
 			Application.RegisterScene("MoreGames", MenuScenes.MoreGames);
@@ -40,6 +42,7 @@ namespace Host
 			garvaRo.AddComponent<PlayerInfoManager>();
 			garvaRo.AddComponent<ServerDate>();
 			garvaRo.AddComponent<ReceiptValidator>();
+			garvaRo.AddComponent<BeldeToManager>();
 			garvaRo.AddComponent<StartupQuery>();
 		}
 
@@ -101,6 +104,25 @@ namespace Host
 					Resources.Register(sp.name, new AudioClip { name = sp.name, length = sp.duration > 0f ? sp.duration : 1f });
 			}
 			Object.DestroyImmediate(lists);
+		}
+
+		// Mob challenge test selector (after Startup, which holds the challenge service): picking a challenge plays it from Startup on.
+		private static void BeldeToTestSelector()
+		{
+			GameObject testMobs = new GameObject("TestMobs");
+			TestMobsBehaviour testMobsBehaviour = testMobs.AddComponent<TestMobsBehaviour>();
+			GameObject selectorObject = new GameObject("BeldeToChallengeTestSelector");
+			BeldeToChallengeTestSelectorForm selector = selectorObject.AddComponent<BeldeToChallengeTestSelectorForm>();
+			selector.gs = new GUISkin();
+			selector.testMobsBehavior = testMobsBehaviour;
+			selector.gameObjectsToDestroyAfterSelection = new GameObject[] { selectorObject };
+		}
+
+		// Mob challenge admin console (after Startup, which holds the challenge service), with the GUI's skins for the icon picker.
+		private static void BeldeToAdmin()
+		{
+			new GameObject("GUI3DResources").AddComponent<GUI3DGlobalParameters>();
+			new GameObject("BeldeToMainForm").AddComponent<BeldeToMainForm>().gs = new GUISkin();
 		}
 	}
 }
