@@ -182,6 +182,12 @@ namespace Game.Tests
 			Assert.Contains(Debug.Lines, l => l.StartsWith("onGetChallengeStatusRes. res: True"));
 			Assert.Contains("onUpdateChallengeId. res: True deviceWonChallengeFirstTime: True", Debug.Lines);
 			Assert.Contains("onClaimPrizeRes. res: True challengeIsValid: True challengeIsFinished: False canClaimPrize: False", Debug.Lines);
+
+			// A claim that fails (the server is down) is logged as failed, not thrown.
+			server.Stop();
+			Press("Claim Prize");
+			WaitServer();
+			Assert.Contains("onClaimPrizeRes. res: False challengeIsValid: False challengeIsFinished: False canClaimPrize: False", Debug.Lines);
 			Assert.Empty(PlayerLoop.Errors);
 		}
 	}
