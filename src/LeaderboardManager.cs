@@ -439,7 +439,7 @@ public class LeaderboardManager : MonoBehaviour {
 						int score = Convert.ToInt32(row[2]);
 						int date = Convert.ToInt32(row[3]);
 						int level = Convert.ToInt32(row[4]);
-						lbs.Add(new GameLeaderboard(pos++, aPlayerId, aPlayerAlias, score, date, level));
+						lbs.Add(new GameLeaderboard(pos++, aPlayerId, aPlayerAlias, score, level, date));
 					}
 					else {
 						Debug.Log(String.Format("Wrong number of args. Num: {0} Expected: 4", row.Length));
@@ -491,7 +491,7 @@ public class LeaderboardManager : MonoBehaviour {
 						int score = Convert.ToInt32(row[2]);
 						int date = Convert.ToInt32(row[3]);
 						int level = Convert.ToInt32(row[4]);
-						lbs.Add(new GameLeaderboard(pos++, aPlayerId, aPlayerAlias, score, date, level));
+						lbs.Add(new GameLeaderboard(pos++, aPlayerId, aPlayerAlias, score, level, date));
 					}
 					else {
 						Debug.Log(String.Format("Wrong number of args. Num: {0} Expected: 4", row.Length));

@@ -123,8 +123,8 @@ public class SolnoLioConfig : MonoBehaviour
 		} else if (Application.platform == RuntimePlatform.BlackBerryPlayer) {
 			lbAndAchsBackEnd = lbAndAchsBlackberry;
 		} else {
-			// Any other platform, such as desktop or web, runs with NONE.
-			lbAndAchsBackEnd = SolnoLioLeaderboardsAndAchievementsBackendType.NONE;
+			// Any other platform, such as desktop or web, runs OFFLINE, with no backend.
+			lbAndAchsBackEnd = SolnoLioLeaderboardsAndAchievementsBackendType.OFFLINE;
 		}
 	
 		// The achievements and leaderboards components are looked up on this same GameObject.

@@ -15,7 +15,7 @@ public class SolnoLioFactory {
 				return BackendGameCenter.GetInstance();
 			
 			case SolnoLioLeaderboardsAndAchievementsBackendType.GARVARO:
-				return BackendGarvaRo.GetInstance();
+				return BackendBlackLord.GetInstance();
 			
 			default:
 				Debug.LogError("SolnoLioFactory. The specified SolnoLio Backend is unknown.");
@@ -30,7 +30,7 @@ public class SolnoLioFactory {
 				return BackendLeaderboardsGameCenter.GetInstance();
 			
 			case SolnoLioLeaderboardsAndAchievementsBackendType.GARVARO:
-				return BackendLeaderboardsGarvaRo.GetInstance();
+				return BackendLeaderboardsBlackLord.GetInstance();
 			
 			default:
 				Debug.LogError("SolnoLioFactory. The specified SolnoLio Backend is unknown.");
@@ -45,7 +45,7 @@ public class SolnoLioFactory {
 				return BackendAchievementsGameCenter.GetInstance();
 			
 			case SolnoLioLeaderboardsAndAchievementsBackendType.GARVARO:
-				return BackendAchievementsGarvaRo.GetInstance();
+				return BackendAchievementsBlackLord.GetInstance();
 			
 			default:
 				Debug.LogError("SolnoLioFactory. The specified SolnoLio Backend is unknown.");

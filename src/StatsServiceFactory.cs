@@ -11,7 +11,7 @@ public class StatsServiceFactory {
     /// </summary>
     public static iStatsService Create(StatsServiceType bet) {
         switch (bet) {
-            case StatsServiceType.Flurry:
+            case StatsServiceType.FLURRY:
                 return new StatsFlurry();
         }
         return null;

@@ -1,0 +1,4 @@
+// The game's namespace for its challenge server wrappers; the files that import it use nothing from it yet.
+namespace BeldeToWrapper
+{
+}
