@@ -24,6 +24,9 @@ namespace Host
 			// The game's server stand-in, at the sandbox address the scenes give GarvaRoInfo.
 			Server.GameServer server = new Server.GameServer();
 			server.Start(Scenes.ServerPort);
+			// The platform the game runs as (a RuntimePlatform name such as Android); unset, the stand-in's desktop player.
+			string platform = Environment.GetEnvironmentVariable("GAME_PLATFORM");
+			if (!string.IsNullOrEmpty(platform)) Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), platform);
 			Scenes.RegisterAll();
 			Application.LoadLevel("Startup");
 			PlayerLoop.Frame();

@@ -11,6 +11,10 @@ namespace Host
 		{
 			Application.RegisterScene("Startup", Startup);
 			Application.RegisterScene("ServerTesters", ServerTesters);
+			Application.RegisterScene("LeaderboardTesters", LeaderboardTesters);
+			Application.RegisterScene("PlayerInfoTesters", PlayerInfoTesters);
+			Application.RegisterScene("SolnoLioTesters", SolnoLioTesters);
+			Application.RegisterScene("SocialTester", SocialTester);
 		}
 
 		/// <summary>The port of GarvaRoInfo's sandbox address (http://127.0.0.1:8888/garvarosff), where the host starts the server stand-in.</summary>
@@ -30,6 +34,20 @@ namespace Host
 			garvaRo.AddComponent<PlayerInfoManager>();
 			garvaRo.AddComponent<ServerDate>();
 			garvaRo.AddComponent<ReceiptValidator>();
+
+			// The leaderboards, achievements and player-info reports (SolnoLio) beside them: on the phones through the game's
+			// server, on iOS through the platform's social service; on any other platform there is no backend.
+			SolnoLioConfig solnoLio = garvaRo.AddComponent<SolnoLioConfig>();
+			solnoLio.lbAndAchsAndroid = SolnoLioLeaderboardsAndAchievementsBackendType.GARVARO;
+			solnoLio.lbAndAchsIOS = SolnoLioLeaderboardsAndAchievementsBackendType.GAMECENTER;
+			solnoLio.statAndroid = SolnoLioStatSystemType.GARVARO;
+			solnoLio.statIOS = SolnoLioStatSystemType.GARVARO;
+			SolnoLioLeaderboards leaderboards = garvaRo.AddComponent<SolnoLioLeaderboards>();
+			leaderboards.leaderboardsIds = new[] { "score" };
+			leaderboards.lowToHighOrder = new[] { false };
+			// The code names no achievement; one placeholder id lets the unlock and load run.
+			garvaRo.AddComponent<SolnoLioAchievements>().achievementsIds = new[] { "achievement1" };
+			garvaRo.AddComponent<SolnoLioPlayerInfoManager>();
 		}
 
 		// Debug screens over the game server (after Startup, which holds the managers).
@@ -39,6 +57,42 @@ namespace Host
 			testers.AddComponent<ServerDateTester>();
 			testers.AddComponent<ReceiptValidatorTester>();
 			testers.AddComponent<LeaderboardTypeTester>();
+		}
+
+		// Debug screens over the leaderboards (after Startup).
+		private static void LeaderboardTesters()
+		{
+			GameObject testers = new GameObject("LeaderboardTesters");
+			testers.AddComponent<LeaderboardTester>();
+			testers.AddComponent<LeaderboardGetTester>();
+			testers.AddComponent<LeaderboardQueueCommands>();
+			testers.AddComponent<LeaderboardGCTester>();
+		}
+
+		// Debug screens over the player-info reports (after Startup).
+		private static void PlayerInfoTesters()
+		{
+			GameObject testers = new GameObject("PlayerInfoTesters");
+			testers.AddComponent<PlayerInfoTester>();
+			testers.AddComponent<PlayerSessionTester>();
+			testers.AddComponent<PlayerInfoBuyItemTester>();
+			testers.AddComponent<PlayerInfoInsertVarTester>();
+		}
+
+		// Debug screens over SolnoLio, the device info report and the statistics (after Startup).
+		private static void SolnoLioTesters()
+		{
+			GameObject testers = new GameObject("SolnoLioTesters");
+			testers.AddComponent<SolnoLioAddScoreTester>();
+			testers.AddComponent<SolnoLioPlayerInfoTester>();
+			testers.AddComponent<AddDevInfoTester>();
+			testers.AddComponent<StatsManagerTest>();
+		}
+
+		// The engine's social menu example: sign-in, friends, achievements and scores of the active social platform.
+		private static void SocialTester()
+		{
+			new GameObject("SocialTester").AddComponent<MenuTestingBehaviour>();
 		}
 	}
 }

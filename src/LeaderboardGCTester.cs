@@ -22,17 +22,24 @@ public class LeaderboardGCTester : MonoBehaviour {
 		GUI.Label(new Rect(10, 10,280,22), "Game Center Tester");
 		
 		if(GUI.Button(new Rect(10,30, 400,120), "Login")) {
+			BackendGameCenter.GetInstance().AuthenticatePlayer(null,
+				delegate(bool finishOk, string err) { Debug.Log("Login: " + finishOk + " " + err); },
+				delegate(bool finishOk, string err) { Debug.Log("Logged out"); });
 		}
 		
 		if(GUI.Button(new Rect(10,180, 400,120), "Show Leaderboards")) {
+			BackendLeaderboardsGameCenter.GetInstance().ShowDashboard();
 		}
 		
 		if(GUI.Button(new Rect(10,360, 290,120), "Get Leaderboards")) {
-																	
+			BackendLeaderboardsGameCenter.GetInstance().GetScores("score", 0, 10, LeaderboardTime.ALL_TIME,
+				delegate(bool finishOk, string err) { onGetScoreResult(BackendLeaderboardsGameCenter.GetInstance().GetScoreData(), finishOk, err); });
 		}
 		
 		if(GUI.Button(new Rect(310,360, 290,120), "Get Leaderboards Friends")) {
-																	
+			string[] friendIds = System.Array.ConvertAll(Social.localUser.friends, f => f.id);
+			BackendLeaderboardsGameCenter.GetInstance().GetScoresFriends("score", LeaderboardTime.ALL_TIME, friendIds,
+				delegate(bool finishOk, string err) { onGetScoreResult(BackendLeaderboardsGameCenter.GetInstance().GetScoreData(), finishOk, err); });
 		}
 		
 		
@@ -53,6 +60,7 @@ public class LeaderboardGCTester : MonoBehaviour {
 				Debug.Log("lb.Count is zero");
 			}
 			for(int i=0; i<lb.Count; i++) {
+				Debug.Log(string.Format("{0}. {1}: {2}", lb[i].rank, lb[i].playerAlias, lb[i].score));
 			}
 		}
 		else {

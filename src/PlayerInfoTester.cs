@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 [ExecuteInEditMode]
@@ -80,6 +81,9 @@ public class PlayerInfoTester : MonoBehaviour
 		{
 			waitingData = true;
 			startOperationTime = DateTime.Now;
+			DateTime birthdate = birthdateStr == String.Empty ? DateTime.MinValue : DateTime.ParseExact(birthdateStr, "ddMMyyyy", CultureInfo.InvariantCulture);
+			PlayerInfoManager.Instance.AddPlayerInfo(playerId, SystemInfo.deviceUniqueIdentifier, playerName, playerUserName, isMaleStr.ToLower() == "true",
+				birthdate, email, location, locId, new BlackLordRes(this.onPlayerInfoRes));
 		}
 		
 		GUI.EndGroup();

@@ -48,6 +48,7 @@ public class PlayerSessionTester : MonoBehaviour
 			waitingData = true;
 			startOperationTime = DateTime.Now;
 			PlayerInfoManager.Instance.PlayerSessionEnd();
+			onSessionEndRes(true, String.Empty);
 		}
 			
 		GUI.EndGroup();

@@ -78,11 +78,23 @@ public class SolnoLioAddScoreTester : MonoBehaviour {
 		// Button x positions are width + 600 = 640, so the buttons sit to the right of the three
 		// 200-wide fields at 10, 220 and 430.
 		if(GUI.Button(new Rect(width+600,20, 120,40), "Add Score")) {
+			waitingData = true;
+			startOperationTime = DateTime.Now;
+			addingLeadboard = true;
 
+			int scoreI = score == String.Empty ? 0 : Convert.ToInt32(score);
+			if(userId != String.Empty) {
+				GamePlayer.PlayerId = userId;
+			}
+			SolnoLioLeaderboardsAndAchievementsBackEnd.GetBackendLeaderboards().ReportScore(lbId, scoreI, 2, new SolnoLioCommandResult(onLeadboardAddScoreRes));
 		}
 		
 		if(GUI.Button(new Rect(width+600,70, 120,40), "Add Score Offline")) {
-
+			int scoreI = score == String.Empty ? 0 : Convert.ToInt32(score);
+			if(userId != String.Empty) {
+				GamePlayer.PlayerId = userId;
+			}
+			SolnoLioLeaderboards.Instance.ReportScore(lbId, scoreI, 2);
 		}
 		
 	}

@@ -104,9 +104,9 @@ public class SolnoLioLeaderboards : MonoBehaviour {
 		
 		if (lbIdx != -1){
 			// Keeps only a better score. With lowToHighOrder true, 80 replaces 95; otherwise 120
-			// replaces 95. The starting -1 lets any non-negative score through on a
-			// higher-is-better board.
-			if (lowToHighOrder[lbIdx] && newScore < scoreEntries[lbIdx].score || !lowToHighOrder[lbIdx] && newScore > scoreEntries[lbIdx].score){
+			// replaces 95. The starting -1 (no score yet) lets any score through on a
+			// low-to-high board and any non-negative one on a higher-is-better board.
+			if (lowToHighOrder[lbIdx] && (newScore < scoreEntries[lbIdx].score || scoreEntries[lbIdx].score == -1) || !lowToHighOrder[lbIdx] && newScore > scoreEntries[lbIdx].score){
 				scoreEntries[lbIdx].score = newScore;
 				scoreEntries[lbIdx].playerLevel = playerLevel;
 				scoreEntries[lbIdx].submitted = false;

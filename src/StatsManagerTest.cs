@@ -15,7 +15,7 @@ public class StatsManagerTest : MonoBehaviour {
     void OnGUI() {
             if (GUILayout.Button("Log Event", GUILayout.Width(300), GUILayout.Height(300)))
         {
-
+            StatsManager.LogEvent(StatVar.MAIN_MENU_BUTTON, "TEST");
         }
     }
 
