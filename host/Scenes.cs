@@ -20,6 +20,9 @@ namespace Host
 		/// <summary>The port of GarvaRoInfo's sandbox address (http://127.0.0.1:8888/garvarosff), where the host starts the server stand-in.</summary>
 		public const int ServerPort = 8888;
 
+		/// <summary>When set (tests on a free port), the server address the Startup scene gives GarvaRoInfo's sandbox.</summary>
+		public static string ServerAddress;
+
 		private static void Startup()
 		{
 			GameObject startup = new GameObject("Startup");
@@ -28,7 +31,9 @@ namespace Host
 
 			// The game server's settings (sandbox: the server stand-in) and the managers that talk to it.
 			GameObject garvaRo = new GameObject("GarvaRo");
-			garvaRo.AddComponent<GarvaRoInfo>().useSandboxEnv = true;
+			GarvaRoInfo garvaRoInfo = garvaRo.AddComponent<GarvaRoInfo>();
+			garvaRoInfo.useSandboxEnv = true;
+			if (ServerAddress != null) garvaRoInfo.backendAddressSandbox = ServerAddress;
 			garvaRo.AddComponent<LeaderboardManager>();
 			garvaRo.AddComponent<LeaderboardTypeManager>();
 			garvaRo.AddComponent<PlayerInfoManager>();

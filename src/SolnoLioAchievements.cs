@@ -206,8 +206,13 @@ public class SolnoLioAchievements : MonoBehaviour {
 	
 		sendingAch = null;
 
-		if (cmdResult != null) 
-			cmdResult(finishOk, error);
+		// Called once: a backend that answers before UnlockAchievement returns would otherwise
+		// have Update tell the caller a second time.
+		if (cmdResult != null){
+			SolnoLioCommandResult finished = cmdResult;
+			cmdResult = null;
+			finished(finishOk, error);
+		}
 	}
 	
 	// The callback for loading the achievements
