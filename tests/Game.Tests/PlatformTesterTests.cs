@@ -35,6 +35,8 @@ namespace Game.Tests
 		{
 			Application.platform = RuntimePlatform.Android;
 			Load("Startup");
+			// The start goes on to the main menu; the debug screens are opened from there.
+			PlayerLoop.Frames(30);
 			Load(scene);
 			PlayerLoop.Frame();
 		}
