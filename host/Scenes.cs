@@ -10,6 +10,7 @@ namespace Host
 		public static void RegisterAll()
 		{
 			Application.RegisterScene("Startup", Startup);
+			Application.RegisterScene("SocialDemo", SocialDemo);
 			Application.RegisterScene("MainMenu", MainMenu);
 			Application.RegisterScene("MoreGames", MenuScenes.MoreGames);
 			Application.RegisterScene("InGame", InGame);
@@ -31,6 +32,12 @@ namespace Host
 			GameObject startup = new GameObject("Startup");
 			startup.AddComponent<global::Startup>();
 			startup.AddComponent<Locale>();
+			// The platform SDKs start with the first scene (the Android build's start-up objects; the iOS build keeps the
+			// engine's social platform, Game Center).
+			GameObject sdks = new GameObject("SDKs");
+			if (Application.platform != RuntimePlatform.IPhonePlayer) sdks.AddComponent<StartupAndroid>();
+			sdks.AddComponent<UmengEx>();
+			sdks.AddComponent<ChromeUserName>();
 			MenuScenes.Startup();
 
 			// The game server's settings (sandbox: the server stand-in) and the managers that talk to it.
@@ -58,6 +65,18 @@ namespace Host
 			// The code names no achievement; one placeholder id lets the unlock and load run.
 			garvaRo.AddComponent<SolnoLioAchievements>().achievementsIds = new[] { "achievement1" };
 			garvaRo.AddComponent<SolnoLioPlayerInfoManager>();
+		}
+
+		/// <summary>The sign-in demo (not loaded by the game): a picture that shows the user's image, and a sign that greets them.</summary>
+		private static void SocialDemo()
+		{
+			GameObject picture = new GameObject("UserImage");
+			picture.AddComponent<MeshRenderer>();
+			picture.AddComponent<ShowUserImage>();
+			GameObject sign = new GameObject("UserLoginSign");
+			sign.tag = "UserLogin";
+			sign.AddComponent<TextMesh>();
+			sign.AddComponent<GUIText>();
 		}
 
 		// Debug screens over the game server (after Startup, which holds the managers).

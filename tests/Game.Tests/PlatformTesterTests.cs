@@ -109,11 +109,12 @@ namespace Game.Tests
 		[Fact]
 		public void LeaderboardTesters()
 		{
+			Open("LeaderboardTesters");
+			// The Game Center tester works over the engine's own social platform.
 			Local platform = new Local();
 			Social.Active = platform;
 			platform.localUser.Authenticate(null);
 			Social.ReportScore(300, "score", null);
-			Open("LeaderboardTesters");
 
 			Type("Leaderboard Type Manager", "User Id", "p1");
 			Type("Leaderboard Type Manager", "Player Alias", "Ann");
@@ -235,8 +236,8 @@ namespace Game.Tests
 			Local platform = new Local();
 			platform.AddAchievementDescription("first", "First run", "Ran once");
 			platform.AddFriend("f1", "Bob");
-			Social.Active = platform;
 			Open("SocialTester");
+			Social.Active = platform;
 
 			Press("Authenticate");
 			Assert.Contains("[label] Status: authenticated", Screen);

@@ -1,0 +1,144 @@
+using UnityEngine;
+
+namespace Host
+{
+	/// <summary>
+	/// The screens and popups of issue 13, put under a GUI root of MenuScenes (its screens, its "Popups" and its transition
+	/// manager) with the scripts the code finds on them, and the states and transitions between them.
+	/// </summary>
+	public static class MissionsScreens
+	{
+		/// <summary>
+		/// Main menu: the missions screen (state "Missions", from the menu by "GoMissions", back by "Back"), the incentives step
+		/// (state "Incentives", where the menu starts: MainMenuIncentives shows the incentive, then "GoMainMenu"), and the
+		/// popups the missions and the incentives open.
+		/// </summary>
+		public static void AddMainMenu(GameObject root, GameObject popups)
+		{
+			GUI3DTransitionManager flow = MenuScenes.Transitions(root);
+			flow.States.Add(MenuScenes.State("Incentives"));
+			flow.States.Add(MenuScenes.State("Missions", "Missions"));
+			flow.Transitions.Add(MenuScenes.Move("", "GoMissions", "Missions"));
+			flow.Transitions.Add(MenuScenes.Move("Missions", "Back", Loader.GetMainMenuLevelName()));
+
+			GameObject missions = MenuScenes.Screen(root, "Missions");
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject slot = MissionView<MissionActiveGUI>(missions, "Mission" + i, 500 - i * 110);
+				slot.GetComponent<MissionActiveGUI>().activeMissionIndex = i;
+				MenuScenes.Button(slot, "SkipButton" + i, "Skip", 820, 500 - i * 110, "");
+				slot.AddComponent<SkipMissionButton>();
+			}
+			MenuScenes.Button(missions, "TagButton", "Tagged mission", 300, 150, "").gameObject.AddComponent<TagOnButton>();
+			MenuScenes.Button(missions, "BackButton", "Back", 660, 150, "Back");
+			root.AddComponent<MainMenuIncentives>();
+
+			AddPopups(popups);
+			GUI3DPopup daily = YesNo(popups, "DailyReward");
+			DailyRewardPopup dailyPopup = daily.gameObject.AddComponent<DailyRewardPopup>();
+			dailyPopup.Days = new GUI3DFrame[4];
+			for (int i = 0; i < 4; i++)
+			{
+				dailyPopup.Days[i] = MenuScenes.Child(daily.gameObject, "Day" + (i + 1), 300 + i * 120, 400).AddComponent<GUI3DFrame>();
+			}
+			dailyPopup.SkulliesEarned = MenuScenes.Text(daily.gameObject, "SkulliesEarned", "", 480, 300);
+			dailyPopup.FrameOnSkinGroup = "DailyReward";
+			dailyPopup.FrameOnSkinName = "DayOn";
+			dailyPopup.FrameOffSkinGroup = "DailyReward";
+			dailyPopup.FrameOffSkinName = "DayOff";
+			YesNo(popups, "EnableCloud").gameObject.AddComponent<EnableCloudPopup>();
+			YesNo(popups, "VersusSinglePlayerAvailable").gameObject.AddComponent<VersusSinglePlayerAvailablePopup>();
+		}
+
+		/// <summary>
+		/// In game: the result screen (ResultScreen and its counters), the mission-complete screen and the incentives step
+		/// after them ("Result" -GoMissionComplete-> "MissionComplete" -GoNext-> "Incentives", "Result" -GoNext->
+		/// "Incentives"; InGameIncentives waits for "Incentives"), and the popups the incentives open.
+		/// </summary>
+		public static void AddInGame(GameObject root, GameObject popups)
+		{
+			GUI3DTransitionManager flow = MenuScenes.Transitions(root);
+			flow.States.Add(MenuScenes.State("Result", "Result"));
+			flow.States.Add(MenuScenes.State("MissionComplete", "MissionComplete"));
+			flow.States.Add(MenuScenes.State("Incentives"));
+			flow.Transitions.Add(MenuScenes.Move("", "GoResult", "Result"));
+			flow.Transitions.Add(MenuScenes.Move("Result", "GoMissionComplete", "MissionComplete"));
+			flow.Transitions.Add(MenuScenes.Move("Result", "GoNext", "Incentives"));
+			flow.Transitions.Add(MenuScenes.Move("MissionComplete", "GoNext", "Incentives"));
+
+			GameObject result = MenuScenes.Screen(root, "Result");
+			result.AddComponent<ResultScreen>();
+			Counter<MetersCounter>(result, "Meters", 500).AddPoints = MenuScenes.Text(result, "MetersBonus", "", 700, 500);
+			Counter<SkulliesCounter>(result, "Skullies", 420).AddValue = MenuScenes.Text(result, "SkulliesBonus", "", 700, 420);
+			Counter<BucksCounter>(result, "Bucks", 340);
+			Counter<TotalSkulliesCounter>(result, "TotalSkullies", 260);
+			Counter<TotalBucksCounter>(result, "TotalBucks", 180);
+
+			GameObject complete = MenuScenes.Screen(root, "MissionComplete");
+			for (int i = 0; i < 3; i++)
+			{
+				MissionView<MissionActiveGUI>(complete, "Mission" + i, 500 - i * 110).GetComponent<MissionActiveGUI>().activeMissionIndex = i;
+			}
+			root.AddComponent<InGameIncentives>().IncentivesState = "Incentives";
+
+			AddPopups(popups);
+		}
+
+		/// <summary>
+		/// The popups both scenes open: skip a mission, a tagged mission, an incentive ("Info"), the difficulty choice, and the
+		/// gift bags the incentives offer (the shop's popup scripts, issue 9, go on those).
+		/// </summary>
+		private static void AddPopups(GameObject popups)
+		{
+			YesNo(popups, "SpecialGift2Popup");
+			YesNo(popups, "SpecialGift3Popup");
+			GUI3DPopup skip = YesNo(popups, "SkipMission");
+			skip.Title.Text = "Skip mission";
+			skip.TextField.Text = "Skip this mission for 5 bucks?";
+			skip.gameObject.AddComponent<SkipMissionPopup>().Price = 5;
+			YesNo(popups, "TaggedMission").gameObject.AddComponent<MissionTagPopup>();
+			GUI3DPopup info = YesNo(popups, "Info");
+			info.Icon = MenuScenes.Child(info.gameObject, "Icon", 480, 400).AddComponent<GUI3DObject>();
+			info.gameObject.AddComponent<InfoPopup>();
+
+			GUI3DPopup select = MenuScenes.Popup(popups, "SelectDifficulty");
+			select.CloseButton = MenuScenes.Button(select.gameObject, "CloseButton", "X", 720, 450, "");
+			SelectDifficultyPopup selectPopup = select.gameObject.AddComponent<SelectDifficultyPopup>();
+			selectPopup.LevelUnlockText = MenuScenes.Text(select.gameObject, "LevelUnlock", "", 440, 260);
+			selectPopup.LevelNum = MenuScenes.Text(select.gameObject, "LevelNum", "", 620, 260);
+			selectPopup.LevelStar = MenuScenes.Child(select.gameObject, "LevelStar", 680, 260).AddComponent<GUI3DObject>();
+			int x = 300;
+			foreach (DifficultyType difficulty in new DifficultyType[] { DifficultyType.Easy, DifficultyType.Normal, DifficultyType.Hard, DifficultyType.Nightmare })
+			{
+				MenuScenes.Button(select.gameObject, difficulty.ToString(), difficulty.ToString(), x, 360, "").gameObject.AddComponent<SelectDifficulty>().Difficulty = difficulty;
+				x += 120;
+			}
+		}
+
+		private static GUI3DPopup YesNo(GameObject popups, string name)
+		{
+			GUI3DPopup popup = MenuScenes.Popup(popups, name);
+			popup.OkButton = MenuScenes.Button(popup.gameObject, "YesButton", "Yes", 380, 200, "");
+			popup.CancelButton = MenuScenes.Button(popup.gameObject, "NoButton", "No", 580, 200, "");
+			return popup;
+		}
+
+		private static GameObject MissionView<T>(GameObject parent, string name, float y) where T : MissionGUI
+		{
+			GameObject go = MenuScenes.Child(parent, name, 480, y);
+			T view = go.AddComponent<T>();
+			view.Icon = MenuScenes.Child(go, "Icon", 120, y).AddComponent<GUI3DObject>();
+			view.NameText = MenuScenes.Text(go, "Name", "", 380, y);
+			view.ProgressText = MenuScenes.Text(go, "Progress", "", 640, y);
+			view.CompletedMark = MenuScenes.Child(go, "Completed", 720, y).AddComponent<GUI3DObject>();
+			return go;
+		}
+
+		private static T Counter<T>(GameObject screen, string name, float y) where T : MonoBehaviour
+		{
+			GUI3DText text = MenuScenes.Text(screen, name, "", 480, y);
+			text.gameObject.AddComponent<ValueCounterGUI>();
+			return text.gameObject.AddComponent<T>();
+		}
+	}
+}
