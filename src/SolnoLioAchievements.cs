@@ -135,7 +135,7 @@ public class SolnoLioAchievements : MonoBehaviour {
 	// Unlock an achievement and send it to the backend
 	public void UnlockAchievement(string achName, SolnoLioCommandResult cmdFinish){
 		
-		if (!SolnoLioLeaderboardsAndAchievementsBackEnd.IsEnabled()) return;
+		if (!SolnoLioLeaderboardsAndAchievementsBackEnd.IsEnabled() || SolnoLioLeaderboardsAndAchievementsBackEnd.GetBackendBase() == null) return;
 		
 		
 		GameAchievement ach = GetAchievementById(achName);

@@ -86,7 +86,13 @@ public class SolnoLioAddScoreTester : MonoBehaviour {
 			if(userId != String.Empty) {
 				GamePlayer.PlayerId = userId;
 			}
-			SolnoLioLeaderboardsAndAchievementsBackEnd.GetBackendLeaderboards().ReportScore(lbId, scoreI, 2, new SolnoLioCommandResult(onLeadboardAddScoreRes));
+			BackendLeaderboardsBase bl = SolnoLioLeaderboardsAndAchievementsBackEnd.GetBackendLeaderboards();
+			if(bl != null) {
+				bl.ReportScore(lbId, scoreI, 2, new SolnoLioCommandResult(onLeadboardAddScoreRes));
+			}
+			else {
+				onLeadboardAddScoreRes(false, "No backend");
+			}
 		}
 		
 		if(GUI.Button(new Rect(width+600,70, 120,40), "Add Score Offline")) {

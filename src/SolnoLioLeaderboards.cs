@@ -98,7 +98,7 @@ public class SolnoLioLeaderboards : MonoBehaviour {
 	// Add a new score to the leaderboard
 	public void ReportScore(string lbId, int newScore, int playerLevel){
 
-		if (!SolnoLioLeaderboardsAndAchievementsBackEnd.IsEnabled()) return;
+		if (!SolnoLioLeaderboardsAndAchievementsBackEnd.IsEnabled() || SolnoLioLeaderboardsAndAchievementsBackEnd.GetBackendBase() == null) return;
 		
 		int lbIdx = getLeaderboardIdx(lbId);
 		

@@ -52,8 +52,8 @@ public class SolnoLioLeaderboardsAndAchievementsBackEnd {
 		// from it.
 		if (Application.isEditor) GamePlayer.PlayerName = editorTestPlayerName;
 		
-		// Returns with backend still null. The achievements and leaderboards Update loops check
-		// for null and stay idle.
+		// Returns with backend still null. The achievements and leaderboards check for null and
+		// stay idle.
 		if (!IsEnabled() || backendToUse == SolnoLioLeaderboardsAndAchievementsBackendType.OFFLINE){ // Offline since 1st time, no back-end is given
 			if (log)
 				Debug.Log("[SolnoLio] No backend selected or GameCenter is disabled in the settings. Disabling SolnoLio.");

@@ -212,8 +212,16 @@ namespace Game.Tests
 
 			Assert.Null(SolnoLioLeaderboardsAndAchievementsBackEnd.GetBackendBase());
 			Assert.False(SolnoLioLeaderboardsAndAchievementsBackEnd.IsLoggedIn());
+			SolnoLioLeaderboards.Instance.ReportScore("score", 500, 2);
+			bool? unlocked = null;
+			SolnoLioAchievements.Instance.UnlockAchievement("achievement1", (ok, err) => unlocked = ok);
 			SolnoLioPlayerInfoManager.Instance.AddDevInfo("dev-1", "Linux", "PC", "1");
-			PlayerLoop.Frames(100);
+			PlayerLoop.Frames(400);
+
+			Assert.False(PlayerPrefs.HasKey(PendingKey("score")));
+			Assert.Null(unlocked);
+			Assert.False(SolnoLioAchievements.Instance.HasAchievement("achievement1"));
+			Assert.Null(ScoreById(GamePlayer.PlayerId, "score"));
 			Assert.Empty(server.Received("adi"));
 			Assert.Empty(PlayerLoop.Errors);
 		}
