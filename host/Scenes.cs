@@ -17,26 +17,36 @@ namespace Host
 			Application.RegisterScene("MoreGames", MenuScenes.MoreGames);
 			Application.RegisterScene("InGame", InGame);
 			Application.RegisterScene("ServerTesters", ServerTesters);
+			Application.RegisterScene("LeaderboardTesters", LeaderboardTesters);
+			Application.RegisterScene("PlayerInfoTesters", PlayerInfoTesters);
+			Application.RegisterScene("SolnoLioTesters", SolnoLioTesters);
+			Application.RegisterScene("SocialTester", SocialTester);
 		}
 
 		/// <summary>The port of GarvaRoInfo's sandbox address (http://127.0.0.1:8888/garvarosff), where the host starts the server stand-in.</summary>
 		public const int ServerPort = 8888;
+
+		/// <summary>When set (tests on a free port), the server address the Startup scene gives GarvaRoInfo's sandbox.</summary>
+		public static string ServerAddress;
 
 		private static void Startup()
 		{
 			GameObject startup = new GameObject("Startup");
 			startup.AddComponent<global::Startup>();
 			startup.AddComponent<Locale>();
-			// The platform SDKs start with the first scene (the Android build's start-up objects).
+			// The platform SDKs start with the first scene (the Android build's start-up objects; the iOS build keeps the
+			// engine's social platform, Game Center).
 			GameObject sdks = new GameObject("SDKs");
-			sdks.AddComponent<StartupAndroid>();
+			if (Application.platform != RuntimePlatform.IPhonePlayer) sdks.AddComponent<StartupAndroid>();
 			sdks.AddComponent<UmengEx>();
 			sdks.AddComponent<ChromeUserName>();
 			MenuScenes.Startup();
 
 			// The game server's settings (sandbox: the server stand-in) and the managers that talk to it.
 			GameObject garvaRo = new GameObject("GarvaRo");
-			garvaRo.AddComponent<GarvaRoInfo>().useSandboxEnv = true;
+			GarvaRoInfo garvaRoInfo = garvaRo.AddComponent<GarvaRoInfo>();
+			garvaRoInfo.useSandboxEnv = true;
+			if (ServerAddress != null) garvaRoInfo.backendAddressSandbox = ServerAddress;
 			garvaRo.AddComponent<LeaderboardManager>();
 			garvaRo.AddComponent<LeaderboardTypeManager>();
 			garvaRo.AddComponent<PlayerInfoManager>();
@@ -44,6 +54,20 @@ namespace Host
 			garvaRo.AddComponent<ReceiptValidator>();
 			garvaRo.AddComponent<BeldeToManager>();
 			garvaRo.AddComponent<StartupQuery>();
+
+			// The leaderboards, achievements and player-info reports (SolnoLio) beside them: on the phones through the game's
+			// server, on iOS through the platform's social service; on any other platform there is no backend.
+			SolnoLioConfig solnoLio = garvaRo.AddComponent<SolnoLioConfig>();
+			solnoLio.lbAndAchsAndroid = SolnoLioLeaderboardsAndAchievementsBackendType.GARVARO;
+			solnoLio.lbAndAchsIOS = SolnoLioLeaderboardsAndAchievementsBackendType.GAMECENTER;
+			solnoLio.statAndroid = SolnoLioStatSystemType.GARVARO;
+			solnoLio.statIOS = SolnoLioStatSystemType.GARVARO;
+			SolnoLioLeaderboards leaderboards = garvaRo.AddComponent<SolnoLioLeaderboards>();
+			leaderboards.leaderboardsIds = new[] { "score" };
+			leaderboards.lowToHighOrder = new[] { false };
+			// The code names no achievement; one placeholder id lets the unlock and load run.
+			garvaRo.AddComponent<SolnoLioAchievements>().achievementsIds = new[] { "achievement1" };
+			garvaRo.AddComponent<SolnoLioPlayerInfoManager>();
 		}
 
 		/// <summary>The sign-in demo (not loaded by the game): a picture that shows the user's image, and a sign that greets them.</summary>
@@ -65,6 +89,42 @@ namespace Host
 			testers.AddComponent<ServerDateTester>();
 			testers.AddComponent<ReceiptValidatorTester>();
 			testers.AddComponent<LeaderboardTypeTester>();
+		}
+
+		// Debug screens over the leaderboards (after Startup).
+		private static void LeaderboardTesters()
+		{
+			GameObject testers = new GameObject("LeaderboardTesters");
+			testers.AddComponent<LeaderboardTester>();
+			testers.AddComponent<LeaderboardGetTester>();
+			testers.AddComponent<LeaderboardQueueCommands>();
+			testers.AddComponent<LeaderboardGCTester>();
+		}
+
+		// Debug screens over the player-info reports (after Startup).
+		private static void PlayerInfoTesters()
+		{
+			GameObject testers = new GameObject("PlayerInfoTesters");
+			testers.AddComponent<PlayerInfoTester>();
+			testers.AddComponent<PlayerSessionTester>();
+			testers.AddComponent<PlayerInfoBuyItemTester>();
+			testers.AddComponent<PlayerInfoInsertVarTester>();
+		}
+
+		// Debug screens over SolnoLio, the device info report and the statistics (after Startup).
+		private static void SolnoLioTesters()
+		{
+			GameObject testers = new GameObject("SolnoLioTesters");
+			testers.AddComponent<SolnoLioAddScoreTester>();
+			testers.AddComponent<SolnoLioPlayerInfoTester>();
+			testers.AddComponent<AddDevInfoTester>();
+			testers.AddComponent<StatsManagerTest>();
+		}
+
+		// The engine's social menu example: sign-in, friends, achievements and scores of the active social platform.
+		private static void SocialTester()
+		{
+			new GameObject("SocialTester").AddComponent<MenuTestingBehaviour>();
 		}
 
 		private static void MainMenu()

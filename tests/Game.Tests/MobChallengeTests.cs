@@ -8,7 +8,7 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The mob challenge service (BeldeToManager, as the Startup scene holds it) and the challenge screens, against the
-	/// server stand-in started in-process on a free port (GarvaRoInfo's sandbox address points at it).
+	/// server stand-in started in-process on a free port (the Startup scene points GarvaRoInfo's sandbox address at it).
 	/// </summary>
 	public abstract class MobServerTest : GameTest
 	{
@@ -17,12 +17,13 @@ namespace Game.Tests
 		protected MobServerTest()
 		{
 			server.Start(0);
+			Host.Scenes.ServerAddress = server.Url;
 			Load("Startup");
-			GarvaRoInfo.Instance.backendAddressSandbox = server.Url;
 		}
 
 		public override void Dispose()
 		{
+			Host.Scenes.ServerAddress = null;
 			server.Stop();
 			base.Dispose();
 		}
