@@ -103,6 +103,11 @@ public class ConfigParams
 		PlayerPrefs.SetInt("UseGore", value ? 1 : 0);
 	}
 
+	public Quality GetQualitySettings()
+	{
+		return quality;
+	}
+
 	public void SetQualitySettings(Quality value)
 	{
 		quality = value;

@@ -249,7 +249,7 @@ public class Rail : Item
 		points [2] = new Vector3 (halfMeshSize, -halfMeshSize, 0);
 		points [3] = new Vector3 (-halfMeshSize, -halfMeshSize, 0);
 		
-		if (mountOver == MountOver.MountOverRails)
+		if (mountOver == MountOver.LINE)
 		{
 			for (int nodeId = 0; nodeId < nodes.Count; nodeId++)
 			{

@@ -436,8 +436,8 @@ public class SidewallMeshGeneratorHill : SidewallMeshGenerator {
 		public override void Serialize(DataSerializer dataSerializer) {
 				base.Serialize(dataSerializer);
 
-				dataSerializer.Serialize ("sideWallLength", ref sidewallLength);
-				dataSerializer.Serialize ("sideWallAngle", ref sidewallAngle);
+				dataSerializer.Serialize ("sidewallLength", ref sidewallLength);
+				dataSerializer.Serialize ("sidewallAngle", ref sidewallAngle);
 				dataSerializer.Serialize ("transitionWallHeight", ref transitionWallHeight);
 		}
 

@@ -4,6 +4,7 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public LightShadows shadows;
+		public Color color = Color.white;
 	}
 
 	public enum LightShadows

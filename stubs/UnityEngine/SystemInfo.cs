@@ -9,6 +9,10 @@ namespace UnityEngine
 	{
 		private static string deviceId;
 
+		// Nothing is drawn here, so there is no graphics device to name.
+		public static string graphicsDeviceName { get { return "None"; } }
+		public static string deviceModel { get { return System.Runtime.InteropServices.RuntimeInformation.OSDescription; } }
+
 		// 40 hex digits made from the machine and user names, in the shape the engine reports on a phone.
 		public static string deviceUniqueIdentifier
 		{
