@@ -54,6 +54,7 @@ namespace Host
 		private static void InGame()
 		{
 			Sound<SoundListInGame, InGameMusicMgr>();
+			TrackScenes.InGame();
 		}
 
 		/// <summary>
