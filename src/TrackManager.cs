@@ -323,7 +323,7 @@ public class TrackManager : MonoBehaviorSingleton<TrackManager>
                 // track and sidewall colour, so 10 colours are summed and divided by 10.
                 for (int i = 0; i <= 4; i++) {
                     float distance = Mathf.Lerp(-10f, 50f, (float)i / 4f);
-                    TrackChunkHitInfo trackChunkHitInfo = distance >= 0f ? CurrentPath.GetChunkAheadInfo(chunk, waypoint.trackDistanceAbsolute, distance) : CurrentPath.GetChunkBehindInfo(chunk, waypoint.trackDistanceAbsolute, distance);
+                    TrackChunkHitInfo trackChunkHitInfo = distance >= 0f ? CurrentPath.GetChunkAheadInfo(chunk, waypoint.trackDistanceAbsolute, distance) : CurrentPath.GetChunkBehindInfo(chunk, waypoint.trackDistanceAbsolute, -distance);
                     red += trackChunkHitInfo.waypoint.trackColor.r;
                     green += trackChunkHitInfo.waypoint.trackColor.g;
                     blue += trackChunkHitInfo.waypoint.trackColor.b;
@@ -339,9 +339,9 @@ public class TrackManager : MonoBehaviorSingleton<TrackManager>
                 // average gives a half-brightness tint.
                 Color tint = new Color32((byte)red, (byte)green, (byte)blue, byte.MaxValue);
                 tint = new Color(Mathf.Clamp01(0.5f + tint.r), Mathf.Clamp01(0.5f + tint.g), Mathf.Clamp01(0.5f + tint.b));
-                // Arguments are passed as (value, min, max) = (0.001, 1, 1 - time), so the result
-                // lies between 1 and 1 - time.
-                float speed = Mathf.Clamp(0.001f, 1f, 1f - inCaveLightingTime);
+                // The tint's transition time shrinks from 1 s to almost nothing over the first
+                // second in the cave, so the tint catches up with the cave's colours.
+                float speed = Mathf.Clamp(1f - inCaveLightingTime, 0.001f, 1f);
                 MonoBehaviorSingleton<LightingManager>.Instance.TintSceneTowards(tint * MonoBehaviorSingleton<LightingManager>.Instance.DefaultCavesColor, tint * MonoBehaviorSingleton<LightingManager>.Instance.DefaultCavesSkyboxColor, MonoBehaviorSingleton<LightingManager>.Instance.DefaultTerrainColor, speed);
             } else if (inCaveLightingTime > 0f) {
                 inCaveLightingTime = 0f;

@@ -8,8 +8,10 @@ namespace UnityEngine
 		public float startSize = 1f;
 		public Color startColor = Color.white;
 
-		public void Play() { }
-		public void Stop() { }
+		public bool isPlaying { get; private set; }
+
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
 		public void Clear() { }
 	}
 }
