@@ -166,7 +166,7 @@ public class ItemPlacerRandomBundle : ItemPlacer
                     continue;
                 }
 
-                Item newItem = ItemFactory.Instance.CreateItem(id, itemPosition, itemRotation, itemScale, createNewItemIfPoolIsEmpty: createNewItemIfPoolIsEmpty, attributesRnd: itemAttributesRnd);
+                Item newItem = ItemFactory.Instance.CreateItem(id, itemPosition, itemRotation, itemScale, false, null, null, createNewIfPoolEmpty: createNewItemIfPoolIsEmpty, rndAttributes: itemAttributesRnd);
                 if (newItem)
                 {
                     chunkBehavior.AddItem(newItem);

@@ -110,8 +110,8 @@ public class ItemPlacerRandomOnTrack : ItemPlacer
             itemAttributesRnd.Init(rnd.randomSeed);
 
             Item newItem = ItemFactory.Instance.CreateItem(id, finalPosition, finalRotation, Vector3.one * scale, false, null, null,
-                createNewItemIfPoolIsEmpty: createNewItemIfPoolIsEmpty,
-                attributesRnd: itemAttributesRnd);
+                createNewIfPoolEmpty: createNewItemIfPoolIsEmpty,
+                rndAttributes: itemAttributesRnd);
 
             if (newItem)
             {

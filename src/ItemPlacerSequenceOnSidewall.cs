@@ -64,7 +64,7 @@ public class ItemPlacerSequenceOnSidewall : ItemPlacer
             Quaternion finalRotation = rotation * Quaternion.AngleAxis(rnd.Range(minRotation, maxRotation), normal);
             Vector3 finalScale = Vector3.one * rnd.Range(minScale, maxScale);
 
-            Item newItem = ItemFactory.Instance.CreateItem(id, finalPosition, finalRotation, finalScale, true, null, null, createNewItemIfPoolIsEmpty: true, attributesRnd: null);
+            Item newItem = ItemFactory.Instance.CreateItem(id, finalPosition, finalRotation, finalScale, true, null, null, createNewIfPoolEmpty: true, rndAttributes: null);
             if (newItem)
             {
                 chunkBehavior.AddItem(newItem);

@@ -97,7 +97,7 @@ public class PowerUpManager : MonoBehaviorSingleton<PowerUpManager>
         {
 			// only allow vehicles for mobs when there is not vehicle already required
 			if(GameModeManager.GetMode() != GameMode.Mob ||
-			   MonoBehaviorSingleton<MobMissionManager>.Instance.CurrentMob.Requirements.Vehicle == VehicleType.None)
+			   MonoBehaviorSingleton<MobMissionManager>.Instance.CurrentMob.Requirements.Vehicle == BeldeToVehicleType.NORMAL)
 			{
 		// During the tutorial no powerup is placed. The distance baseline follows the newest
 		// chunk, so counting starts from where the tutorial ends rather than from zero.

@@ -57,7 +57,7 @@ public class TrackChunkBehavior : MonoBehaviour
 	{
 		TrackPoint[] points = TrackPointGeneratorDefault.GeneratePointsDefault(chunk.interpolatedWaypoints);
 		TrackMaterial material = MonoBehaviorSingleton<TrackMaterialFactory>.Instance.GetMaterial(chunk.trackType);
-		if (points.Length < 2 || material == null) {
+		if (points.Length < 2) {
 			return;
 		}
 
@@ -96,8 +96,8 @@ public class TrackChunkBehavior : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Items go back to the pool and loose objects are destroyed; decorations are handed back by
-	/// whoever placed them (see TrackGenerator.OnChunkRemoved) before this runs.
+	/// Items go back to the pool and other loose objects are destroyed; decorations are handed back
+	/// by whoever placed them (see TrackGenerator.OnChunkRemoved) before this runs.
 	/// </summary>
 	public void Clear()
 	{
@@ -108,9 +108,15 @@ public class TrackChunkBehavior : MonoBehaviour
 		}
 		items.Clear();
 
+		// A loose object made from the item pool (a power-up) goes back to the pool too.
 		for (int i = 0; i < gameObjects.Count; i++) {
 			if (gameObjects[i] != null) {
-				Destroy(gameObjects[i]);
+				Item item = gameObjects[i].GetComponent<Item>();
+				if (item != null) {
+					MonoBehaviorSingleton<ItemPool>.Instance.ReturnInstance(item);
+				} else {
+					Destroy(gameObjects[i]);
+				}
 			}
 		}
 		gameObjects.Clear();

@@ -15,6 +15,10 @@ public class TrackPath
 	{
 		public TrackChunkBehavior chunkBehavior;
 		public Func<bool> create;
+		/// <summary>
+		/// For an entry that makes several items: true while it has more to make.
+		/// </summary>
+		public Func<bool> more;
 	}
 
 	private TrackGenerator generator;
@@ -137,9 +141,18 @@ public class TrackPath
 	////////////////////////////////////////////////////////////////////
 	public void QueueItem(TrackChunkBehavior chunkBehavior, Func<bool> create)
 	{
+		QueueItems(chunkBehavior, create, null);
+	}
+
+	/// <summary>
+	/// Queues an entry that makes one item each time, as long as more says there are more.
+	/// </summary>
+	public void QueueItems(TrackChunkBehavior chunkBehavior, Func<bool> create, Func<bool> more)
+	{
 		QueuedItem queued = new QueuedItem();
 		queued.chunkBehavior = chunkBehavior;
 		queued.create = create;
+		queued.more = more;
 		itemQueue.Add(queued);
 	}
 
@@ -178,8 +191,11 @@ public class TrackPath
 		for (int i = 0; i < count && itemQueue.Count > 0; i++)
 		{
 			QueuedItem queued = itemQueue[0];
-			itemQueue.RemoveAt(0);
 			queued.create();
+			if (queued.more == null || !queued.more())
+			{
+				itemQueue.Remove(queued);
+			}
 		}
 	}
 

@@ -35,5 +35,10 @@ namespace UnityEngine
 		{
 			return false;
 		}
+
+		// No solver, so there are no contacts to leave out.
+		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
+		{
+		}
 	}
 }

@@ -96,7 +96,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheTutorialLaysItsNextStepOnlyOnceTheStepsEndIsReached()
+		public void TheTutorialLaysItsNextStepWhenThePlayerPassesTheStepsDoor()
 		{
 			Load("InGame");
 			TutorialTrackGenerator tutorial = TutorialTrackGenerator.Instance;
@@ -104,13 +104,40 @@ namespace Game.Tests
 			tutorial.Init();
 			TrackPath path = new TrackPath(tutorial, Vector3.zero, Quaternion.identity);
 
-			Assert.NotNull(path.AddChunk());
+			TrackChunkBehavior step = path.AddChunk();
 			Assert.Null(path.AddChunk());
 			Assert.Equal("TutorialStep1", path.GetLastChunk().segment.id);
+			path.CreateItemsInQueue(999);
+			TutorialDoor door = Assert.IsType<TutorialDoor>(step.items.Single(item => item.itemId == "tutorialdoor"));
 
-			tutorial.StepEndReached();
+			// The player (layer 12) runs into the door's trigger, as the engine would report it: the door opens.
+			GameObject player = new GameObject("Player") { layer = ItemActivable.PLAYER_LAYER };
+			PlayerLoop.Send(door.gameObject, "OnTriggerEnter", player.AddComponent<Collider>());
+			PlayerLoop.Frames(90);
+
+			Assert.Equal(-7.5f, door.door1.localPosition.x, 3);
+			Assert.Equal(7.5f, door.door2.localPosition.x, 3);
 			Assert.NotNull(path.AddChunk());
 			Assert.Equal("TutorialStep2", path.GetLastChunk().segment.id);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void BloodSplatsArePooledOnlyWithGoreOn()
+		{
+			ConfigParams.Instance.SetGore(false);
+			Load("InGame");
+			Assert.Null(MonoBehaviorSingleton<CycledPool<BloodSplat>>.Instance.GetNext());
+
+			ConfigParams.Instance.SetGore(true);
+			Load("InGame");
+			CycledPool<BloodSplat> pool = MonoBehaviorSingleton<CycledPool<BloodSplat>>.Instance;
+			BloodSplat first = pool.GetNext();
+			Assert.True(first.gameObject.activeSelf);
+			for (int i = 1; i < pool.poolSize; i++)
+				Assert.NotSame(first, pool.GetNext());
+			// Round the ring, the oldest splat is handed out again.
+			Assert.Same(first, pool.GetNext());
 		}
 
 		/// <summary>Adds chunks as TrackManager does, while the track's end is in sight and under 12 chunks.</summary>

@@ -45,11 +45,13 @@ public static class Program
 		Write(SegmentsLoader.GROUP_TREASURE, SegmentsLoader.SUBGROUP_END, "TreasureEnd",
 			Sequence(false, new[] { Chunk(Shape(S(100f, 0f, 0f)), SidewallMeshGeneratorType.Hill) }, new[] { Item("portal", 0, 0.7f, 0f) }));
 
-		// The tutorial's steps, in name order, and the introduction.
+		// The tutorial's steps, in name order, each ending at a door that opens the next; and the introduction.
 		for (int step = 1; step <= 4; step++)
 		{
+			List<SegmentItemReference> items = new List<SegmentItemReference>(Line("skully", 0, 0.3f, 0.6f, 0f));
+			items.Add(Item("tutorialdoor", 0, 0.95f, 0f));
 			Write(SegmentsLoader.GROUP_TUTORIAL, null, "TutorialStep" + step,
-				Sequence(false, new[] { Chunk(Shape(S(50f, 0f, 0f), S(100f, (step % 2 == 0 ? 20f : -20f), 10f), S(50f, 0f, 0f)), SidewallMeshGeneratorType.Hill) }, Line("skully", 0, 0.3f, 0.6f, 0f)));
+				Sequence(false, new[] { Chunk(Shape(S(50f, 0f, 0f), S(100f, (step % 2 == 0 ? 20f : -20f), 10f), S(50f, 0f, 0f)), SidewallMeshGeneratorType.Hill) }, items.ToArray()));
 		}
 		Write(SegmentsLoader.GROUP_INTRO, null, "Introduction",
 			Sequence(false, new[] { Chunk(Shape(S(200f, 0f, 0f)), SidewallMeshGeneratorType.Hill) }, new SegmentItemReference[0]));

@@ -1,0 +1,6 @@
+/// <summary>
+/// The snowball the player rolls in.
+/// </summary>
+public class VehicleSnowball : Vehicle
+{
+}
