@@ -28,6 +28,17 @@ namespace Game.Tests
 			PlayerLoop.Frame();
 		}
 
+		/// <summary>The same with a finger on a touch screen.</summary>
+		private static void Touch(string name)
+		{
+			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
+			Input.SetTouches(new Touch { position = place, phase = TouchPhase.Began });
+			PlayerLoop.Frame();
+			Input.SetTouches(new Touch { position = place, phase = TouchPhase.Ended });
+			PlayerLoop.Frame();
+			Input.SetTouches();
+		}
+
 		private static void Key(KeyCode key)
 		{
 			Input.PressKey(key);
@@ -75,7 +86,7 @@ namespace Game.Tests
 			Assert.False(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("MainMenu"));
 			Assert.False(GameObject.Find("GUI3D").transform.Find("MainMenu").gameObject.activeSelf);
 
-			Tap("BackButton");
+			Touch("BackButton");
 			PlayerLoop.Frames(40);
 			Assert.Equal("MainMenu", Flow.CurrentState);
 			Assert.Equal(new[] { "Settings", "MainMenu" }, states);
@@ -257,16 +268,22 @@ namespace Game.Tests
 			Assert.Equal(GUI3DSkinType.None, parameters.GetSkinType("Objects", "NoSuchSkin"));
 			Assert.Contains("Mission_Icons", parameters.GetGroups());
 
-			PlayerLoop.Reset();
-			Resources.Register("GUI3D/duplicate-ids", new TextAsset { bytes = Encoding.UTF8.GetBytes(
-				"Objects\n{\n\tFlag Image = 1\n\t{\n\t\tTextureName = \"Flag\";\n\t}\n\tOther Image = 1\n\t{\n\t}\n}\n") });
-			GameObject go = new GameObject("GUI");
-			go.SetActive(false);
-			go.AddComponent<GUI3DGlobalParameters>().SkinFile = "duplicate-ids";
-			go.SetActive(true);
-			Assert.Empty(GUI3DGlobalParameters.Instance.GetGroups());
-			Assert.Equal(GUI3DSkinType.None, GUI3DGlobalParameters.Instance.GetSkinType("Objects", "Flag"));
-			Assert.Contains("Error: The skin file GUI3D/duplicate-ids could not be read", Debug.Lines);
+			// A duplicate id, a value without its ';', a file that stops short: each is refused, and no skin is left.
+			string skin = "Objects\n{\n\tFlag Image = 1\n\t{\n\t\tTextureName = \"Flag\";\n\t}\n";
+			string[] bad = { skin + "\tOther Image = 1\n\t{\n\t}\n}\n", skin.Replace("\"Flag\";", "Flag;") + "}\n", skin.Substring(0, 50) };
+			for (int i = 0; i < bad.Length; i++)
+			{
+				PlayerLoop.Reset();
+				Resources.Register("GUI3D/bad-skins-" + i, new TextAsset { bytes = Encoding.UTF8.GetBytes(bad[i]) });
+				GameObject go = new GameObject("GUI");
+				go.SetActive(false);
+				go.AddComponent<GUI3DGlobalParameters>().SkinFile = "bad-skins-" + i;
+				go.SetActive(true);
+				Assert.Empty(GUI3DGlobalParameters.Instance.GetGroups());
+				Assert.Equal(GUI3DSkinType.None, GUI3DGlobalParameters.Instance.GetSkinType("Objects", "Flag"));
+				Assert.Contains("Error: The skin file GUI3D/bad-skins-" + i + " could not be read", Debug.Lines);
+				Assert.Empty(PlayerLoop.Errors);
+			}
 		}
 
 		[Fact]
