@@ -140,6 +140,64 @@ namespace Game.Tests
 			Assert.Same(first, pool.GetNext());
 		}
 
+		[Fact]
+		public void ACaveChunkGetsItsWallsRoofEntranceAndLamps()
+		{
+			Load("InGame");
+			TrackGenerator generator = new GameObject("Caves").AddComponent<CaveGenerator>();
+			generator.Init();
+			TrackPath path = new TrackPath(generator, Vector3.zero, Quaternion.identity);
+
+			TrackChunkBehavior open = path.AddStraightChunk(100f);
+			TrackChunkBehavior cave = path.AddChunk();
+			path.CreateItemsInQueue(999);
+
+			Assert.True(cave.chunk.sidewallMeshGenerator.hasCeiling);
+			Assert.True(cave.GetComponent<MeshFilter>().sharedMesh.vertices.Length > 2 * open.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
+			// Coming out of the open, the cave gets its entrance; its lamps light every so often.
+			Assert.Contains(cave.items, item => item.itemId == "caveentrance");
+			Color32[] colours = cave.chunk.interpolatedWaypoints.Select(wp => wp.sidewallColor).ToArray();
+			Assert.Contains(colours, c => c.r == 255);
+			Assert.Contains(colours, c => c.r == 128);
+		}
+
+		[Fact]
+		public void TheEditorBehavioursRestoreASegmentAndMarkAChunk()
+		{
+			Load("InGame");
+			byte[] file = File.ReadAllBytes(Path.Combine(Resources.Folder, "Segments", SegmentsLoader.GROUP_EASY, SegmentsLoader.SUBGROUP_FROZEN_LANE, "FlatCurve.bytes"));
+			GameObject editor = new GameObject("FlatCurve");
+			editor.SetActive(false);
+			SegmentGeneratorEditorBehavior segmentEditor = editor.AddComponent<SegmentGeneratorEditorBehavior>();
+			segmentEditor.encodedData = StringUtil.EncodeTo64(file);
+			editor.SetActive(true);
+			SegmentSerializationCache.InitSegmentGeneratorEditor(segmentEditor);
+
+			SegmentSequence segment = Assert.IsType<SegmentSequence>(segmentEditor.segmentGenerator);
+			TrackChunk chunk = segment.chunks[0];
+			chunk.Init(8);
+			chunk.InitPosition(Vector3.zero, Quaternion.identity);
+			TrackChunkEditorBehavior chunkEditor = new GameObject("Chunk").AddComponent<TrackChunkEditorBehavior>();
+			chunkEditor.InitFromChunk(chunk);
+
+			Assert.NotNull(chunkEditor.transform.Find("Start Position").GetComponent<ArrowEditorBehavior>());
+			Assert.Equal(chunk.waypoints.Length, chunkEditor.transform.Find("Waypoints").childCount);
+			Assert.Equal(chunk.waypoints[2].position, chunkEditor.transform.Find("Waypoints/Waypoint-2").localPosition);
+			Mesh preview = new Mesh();
+			TrackChunkEditorBehavior.DrawTrack(chunk, null, preview, new MeshBuilder());
+			Assert.NotEmpty(preview.vertices);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		/// <summary>A generator of caves only, for the path to lay a cave after the open start.</summary>
+		private class CaveGenerator : TrackGenerator
+		{
+			protected override Segment GetNextSegment()
+			{
+				return SegmentsLoader.GetGroup(SegmentsLoader.GROUP_NORMAL, SegmentsLoader.SUBGROUP_ICY_CAVES)[0];
+			}
+		}
+
 		/// <summary>Adds chunks as TrackManager does, while the track's end is in sight and under 12 chunks.</summary>
 		private static void Stream(TrackPath path, Transform player)
 		{
