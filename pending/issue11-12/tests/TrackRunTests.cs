@@ -1,0 +1,55 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The track in a run, through TrackManager and the player (not yet run: waits for the parts in README.md).
+	/// </summary>
+	public class TrackRunTests : GameTest
+	{
+		[Fact]
+		public void AResetLaysTrackAheadOfThePlayerAndStreamsItAsTheyRide()
+		{
+			Load("InGame");
+			TrackManager track = MonoBehaviorSingleton<TrackManager>.Instance;
+			PlayerAvatar player = CharHelper.GetAvatar();
+			PlayerLoop.Frames(2);
+
+			Assert.NotNull(track.CurrentPath.GetChunkBehavior(0));
+			Assert.True(track.CurrentPath.GetLastChunkDistanceToPlayer(player) >= track.MaxVisibileDistance || track.CurrentPath.ChunksAliveCount == track.MaxChunks);
+			int lastId = track.CurrentPath.GetLastChunk().id;
+
+			PlayerLoop.Frames(60 * 40);
+
+			Assert.True(player.physics.lastChunkBelowHitInfo.pathDistanceAbsolute > 300f);
+			Assert.Null(track.CurrentPath.GetChunkBehavior(0));
+			Assert.True(track.CurrentPath.GetLastChunk().id > lastId);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void ThePlayerPicksUpACoinAndAVehiclePowerUp()
+		{
+			Load("InGame");
+			PlayerLoop.Frames(2);
+			PlayerAvatar player = CharHelper.GetAvatar();
+			TrackChunkBehavior chunk = MonoBehaviorSingleton<TrackManager>.Instance.CurrentPath.GetLastChunkBehavior();
+
+			Item coin = MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("skully", chunk.transform.position, Quaternion.identity, Vector3.one, false);
+			chunk.AddItem(coin);
+			PlayerLoop.Send(coin.gameObject, "OnTriggerEnter", player.collider);
+			Assert.Equal(1, player.flags.collectedCoins);
+			Assert.False(coin.gameObject.activeSelf);
+
+			Item powerUp = MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("powerupSnowmobile", chunk.transform.position, Quaternion.identity, Vector3.one, false);
+			PlayerLoop.Send(powerUp.gameObject, "OnTriggerEnter", player.collider);
+			PlayerLoop.Frames(2);
+			Assert.Equal(VehicleType.Snowmobile, player.ActiveVehicleType);
+			float fuel = player.ActiveVehicle.fuel;
+			PlayerLoop.Frames(60);
+			Assert.True(player.ActiveVehicle.fuel < fuel);
+		}
+	}
+}
