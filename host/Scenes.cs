@@ -136,6 +136,7 @@ namespace Host
 		private static void InGame()
 		{
 			Sound<SoundListInGame, InGameMusicMgr>();
+			TrackScenes.InGame();
 		}
 
 		/// <summary>
