@@ -55,6 +55,7 @@ namespace Host
 		private static void InGame()
 		{
 			Sound<SoundListInGame, InGameMusicMgr>();
+			RunScene.Build();
 		}
 
 		/// <summary>

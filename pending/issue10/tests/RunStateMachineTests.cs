@@ -7,7 +7,7 @@ namespace Game.Tests
 	/// The run, from the InGame scene: GameLogic.Start resets every system and places the player on the track, and the
 	/// player's state machine (PlayerStateMachine) moves it by its event matrix.
 	/// </summary>
-	public class RunTests : GameTest
+	public class RunStateMachineTests : GameTest
 	{
 		private PlayerAvatar player;
 
