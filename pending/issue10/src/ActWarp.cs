@@ -1,6 +1,6 @@
 /// <summary>
 /// A warp boost (a pick-up, the early start or a perk): rushes down the middle of the track at the
-/// warp's speed, untouched, until its time is over.
+/// warp's speed until its time is over.
 /// </summary>
 public class ActWarp : AvatarAction
 {
