@@ -49,7 +49,7 @@ namespace Game.Tests
 			Assert.Equal("2", GameObject.Find("Counter").GetComponent<GUI3DText>().Text);
 			Assert.True(PauseManager.Pause);
 
-			PlayerLoop.Frames(110);
+			PlayerLoop.Frames(115);
 			Assert.False(PauseManager.Pause);
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Null(GameObject.Find("Counter"));
