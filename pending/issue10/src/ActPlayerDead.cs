@@ -30,10 +30,7 @@ public class ActPlayerDead : AvatarAction
 		flags.deathCamVerticalInitialDistance = physics.IsOverTrack() ? Mathf.Max(physics.GetHeightAboveTrack(), 0f) : 0f;
 		flags.travelledDistanceSinceLastAccident = 0f;
 		flags.travelledDistanceSinceLastAccidentPartial = 0f;
-		if (avatar.ActiveVehicle != null)
-		{
-			avatar.ActiveVehicle.Unequip();
-		}
+		avatar.DropVehicle();
 		PlayerAvatar player = Player;
 		if (player != null)
 		{

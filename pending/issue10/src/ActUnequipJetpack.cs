@@ -11,7 +11,7 @@ public class ActUnequipJetpack : AvatarAction
 	{
 		if (avatar.ActiveVehicleType == VehicleType.Jetpack)
 		{
-			avatar.ActiveVehicle.Unequip();
+			avatar.DropVehicle();
 		}
 	}
 

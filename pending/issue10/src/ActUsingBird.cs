@@ -34,7 +34,7 @@ public class ActUsingBird : AvatarAction
 	{
 		if (avatar.ActiveVehicleType == VehicleType.Bird)
 		{
-			avatar.ActiveVehicle.Unequip();
+			avatar.DropVehicle();
 		}
 	}
 }

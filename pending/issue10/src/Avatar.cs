@@ -293,10 +293,7 @@ public class Avatar : MonoBehaviour
 	/// </summary>
 	public void AddVehicle(Vehicle vehicle)
 	{
-		if (activeVehicle != null)
-		{
-			activeVehicle.Unequip();
-		}
+		DropVehicle();
 		activeVehicle = vehicle;
 		if (vehicle != null)
 		{
@@ -308,7 +305,8 @@ public class Avatar : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Forgets the current vehicle without destroying it; the vehicle calls this when it leaves.
+	/// Forgets the current vehicle without destroying it, and tells the vehicle; the vehicle calls
+	/// this when it leaves.
 	/// </summary>
 	public void RemoveVehicle()
 	{
@@ -317,6 +315,24 @@ public class Avatar : MonoBehaviour
 		if (vehicle != null && vehicle.avatar == this)
 		{
 			vehicle.RemovedFromAvatar();
+		}
+	}
+
+	/// <summary>
+	/// Ends the current vehicle (it falls off, explodes or is put away, as the vehicle does it) and
+	/// forgets it.
+	/// </summary>
+	public void DropVehicle()
+	{
+		Vehicle vehicle = activeVehicle;
+		if (vehicle == null)
+		{
+			return;
+		}
+		vehicle.Unequip();
+		if (activeVehicle == vehicle)
+		{
+			activeVehicle = null;
 		}
 	}
 

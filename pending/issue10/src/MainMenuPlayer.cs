@@ -1,28 +1,37 @@
 using UnityEngine;
 
 /// <summary>
-/// The player's character standing in the main menu, dressed in the equipped accessories; it is
-/// dressed again when the quality setting changes, so its materials follow the setting.
+/// The player's character standing in the main menu. Its renderers take the high quality material
+/// while the quality setting gives high quality shading (as the vehicles' do), and their own one
+/// otherwise; the settings screen tells it when the quality changes.
 /// </summary>
 public class MainMenuPlayer : MonoBehaviorSingleton<MainMenuPlayer>
 {
-	public Transform model;
+	public Renderer[] renderers = new Renderer[0];
+	public Material highQualityMaterial;
+
+	private Material[] ownMaterials;
+
+	protected override void Initialize()
+	{
+		ownMaterials = new Material[renderers.Length];
+		for (int i = 0; i < renderers.Length; i++)
+		{
+			ownMaterials[i] = renderers[i].sharedMaterial;
+		}
+	}
 
 	public void Start()
 	{
-		Dress();
+		OnQualityChanged();
 	}
 
 	public void OnQualityChanged()
 	{
-		Dress();
-	}
-
-	private void Dress()
-	{
-		if (model != null && MonoBehaviorSingleton<CharBuilder>.IsAvailable())
+		bool high = highQualityMaterial != null && QualityManager.HasHighQualityShading();
+		for (int i = 0; i < renderers.Length; i++)
 		{
-			MonoBehaviorSingleton<CharBuilder>.Instance.Dress(model);
+			renderers[i].sharedMaterial = high ? highQualityMaterial : ownMaterials[i];
 		}
 	}
 }
