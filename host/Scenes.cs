@@ -137,6 +137,7 @@ namespace Host
 		{
 			Sound<SoundListInGame, InGameMusicMgr>();
 			TrackScenes.InGame();
+			RunScene.Build();
 		}
 
 		/// <summary>
