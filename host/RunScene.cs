@@ -8,6 +8,21 @@ namespace Host
 	/// </summary>
 	public static class RunScene
 	{
+		/// <summary>
+		/// The character standing in the main menu: its model's renderer, and the high quality material it takes at the HIGH
+		/// and ULTRA quality settings.
+		/// </summary>
+		public static void MenuPlayer()
+		{
+			GameObject player = new GameObject("MainMenuPlayer");
+			MainMenuPlayer menuPlayer = player.AddComponent<MainMenuPlayer>();
+			GameObject model = MenuScenes.Child(player, "Model", 0, 0);
+			Renderer renderer = model.AddComponent<MeshRenderer>();
+			renderer.sharedMaterial = new Material(Shader.Find("Diffuse")) { name = "Character" };
+			menuPlayer.renderers = new Renderer[] { renderer };
+			menuPlayer.highQualityMaterial = new Material(Shader.Find("Bumped Diffuse")) { name = "CharacterHighQuality" };
+		}
+
 		public static void Build()
 		{
 			new GameObject("PauseManager").AddComponent<PauseManager>();

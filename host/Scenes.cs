@@ -130,6 +130,7 @@ namespace Host
 		private static void MainMenu()
 		{
 			Sound<SoundListMenu, MainMenuMusicMgr>();
+			RunScene.MenuPlayer();
 			MenuScenes.MainMenu();
 		}
 

@@ -5,7 +5,7 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The run's pause, from the InGame scene: the pause menu's resume counts down on the HUD before the run goes on, and
-	/// leaving the run from the pause menu never leaves the game paused.
+	/// leaving the run from the pause menu never leaves the game paused. The main menu's character follows the quality.
 	/// </summary>
 	public class RunTests : GameTest
 	{
@@ -69,6 +69,23 @@ namespace Game.Tests
 			Assert.Equal("MainMenu", Application.loadedLevelName);
 			Assert.False(PauseManager.Pause);
 			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void TheMenuCharacterTakesItsHighQualityMaterialAtHighQualityShading()
+		{
+			Load("Startup");
+			PlayerLoop.Frames(40);
+			Renderer model = GameObject.Find("MainMenuPlayer").GetComponentInChildren<Renderer>();
+			Assert.Equal("Character", model.sharedMaterial.name);
+			Tap("SettingsButton");
+			PlayerLoop.Frames(40);
+
+			Tap("QualityHIGH");
+			Assert.Equal("CharacterHighQuality", model.sharedMaterial.name);
+
+			Tap("QualityLOW");
+			Assert.Equal("Character", model.sharedMaterial.name);
 		}
 	}
 }
