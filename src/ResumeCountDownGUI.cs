@@ -19,9 +19,11 @@ public class ResumeCountDownGUI : MonoBehaviorSingletonGUI3D<ResumeCountDownGUI>
 
 	public void ResumeGame()
 	{
-		if (MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.ActiveGUI != "Hud")
+		// A menu still coming in is followed by the HUD.
+		GUI3DTransitionManager flow = MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager;
+		if (flow.ExecutingTransition || flow.ActiveGUI != "Hud")
 		{
-			MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.ExecuteTransition("GoHud");
+			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoHud", true);
 		}
 		counting = true;
 		endTime = Time.realtimeSinceStartup + countDownTime;

@@ -57,6 +57,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AResumeAskedWhileThePauseMenuIsStillComingInStillCountsDown()
+		{
+			Load("InGame");
+			PlayerLoop.Frames(30);
+			MonoBehaviorSingleton<PauseManager>.Instance.SetPause(true);
+			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoInGameMenu", false);
+			PlayerLoop.Frames(2);
+			Assert.True(Flow.ExecutingTransition);
+
+			MonoBehaviorSingleton<PauseManager>.Instance.ResumeWithCountDown();
+			PlayerLoop.Frames(240);
+
+			Assert.Equal("Hud", Flow.CurrentState);
+			Assert.False(PauseManager.Pause);
+		}
+
+		[Fact]
 		public void QuittingFromThePauseMenuLeavesTheGameUnpaused()
 		{
 			PauseRun();
