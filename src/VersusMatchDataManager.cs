@@ -93,10 +93,8 @@ public class VersusMatchDataManager : MonoBehaviour
             case CurCmd.GET_VERSUS_MATCH_LIST:
                 CmdVersusMatchGetList.Update();
                 break;
-            // The description request is pumped through the list command's Update, not through the
-            // description command's.
             case CurCmd.GET_VERSUS_MATCH_DESCRIPTION:
-                CmdVersusMatchGetList.Update();
+                CmdVersusMatchGetDescription.Update();
                 break;
             case CurCmd.REMOVE_VERSUS_FINISHED_MATCH:
                 CmdVersusMatchRemoveFinishedMatches.Update();

@@ -128,6 +128,8 @@ namespace Server
 				case "fmi": case "fmr": case "fmg": case "fmgl": case "fmgs": case "fmpu": case "fmcp":
 					return Challenge(op, f);
 				case "sq4": return StartupQuery(f);
+				case "vsm": case "vsr": case "vgl": case "vgd": case "vrf":
+					return Versus(op, f);
 				default: return Err("unknown op " + op);
 			}
 		}

@@ -1,0 +1,99 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Tells the server the player has seen these finished matches, so they are no longer listed. The ids
+/// go as base64 of a JSON array.
+/// State is static, so one request is tracked at a time and a new call replaces a pending one; the
+/// callback comes from Update, which must be called every frame until it fires.
+/// </summary>
+public class CmdVersusMatchRemoveFinishedMatches {
+	private const string RES_BEGIN = "[res]";
+	private const string RES_END = "[/res]";
+
+	private static WWW www;
+	private static bool waiting;
+	private static float accumTime;
+	private static BlackLordRes beRes;
+	private static float lastTime;
+
+	public static void RemoveFinishedMatches(string playerId, VersusMatchData[] matchesData, string token, BlackLordRes cbfn) {
+		beRes = cbfn;
+
+		ArrayList matchIds = new ArrayList();
+		foreach (VersusMatchData matchData in matchesData)
+		{
+			matchIds.Add(matchData.MatchId);
+		}
+
+		string psid = StringUtil.EncodeTo64(playerId);
+		string ids = StringUtil.EncodeTo64(MiniJSON.jsonEncode(matchIds));
+		string hashkey = StringUtil.EncodeTo64(Hasher.Hash(string.Format("{0}.{1}.{2}", token, psid, ids)));
+		string data = string.Format("{0}.{1}.{2}.{3}", token, psid, ids, hashkey);
+
+		WWWForm form = new WWWForm();
+		form.AddField("op", "vrf");
+		form.AddField("dt", data);
+
+		www = new WWW(BlackLordInfo.Instance.GetURL(), form);
+		waiting = true;
+		accumTime = 0f;
+		lastTime = Time.realtimeSinceStartup;
+	}
+
+	public static void Update() {
+		if (waiting) {
+			float diff = Time.realtimeSinceStartup - lastTime;
+			lastTime = Time.realtimeSinceStartup;
+
+			if (www.isDone) {
+				waiting = false;
+				if (www.error == null) {
+					string response = StringUtil.ASCIIGetString(www.bytes);
+					if (response != null) {
+						int indexBeg = response.IndexOf(RES_BEGIN);
+						if (indexBeg != -1) {
+							string res = response.Substring(indexBeg + RES_BEGIN.Length, response.IndexOf(RES_END) - indexBeg - RES_END.Length + 1);
+							beRes(true, res);
+						}
+						else {
+							indexBeg = response.IndexOf("[err]");
+							if (indexBeg != -1) {
+								string resErr = response.Substring(indexBeg + "[err]".Length, response.IndexOf("[/err]") - indexBeg - "[/err]".Length + 1);
+								if (BlackLordInfo.Instance.showDebugMessages) {
+									Debug.Log(string.Format("CmdVersusMatchRemoveFinishedMatches. Response: {0}", resErr));
+								}
+								beRes(false, resErr);
+							}
+							else {
+								if (BlackLordInfo.Instance.showDebugMessages) {
+									Debug.Log(string.Format("CmdVersusMatchRemoveFinishedMatches. Error parsing the response from server. Response: {0}", response));
+								}
+								beRes(false, string.Format("Error parsing the response from server. Response: {0} Error: {1}", response, www.error));
+							}
+						}
+					}
+					else {
+						beRes(false, "The response was null");
+					}
+				}
+				else {
+					if (BlackLordInfo.Instance.showDebugMessages) {
+						Debug.Log(string.Format("CmdVersusMatchRemoveFinishedMatches. Error: {0}", www.error));
+					}
+					beRes(false, www.error);
+				}
+			}
+			else {
+				accumTime += diff;
+				if (accumTime > BlackLordInfo.Instance.timeout) {
+					if (BlackLordInfo.Instance.showDebugMessages) {
+						Debug.Log("CmdVersusMatchRemoveFinishedMatches. Command timeout");
+					}
+					waiting = false;
+					beRes(false, www.error);
+				}
+			}
+		}
+	}
+}
