@@ -59,7 +59,11 @@ public class VersusMatchDataManager : MonoBehaviour
     private VersusMatchData matchData;
     private VersusMatchData[] matchesData;
 
-    public const bool USE_MULTIPLAYER = false;
+    /// <summary>
+    /// Multiplayer is off in this version of the game: the list is not refreshed on its own, no
+    /// reply is retried and the menu's match icons stay hidden. The commands themselves still run.
+    /// </summary>
+    public static bool USE_MULTIPLAYER = false;
 
     /// <summary>
     /// Every public entry point reads the static Instance, so this object must have woken before

@@ -28,8 +28,29 @@ public class VersusMatchListUpdater : MonoBehaviour
         TryToUpdateList();
     }
 
+    /// <summary>
+    /// At most one request at a time, and none before nextTryTime: the list when the cache is
+    /// stale, otherwise the descriptions still missing. Only for a signed-in player.
+    /// </summary>
     public static void TryToUpdateList()
     {
+        if (!VersusMatchDataManager.USE_MULTIPLAYER || VersusMatchDataManager.Instance == null)
+        {
+            return;
+        }
+        if (waitingServer || VersusMatchDataManager.IsWaiting() || UnityEngine.Time.realtimeSinceStartup < nextTryTime || !SocialUtils.IsSocialLoggedIn())
+        {
+            return;
+        }
+
+        if (!VersusMatchListDataCache.IsCacheValid())
+        {
+            UpdateMatchList();
+        }
+        else if (VersusMatchListDataCache.GetMatchesList().GetReceivedAndNotFinishedMatchesIdsWithoutDescription().Length > 0)
+        {
+            UpdateMatchDescription();
+        }
     }
 
     private static void UpdateMatchList()
