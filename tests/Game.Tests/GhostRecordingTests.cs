@@ -53,6 +53,30 @@ namespace Game.Tests
 			Assert.True(bytes.Length < recorded.Length * 10, "packed size " + bytes.Length);
 		}
 
+		[Theory]
+		[InlineData("versus1", 1)]
+		[InlineData("versus2", 2)]
+		[InlineData("versus3", 3)]
+		public void TheStagesRecordingsLoadAsGhostManagerReadsThemAndEndAtTheFinish(string stage, int riders)
+		{
+			UnityEngine.Object[] recordings = Resources.LoadAll("GhostRecordings/" + stage, typeof(TextAsset));
+
+			Assert.Equal(riders, recordings.Length);
+			foreach (TextAsset recording in recordings)
+			{
+				GhostRecordedPosition[] path = GhostRecorderSerializer.Deserialize(recording.bytes);
+				Assert.True(path.Length > 100);
+				Assert.Equal(0, path[0].chunkNumber);
+				GhostRecordedPosition last = path[path.Length - 1];
+				// The finish flag: the start of the finish piece, after the start piece and six 150 m pieces (1050 m).
+				Assert.Equal(GhostRecorderAnimationFlags.OnFloor | GhostRecorderAnimationFlags.EndRaceHit, last.animationFlags);
+				Assert.Equal(7, last.chunkNumber);
+				Assert.Equal(0f, last.trackDistanceNormalized);
+				for (int i = 1; i < path.Length; i++)
+					Assert.True(path[i].time > path[i - 1].time);
+			}
+		}
+
 		[Fact]
 		public void BadOrEmptyDataGivesAnEmptyRecording()
 		{
