@@ -1,0 +1,79 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// A versus race in the InGame scene (host VersusSetup): the start countdown, the ghost playing its recording back, the
+	/// finish. Written against the run's and the track's classes (issues 10-12); not run yet.
+	/// </summary>
+	public class VersusRaceTests : GameTest
+	{
+		/// <summary>The distance down the track of a recording at a time, between its samples (150 m pieces from 0).</summary>
+		private static float DistanceAt(GhostRecordedPosition[] path, float time)
+		{
+			for (int i = 0; i + 1 < path.Length; i++)
+			{
+				if (time < path[i + 1].time)
+				{
+					float from = (path[i].chunkNumber + path[i].trackDistanceNormalized) * 150f;
+					float to = (path[i + 1].chunkNumber + path[i + 1].trackDistanceNormalized) * 150f;
+					return Mathf.Lerp(from, to, (time - path[i].time) / (path[i + 1].time - path[i].time));
+				}
+			}
+			return (path[path.Length - 1].chunkNumber + path[path.Length - 1].trackDistanceNormalized) * 150f;
+		}
+
+		[Fact]
+		public void AReplyMatchsGhostFollowsTheSendersRunAndFinishes()
+		{
+			Load("Startup");
+			// Stage 1's rider at twice its pace (40 m/s), so it finishes well before the player can.
+			GhostRecordedPosition[] path = GhostRecorderSerializer.Deserialize(Resources.Load<TextAsset>("GhostRecordings/versus1/Ghost1").bytes);
+			for (int i = 0; i < path.Length; i++)
+				path[i].time /= 2f;
+			VersusMatchData match = new VersusMatchData();
+			match.MatchId = "1";
+			match.VersusId = "versus31";
+			match.SenderId = "alice";
+			match.ReceiverId = GamePlayer.FacebookPlayerId;
+			match.SenderEndTimeMs = (int)(path[path.Length - 1].time * 1000f);
+			match.SenderRetries = 1;
+			GhostAvatarDescription rider = new GhostAvatarDescription();
+			rider.characterId = 2;
+			rider.snowboard = 4000;
+			match.SetSenderDescription(rider);
+			match.SetSenderPath(path);
+			LevelStartPreferences.SelectVersusMultiplayerReplyMatch(match);
+			Load("InGame");
+
+			GhostAvatar ghost = Assert.Single(GhostManager.Instance.GetGhosts());
+			Assert.Equal(ActionCode.WAITING_VERSUS_START, ghost.avatarStateMachine.GetCurrentState());
+			Assert.Equal(1, match.ReceiverRetries);
+
+			// The countdown (4 s) holds everyone at the line, then the race clock runs.
+			PlayerLoop.Frames(120);
+			Assert.True(GameLogic.RaceTimePaused);
+			Assert.InRange(VersusManager.Instance.StartDelayTimeNormalized, 0.4f, 0.6f);
+			PlayerLoop.Frames(125);
+			Assert.False(GameLogic.RaceTimePaused);
+
+			// Ten seconds in, the ghost is where the sender was ten seconds into the race (no rubber banding in a match).
+			PlayerLoop.Frames(600);
+			float expected = DistanceAt(path, GameLogic.RaceTime);
+			Assert.InRange(ghost.ghostRecordingPlayer.travelledDistanceAbsolute, expected - 1f, expected + 1f);
+			Assert.Equal(ActionCode.SLIDING, ghost.avatarStateMachine.GetCurrentState());
+
+			// At the end of the recording the ghost has crossed the line; the player, behind, can no longer win.
+			for (int i = 0; i < 60 * 60 && ghost.avatarStateMachine.GetCurrentState() != ActionCode.VERSUS_FINISHED; i++)
+				PlayerLoop.Frame();
+			Assert.Equal(ActionCode.VERSUS_FINISHED, ghost.avatarStateMachine.GetCurrentState());
+			Assert.True(ghost.flags.versusEndHit);
+			Assert.InRange(GameLogic.RaceTime, path[path.Length - 1].time - 0.1f, path[path.Length - 1].time + 0.1f);
+			for (int i = 0; i < 60 * 60 && CharHelper.GetAvatar().avatarStateMachine.GetCurrentState() != ActionCode.VERSUS_FINISHED; i++)
+				PlayerLoop.Frame();
+			Assert.True(CharHelper.GetAvatarFlags().versusEndHit);
+			Assert.False(VersusManager.Instance.CurrentVersusWon);
+		}
+	}
+}
