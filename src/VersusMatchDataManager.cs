@@ -59,7 +59,11 @@ public class VersusMatchDataManager : MonoBehaviour
     private VersusMatchData matchData;
     private VersusMatchData[] matchesData;
 
-    public const bool USE_MULTIPLAYER = false;
+    /// <summary>
+    /// Multiplayer is off in this version of the game: the list is not refreshed on its own, no
+    /// reply is retried and the menu's match icons stay hidden. The commands themselves still run.
+    /// </summary>
+    public static bool USE_MULTIPLAYER = false;
 
     /// <summary>
     /// Every public entry point reads the static Instance, so this object must have woken before
@@ -93,10 +97,8 @@ public class VersusMatchDataManager : MonoBehaviour
             case CurCmd.GET_VERSUS_MATCH_LIST:
                 CmdVersusMatchGetList.Update();
                 break;
-            // The description request is pumped through the list command's Update, not through the
-            // description command's.
             case CurCmd.GET_VERSUS_MATCH_DESCRIPTION:
-                CmdVersusMatchGetList.Update();
+                CmdVersusMatchGetDescription.Update();
                 break;
             case CurCmd.REMOVE_VERSUS_FINISHED_MATCH:
                 CmdVersusMatchRemoveFinishedMatches.Update();
