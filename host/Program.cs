@@ -25,6 +25,8 @@ namespace Host
 			// The game's server stand-in, at the sandbox address the scenes give GarvaRoInfo.
 			Server.GameServer server = new Server.GameServer();
 			server.Start(Scenes.ServerPort);
+			// The backend's sale: item 4207 (a hat) at half price for three days from today.
+			server.AddOffer(DateTime.UtcNow.Date, 3, 50, 4207);
 			Scenes.RegisterAll();
 			Application.LoadLevel("Startup");
 			PlayerLoop.Frame();

@@ -41,6 +41,9 @@ namespace Host
 			garvaRo.AddComponent<ServerDate>();
 			garvaRo.AddComponent<ReceiptValidator>();
 			garvaRo.AddComponent<StartupQuery>();
+			garvaRo.AddComponent<DailyOffer>();
+			// Kongregate's web API: the stand-in beside the game server.
+			KonUseItem.CMD_URL = "http://127.0.0.1:" + ServerPort + "/api/use_item.json";
 		}
 
 		/// <summary>The sign-in demo (not loaded by the game): a picture that shows the user's image, and a sign that greets them.</summary>
@@ -62,6 +65,7 @@ namespace Host
 			testers.AddComponent<ServerDateTester>();
 			testers.AddComponent<ReceiptValidatorTester>();
 			testers.AddComponent<LeaderboardTypeTester>();
+			testers.AddComponent<DailyOfferTester>();
 		}
 
 		private static void MainMenu()

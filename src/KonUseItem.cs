@@ -7,7 +7,7 @@ using System.Collections;
 /// </summary>
 public class KonUseItem
 {
-	private const string CMD_URL = "http://www.kongregate.com/api/use_item.json";
+	public static string CMD_URL = "http://www.kongregate.com/api/use_item.json";
 	private static WWW www;
 	private static bool waiting = false;
 	private static float accumTime;

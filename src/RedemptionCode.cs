@@ -5,6 +5,7 @@ public class RedemptionCode : MonoBehaviour
     private GUI3DPopup popup;
     public string stringtoedit;
     public Texture2D texture2D;
+    public string RedeemAddress = "http://redeem.example:8051";
     int width;
     int height;
     void Start()
@@ -92,7 +93,7 @@ public class RedemptionCode : MonoBehaviour
                 if(IsDigitOrLetter(stringtoedit)&&stringtoedit.Length>=8)
                 {
                     GUI3DPopupManager.Instance.ShowPopup("Processing");
-					string url="http://redeem.example:8051/ActivityCode/NormalCode.html?gname=skf&pname=com.example.skiingfred";
+					string url=RedeemAddress+"/ActivityCode/NormalCode.html?gname=skf&pname=com.example.skiingfred";
                     url+="&code="+stringtoedit;
                     url+="&id="+SystemInfo.deviceUniqueIdentifier;
                     Debug.Log(url);

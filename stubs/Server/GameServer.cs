@@ -3,6 +3,8 @@
 // store, in the reply format the client parses: [res]PAYLOAD[/res] on success, [err]MESSAGE[/err] on failure.
 // Signed requests are checked as the game signs them (the last '.'-field is EncodeTo64(Hasher.Hash(the fields before it)));
 // a token must be one this server handed out (op gtk). A receipt (op irv) is never accepted.
+// The same listener answers, by path, for two other web services the game calls: the redeem-code service
+// (GameServer.Redeem.cs) and Kongregate's use_item (GameServer.Kongregate.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,7 +74,7 @@ namespace Server
 					string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
 					Dictionary<string, string> form = ParseForm(body);
 					lock (store)
-						reply = Answer(form);
+						reply = Redeem(context.Request.Url) ?? Kongregate(context.Request.Url) ?? Answer(form);
 				}
 				catch (Exception ex)
 				{
@@ -128,6 +130,7 @@ namespace Server
 				case "fmi": case "fmr": case "fmg": case "fmgl": case "fmgs": case "fmpu": case "fmcp":
 					return Challenge(op, f);
 				case "sq4": return StartupQuery(f);
+				case "gdo": case "gdobd": return Offer(op, f);
 				default: return Err("unknown op " + op);
 			}
 		}
