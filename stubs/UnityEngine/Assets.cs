@@ -53,7 +53,7 @@ namespace UnityEngine
 		public Color GetColor(string property) { return Get(property, Color.white); }
 		public void SetFloat(string property, float value) { properties[property] = value; }
 		public float GetFloat(string property) { return Get(property, 0f); }
-		public void SetTexture(string property, Texture value) { properties[property] = value; }
+		public void SetTexture(string name, Texture value) { properties[name] = value; }
 		public Texture GetTexture(string property) { return Get<Texture>(property, null); }
 		public void SetTextureOffset(string property, Vector2 offset) { properties[property + "_ST"] = offset; }
 		public bool HasProperty(string property) { return properties.ContainsKey(property); }
