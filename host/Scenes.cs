@@ -68,6 +68,9 @@ namespace Host
 			// The code names no achievement; one placeholder id lets the unlock and load run.
 			garvaRo.AddComponent<SolnoLioAchievements>().achievementsIds = new[] { "achievement1" };
 			garvaRo.AddComponent<SolnoLioPlayerInfoManager>();
+			garvaRo.AddComponent<DailyOffer>();
+			// Kongregate's web API: the stand-in beside the game server.
+			KonUseItem.CMD_URL = "http://127.0.0.1:" + ServerPort + "/api/use_item.json";
 		}
 
 		/// <summary>The sign-in demo (not loaded by the game): a picture that shows the user's image, and a sign that greets them.</summary>
@@ -89,6 +92,7 @@ namespace Host
 			testers.AddComponent<ServerDateTester>();
 			testers.AddComponent<ReceiptValidatorTester>();
 			testers.AddComponent<LeaderboardTypeTester>();
+			testers.AddComponent<DailyOfferTester>();
 		}
 
 		// Debug screens over the leaderboards (after Startup).
