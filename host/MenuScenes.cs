@@ -105,6 +105,18 @@ namespace Host
 		}
 
 		/// <summary>
+		/// The run's GUI: the HUD state "Hud" (where the run starts), with the tutorial's and the introduction's states.
+		/// </summary>
+		public static void InGame()
+		{
+			GameObject root = Root("Hud");
+			Transitions(root).States.Add(State("Hud"));
+			GameObject popups = Popups(root);
+			TutorialScenes.AddInGame(root);
+			Finish(root);
+		}
+
+		/// <summary>
 		/// A GUI root, inactive while it is built (Finish activates it, so the GUI's Awake calls see the whole tree), starting
 		/// in the given state.
 		/// </summary>

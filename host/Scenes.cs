@@ -134,6 +134,7 @@ namespace Host
 		{
 			Sound<SoundListInGame, InGameMusicMgr>();
 			TrackScenes.InGame();
+			MenuScenes.InGame();
 		}
 
 		/// <summary>

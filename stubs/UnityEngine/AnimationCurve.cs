@@ -1,4 +1,5 @@
-// Stand-in for Unity's AnimationCurve: Hermite curve through keyframes; Evaluate holds the end values outside the keys.
+// Stand-in for Unity's AnimationCurve: Hermite curve through keyframes; Evaluate holds the end values outside the keys, or
+// past the last key repeats (Loop) or mirrors (PingPong) the curve as postWrapMode says.
 using System;
 
 namespace UnityEngine
@@ -21,10 +22,18 @@ namespace UnityEngine
 
 		public int length { get { return m_Keys.Length; } }
 
+		public WrapMode postWrapMode = WrapMode.Default;
+
 		public float Evaluate(float time)
 		{
 			int n = m_Keys.Length;
 			if (n == 0) return 0f;
+			float span = m_Keys[n - 1].time - m_Keys[0].time;
+			if (time > m_Keys[n - 1].time && span > 0f && (postWrapMode == WrapMode.Loop || postWrapMode == WrapMode.PingPong))
+			{
+				float t = (time - m_Keys[0].time) % (postWrapMode == WrapMode.Loop ? span : 2f * span);
+				time = m_Keys[0].time + (t > span ? 2f * span - t : t);
+			}
 			if (time <= m_Keys[0].time) return m_Keys[0].value;
 			if (time >= m_Keys[n - 1].time) return m_Keys[n - 1].value;
 			int i = 1;

@@ -1,0 +1,119 @@
+using UnityEngine;
+
+namespace Host
+{
+	/// <summary>
+	/// The tutorial's and the introduction's part of the InGame scene's GUI: the "TutorialHud" state with its screen (the
+	/// hint buttons, the step's progress panel, the reaper's tablet and the skip button) and the "IntroHud" state with the
+	/// names the introduction pops up; and the tutorial steps' hints on the tutorial's track generator, one per step segment.
+	/// A panel the code brings in and out has a transition that does not start on enable; hidden, it sits below the screen.
+	/// </summary>
+	public static class TutorialScenes
+	{
+		private static readonly TutorialStep[] Steps =
+		{
+			new TutorialStep { title = "Steer", description = "Tilt to steer down the slope", image = TutorialStepImage.Steer },
+			new TutorialStep { title = "Jump", description = "Tap the right side to jump", image = TutorialStepImage.PressRight, rightButtonText = "Jump" },
+			new TutorialStep { title = "Brake", description = "Tap the left side to brake", image = TutorialStepImage.PressLeft, leftButtonText = "Brake" },
+			new TutorialStep { title = "Sprint", description = "Hold the right side to sprint while the adrenaline bar fills", image = TutorialStepImage.PressRightAndHold, rightButtonText = "Sprint" },
+		};
+
+		public static void AddInGame(GameObject root)
+		{
+			GUI3DTransitionManager flow = MenuScenes.Transitions(root);
+			flow.States.Add(MenuScenes.State("TutorialHud", "TutorialHud"));
+			flow.States.Add(MenuScenes.State("IntroHud", "IntroHud"));
+			flow.Transitions.Add(MenuScenes.Move("", "GoTutorialHud", "TutorialHud"));
+			flow.Transitions.Add(MenuScenes.Move("", "GoIntroHud", "IntroHud"));
+			flow.Transitions.Add(MenuScenes.Move("", "GoHud", "Hud"));
+
+			GameObject hud = MenuScenes.Screen(root, "TutorialHud");
+			TutorialButtons(hud);
+			TutorialProgress(hud);
+			TutorialReaper(hud);
+			GUI3DButton skip = MenuScenes.Button(hud, "SkipTutorialButton", "Skip", 840, 500, "");
+			MenuScenes.AddIfBuilt(skip.gameObject, "SkipTutorialButton");
+
+			GameObject intro = MenuScenes.Screen(root, "IntroHud");
+			GameObject grimmyName = MenuScenes.Child(intro, "GrimmyName", 480, 400);
+			Pop(grimmyName);
+			grimmyName.AddComponent<IntroductionGrimmyName>();
+			MenuScenes.Text(grimmyName, "Name", "Grimmy", 480, 400);
+
+			Object.FindObjectOfType<TutorialTrackGenerator>().stepsInfo = Steps;
+		}
+
+		private static void TutorialButtons(GameObject hud)
+		{
+			GameObject go = MenuScenes.Child(hud, "TutorialButtons", 0, 0);
+			TutorialButtonsGUI buttons = go.AddComponent<TutorialButtonsGUI>();
+			buttons.transition = Panel(go);
+			buttons.leftButton = MenuScenes.Button(go, "LeftButton", "", 160, 120, "");
+			buttons.leftText = buttons.leftButton.transform.Find("Caption").GetComponent<GUI3DText>();
+			buttons.rightButton = MenuScenes.Button(go, "RightButton", "", 800, 120, "");
+			buttons.rightText = buttons.rightButton.transform.Find("Caption").GetComponent<GUI3DText>();
+			buttons.leftButton.gameObject.SetActive(false);
+			buttons.rightButton.gameObject.SetActive(false);
+			// A pulse between the rest size and a fifth bigger, once a second.
+			buttons.curve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 1.2f), new Keyframe(1f, 1f));
+			buttons.curve.postWrapMode = WrapMode.Loop;
+		}
+
+		private static void TutorialProgress(GameObject hud)
+		{
+			GameObject go = MenuScenes.Child(hud, "TutorialProgress", 0, 0);
+			TutorialProgressGUI progress = go.AddComponent<TutorialProgressGUI>();
+			GameObject title = MenuScenes.Child(go, "Title", 0, 0);
+			progress.titleTransition = Panel(title);
+			progress.titleText = MenuScenes.Text(title, "TitleText", "", 200, 600);
+			progress.stepDescriptionText = MenuScenes.Text(title, "Description", "", 200, 570);
+			progress.progressText = MenuScenes.Text(title, "ProgressText", "", 200, 540);
+			GameObject bar = MenuScenes.Child(go, "ProgressBar", 200, 510);
+			progress.progressBarTransition = Panel(bar);
+			progress.progressBar = bar.AddComponent<GUI3DProgressBar>();
+			progress.progressBar.ObjectSize = new Vector2(200, 20);
+			GameObject icon = MenuScenes.Child(go, "CompleteIcon", 340, 570);
+			progress.missionCompleteIconTransition = icon.AddComponent<GUI3DPopFrontTransition>();
+			progress.missionCompleteIconTransition.StartOnEnable = false;
+			progress.Icon = icon.AddComponent<GUI3DObject>();
+			progress.Icon.ObjectSize = new Vector2(40, 40);
+		}
+
+		private static void TutorialReaper(GameObject hud)
+		{
+			GameObject go = MenuScenes.Child(hud, "TutorialReaper", 0, 0);
+			TutorialReaperGUI reaper = go.AddComponent<TutorialReaperGUI>();
+			reaper.transition = Panel(go);
+			reaper.descriptionText = MenuScenes.Text(go, "Description", "", 480, 300);
+			reaper.tildeImage = Image(go, "Tilde", 600, 300);
+			reaper.ipadIdleImage = Image(go, "IpadIdle", 480, 400);
+			reaper.ipadTapImage = Image(go, "IpadTap", 480, 400);
+			reaper.grimmyImage = Image(go, "Grimmy", 480, 400);
+			reaper.adrenalineBarImage = Image(go, "AdrenalineBar", 480, 400);
+			GameObject tap = MenuScenes.Child(go, "TapToContinue", 0, 0);
+			reaper.tapToContinueTransition = Panel(tap);
+			MenuScenes.Text(tap, "Caption", "Tap to continue", 480, 240);
+		}
+
+		// The transition that brings a panel in and out as the code asks.
+		private static GUI3DTransition Panel(GameObject go)
+		{
+			GUI3DTransition transition = go.AddComponent<GUI3DTransition>();
+			transition.StartOnEnable = false;
+			transition.HideOffset = new Vector3(0f, -UnityEngine.Screen.height, 0f);
+			return transition;
+		}
+
+		private static void Pop(GameObject go)
+		{
+			go.AddComponent<GUI3DPopFrontTransition>().StartOnEnable = false;
+		}
+
+		private static Transform Image(GameObject parent, string name, float x, float y)
+		{
+			GUI3DObject image = MenuScenes.Child(parent, name, x, y).AddComponent<GUI3DObject>();
+			image.ObjectSize = new Vector2(100, 100);
+			return image.transform;
+		}
+	}
+}
