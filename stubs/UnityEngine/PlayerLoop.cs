@@ -1,4 +1,5 @@
-// Stand-in only (no Unity counterpart to call): the frame step that the host and tests call, in Unity's order of callbacks.
+// Stand-in only (no Unity counterpart to call): the frame step that the host and tests call, in Unity's order of callbacks
+// (the animations move on after the coroutines, before LateUpdate).
 // Time advances by a fixed 1/60 s per frame, so runs are repeatable.
 using System;
 using System.Collections;
@@ -36,6 +37,7 @@ namespace UnityEngine
 			Each(running, "Update");
 			RunInvokes();
 			RunCoroutines();
+			Animation.Advance(Time.deltaTime);
 			Each(running, "LateUpdate");
 			GUIRecorder.BeginFrame();
 			Each(Running(), "OnGUI");
@@ -137,6 +139,9 @@ namespace UnityEngine
 			if (target is GameObject go)
 			{
 				for (int i = go.transform.childCount - 1; i >= 0; i--) DestroyNow(go.transform.GetChild(i).gameObject);
+				// The object goes inactive first (every behaviour's OnDisable, its siblings still there), then each is destroyed.
+				foreach (Component c in go.AllComponents())
+					if (c is MonoBehaviour b && b.enableState) { b.enableState = false; Call(b, "OnDisable"); }
 				foreach (Component c in go.AllComponents()) Dispose(c);
 				go.transform.SetParent(null, false);
 				go.OnDestroyed();
@@ -253,6 +258,7 @@ namespace UnityEngine
 			destroys.Clear();
 			invokes.Clear();
 			coroutines.Clear();
+			Animation.Reset();
 			Errors.Clear();
 			Application.ResetLevel();
 			Input.Reset();
