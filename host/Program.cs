@@ -28,6 +28,8 @@ namespace Host
 			// The platform the game runs as (a RuntimePlatform name such as Android); unset, the stand-in's desktop player.
 			string platform = Environment.GetEnvironmentVariable("GAME_PLATFORM");
 			if (!string.IsNullOrEmpty(platform)) Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), platform);
+			// The backend's sale: item 4207 (a hat) at half price for three days from today.
+			server.AddOffer(DateTime.UtcNow.Date, 3, 50, 4207);
 			Scenes.RegisterAll();
 			Application.LoadLevel("Startup");
 			PlayerLoop.Frame();

@@ -10,6 +10,8 @@ namespace Host
 		public static void RegisterAll()
 		{
 			Application.RegisterScene("Startup", Startup);
+			Application.RegisterScene("BeldeToTestSelector", BeldeToTestSelector);
+			Application.RegisterScene("BeldeToAdmin", BeldeToAdmin);
 			Application.RegisterScene("SocialDemo", SocialDemo);
 			Application.RegisterScene("MainMenu", MainMenu);
 			Application.RegisterScene("MoreGames", MenuScenes.MoreGames);
@@ -50,6 +52,7 @@ namespace Host
 			garvaRo.AddComponent<PlayerInfoManager>();
 			garvaRo.AddComponent<ServerDate>();
 			garvaRo.AddComponent<ReceiptValidator>();
+			garvaRo.AddComponent<BeldeToManager>();
 			garvaRo.AddComponent<StartupQuery>();
 
 			// The leaderboards, achievements and player-info reports (SolnoLio) beside them: on the phones through the game's
@@ -65,6 +68,9 @@ namespace Host
 			// The code names no achievement; one placeholder id lets the unlock and load run.
 			garvaRo.AddComponent<SolnoLioAchievements>().achievementsIds = new[] { "achievement1" };
 			garvaRo.AddComponent<SolnoLioPlayerInfoManager>();
+			garvaRo.AddComponent<DailyOffer>();
+			// Kongregate's web API: the stand-in beside the game server.
+			KonUseItem.CMD_URL = "http://127.0.0.1:" + ServerPort + "/api/use_item.json";
 		}
 
 		/// <summary>The sign-in demo (not loaded by the game): a picture that shows the user's image, and a sign that greets them.</summary>
@@ -86,6 +92,7 @@ namespace Host
 			testers.AddComponent<ServerDateTester>();
 			testers.AddComponent<ReceiptValidatorTester>();
 			testers.AddComponent<LeaderboardTypeTester>();
+			testers.AddComponent<DailyOfferTester>();
 		}
 
 		// Debug screens over the leaderboards (after Startup).
@@ -134,7 +141,7 @@ namespace Host
 		{
 			Sound<SoundListInGame, InGameMusicMgr>();
 			TrackScenes.InGame();
-			MenuScenes.InGame();
+			RunScene.Build();
 		}
 
 		/// <summary>
@@ -163,6 +170,25 @@ namespace Host
 					Resources.Register(sp.name, new AudioClip { name = sp.name, length = sp.duration > 0f ? sp.duration : 1f });
 			}
 			Object.DestroyImmediate(lists);
+		}
+
+		// Mob challenge test selector (after Startup, which holds the challenge service): picking a challenge plays it from Startup on.
+		private static void BeldeToTestSelector()
+		{
+			GameObject testMobs = new GameObject("TestMobs");
+			TestMobsBehaviour testMobsBehaviour = testMobs.AddComponent<TestMobsBehaviour>();
+			GameObject selectorObject = new GameObject("BeldeToChallengeTestSelector");
+			BeldeToChallengeTestSelectorForm selector = selectorObject.AddComponent<BeldeToChallengeTestSelectorForm>();
+			selector.gs = new GUISkin();
+			selector.testMobsBehavior = testMobsBehaviour;
+			selector.gameObjectsToDestroyAfterSelection = new GameObject[] { selectorObject };
+		}
+
+		// Mob challenge admin console (after Startup, which holds the challenge service), with the GUI's skins for the icon picker.
+		private static void BeldeToAdmin()
+		{
+			new GameObject("GUI3DResources").AddComponent<GUI3DGlobalParameters>();
+			new GameObject("BeldeToMainForm").AddComponent<BeldeToMainForm>().gs = new GUISkin();
 		}
 	}
 }

@@ -3,10 +3,11 @@ using UnityEngine;
 namespace Host
 {
 	/// <summary>
-	/// The tutorial's and the introduction's part of the InGame scene's GUI: the "TutorialHud" state with its screen (the
-	/// hint buttons, the step's progress panel, the reaper's tablet and the skip button) and the "IntroHud" state with the
-	/// names the introduction pops up; and the tutorial steps' hints on the tutorial's track generator, one per step segment.
-	/// A panel the code brings in and out has a transition that does not start on enable; hidden, it sits below the screen.
+	/// The tutorial's and the introduction's part of the InGame scene's GUI (the run's GUI root; "GoHud" goes back to the
+	/// HUD): the "TutorialHud" state, the HUD with the tutorial's screen (the hint buttons, the step's progress panel, the
+	/// reaper's tablet and the skip button), and the "IntroHud" state with the names the introduction pops up; and the
+	/// tutorial steps' hints on the tutorial's track generator, one per step segment. A panel the code brings in and out
+	/// has a transition that does not start on enable; hidden, it sits below the screen.
 	/// </summary>
 	public static class TutorialScenes
 	{
@@ -21,11 +22,10 @@ namespace Host
 		public static void AddInGame(GameObject root)
 		{
 			GUI3DTransitionManager flow = MenuScenes.Transitions(root);
-			flow.States.Add(MenuScenes.State("TutorialHud", "TutorialHud"));
+			flow.States.Add(MenuScenes.State("TutorialHud", "Hud", "TutorialHud"));
 			flow.States.Add(MenuScenes.State("IntroHud", "IntroHud"));
 			flow.Transitions.Add(MenuScenes.Move("", "GoTutorialHud", "TutorialHud"));
 			flow.Transitions.Add(MenuScenes.Move("", "GoIntroHud", "IntroHud"));
-			flow.Transitions.Add(MenuScenes.Move("", "GoHud", "Hud"));
 
 			GameObject hud = MenuScenes.Screen(root, "TutorialHud");
 			TutorialButtons(hud);
