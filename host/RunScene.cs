@@ -59,6 +59,7 @@ namespace Host
 			exit.TextField.Text = "Back to the main menu?";
 			exit.OkButton = MenuScenes.Button(exit.gameObject, "YesButton", "Yes", 380, 200, "");
 			exit.CancelButton = MenuScenes.Button(exit.gameObject, "NoButton", "No", 580, 200, "");
+			TutorialScenes.AddInGame(root);
 			MenuScenes.Finish(root);
 		}
 	}
