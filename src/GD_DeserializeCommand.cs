@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using SimpleJSON;
 using System;
+using System.Globalization;
 
 public class GD_DeserializeCommand : GD_Command<GameData> {
 
@@ -94,17 +95,17 @@ public class GD_DeserializeCommand : GD_Command<GameData> {
             }
 
             if (data.ContainsKey("LastTwitterDate")) {
-                // The value must be a string or the cast throws. DateTime.Parse uses the current
-                // culture's format.
-                gd.LastTwitterDate = DateTime.Parse((string)data["LastTwitterDate"]);
+                // The value must be a string or the cast throws. Dates are read in the invariant
+                // culture, the one GD_SerializeCommand writes them in.
+                gd.LastTwitterDate = DateTime.Parse((string)data["LastTwitterDate"], CultureInfo.InvariantCulture);
             }
 
             if (data.ContainsKey("LastFacebookDate")) {
-                gd.LastFacebookDate = DateTime.Parse((string)data["LastFacebookDate"]);
+                gd.LastFacebookDate = DateTime.Parse((string)data["LastFacebookDate"], CultureInfo.InvariantCulture);
             }
 
             if (data.ContainsKey("LastDailyReward")) {
-                gd.LastDailyReward = DateTime.Parse((string)data["LastDailyReward"]);
+                gd.LastDailyReward = DateTime.Parse((string)data["LastDailyReward"], CultureInfo.InvariantCulture);
             }
 
             if (data.ContainsKey("ConsecutiveDays")) {
@@ -187,7 +188,7 @@ public class GD_DeserializeCommand : GD_Command<GameData> {
             // and 0, and this also replaces a date that had already parsed.
             try {
                 if (data.ContainsKey("LastPlayedMultiplayerMatchesCountResetDate")) {
-                    gd.LastPlayedMultiplayerMatchesCountResetDate = DateTime.Parse((string)data["LastPlayedMultiplayerMatchesCountResetDate"]);
+                    gd.LastPlayedMultiplayerMatchesCountResetDate = DateTime.Parse((string)data["LastPlayedMultiplayerMatchesCountResetDate"], CultureInfo.InvariantCulture);
                 }
 
                 if (data.ContainsKey("PlayedMultiplayerMatchesCount")) {

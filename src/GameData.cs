@@ -565,14 +565,14 @@ public class GameData : GameDataBase<GameData> {
 
 	private void OnReadData (bool res, string base64)
 	{
+		lastConsumableActions = new Dictionary<int, int> ();
+		foreach (ConsumableAction a in ConsumableActions.Values) {
+			lastConsumableActions [a.Id] = a.Count;
+		}
 		if (res) {
 			if (base64 == null || base64 == string.Empty) {
 				new GD_SerializeCommand (this, OnSerializeFinalVersionSuccess, OnMergeError).Execute ();
 			} else {
-				lastConsumableActions = new Dictionary<int, int> ();
-				foreach (ConsumableAction a in ConsumableActions.Values) {
-					lastConsumableActions [a.Id] = a.Count;
-				}
 				new GD_DecodeCommand (this, base64, OnDecodeServerSuccess, OnMergeError).Execute ();
 			}
 		} else {
