@@ -34,7 +34,8 @@ namespace Host
 		/// </summary>
 		public static void MainMenu()
 		{
-			GameObject root = Root(Loader.GetMainMenuLevelName());
+			// The menu starts at the incentives step (MainMenuIncentives goes on with "GoMainMenu").
+			GameObject root = Root("Incentives");
 			GUI3DTransitionManager flow = Transitions(root);
 			flow.States.Add(State(Loader.GetMainMenuLevelName(), "MainMenu"));
 			flow.States.Add(State("Settings", "Settings"));
@@ -46,9 +47,10 @@ namespace Host
 			flow.Transitions.Add(LoadScene("", "LoadMainMenu", Loader.GetMainMenuLevelName()));
 
 			GameObject menu = Screen(root, "MainMenu");
-			Button(menu, "PlayButton", "Play", 480, 400, "LoadInGame");
+			Button(menu, "PlayButton", "Play", 480, 400, "LoadInGame").gameObject.AddComponent<GlowWhenInState>().GlowStates = new[] { Loader.GetMainMenuLevelName() };
 			Button(menu, "SettingsButton", "Settings", 480, 300, "GoSettings");
 			Button(menu, "MoreGamesButton", "More games", 480, 200, "GoMoreGames");
+			Button(menu, "MissionsButton", "Missions", 480, 100, "GoMissions");
 
 			GameObject settings = Screen(root, "Settings");
 			Checkbox(settings, "GoreCheckbox", "Gore", 300, 480).gameObject.AddComponent<GoreCheckbox>();
@@ -80,6 +82,8 @@ namespace Host
 			GUI3DPopup error = Popup(popups, "Error");
 			error.OkButton = Button(error.gameObject, "OkButton", "OK", 480, 200, "");
 			Popup(popups, "Processing");
+			MissionsScreens.AddMainMenu(root, popups);
+			VersusSetup.AddMainMenu(root, menu, popups);
 			Finish(root);
 		}
 

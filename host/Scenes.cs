@@ -54,6 +54,7 @@ namespace Host
 			garvaRo.AddComponent<ReceiptValidator>();
 			garvaRo.AddComponent<BeldeToManager>();
 			garvaRo.AddComponent<StartupQuery>();
+			VersusSetup.AddStartup(garvaRo);
 
 			// The leaderboards, achievements and player-info reports (SolnoLio) beside them: on the phones through the game's
 			// server, on iOS through the platform's social service; on any other platform there is no backend.
@@ -62,6 +63,9 @@ namespace Host
 			solnoLio.lbAndAchsIOS = SolnoLioLeaderboardsAndAchievementsBackendType.GAMECENTER;
 			solnoLio.statAndroid = SolnoLioStatSystemType.GARVARO;
 			solnoLio.statIOS = SolnoLioStatSystemType.GARVARO;
+			// The saved game in the cloud: iCloud on iOS, Google Play Games on Android.
+			solnoLio.webDSIOS = SolnoLioWebDataStoreType.ICLOUD;
+			solnoLio.webDSAndroid = SolnoLioWebDataStoreType.GPGS;
 			SolnoLioLeaderboards leaderboards = garvaRo.AddComponent<SolnoLioLeaderboards>();
 			leaderboards.leaderboardsIds = new[] { "score" };
 			leaderboards.lowToHighOrder = new[] { false };
@@ -134,6 +138,8 @@ namespace Host
 		private static void MainMenu()
 		{
 			Sound<SoundListMenu, MainMenuMusicMgr>();
+			// The missions, rewards and incentive pacing wake before the GUI.
+			MissionsSetup.AddAll(new GameObject("Missions"));
 			RunScene.MenuPlayer();
 			MenuScenes.MainMenu();
 		}
@@ -141,7 +147,9 @@ namespace Host
 		private static void InGame()
 		{
 			Sound<SoundListInGame, InGameMusicMgr>();
+			MissionsSetup.AddAll(new GameObject("Missions"));
 			TrackScenes.InGame();
+			TutorialScenes.AddIntroduction();
 			RunScene.Build();
 		}
 

@@ -13,10 +13,13 @@ namespace Host
 		/// <summary>Item ids with their type and component, as the segment library and the placers use them.</summary>
 		private static readonly (string id, ItemType type, System.Type component)[] Items =
 		{
-			("skully", ItemType.Coin, typeof(Item)),
-			("buck", ItemType.Buck, typeof(Item)),
-			("treasure", ItemType.Treasure, typeof(Item)),
-			("portal", ItemType.Portal, typeof(Item)),
+			("skully", ItemType.Coin, typeof(PowerUp)),
+			("buck", ItemType.Buck, typeof(PowerUp)),
+			("treasure", ItemType.Treasure, typeof(PowerUp)),
+			("portal", ItemType.Portal, typeof(PowerUp)),
+			("meteorcrater", ItemType.None, typeof(Item)),
+			("meteor", ItemType.Trap, typeof(Item)),
+			("meteor2", ItemType.Trap, typeof(Item)),
 			("portalexit", ItemType.None, typeof(ItemPortalExit)),
 			("caveentrance", ItemType.None, typeof(Item)),
 		};
@@ -34,9 +37,23 @@ namespace Host
 			lighting.terrainMaterials = new[] { snow, water };
 
 			GameObject generators = new GameObject("TrackGenerators");
-			generators.AddComponent<PortalTrackGenerator>();
-			generators.AddComponent<TutorialTrackGenerator>();
-			generators.AddComponent<IntroductionTrackGenerator>();
+			DefaultTrackGenerator main = generators.AddComponent<DefaultTrackGenerator>();
+			main.locationsConfiguration = new LocationsConfiguration
+			{
+				configurationFrozenLane = new LocationConfiguration { probabilityFlat = 60, probabilityCliff = 20, probabilityCave = 20 },
+				configurationIcyCaves = new LocationConfiguration { probabilityCave = 70, probabilityFlat = 30 },
+				configurationDangerCliffs = new LocationConfiguration { probabilityCliff = 60, probabilityFlat = 40 },
+			};
+			PortalTrackGenerator portal = generators.AddComponent<PortalTrackGenerator>();
+			TutorialTrackGenerator tutorial = generators.AddComponent<TutorialTrackGenerator>();
+			IntroductionTrackGenerator introduction = generators.AddComponent<IntroductionTrackGenerator>();
+			VersusTrackGenerator versus = generators.AddComponent<VersusTrackGenerator>();
+			TrackManager track = new GameObject("TrackManager").AddComponent<TrackManager>();
+			track.MainTrackGenerator = main;
+			track.PortalTrackGenerator = portal;
+			track.TutorialTrackGenerator = tutorial;
+			track.IntroductionTrackGenerator = introduction;
+			track.VersusTrackGenerator = versus;
 
 			ItemFactory factory = new GameObject("ItemFactory").AddComponent<ItemFactory>();
 			factory.introduction = factory.backgroundObjects = factory.decorations = factory.misc = factory.obstacles = factory.traps =
@@ -51,6 +68,46 @@ namespace Host
 			}) };
 			new GameObject("ItemPool").AddComponent<ItemPool>();
 
+			// Random items on the chunks: coins in groups, the race's traps where the mode has them.
+			ItemPlacerManager placers = new GameObject("ItemPlacerManager").AddComponent<ItemPlacerManager>();
+			ItemPlacerRandomOnTrack coins = Child(placers.gameObject, "Coins").AddComponent<ItemPlacerRandomOnTrack>();
+			coins.itemsIds = new[] { "skully", "buck" };
+			placers.itemPlacers = new ItemPlacer[] { coins };
+			DecorationManager decorations = new GameObject("DecorationManager").AddComponent<DecorationManager>();
+			decorations.FlatDecorations = decorations.CaveDecorations = decorations.CliffDecorations = new GameObject[0];
+
+			// The weather: a meteor shower and its meteors.
+			WeatherManager weather = new GameObject("WeatherManager").AddComponent<WeatherManager>();
+			GameObject showerObject = Child(weather.gameObject, "MeteorShower");
+			showerObject.SetActive(false);
+			WeatherMeteorShower shower = showerObject.AddComponent<WeatherMeteorShower>();
+			shower.weatherType = WeatherType.Meteor;
+			shower.weatherStartDescription = "WeatherMeteorStart";
+			shower.meteorStormVortex = new GameObject("MeteorStormVortex");
+			shower.vortexMesh = Child(shower.meteorStormVortex, "Mesh");
+			shower.vortexMesh.AddComponent<MeshRenderer>();
+			shower.parametersPerLevel = new[] { new MeteorShowerParametersPerLevel(), new MeteorShowerParametersPerLevel { createMeteorItem = true } };
+			showerObject.SetActive(true);
+			weather.weathers = new Weather[] { shower };
+			MeteorPool meteors = new GameObject("MeteorPool").AddComponent<MeteorPool>();
+			meteors.meteorPrefabs = new[] { Meteor("Effects/Meteor"), Meteor("Effects/MeteorItem"), Meteor("Effects/MeteorItemNear") };
+
+			// Vehicles: the power-ups on the track, the birds, and the prefabs VehicleFactory loads (its default paths).
+			new GameObject("PowerUpManager").AddComponent<PowerUpManager>();
+			new GameObject("BirdManager").AddComponent<BirdManager>();
+			new GameObject("VehicleFactory").AddComponent<VehicleFactory>();
+			VehiclePrefab<Vehicle>("Character/Jetpack/BasicJetpack", VehicleType.Jetpack, 101, v => { v.allowBraking = false; v.lockPositionY = false; });
+			VehiclePrefab<VehicleSnowmobile>("Character/Snowmobile/BasicSnowmobile", VehicleType.Snowmobile, 104, v => v.wheels = new Transform[0]);
+			VehiclePrefab<VehicleBird>("Character/Bird/Bird", VehicleType.Bird, 0, v => v.allowJumping = false);
+			VehiclePrefab<VehicleSnowball>("Character/Snowball/Snowball", VehicleType.Snowball, 103, v => v.allowStomping = false);
+			factory.powerups = new[]
+			{
+				PowerUpPrefab("powerupJetpack", VehicleType.Jetpack),
+				PowerUpPrefab("powerupSnowmobile", VehicleType.Snowmobile),
+				PowerUpPrefab("powerupBird", VehicleType.Bird),
+				PowerUpPrefab("powerupSnowball", VehicleType.Snowball),
+			};
+
 			ParticleSystemManager particles = new GameObject("ParticleSystemManager").AddComponent<ParticleSystemManager>();
 			particles.snowSplash = Child(particles.gameObject, "SnowSplash").AddComponent<ParticleSystem>();
 			particles.playerSnowSplash = Child(particles.gameObject, "PlayerSnowSplash").AddComponent<ParticleSystem>();
@@ -62,6 +119,34 @@ namespace Host
 			new GameObject("BloodSplatPool").AddComponent<BloodSplatPool>().prefab = Splat<BloodSplat>("Effects/BloodSplat");
 			new GameObject("StretchableBloodSplatPool").AddComponent<StretchableBloodSplatPool>().prefab = Splat<StretchableBloodSplat>("Effects/StretchableBloodSplat");
 			new GameObject("TreeShaker").AddComponent<TreeShaker>();
+		}
+
+		private static GameObject Meteor(string path)
+		{
+			return Resources.RegisterPrefab(path, prefab => prefab.AddComponent<Meteor>());
+		}
+
+		// A vehicle power-up: its vehicle type and the rotating model.
+		private static GameObject PowerUpPrefab(string id, VehicleType type)
+		{
+			return ItemPrefab(id, ItemType.Special, typeof(PowerUpVehicle), p =>
+			{
+				((PowerUpVehicle)p).vehicleTypeToEquip = type;
+				((PowerUpVehicle)p).rotateTransform = Child(p.gameObject, "Model").transform;
+			});
+		}
+
+		private static void VehiclePrefab<T>(string path, VehicleType type, int shopItemId, System.Action<T> setup) where T : Vehicle
+		{
+			Resources.RegisterPrefab(path, prefab =>
+			{
+				prefab.AddComponent<Collider>();
+				prefab.AddComponent<Rigidbody>().isKinematic = true;
+				T vehicle = prefab.AddComponent<T>();
+				vehicle.vehicleType = type;
+				vehicle.shopItemId = shopItemId;
+				setup(vehicle);
+			});
 		}
 
 		private static GameObject Child(GameObject parent, string name)

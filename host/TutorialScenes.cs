@@ -40,7 +40,59 @@ namespace Host
 			grimmyName.AddComponent<IntroductionGrimmyName>();
 			MenuScenes.Text(grimmyName, "Name", "Grimmy", 480, 400);
 
+			GameObject fredName = MenuScenes.Child(intro, "FredName", 480, 300);
+			Pop(fredName);
+			IntroductionFredName fred = fredName.AddComponent<IntroductionFredName>();
+			fred.playerText = MenuScenes.Text(fredName, "Name", "", 480, 300);
+			fred.subText = MenuScenes.Text(fredName, "Subtext", "", 480, 270);
+
 			Object.FindObjectOfType<TutorialTrackGenerator>().stepsInfo = Steps;
+		}
+
+		/// <summary>
+		/// The introduction's set in the world, hidden until the introduction plays (IntroductionManager shows it on the
+		/// introduction's segment and plays its animations): the camera's clip pops the names up and plays the penguin's and
+		/// the abyss's sounds; Grimmy's clip gets the reaper ready and smashes the outhouse.
+		/// </summary>
+		public static void AddIntroduction()
+		{
+			GameObject set = new GameObject("Introduction");
+			set.SetActive(false);
+			IntroductionContainer container = set.AddComponent<IntroductionContainer>();
+			GameObject camera = Child(set, "IntroductionCamera");
+			camera.AddComponent<Camera>();
+			camera.AddComponent<IntroductionCamera>();
+			camera.AddComponent<Animation>().clip = Clip(7f, Event(1f, "ShowGrimmyName", 0), Event(3.5f, "ShowPlayerName", 0),
+				Event(4.5f, "PlayPenguin", 1), Event(5.5f, "PlayPenguin", 2), Event(6.5f, "PlayAbyss", 0));
+			GameObject outhouse = Child(set, "Outhouse");
+			OuthouseDestruction destruction = outhouse.AddComponent<OuthouseDestruction>();
+			destruction.intactModel = Child(outhouse, "Intact");
+			destruction.destroyedModel = Child(outhouse, "Destroyed");
+			destruction.destroyedModel.SetActive(false);
+			GameObject grimmy = Child(set, "Grimmy");
+			IntroductionGrimmy introductionGrimmy = grimmy.AddComponent<IntroductionGrimmy>();
+			introductionGrimmy.outhouse = destruction;
+			introductionGrimmy.reaper = Child(grimmy, "Reaper");
+			introductionGrimmy.reaper.AddComponent<Animator>();
+			grimmy.AddComponent<Animation>().clip = Clip(3f, Event(2f, "ReadyToStrike", 0), Event(2.5f, "ShowGrimmyDestruction", 0));
+			new GameObject("IntroductionManager").AddComponent<IntroductionManager>().container = container;
+		}
+
+		private static GameObject Child(GameObject parent, string name)
+		{
+			GameObject child = new GameObject(name);
+			child.transform.parent = parent.transform;
+			return child;
+		}
+
+		private static AnimationClip Clip(float length, params AnimationEvent[] events)
+		{
+			return new AnimationClip { length = length, events = events };
+		}
+
+		private static AnimationEvent Event(float time, string function, int parameter)
+		{
+			return new AnimationEvent { time = time, functionName = function, intParameter = parameter };
 		}
 
 		private static void TutorialButtons(GameObject hud)

@@ -66,6 +66,15 @@ public class TutorialTrackGenerator : TrackGenerator
 		ShowStep(nextStep);
 	}
 
+	/// <summary>
+	/// Leaves the tutorial: the main generator carries the track on from the chunks laid so far.
+	/// </summary>
+	public void SkipTutorial()
+	{
+		MonoBehaviorSingleton<TrackManager>.Instance.SwitchToTrackGenerator(MonoBehaviorSingleton<TrackManager>.Instance.MainTrackGenerator);
+		MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoHud", true);
+	}
+
 	protected override Segment GetNextSegment()
 	{
 		if (!stepEndReached || nextStep >= steps.Length)
@@ -105,6 +114,8 @@ public class TutorialTrackGenerator : TrackGenerator
 				reaperShown = false;
 				MonoBehaviorSingletonGUI3D<TutorialReaperGUI>.Instance.Hide();
 			}
+			// The tutorial is over: the run goes on as a normal one.
+			SkipTutorial();
 			return;
 		}
 

@@ -25,11 +25,29 @@ public class VersusMultiplayerFreeMatchesAvailableIcon : MonoBehaviour
 	} // OnEnable()
 	
 	/// <summary>
-	/// This only keeps the frame hidden. counter and gemIcon are never touched.
+	/// The free matches left today; when none is left, the gem a match costs instead.
 	/// </summary>
 	private void UpdateIcon()
 	{
-		frame.SetVisible(false);
+		if (!VersusMatchDataManager.USE_MULTIPLAYER)
+		{
+			frame.SetVisible(false);
+			return;
+		}
+		
+		int available = PlayerAccount.GameData.AvailableMultiplayerMatchesCount;
+		frame.SetVisible(true);
+		if (available > 0)
+		{
+			counter.SetVisible(true);
+			counter.Text = available.ToString();
+			gemIcon.SetVisible(false);
+		}
+		else
+		{
+			counter.SetVisible(false);
+			gemIcon.SetVisible(true);
+		}
 	} // UpdateIcon()
 	
 	public void Update()

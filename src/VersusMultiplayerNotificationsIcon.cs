@@ -18,7 +18,7 @@ public class VersusMultiplayerNotificationsIcon : MonoBehaviour
 	
 	public void OnEnable()
 	{
-		// Starts hidden with the count reset; the icon is never made visible by the code here.
+		// Starts hidden with the count reset.
 		icon.SetVisible(false);
 		lastTotal = 0;
 		
@@ -35,9 +35,35 @@ public class VersusMultiplayerNotificationsIcon : MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// Shown with the number of matches waiting for the player: received ones to race, finished
+	/// ones to look at.
+	/// </summary>
 	private void UpdateIcon()
 	{
-		icon.SetVisible(false);
+		if (!VersusMatchDataManager.USE_MULTIPLAYER)
+		{
+			icon.SetVisible(false);
+			return;
+		}
+		
+		VersusMatchListData matches = VersusMatchListDataCache.GetMatchesList();
+		int total = 0;
+		if (includePendingMatches)
+		{
+			total += matches.GetReceivedAndNotFinishedMatchesWithDescription().Length;
+		}
+		if (includeFinishedMatches)
+		{
+			total += matches.FinishedMatches.Count;
+		}
+		
+		if (total != lastTotal)
+		{
+			lastTotal = total;
+			counter.Text = total.ToString();
+		}
+		icon.SetVisible(total > 0);
 	}
 	
 	public void Update()

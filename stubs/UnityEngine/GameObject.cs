@@ -74,14 +74,19 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
+		// The types whose required components are being added (two components may require each other).
+		private readonly List<Type> addingRequired = new List<Type>();
+
 		public Component AddComponent(Type type)
 		{
+			addingRequired.Add(type);
 			foreach (object a in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
 				RequireComponent req = (RequireComponent)a;
 				foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (r != null && GetComponent(r) == null) AddComponent(r);
+					if (r != null && GetComponent(r) == null && !addingRequired.Contains(r)) AddComponent(r);
 			}
+			addingRequired.Remove(type);
 			if (type == typeof(Transform)) return transform;
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.owner = this;

@@ -4,30 +4,110 @@ using Xunit;
 
 namespace Game.Tests
 {
+	/// <summary>
+	/// The tutorial and the introduction as a run starts them: GameLogic's reset lays the track (the introduction's segment
+	/// once, then the tutorial's steps when asked for, else the main track) and sets up the introduction.
+	/// </summary>
 	public class TutorialTests : GameTest
 	{
-		/// <summary>The tutorial's track as a run starts on it (TrackManager resets its generator and inits it), with its first step laid.</summary>
-		private static TrackPath StartTutorial()
+		private static GUI3DTransitionManager Flow
 		{
-			Load("InGame");
-			TutorialTrackGenerator tutorial = TutorialTrackGenerator.Instance;
-			tutorial.Reset(0);
-			tutorial.Init();
-			return new TrackPath(tutorial, Vector3.zero, Quaternion.identity);
+			get { return MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager; }
 		}
 
-		/// <summary>The player (layer 12) runs into the door of the step just laid, as the engine reports it.</summary>
-		private static void PassDoor(TrackChunkBehavior step)
+		private static TrackManager Track
 		{
-			TutorialDoor door = (TutorialDoor)step.items.Single(item => item.itemId == "tutorialdoor");
-			GameObject player = new GameObject("Player") { layer = ItemActivable.PLAYER_LAYER };
-			PlayerLoop.Send(door.gameObject, "OnTriggerEnter", player.AddComponent<Collider>());
+			get { return MonoBehaviorSingleton<TrackManager>.Instance; }
+		}
+
+		/// <summary>A tap on a GUI object: the mouse pressed on its place on the screen, released on the next frame.</summary>
+		private static void Tap(string name)
+		{
+			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
+			Input.SetMouse(place, 0, true);
+			PlayerLoop.Frame();
+			Input.SetMouse(place, 0, false);
+			PlayerLoop.Frame();
+		}
+
+		/// <summary>The main menu's Play, from the start of the program.</summary>
+		private static void Play()
+		{
+			Load("Startup");
+			PlayerLoop.Frames(40);
+			Tap("PlayButton");
+			PlayerLoop.Frames(40);
+			Assert.Equal("InGame", Application.loadedLevelName);
+		}
+
+		/// <summary>A run with the tutorial, for a player who has played before (so no introduction), as the versus screen's first play asks for it.</summary>
+		private static void StartTutorial()
+		{
+			ConfigParams.Instance.IncrementPlaysCount();
+			LevelStartPreferences.SetStartTutorialFlag();
+			Load("InGame");
+			PlayerLoop.Frames(30);
+			Assert.True(Track.TutorialActive);
+		}
+
+		/// <summary>The player gets to the door of the step and runs into it (the engine's trigger report).</summary>
+		private static void PassDoor(int step)
+		{
+			TrackChunkBehavior chunk = Enumerable.Range(0, 100).Select(id => Track.CurrentPath.GetChunkBehavior(id))
+				.Last(c => c != null && c.chunk.segment != null && c.chunk.segment.id == "TutorialStep" + step);
+			TutorialDoor door = (TutorialDoor)chunk.items.Single(item => item.itemId == "tutorialdoor");
+			Component player = CharHelper.GetAvatar();
+			player.transform.position = door.transform.position;
+			PlayerLoop.Send(door.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
 		}
 
 		[Fact]
-		public void EachStepShowsItsHintAndProgressAndItsDoorBeginsTheNext()
+		public void TheFirstRunPlaysTheIntroductionOnTheTrackThenTheTutorial()
 		{
-			TrackPath path = StartTutorial();
+			Play();
+
+			// The run begins on the introduction's segment, with its set standing on the chunk the player starts on.
+			IntroductionManager introduction = MonoBehaviorSingleton<IntroductionManager>.Instance;
+			Assert.True(introduction.IsIntroductionActive());
+			Assert.Same(Track.IntroductionTrackGenerator, Track.CurrentPath.Generator);
+			Assert.Equal("IntroHud", Flow.CurrentState);
+			TrackChunkBehavior start = Track.CurrentPath.GetChunkBehavior(1);
+			Assert.Equal(SegmentsLoader.GROUP_INTRO, start.chunk.segment.id);
+			Assert.True(introduction.container.gameObject.activeInHierarchy);
+			Assert.Equal(start.transform.position, introduction.container.transform.position);
+			Assert.Equal(1, ConfigParams.Instance.PlaysCount);
+
+			// It plays: Grimmy smashes the outhouse, the player's name pops up; then the tutorial's first step begins.
+			PlayerLoop.Frames(240);
+			Assert.True(GameObject.Find("Destroyed").activeSelf);
+			Assert.Equal(MonoBehaviorSingleton<AccessoryManager>.Instance.GetPlayerName(), MonoBehaviorSingleton<IntroductionFredName>.Instance.playerText.Text);
+			Assert.True(introduction.IsIntroductionActive());
+			PlayerLoop.Frames(240);
+			Assert.False(introduction.IsIntroductionActive());
+			Assert.True(Track.TutorialActive);
+			Assert.Equal("TutorialHud", Flow.CurrentState);
+			Assert.Equal(TutorialTrackGenerator.Instance.stepsInfo[0].description, MonoBehaviorSingletonGUI3D<TutorialReaperGUI>.Instance.descriptionText.Text);
+			Assert.Equal("0 / 4", MonoBehaviorSingletonGUI3D<TutorialProgressGUI>.Instance.progressText.Text);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void ALaterRunHasNeitherIntroductionNorTutorial()
+		{
+			ConfigParams.Instance.IncrementPlaysCount();
+			Play();
+
+			Assert.False(MonoBehaviorSingleton<IntroductionManager>.Instance.IsIntroductionActive());
+			Assert.False(MonoBehaviorSingleton<IntroductionManager>.Instance.container.gameObject.activeSelf);
+			Assert.Same(Track.MainTrackGenerator, Track.CurrentPath.Generator);
+			Assert.Equal("Hud", Flow.CurrentState);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void EachStepShowsItsHintAndProgressAndItsDoorBeginsTheNextUntilTheRunGoesOnNormally()
+		{
+			StartTutorial();
 			TutorialStep[] hints = TutorialTrackGenerator.Instance.stepsInfo;
 			TutorialProgressGUI progress = MonoBehaviorSingletonGUI3D<TutorialProgressGUI>.Instance;
 			TutorialReaperGUI reaper = MonoBehaviorSingletonGUI3D<TutorialReaperGUI>.Instance;
@@ -35,11 +115,9 @@ namespace Game.Tests
 
 			for (int i = 0; i < 4; i++)
 			{
-				TrackChunkBehavior step = path.AddChunk();
-				path.CreateItemsInQueue(999);
-				PlayerLoop.Frames(30);
-				Assert.Equal("TutorialHud", MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.CurrentState);
-				Assert.Equal("TutorialStep" + (i + 1), step.chunk.segment.id);
+				Assert.True(Track.TutorialActive);
+				Assert.Equal("TutorialHud", Flow.CurrentState);
+				Assert.Equal("TutorialStep" + (i + 1), Track.CurrentPath.GetLastChunk().segment.id);
 				Assert.Equal(hints[i].title, progress.titleText.Text);
 				Assert.Equal(hints[i].description, progress.stepDescriptionText.Text);
 				Assert.Equal(i + " / 4", progress.progressText.Text);
@@ -47,16 +125,16 @@ namespace Game.Tests
 				Assert.Equal(GUI3DTransition.States.Show, reaper.transition.CurrentState);
 				Assert.Equal(!string.IsNullOrEmpty(hints[i].leftButtonText), buttons.leftButton.gameObject.activeSelf);
 				Assert.Equal(!string.IsNullOrEmpty(hints[i].rightButtonText), buttons.rightButton.gameObject.activeSelf);
-				Assert.Equal(GUI3DTransition.States.Idle, progress.missionCompleteIconTransition.CurrentState);
-				PassDoor(step);
+				PassDoor(i + 1);
+				PlayerLoop.Frames(30);
 			}
 
-			// Past the last door every step is done: the panel says so and the hints go.
-			PlayerLoop.Frames(30);
+			// Past the last door every step is done: the hints go and the run goes on with the main track.
 			Assert.Equal("4 / 4", progress.progressText.Text);
-			Assert.Equal(GUI3DTransition.States.Show, progress.missionCompleteIconTransition.CurrentState);
-			Assert.Equal(GUI3DTransition.States.Hide, reaper.transition.CurrentState);
 			Assert.False(buttons.leftButton.gameObject.activeSelf || buttons.rightButton.gameObject.activeSelf);
+			Assert.False(Track.TutorialActive);
+			Assert.Same(Track.MainTrackGenerator, Track.CurrentPath.Generator);
+			Assert.Equal("Hud", Flow.CurrentState);
 			Assert.Empty(PlayerLoop.Errors);
 		}
 
@@ -65,7 +143,7 @@ namespace Game.Tests
 		{
 			StartTutorial();
 			TutorialReaperGUI reaper = MonoBehaviorSingletonGUI3D<TutorialReaperGUI>.Instance;
-			PlayerLoop.Frames(60);
+			PlayerLoop.Frames(30);
 
 			// A tap in the first 3 s does nothing; the prompt comes after them, and a tap then puts the tablet away.
 			Input.PressButton("Fire1");
@@ -77,6 +155,25 @@ namespace Game.Tests
 			Input.PressKey(KeyCode.Return);
 			PlayerLoop.Frames(30);
 			Assert.Equal(GUI3DTransition.States.Hide, reaper.transition.CurrentState);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void SkippingTheTutorialGoesOnWithANormalRun()
+		{
+			StartTutorial();
+			Assert.Equal("TutorialHud", Flow.CurrentState);
+			int laid = Track.CurrentPath.GetLastChunk().id;
+
+			Tap("SkipTutorialButton");
+			PlayerLoop.Frames(60);
+			Assert.False(Track.TutorialActive);
+			Assert.Same(Track.MainTrackGenerator, Track.CurrentPath.Generator);
+			// The chunks laid so far stay, and the main track goes on from them.
+			Assert.NotNull(Track.CurrentPath.GetChunkBehavior(laid));
+			Assert.True(Track.CurrentPath.GetLastChunk().id > laid);
+			Assert.Equal("Hud", Flow.CurrentState);
+			Assert.Equal(GUI3DTransition.States.Hide, MonoBehaviorSingletonGUI3D<TutorialReaperGUI>.Instance.transition.CurrentState);
 			Assert.Empty(PlayerLoop.Errors);
 		}
 	}

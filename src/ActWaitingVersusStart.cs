@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Held at the start line of a versus race until the countdown is over: the player's countdown
-/// starts the race clock, and every rider sets off once it runs.
+/// Held at the start line of a versus race until the countdown is over (VersusManager starts the
+/// race clock then), and every rider sets off once it runs.
 /// </summary>
 public class ActWaitingVersusStart : AvatarAction
 {
@@ -17,10 +17,6 @@ public class ActWaitingVersusStart : AvatarAction
 
 	public override void OnUpdate(float dt)
 	{
-		if (avatar.IsPlayer && ActionTime >= MonoBehaviorSingleton<VersusManager>.Instance.StartDelayTime)
-		{
-			GameLogic.ResumeRaceTime();
-		}
 		if (!GameLogic.RaceTimePaused)
 		{
 			sm.SwitchTo(ActionCode.SLIDING);

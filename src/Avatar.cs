@@ -182,6 +182,17 @@ public class Avatar : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The race's countdown is over: a rider held at the line sets off.
+	/// </summary>
+	public void StartRace()
+	{
+		if (avatarStateMachine != null && avatarStateMachine.GetCurrentState() == ActionCode.WAITING_VERSUS_START && avatarStateMachine.HasAction(ActionCode.SLIDING))
+		{
+			avatarStateMachine.SwitchTo(ActionCode.SLIDING);
+		}
+	}
+
+	/// <summary>
 	/// Called after the avatar was moved onto the track from outside.
 	/// </summary>
 	public void PositionWasResetted()
