@@ -50,6 +50,7 @@ namespace Game.Tests
 		{
 			Load("Startup");
 			PlayerLoop.Frames(40);
+			DeclineIncentives();
 		}
 
 		private static bool Highlighted(string button)
@@ -63,6 +64,7 @@ namespace Game.Tests
 		{
 			Load("Startup");
 			PlayerLoop.Frames(40);
+			DeclineIncentives();
 
 			Assert.Equal("MainMenu", Application.loadedLevelName);
 			Assert.Equal("MainMenu", Flow.CurrentState);

@@ -22,6 +22,7 @@ namespace Game.Tests
 		{
 			Load("Startup");
 			PlayerLoop.Frames(40);
+			DeclineIncentives();
 			Tap("SettingsButton");
 			PlayerLoop.Frames(40);
 

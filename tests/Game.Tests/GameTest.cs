@@ -30,6 +30,29 @@ namespace Game.Tests
 			PlayerLoop.Frame();
 		}
 
+		/// <summary>
+		/// The main menu starts at its incentives step: a fresh player is offered the gift bag (a popup). Says no to each popup
+		/// offered there (a tap on its No button), so the menu goes on to its first screen.
+		/// </summary>
+		protected static void DeclineIncentives()
+		{
+			for (int i = 0; i < 5; i++)
+			{
+				GUI3DPopupManager popups = GUI3DPopupManager.Instance;
+				GUI3DPopup popup = popups != null ? popups.CurrentPopup : null;
+				if (popup == null)
+				{
+					return;
+				}
+				GUI3DButton no = popup.CancelButton ?? popup.CloseButton ?? popup.OkButton;
+				Vector3 place = no.RealPosition();
+				Input.SetMouse(place, 0, true);
+				PlayerLoop.Frame();
+				Input.SetMouse(place, 0, false);
+				PlayerLoop.Frames(30);
+			}
+		}
+
 		public virtual void Dispose()
 		{
 			PlayerLoop.Reset();

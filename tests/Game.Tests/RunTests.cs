@@ -93,6 +93,7 @@ namespace Game.Tests
 		{
 			Load("Startup");
 			PlayerLoop.Frames(40);
+			DeclineIncentives();
 			Renderer model = GameObject.Find("MainMenuPlayer").GetComponentInChildren<Renderer>();
 			Assert.Equal("Character", model.sharedMaterial.name);
 			Tap("SettingsButton");

@@ -295,6 +295,7 @@ namespace Game.Tests
 		{
 			Load("Startup");
 			PlayerLoop.Frames(40);
+			DeclineIncentives();
 			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoSettings", false);
 			PlayerLoop.Frames(40);
 			GUI3DCheckbox box = GameObject.Find("GameCenterCheckbox").GetComponent<GUI3DCheckbox>();

@@ -72,6 +72,9 @@ namespace Game.Tests
 		{
 			Load("Startup");
 			Load("MainMenu");
+			// The incentive offered first (its popup sound) is declined, and its sounds end.
+			DeclineIncentives();
+			Seconds(1f);
 
 			Assert.True(Sound.IsSoundListActive("SoundListMenu"));
 			Assert.False(Sound.IsSoundListActive("SoundListInGame"));
@@ -93,6 +96,8 @@ namespace Game.Tests
 		public void BusyEffectChannelsGoToHigherOrEqualPriorityButNeverFromLoopsOrHigherOnes()
 		{
 			Load("Startup");
+			// A player who has played before: no introduction (its sounds) on the run.
+			ConfigParams.Instance.IncrementPlaysCount();
 			Load("InGame");
 			Assert.True(Sound.IsSoundListActive("SoundListInGame"));
 
@@ -186,6 +191,7 @@ namespace Game.Tests
 		{
 			Load("Startup");
 			PlayerLoop.Frames(40);
+			DeclineIncentives();
 			Press(Place("SettingsButton"));
 			PlayerLoop.Frames(40);
 			GUI3DSlider slider = GameObject.Find("FxVolumeSlider").GetComponent<GUI3DSlider>();
@@ -203,6 +209,7 @@ namespace Game.Tests
 			PlayerPrefs.Reload();
 			Load("Startup");
 			PlayerLoop.Frames(40);
+			DeclineIncentives();
 			Press(Place("SettingsButton"));
 			PlayerLoop.Frames(40);
 			Assert.Equal(25, GameObject.Find("FxVolumeSlider").GetComponent<GUI3DSlider>().Progress);
@@ -214,6 +221,7 @@ namespace Game.Tests
 		{
 			Load("Startup");
 			PlayerLoop.Frames(40);
+			DeclineIncentives();
 			Press(Place("SettingsButton"));
 			PlayerLoop.Frames(40);
 			Seconds(1f);

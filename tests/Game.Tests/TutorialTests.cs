@@ -35,6 +35,7 @@ namespace Game.Tests
 		{
 			Load("Startup");
 			PlayerLoop.Frames(40);
+			DeclineIncentives();
 			Tap("PlayButton");
 			PlayerLoop.Frames(40);
 			Assert.Equal("InGame", Application.loadedLevelName);
