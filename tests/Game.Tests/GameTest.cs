@@ -21,6 +21,11 @@ namespace Game.Tests
 			PlayerPrefs.Reload();
 			PlayerLoop.Reset();
 			Host.Scenes.RegisterAll();
+			// The game's choice of the next run (mode, race, tutorial) is static: each test starts from the program's start.
+			foreach (System.Reflection.FieldInfo field in typeof(LevelStartPreferences).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+				if (!field.IsLiteral && !field.IsInitOnly)
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+			typeof(LevelStartPreferences).TypeInitializer?.Invoke(null, null);
 		}
 
 		/// <summary>Loads a scene by name, as the game does, and runs its first frame.</summary>
