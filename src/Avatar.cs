@@ -44,6 +44,14 @@ public class Avatar : MonoBehaviour
 	private Vehicle activeVehicle;
 	private bool initialized;
 
+	/// <summary>
+	/// The parts are made (Initialize ran); a second Initialize would make new parts the state machine's events don't see.
+	/// </summary>
+	public bool Initialized
+	{
+		get { return initialized; }
+	}
+
 	public virtual bool IsPlayer
 	{
 		get { return false; }

@@ -198,11 +198,7 @@ public class AvatarPhysics
 		{
 			// Only the part along the surface moves the avatar while it stands.
 			Vector3 up = Up;
-			float upSpeed = Vector3.Dot(currentVelocity, up);
-			if (upSpeed <= 0f)
-			{
-				currentVelocity -= up * upSpeed;
-			}
+			currentVelocity -= up * Vector3.Dot(currentVelocity, up);
 		}
 		if (gravity && !onFloor)
 		{
@@ -265,7 +261,12 @@ public class AvatarPhysics
 			return;
 		}
 		float height = lastChunkBelowHitInfo.hitDistance;
+		// Rounding leaves a standing avatar's speed off the surface at a few millimetres a second at most.
 		float upSpeed = Vector3.Dot(currentVelocity, Up);
+		if (upSpeed > 0f && upSpeed < 0.01f)
+		{
+			upSpeed = 0f;
+		}
 		bool touching = height <= FLOOR_CONTACT_DISTANCE && height > -FLOOR_FOLLOW_DISTANCE;
 		bool following = onFloor && upSpeed <= 0f && height <= FLOOR_FOLLOW_DISTANCE && height > -FLOOR_FOLLOW_DISTANCE;
 		if ((touching && upSpeed <= 0f) || following)

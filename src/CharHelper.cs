@@ -15,7 +15,7 @@ public class CharHelper : MonoBehaviorSingleton<CharHelper>
 		{
 			avatar = FindObjectOfType(typeof(PlayerAvatar)) as PlayerAvatar;
 		}
-		if (avatar != null)
+		if (avatar != null && !avatar.Initialized)
 		{
 			avatar.Initialize();
 		}

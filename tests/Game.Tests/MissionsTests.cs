@@ -17,6 +17,8 @@ namespace Game.Tests
 		{
 			PlayerAccount.GameData = null;
 			ConfigParams.Instance.LoadSettings();
+			// A player who has played before: a run starts on the main track (no introduction).
+			ConfigParams.Instance.IncrementPlaysCount();
 		}
 
 		private static MissionsManager Missions

@@ -18,6 +18,8 @@ namespace Game.Tests
 
 		private void StartRun()
 		{
+			// A player who has played before: the run starts on the main track (no introduction).
+			ConfigParams.Instance.IncrementPlaysCount();
 			Load("InGame");
 			PlayerLoop.Frames(30);
 			player = CharHelper.GetAvatar();
