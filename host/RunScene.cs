@@ -144,6 +144,17 @@ namespace Host
 			modes.snowBallBtn = MenuScenes.Button(hud, "SnowBallButton", "Snowball", 880, 220, "").gameObject;
 			modes.snowBallBtn.AddComponent<SnowBallBtn>();
 
+			// The resurrect offer at the end of a run (GameLogic.EndGame: "GoResurrect").
+			flow.States.Add(MenuScenes.State("Resurrect", "Resurrect"));
+			flow.Transitions.Add(MenuScenes.Move("", "GoResurrect", "Resurrect"));
+			GameObject resurrectScreen = MenuScenes.Screen(root, "Resurrect");
+			ResurrectGUI resurrect = resurrectScreen.AddComponent<ResurrectGUI>();
+			resurrect.Button = MenuScenes.Button(resurrectScreen, "ResurrectButton", "Resurrect", 480, 320, "");
+			resurrect.ClickToContinue = MenuScenes.Button(resurrectScreen, "ClickToContinue", "Continue", 480, 150, "");
+			resurrect.ResurrectCost = MenuScenes.Text(resurrectScreen, "ResurrectCost", "", 480, 400);
+			resurrect.ResurrectGift = MenuScenes.Text(resurrectScreen, "ResurrectGift", "", 480, 250);
+			resurrect.TimeBar = MenuScenes.Child(resurrectScreen, "TimeBar", 480, 460).AddComponent<GUI3DProgressBar>();
+
 			GameObject menu = MenuScenes.Screen(root, "InGameMenu");
 			MenuScenes.Button(menu, "ResumeButton", "Resume", 480, 400, "").gameObject.AddComponent<ResumeGameButton>();
 			MenuScenes.AddIfBuilt(MenuScenes.Button(menu, "RestartButton", "Restart", 480, 300, "GoHud").gameObject, "ResetButton");

@@ -261,14 +261,10 @@ public class AvatarPhysics
 			return;
 		}
 		float height = lastChunkBelowHitInfo.hitDistance;
-		// Rounding leaves a standing avatar's speed off the surface at a few millimetres a second at most.
 		float upSpeed = Vector3.Dot(currentVelocity, Up);
-		if (upSpeed > 0f && upSpeed < 0.01f)
-		{
-			upSpeed = 0f;
-		}
 		bool touching = height <= FLOOR_CONTACT_DISTANCE && height > -FLOOR_FOLLOW_DISTANCE;
-		bool following = onFloor && upSpeed <= 0f && height <= FLOOR_FOLLOW_DISTANCE && height > -FLOOR_FOLLOW_DISTANCE;
+		// Standing, it follows the surface where it drops away (a crest), until it is left by a jump or a fall.
+		bool following = onFloor && height <= FLOOR_FOLLOW_DISTANCE && height > -FLOOR_FOLLOW_DISTANCE;
 		if ((touching && upSpeed <= 0f) || following)
 		{
 			if (!onFloor)
