@@ -53,6 +53,12 @@ namespace Game.Tests
 			DeclineIncentives();
 		}
 
+		/// <summary>The pad's highlight on Play, where a menu shown without a popup puts it (the incentive's popup, declined, leaves none).</summary>
+		private static void HighlightPlay()
+		{
+			GUI3DPadController.Instance.ForceSelect(GameObject.Find("PlayButton").GetComponent<GUI3DButton>());
+		}
+
 		private static bool Highlighted(string button)
 		{
 			Renderer r = GameObject.Find(button).GetComponent<Renderer>();
@@ -114,6 +120,7 @@ namespace Game.Tests
 			Assert.True(CameraFade.Instance.Alpha > 0f);
 			PlayerLoop.Frames(40);
 			Assert.Equal(Loader.GetMainMenuLevelName(), Application.loadedLevelName);
+			DeclineIncentives();
 
 			Tap("PlayButton");
 			PlayerLoop.Frames(40);
@@ -212,16 +219,17 @@ namespace Game.Tests
 		public void ThePadMovesTheHighlightAndFiresTheSelectedButton()
 		{
 			StartAtMainMenu();
+			HighlightPlay();
 			Assert.True(Highlighted("PlayButton"));
-			Assert.False(Highlighted("SettingsButton"));
+			Assert.False(Highlighted("VersusButton"));
 
 			Key(KeyCode.RightArrow);
-			Assert.True(Highlighted("SettingsButton"));
+			Assert.True(Highlighted("VersusButton"));
 			Assert.False(Highlighted("PlayButton"));
 
 			Key(KeyCode.Return);
 			PlayerLoop.Frames(40);
-			Assert.Equal("Settings", Flow.CurrentState);
+			Assert.Equal("Versus", Flow.CurrentState);
 			Assert.Empty(PlayerLoop.Errors);
 		}
 
@@ -229,17 +237,20 @@ namespace Game.Tests
 		public void ThePadsHighlightWrapsAround()
 		{
 			StartAtMainMenu();
+			HighlightPlay();
 
 			Key(KeyCode.LeftArrow);
-			Assert.True(Highlighted("MoreGamesButton"));
+			Assert.True(Highlighted("MissionsButton"));
 			Key(KeyCode.RightArrow);
 			Assert.True(Highlighted("PlayButton"));
 			Key(KeyCode.UpArrow);
-			Assert.True(Highlighted("MoreGamesButton"));
+			Assert.True(Highlighted("VersusButton"));
+			HighlightPlay();
+			Key(KeyCode.LeftArrow);
 
 			Key(KeyCode.Return);
 			PlayerLoop.Frames(40);
-			Assert.Equal("MoreGames", Application.loadedLevelName);
+			Assert.Equal("Missions", Flow.CurrentState);
 		}
 
 		[Fact]
@@ -255,7 +266,8 @@ namespace Game.Tests
 
 			Key(KeyCode.Return);
 			PlayerLoop.Frames(40);
-			Assert.Null(GUI3DPopupManager.Instance.CurrentPopup);
+			// ExitGame is closed; the main menu offers its incentive first.
+			Assert.NotEqual("ExitGame", GUI3DPopupManager.Instance.CurrentPopup?.name);
 			Assert.Equal("MainMenu", Application.loadedLevelName);
 		}
 
