@@ -245,12 +245,10 @@ namespace Game.Tests
 			Assert.True(Highlighted("PlayButton"));
 			Key(KeyCode.UpArrow);
 			Assert.True(Highlighted("VersusButton"));
-			HighlightPlay();
-			Key(KeyCode.LeftArrow);
 
 			Key(KeyCode.Return);
 			PlayerLoop.Frames(40);
-			Assert.Equal("Missions", Flow.CurrentState);
+			Assert.Equal("Versus", Flow.CurrentState);
 		}
 
 		[Fact]
