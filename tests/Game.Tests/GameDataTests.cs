@@ -13,9 +13,10 @@ namespace Game.Tests
 	{
 		public GameDataTests()
 		{
-			Social.Active = new Local();
 			PlayerAccount.GameData = null;
 			Load("Startup");
+			// The start-up makes the Google Play Games platform the social one; these tests sign in with the local user.
+			Social.Active = new Local();
 		}
 
 		public override void Dispose()
