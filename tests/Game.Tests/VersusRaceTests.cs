@@ -10,18 +10,24 @@ namespace Game.Tests
 	public class VersusRaceTests : GameTest
 	{
 		/// <summary>The distance down the track of a recording at a time, between its samples (150 m pieces from 0).</summary>
+		/// <summary>A recorded place's distance along the race's track (its pieces as laid: the start piece, then the 150 m ones).</summary>
+		private static float Along(GhostRecordedPosition p)
+		{
+			return MonoBehaviorSingleton<TrackManager>.Instance.CurrentPath.GetTrackDistanceUpToChunk(p.chunkNumber, p.trackDistanceNormalized);
+		}
+
 		private static float DistanceAt(GhostRecordedPosition[] path, float time)
 		{
 			for (int i = 0; i + 1 < path.Length; i++)
 			{
 				if (time < path[i + 1].time)
 				{
-					float from = (path[i].chunkNumber + path[i].trackDistanceNormalized) * 150f;
-					float to = (path[i + 1].chunkNumber + path[i + 1].trackDistanceNormalized) * 150f;
+					float from = Along(path[i]);
+					float to = Along(path[i + 1]);
 					return Mathf.Lerp(from, to, (time - path[i].time) / (path[i + 1].time - path[i].time));
 				}
 			}
-			return (path[path.Length - 1].chunkNumber + path[path.Length - 1].trackDistanceNormalized) * 150f;
+			return Along(path[path.Length - 1]);
 		}
 
 		[Fact]
