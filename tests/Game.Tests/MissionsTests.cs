@@ -105,11 +105,11 @@ namespace Game.Tests
 			Data.Save();
 
 			PlayerAccount.GameData = null;
-			Load("InGame");
-			Assert.Equal(4, Missions.GetActiveMission(0).progress);
-			Assert.Equal(600, Missions.GetActiveMission(1).progress);
+			Assert.Equal(4, Data.GetActiveMissionsProgress(0).progress);
+			Assert.Equal(600, Data.GetActiveMissionsProgress(1).progress);
 
-			Missions.SessionStarted();
+			// The next run's start (GameLogic.Reset) restarts the session missions and keeps the others.
+			Load("InGame");
 			Assert.Equal(4, Missions.GetActiveMission(0).progress);
 			Assert.Equal(0, Missions.GetActiveMission(1).progress);
 			Jumps(6);
