@@ -63,7 +63,7 @@ namespace Game.Tests
 			GhostAvatarDescription rider = new GhostAvatarDescription();
 			rider.characterId = 2;
 			rider.snowboard = 4000;
-			rider.hat = 4201;
+			rider.hat = 4203;
 			match.SetSenderDescription(rider);
 			match.SetSenderPath(Path(120));
 
@@ -109,7 +109,7 @@ namespace Game.Tests
 			Assert.Same(received, match);
 			Assert.Equal(77, match.Seed);
 			Assert.Equal(2, match.GetSenderDescription().characterId);
-			Assert.Equal(4201, match.GetSenderDescription().hat);
+			Assert.Equal(4203, match.GetSenderDescription().hat);
 			GhostRecordedPosition[] path = match.GetSenderPath();
 			Assert.Equal(120, path.Length);
 			Assert.Equal(GhostRecorderAnimationFlags.EndRaceHit, path[119].animationFlags);
