@@ -31,7 +31,7 @@ public class DailyOfferButton : MonoBehaviour
 
     void OnRelease (GUI3DOnReleaseEvent evt)
     {
-        if(!SalesManager.Instance.CurrentSale.HasExpired() || Application.internetReachability == NetworkReachability.NotReachable)
+        if(SalesManager.Instance.CurrentSale != null && (!SalesManager.Instance.CurrentSale.HasExpired() || Application.internetReachability == NetworkReachability.NotReachable))
         {
             ShowDailyOffer();
         }

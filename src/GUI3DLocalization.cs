@@ -65,4 +65,12 @@ public class GUI3DLocalization
 			return text;
 		return fallback;
 	}
+
+	/// <summary>
+	/// The text with a numbered id ("0", "1", ...) in the table, or the fallback when there is none.
+	/// </summary>
+	public string GetText(string xml, int id, string fallback)
+	{
+		return GetText(xml, id.ToString(), fallback);
+	}
 }

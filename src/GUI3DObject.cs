@@ -114,7 +114,9 @@ public class GUI3DObject : MonoBehaviour, IGUI3DObject
 					ObjectSize = new Vector2(tex.width, tex.height);
 			}
 		}
-		r.enabled = IsVisible();
+		// A new look does not show a renderer the game turned off; SetVisible shows and hides.
+		if (!IsVisible())
+			r.enabled = false;
 		RefreshUV();
 	}
 

@@ -316,7 +316,7 @@ public class ShopItem : ShopPageSliderItem
                     // branch runs only after CheckMoney failed, so the value is positive in the
                     // usual case.
                     int missingSoftCash = Shop.Instance.GetItemPrice(Item) - GameDataBase<GameData>.Instance.PlayerSoftCash;
-                    GUI3DPopupManager.Instance.ShowPopup("NotEnoughSoftCash", new object[] { missingSoftCash, Item });
+                    GUI3DPopupManager.Instance.ShowPopup("NotEnoughSoftCash", new GUI3DPopupManager.OnCloseCallback(OnCloseNotEnoughMoney), new object[] { missingSoftCash, Item });
                 }
             }
         }
