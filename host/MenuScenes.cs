@@ -84,6 +84,7 @@ namespace Host
 			Popup(popups, "Processing");
 			MissionsScreens.AddMainMenu(root, popups);
 			VersusSetup.AddMainMenu(root, menu, popups);
+			ShopScreens.AddMainMenu(root, menu, popups);
 			Finish(root);
 		}
 
