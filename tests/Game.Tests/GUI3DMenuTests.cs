@@ -239,16 +239,19 @@ namespace Game.Tests
 			StartAtMainMenu();
 			HighlightPlay();
 
+			// The menu's "Shop" button (780, 100) is last in the pad's rows and in its columns.
 			Key(KeyCode.LeftArrow);
-			Assert.True(Highlighted("MissionsButton"));
+			Assert.True(Highlighted("ShopButton"));
 			Key(KeyCode.RightArrow);
 			Assert.True(Highlighted("PlayButton"));
 			Key(KeyCode.UpArrow);
-			Assert.True(Highlighted("VersusButton"));
+			Assert.True(Highlighted("ShopButton"));
+			Key(KeyCode.LeftArrow);
+			Assert.True(Highlighted("MissionsButton"));
 
 			Key(KeyCode.Return);
 			PlayerLoop.Frames(40);
-			Assert.Equal("Versus", Flow.CurrentState);
+			Assert.Equal("Missions", Flow.CurrentState);
 		}
 
 		[Fact]

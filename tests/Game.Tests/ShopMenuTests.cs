@@ -22,6 +22,7 @@ namespace Game.Tests
 			Load("Startup");
 			GarvaRoInfo.Instance.backendAddressSandbox = server.Url;
 			PlayerLoop.Frames(40);
+			DeclineIncentives();
 			Assert.Equal("MainMenu", Flow.CurrentState);
 		}
 
