@@ -90,8 +90,8 @@ namespace Host
 		/// </summary>
 		private static void AddPopups(GameObject popups)
 		{
-			YesNo(popups, "SpecialGift2Popup");
-			YesNo(popups, "SpecialGift3Popup");
+			YesNo(popups, "SpecialGift2Popup").gameObject.AddComponent<SpecialGift2Popup>();
+			YesNo(popups, "SpecialGift3Popup").gameObject.AddComponent<SpecialGift3Popup>();
 			GUI3DPopup skip = YesNo(popups, "SkipMission");
 			skip.Title.Text = "Skip mission";
 			skip.TextField.Text = "Skip this mission for 5 bucks?";

@@ -205,8 +205,7 @@ namespace Host
 			offer.Title.Text = "Daily offer";
 			offer.Icon = MenuScenes.Child(offer.gameObject, "Icon", 480, 400).AddComponent<GUI3DObject>();
 			YesNo(popups, "SpecialGiftPopup").gameObject.AddComponent<SpecialGiftPopup>();
-			YesNo(popups, "SpecialGift2Popup").gameObject.AddComponent<SpecialGift2Popup>();
-			YesNo(popups, "SpecialGift3Popup").gameObject.AddComponent<SpecialGift3Popup>();
+			// SpecialGift2Popup and SpecialGift3Popup: MissionsScreens builds them (the incentives offer them too).
 			YesNo(popups, "SpecialGift4Popup").gameObject.AddComponent<SpecialGift4Popup>();
 			YesNo(popups, "SpecialGift5Popup").gameObject.AddComponent<SpecialGift5Popup>();
 			// The redeem-code popup: RedemptionCode draws its text field and sends the code to the redeem service, which
