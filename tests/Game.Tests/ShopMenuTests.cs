@@ -207,6 +207,10 @@ namespace Game.Tests
 			Assert.Equal(5001, Shop.GetCurrentWorld().Id);
 			Assert.True(Shown(Card(5001).SelectedBackground));
 			Assert.False(Shop.GetItem(5000).Selected);
+			Assert.Equal("SelectDifficulty", Popup.name);
+			TapPopup("Easy");
+			PlayerLoop.Frames(30);
+			Assert.Null(Popup);
 
 			// A hat can be taken off again.
 			Data.PlayerSoftCash = 2000;
