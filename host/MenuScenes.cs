@@ -24,9 +24,7 @@ namespace Host
 			GameObject root = Root("Startup");
 			Transitions(root).Transitions.Add(LoadScene("", "GoMainMenu", "MainMenu"));
 			Finish(root);
-			GameObject checker = new GameObject("SocialChecker");
-			if (!AddIfBuilt(checker, "SocialChecker"))
-				checker.AddComponent<StartupFlow>();
+			new GameObject("SocialChecker").AddComponent<SocialChecker>();
 		}
 
 		/// <summary>
@@ -55,11 +53,10 @@ namespace Host
 			GameObject settings = Screen(root, "Settings");
 			Checkbox(settings, "GoreCheckbox", "Gore", 300, 480).gameObject.AddComponent<GoreCheckbox>();
 			Checkbox(settings, "GameCenterCheckbox", "Game Center", 300, 560).gameObject.AddComponent<GameCenterCheckbox>();
-			if (typeof(GUI3DManager).Assembly.GetType("ICloudCheckbox") != null)
-				AddIfBuilt(Checkbox(settings, "ICloudCheckbox", "Cloud", 560, 560).gameObject, "ICloudCheckbox");
+			Checkbox(settings, "ICloudCheckbox", "Cloud", 560, 560).gameObject.AddComponent<ICloudCheckbox>();
 			GameObject quality = Child(settings, "Quality", 0, 0);
 			quality.AddComponent<GUI3DOption>();
-			AddIfBuilt(quality, "SelectQualitySettings");
+			quality.AddComponent<SelectQualitySettings>();
 			int x = 300;
 			foreach (Quality q in new[] { Quality.LOW, Quality.STANDARD, Quality.HIGH, Quality.ULTRA })
 			{
@@ -237,29 +234,6 @@ namespace Host
 			go.transform.parent = parent.transform;
 			go.transform.position = new Vector3(x, y, 0f);
 			return go;
-		}
-
-		/// <summary>
-		/// Adds the game's component of that name when it is in the build (parts of the game still wait on others).
-		/// </summary>
-		public static bool AddIfBuilt(GameObject go, string typeName)
-		{
-			Type type = typeof(GUI3DManager).Assembly.GetType(typeName);
-			if (type == null)
-				return false;
-			go.AddComponent(type);
-			return true;
-		}
-	}
-
-	/// <summary>
-	/// Stands in for SocialChecker while it is left out of the build: like it, it goes on to the main menu at start.
-	/// </summary>
-	public class StartupFlow : MonoBehaviour
-	{
-		private void Start()
-		{
-			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoMainMenu", false);
 		}
 	}
 }

@@ -157,7 +157,7 @@ namespace Host
 
 			GameObject menu = MenuScenes.Screen(root, "InGameMenu");
 			MenuScenes.Button(menu, "ResumeButton", "Resume", 480, 400, "").gameObject.AddComponent<ResumeGameButton>();
-			MenuScenes.AddIfBuilt(MenuScenes.Button(menu, "RestartButton", "Restart", 480, 300, "GoHud").gameObject, "ResetButton");
+			MenuScenes.Button(menu, "RestartButton", "Restart", 480, 300, "GoHud").gameObject.AddComponent<ResetButton>();
 			MenuScenes.Button(menu, "QuitButton", "Quit", 480, 200, "LoadMainMenu").gameObject.AddComponent<MainMenuButton>();
 
 			GameObject popups = MenuScenes.Popups(root);

@@ -32,7 +32,7 @@ namespace Host
 			TutorialProgress(hud);
 			TutorialReaper(hud);
 			GUI3DButton skip = MenuScenes.Button(hud, "SkipTutorialButton", "Skip", 840, 500, "");
-			MenuScenes.AddIfBuilt(skip.gameObject, "SkipTutorialButton");
+			skip.gameObject.AddComponent<SkipTutorialButton>();
 
 			GameObject intro = MenuScenes.Screen(root, "IntroHud");
 			GameObject grimmyName = MenuScenes.Child(intro, "GrimmyName", 480, 400);
