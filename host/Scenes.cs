@@ -40,6 +40,8 @@ namespace Host
 			if (Application.platform != RuntimePlatform.IPhonePlayer) sdks.AddComponent<StartupAndroid>();
 			sdks.AddComponent<UmengEx>();
 			sdks.AddComponent<ChromeUserName>();
+			// Google+ sign-in and profile, kept across the scenes.
+			new GameObject("SolnoLioGP").AddComponent<SolnoLioGP>();
 			MenuScenes.Startup();
 
 			// The game server's settings (sandbox: the server stand-in) and the managers that talk to it.
@@ -75,6 +77,8 @@ namespace Host
 			garvaRo.AddComponent<DailyOffer>();
 			// Kongregate's web API: the stand-in beside the game server.
 			KonUseItem.CMD_URL = "http://127.0.0.1:" + ServerPort + "/api/use_item.json";
+			// The local notifications, kept across the scenes; after DailyOffer, whose Start would drop the offer they ask for.
+			new GameObject("NotificationManager").AddComponent<NotificationManager>();
 		}
 
 		/// <summary>The sign-in demo (not loaded by the game): a picture that shows the user's image, and a sign that greets them.</summary>

@@ -74,6 +74,7 @@ namespace Host
 			MenuScenes.Button(screen, "BackButton", "Back", 800, 80, "Back");
 
 			YesNo(popups, "VersusSinglePlayerRequirements");
+			YesNo(popups, "SocialLogin").gameObject.AddComponent<SocialLoginPopup>();
 			YesNo(popups, "VersusPendingMatchAvailable").gameObject.AddComponent<VersusPendingMatchAvailablePopup>();
 			GUI3DPopup finished = MenuScenes.Popup(popups, "VersusFinishedMatch");
 			finished.OkButton = MenuScenes.Button(finished.gameObject, "OkButton", "OK", 480, 120, "");
