@@ -393,5 +393,140 @@ namespace Game.Tests
 			Assert.Equal(new[] { 3, 4, 5, 6 }, scheduled.Select(n => (int)Math.Round((n.fireDate - DateTime.Now).TotalDays)).OrderBy(d => d));
 			Assert.Equal(4, scheduled.Select(n => n.alertBody).Distinct().Count());
 		}
+
+		/// <summary>From Startup to the main menu, past its incentives.</summary>
+		private static void ToMainMenu()
+		{
+			Load("Startup");
+			PlayerLoop.Frames(40);
+			DeclineIncentives();
+		}
+
+		/// <summary>Shows a popup of the menu and taps its Yes button.</summary>
+		private static void SayYes(string popup)
+		{
+			GUI3DPopupManager.Instance.ShowPopup(popup);
+			PlayerLoop.Frames(20);
+			Vector3 place = GUI3DPopupManager.Instance.CurrentPopup.OkButton.RealPosition();
+			Input.SetMouse(place, 0, true);
+			PlayerLoop.Frame();
+			Input.SetMouse(place, 0, false);
+			PlayerLoop.Frames(30);
+		}
+
+		[Fact]
+		public void TheSocialLoginPopupSignsInSyncsTheSaveAndReloadsTheMenu()
+		{
+			ToMainMenu();
+			GUI3DManager menu = MonoBehaviorSingleton<GUI3DManager>.Instance;
+
+			SayYes("SocialLogin");
+
+			Assert.True(Social.localUser.authenticated);
+			Assert.Equal(Loader.GetMainMenuLevelName(), Application.loadedLevelName);
+			Assert.NotSame(menu, MonoBehaviorSingleton<GUI3DManager>.Instance);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void TheGooglePlusProfileSetsThePlayersNameAndId()
+		{
+			GooglePlusManager.account.Id = "g-42";
+			GooglePlusManager.account.Name = "Ana";
+			Load("Startup");
+
+			SolnoLioGP.Instance.Login(null, null);
+			SolnoLioGP.Instance.RetrieveUserInfo(null, null);
+
+			Assert.Equal("Ana", GamePlayer.PlayerName);
+			Assert.Equal("g-42", GamePlayer.PlayerId);
+			Assert.Equal("g-42", SolnoLioGP.Instance.GooglePlusId);
+			Assert.Equal(1, PlayerPrefs.GetInt("SocialUserDataAvailable", 0));
+		}
+
+		[Fact]
+		public void TheEnableCloudPromptTurnsTheCloudOnAndSignsIn()
+		{
+			ToMainMenu();
+			EnableCloudEvaluator evaluator = new EnableCloudEvaluator(1);
+			Incentive incentive = new Incentive("EnableCloudIncentive", null, 5, 0, 0, 1, "EnableCloud", "", "", 1, false, evaluator);
+			Assert.Equal(5, evaluator.Evaluate(incentive));
+
+			SayYes("EnableCloud");
+
+			Assert.True(ConfigParams.Instance.useCloud);
+			Assert.True(Social.localUser.authenticated);
+			Assert.Equal(-1, evaluator.Evaluate(incentive));
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void TheCloudCheckboxTurnsTheCloudOnAndSignsIn()
+		{
+			ToMainMenu();
+			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoSettings", false);
+			PlayerLoop.Frames(40);
+			GUI3DCheckbox box = GameObject.Find("ICloudCheckbox").GetComponent<GUI3DCheckbox>();
+			Assert.False(box.Checked);
+
+			Vector3 place = box.RealPosition();
+			Input.SetMouse(place, 0, true);
+			PlayerLoop.Frame();
+			Input.SetMouse(place, 0, false);
+			PlayerLoop.Frame();
+
+			Assert.True(box.Checked);
+			Assert.True(ConfigParams.Instance.useCloud);
+			Assert.Equal(1, PlayerPrefs.GetInt("UseCloud", 0));
+			Assert.True(Social.localUser.authenticated);
+		}
+
+		[Fact]
+		public void StartupSchedulesNextSaturdaysOfferAndLosingFocusTheDailyReward()
+		{
+			Server.GameServer server = new Server.GameServer();
+			server.Start(0);
+			try
+			{
+				DateTime saturday = DateUtil.GetNextDateOfDayOfWeek(DateTime.Now, DayOfWeek.Saturday);
+				server.AddOffer(saturday, 2, 30, 4207);
+				Host.Scenes.ServerAddress = server.Url;
+				Load("Startup");
+				FramesUntil(() => NotificationServices.scheduledLocalNotifications.Any(n => n.userInfo.Contains("DailyOffer")));
+
+				LocalNotification offer = NotificationServices.scheduledLocalNotifications.Single(n => n.userInfo.Contains("DailyOffer"));
+				Assert.Equal(saturday.Date.AddHours(10), offer.fireDate);
+				Assert.Contains("30%", offer.alertBody);
+
+				ConfigParams.Instance.ConsecutiveDays = 3;
+				PlayerLoop.Broadcast("OnApplicationPause", true);
+				Assert.Single(Scheduled("Your daily reward is almost expired! Come and get your free skullies!"));
+			}
+			finally
+			{
+				Host.Scenes.ServerAddress = null;
+				server.Stop();
+			}
+		}
+
+		[Fact]
+		public void AfterARunTheInGameIncentivesOfferTheGiftBag()
+		{
+			// A player who has played before: the run starts on the main track (no introduction).
+			ConfigParams.Instance.IncrementPlaysCount();
+			Load("InGame");
+			MonoBehaviorSingleton<MissionsManager>.Instance.SessionStarted();
+			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoResult");
+			PlayerLoop.Frames(30);
+
+			// The result screen: a tap snaps the counters, the next goes on.
+			Input.PressButton("Fire1");
+			PlayerLoop.Frame();
+			Input.PressButton("Fire1");
+			PlayerLoop.Frames(30);
+
+			Assert.Equal("Incentives", MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.CurrentState);
+			Assert.Equal("SpecialGift2Popup", GUI3DPopupManager.Instance.CurrentPopup.name);
+		}
 	}
 }
