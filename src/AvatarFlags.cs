@@ -73,6 +73,10 @@ public class AvatarFlags : MonoBehaviour
 	public float reaperCloseDistancePartial;
 	public float vehicleDistance;
 	public float vehicleDistancePartial;
+	/// <summary>
+	/// Whole seconds already sent to the missions as time events.
+	/// </summary>
+	public int airTimeSent, survivedTimeSent, adrenalineTimeSent;
 
 	public void Reset()
 	{
@@ -116,6 +120,7 @@ public class AvatarFlags : MonoBehaviour
 		grindDistance = grindDistancePartial = 0f;
 		reaperCloseDistance = reaperCloseDistancePartial = 0f;
 		vehicleDistance = vehicleDistancePartial = 0f;
+		airTimeSent = survivedTimeSent = adrenalineTimeSent = 0;
 	}
 
 	/// <summary>

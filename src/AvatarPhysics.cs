@@ -219,6 +219,11 @@ public class AvatarPhysics
 			flags.travelledDistancePartial += distance;
 			flags.travelledDistanceSinceLastAccident += distance;
 			flags.travelledDistanceSinceLastAccidentPartial += distance;
+			if (avatar.ActiveVehicle != null)
+			{
+				flags.vehicleDistance += distance;
+				flags.vehicleDistancePartial += distance;
+			}
 		}
 		if (!onFloor)
 		{

@@ -17,6 +17,7 @@ public static class MissionEventFactory
 	/// <summary>
 	/// The whole metres the flags gathered since the last call (their *Partial fields) go to the
 	/// missions as distance events, with the run's totals; the fractions stay for the next call.
+	/// The air time and the run's play time go likewise as time events, in whole seconds.
 	/// </summary>
 	public static void DispatchRunProgress(AvatarFlags flags, VehicleType vehicleType)
 	{
@@ -25,11 +26,24 @@ public static class MissionEventFactory
 		DispatchDistance("sprintingdistance", flags.sprintingDistance, ref flags.sprintingDistancePartial);
 		DispatchDistance("grinddistance", flags.grindDistance, ref flags.grindDistancePartial);
 		DispatchDistance("reaperclosedistance", flags.reaperCloseDistance, ref flags.reaperCloseDistancePartial);
+		DispatchTime("airtime", flags.airTime, ref flags.airTimeSent);
+		DispatchTime("survivetime", GameLogic.PlayTime, ref flags.survivedTimeSent);
+		DispatchTime("adrenalinetime", GameLogic.PlayTime, ref flags.adrenalineTimeSent);
 		int vehiclePartial = (int)flags.vehicleDistancePartial;
 		if (vehiclePartial > 0)
 		{
 			flags.vehicleDistancePartial -= vehiclePartial;
 			GameEventDispatcher.Dispatch(null, new MissionVehicleDistanceEvent(vehicleType, (int)flags.vehicleDistance, vehiclePartial));
+		}
+	}
+
+	private static void DispatchTime(string name, float total, ref int sent)
+	{
+		int whole = (int)total;
+		if (whole > sent)
+		{
+			GameEventDispatcher.Dispatch(null, new MissionTimeEvent(name, whole, whole - sent));
+			sent = whole;
 		}
 	}
 

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A racer: NpcIA and its NpcState steer it through the blackboard, and it dies on the track like
-/// the player; its manager takes it back when it is gone.
+/// the player; its manager takes it back when it is gone. When the player passes it, the
+/// missions hear that it was left behind.
 /// </summary>
 public class NpcAvatar : Avatar
 {
@@ -15,6 +16,7 @@ public class NpcAvatar : Avatar
 	private NpcBlackboard blackboard;
 	private NpcIA ia;
 	private NpcState npcState;
+	private bool leftBehind;
 
 	public override void Initialize()
 	{
@@ -45,6 +47,7 @@ public class NpcAvatar : Avatar
 		blackboard.alignTangentDistance = 0f;
 		blackboard.avoidingObstacle = false;
 		npcState = NpcStates.idle;
+		leftBehind = false;
 	}
 
 	/// <summary>
@@ -63,6 +66,13 @@ public class NpcAvatar : Avatar
 		blackboard.normalizedTangentDistance = hit.waypoint.halfWidth > 0f ? hit.pathTangetDistance / hit.waypoint.halfWidth : 0f;
 		blackboard.position = trans.position;
 		blackboard.forward = physics.Forward;
+
+		PlayerAvatar player = CharHelper.GetAvatar();
+		if (!leftBehind && player != null && player.Alive && player.physics.lastChunkBelowHitInfo.pathDistanceAbsolute > hit.pathDistanceAbsolute)
+		{
+			leftBehind = true;
+			GameEventDispatcher.Dispatch(this, new NpcBehidEvent(npcType));
+		}
 
 		npcState = ia.Update(blackboard, npcState);
 		npcState = npcState.Update(blackboard);

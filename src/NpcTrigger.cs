@@ -5,7 +5,8 @@ public class NpcTrigger : MonoBehaviour
     public Avatar avatar;
 
     /// <summary>
-    /// Touching the player kills this racer, not the player.
+    /// Touching the player kills this racer, not the player: run into (Hit), or landed on from the
+    /// air (Smash).
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
@@ -13,7 +14,7 @@ public class NpcTrigger : MonoBehaviour
         if (player)
         { 
             avatar.Kill(0);
-            GameEventDispatcher.Dispatch(this, new NpcKilledEvent(((NpcAvatar)avatar).npcType, NpcKilledEvent.KillType.Hit));
+            GameEventDispatcher.Dispatch(this, new NpcKilledEvent(((NpcAvatar)avatar).npcType, player.physics.IsOnFloor() ? NpcKilledEvent.KillType.Hit : NpcKilledEvent.KillType.Smash));
         }
     }
 }

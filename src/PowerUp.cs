@@ -33,6 +33,7 @@ public class PowerUp : Item
 		case ItemType.Coin:
 		case ItemType.Treasure:
 			avatar.flags.collectedCoins++;
+			GameEventDispatcher.Dispatch(this, new MissionSkulliesEvent("skulliescollected", 1, avatar.physics.IsOnFloor() ? PickupLocationType.Floor : PickupLocationType.Air));
 			PlayFx(itemType == ItemType.Coin ? SndIdInGame.SND_PICKUP_SKULLY : SndIdInGame.SND_PICKUP_TREASURE);
 			break;
 		case ItemType.Buck:
@@ -66,6 +67,7 @@ public class PowerUp : Item
 		default:
 			return;
 		}
+		GameEventDispatcher.Dispatch(this, new ItemCollectedEvent(this, tag));
 		gameObject.SetActive(false);
 	}
 

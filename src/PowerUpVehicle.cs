@@ -148,6 +148,7 @@ public class PowerUpVehicle : PowerUp
 		{
 			gameObject.SetActive(false);
             avatar.flags.VehicleHit(vehicleTypeToEquip);
+			GameEventDispatcher.Dispatch(this, new ItemCollectedEvent(this, tag));
 		}
     }
 

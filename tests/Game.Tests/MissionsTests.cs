@@ -95,6 +95,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ACoinPickedUpInTheRunCountsForTheSkulliesMission()
+		{
+			Load("InGame");
+			PlayerLoop.Frames(2);
+			Mission skullies = Missions.GetActiveMission(2);
+			Assert.Equal("skullies", skullies.identifier);
+			PlayerAvatar player = CharHelper.GetAvatar();
+			TrackChunkBehavior chunk = MonoBehaviorSingleton<TrackManager>.Instance.CurrentPath.GetLastChunkBehavior();
+			Item coin = MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("skully", chunk.transform.position, Quaternion.identity, Vector3.one, false);
+			chunk.AddItem(coin);
+
+			PlayerLoop.Send(coin.gameObject, "OnTriggerEnter", player.collider);
+			Assert.Equal(1, skullies.progress);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
 		public void AMissionsProgressIsKeptAcrossRunsAndSessionMissionsRestart()
 		{
 			Load("InGame");
