@@ -83,7 +83,16 @@ namespace Host
 				nightmareParameters = new ParametersByDifficulty { startingDistance = 3500, enableNpcDoubleSpear = true, enableNpcBombCarrier = true, carrierThrowItems = true },
 			};
 			new GameObject("MobMissionManager").AddComponent<MobMissionManager>();
-			new GameObject("NpcPool").AddComponent<NpcPool>().npcPrefabs = new GameObject[0];
+			new GameObject("NpcPool").AddComponent<NpcPool>().npcPrefabs = new[] { Resources.RegisterPrefab("Npcs/Eskimo", npc =>
+			{
+				npc.AddComponent<AvatarFlags>();
+				npc.AddComponent<AvatarAttributes>();
+				NpcAvatar racer = npc.AddComponent<NpcAvatar>();
+				racer.npcType = NpcType.Eskimo;
+				GameObject trigger = MenuScenes.Child(npc, "Trigger", 0, 0);
+				trigger.AddComponent<Collider>().isTrigger = true;
+				trigger.AddComponent<NpcTrigger>().avatar = racer;
+			}) };
 			new GameObject("NpcManager").AddComponent<NpcManager>();
 
 			// The camera that follows the player (with its weather effects), the fog, and the sun's cycle by difficulty.

@@ -112,6 +112,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARacerThatSpawnsInTheRunAndIsRunIntoCountsForTheNpcKillsMission()
+		{
+			Load("InGame");
+			Missions.GetActiveMission(0).SkipMission();
+			Missions.SessionStarted();
+			Mission kills = Missions.GetActiveMission(0);
+			Assert.Equal("npckills", kills.identifier);
+			PlayerLoop.Frames(200);
+			NpcAvatar racer = UnityEngine.Object.FindObjectsOfType<NpcAvatar>().First(a => a.gameObject.activeInHierarchy);
+
+			PlayerLoop.Send(racer.GetComponentInChildren<NpcTrigger>().gameObject, "OnTriggerEnter", CharHelper.GetAvatar().collider);
+			Assert.False(racer.Alive);
+			Assert.Equal(1, kills.progress);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
 		public void AMissionsProgressIsKeptAcrossRunsAndSessionMissionsRestart()
 		{
 			Load("InGame");
