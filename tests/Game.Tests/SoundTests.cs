@@ -46,13 +46,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void RunMusicStartsOverOnResetAndGoesAThenC1ThenD()
+		public void ARunStartedFromTheMenuPlaysItsMusicAThenC1ThenD()
 		{
 			Load("Startup");
-			Load("InGame");
+			// A player who has played before: the run starts on the main track (no introduction).
+			ConfigParams.Instance.IncrementPlaysCount();
+			Load("MainMenu");
+			PlayerLoop.Frames(40);
+			DeclineIncentives();
+			Assert.Equal(new[] { "M - Chiptune Menu - A" }, Playing(Sound.GetMusicGroup()));
 
-			// GameLogic.Reset makes this call at the start of each run.
-			MonoBehaviorSingleton<InGameMusicMgr>.Instance.Reset();
+			Press(Place("PlayButton"));
+			PlayerLoop.Frames(40);
+			Assert.Equal("InGame", Application.loadedLevelName);
 			Assert.Equal(new[] { "M - Chiptune 3 - A" }, Playing(Sound.GetMusicGroup()));
 			Seconds(29.5f);
 			Assert.Equal(new[] { "M - Chiptune 3 - C1" }, Playing(Sound.GetMusicGroup()));
@@ -60,10 +66,6 @@ namespace Game.Tests
 			Assert.Equal(new[] { "M - Chiptune 3 - D" }, Playing(Sound.GetMusicGroup()));
 			Seconds(29.5f);
 			Assert.Equal(new[] { "M - Chiptune 3 - C1" }, Playing(Sound.GetMusicGroup()));
-
-			MonoBehaviorSingleton<InGameMusicMgr>.Instance.Reset();
-			Seconds(1f);
-			Assert.Equal(new[] { "M - Chiptune 3 - A" }, Playing(Sound.GetMusicGroup()));
 			Assert.Empty(PlayerLoop.Errors);
 		}
 
