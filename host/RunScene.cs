@@ -169,6 +169,7 @@ namespace Host
 			// The end of the run (result, missions complete, incentives) and the versus race's screens on the same root.
 			MissionsScreens.AddInGame(root, popups);
 			VersusSetup.AddInGame(root);
+			ShopScreens.AddInGame(popups);
 			MenuScenes.Finish(root);
 
 			new GameObject("GameLogic").AddComponent<GameLogic>();

@@ -52,6 +52,18 @@ namespace Host
 			AddPopups(popups);
 		}
 
+		/// <summary>
+		/// The shop's part of a run: the store's receiver and the gift popup the shield, snowball and spring buttons open when
+		/// the stock is out, with the "Processing" and "Error" popups its purchase shows.
+		/// </summary>
+		public static void AddInGame(GameObject popups)
+		{
+			new GameObject("LihuiInAppAndroidManager").AddComponent<LihuiInAppAndroidManager>();
+			YesNo(popups, "SpecialGiftPopup").gameObject.AddComponent<SpecialGiftPopup>();
+			MenuScenes.Popup(popups, "Processing");
+			Ok(popups, "Error");
+		}
+
 		// The card of one item, as the pool copies it: its name, icon, price, the states' labels and the tap area.
 		private static void RegisterCard()
 		{

@@ -383,6 +383,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void InARunTheShieldButtonWithNoShieldsPausesAndOffersTheGiftWhichTheStoreDoesNotPay()
+		{
+			ConfigParams.Instance.IncrementPlaysCount();
+			Tap("PlayButton");
+			PlayerLoop.Frames(60);
+			Assert.Equal("InGame", Application.loadedLevelName);
+			Assert.Equal(0, CharHelper.GetAvatar().inventory.GetShields());
+
+			Tap("ShieldButton");
+			Assert.Equal("SpecialGiftPopup", Popup.name);
+			Assert.True(PauseManager.Pause);
+			TapPopup("YesButton");
+			RunUntil(() => Popup != null && Popup.name == "Error");
+			Assert.Equal(0, CharHelper.GetAvatar().inventory.GetShields());
+			TapPopup("OkButton");
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
 		public void ARedeemCodeIsRefused()
 		{
 			GUI3DPopupManager.Instance.GetComponentsInChildren<RedemptionCode>(true)[0].RedeemAddress = "http://127.0.0.1:" + server.Port;
