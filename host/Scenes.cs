@@ -142,6 +142,7 @@ namespace Host
 			MissionsSetup.AddAll(new GameObject("Missions"));
 			RunScene.MenuPlayer();
 			MenuScenes.MainMenu();
+			new GameObject("GD_SyncManager").AddComponent<GD_SyncManager>();
 		}
 
 		private static void InGame()
@@ -151,6 +152,7 @@ namespace Host
 			TrackScenes.InGame();
 			TutorialScenes.AddIntroduction();
 			RunScene.Build();
+			new GameObject("GD_SyncManager").AddComponent<GD_SyncManager>();
 		}
 
 		/// <summary>

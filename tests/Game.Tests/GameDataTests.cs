@@ -209,21 +209,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SyncManagerSyncsUntilARunTurnsItOff()
+		public void TheMenuSyncsEveryIntervalAndARunTurnsSyncingOff()
 		{
 			SignInOnAndroidWithCloud();
-			GD_SyncManager manager = new GameObject("GD_SyncManager").AddComponent<GD_SyncManager>();
+			Load("MainMenu");
+			GD_SyncManager manager = MonoBehaviorSingleton<GD_SyncManager>.Instance;
 			int syncs = 0;
 			manager.SyncEvent += res => syncs++;
-
-			PlayerLoop.Frame();
+			PlayerLoop.Frames((int)(manager.SyncInterval * 60) + 1);
 			Assert.Equal(1, syncs);
-			PlayerLoop.Frames((int)(manager.SyncInterval * 60) + 1);
-			Assert.Equal(2, syncs);
 
-			MonoBehaviorSingleton<GD_SyncManager>.Instance.SetEnable(false);
+			ConfigParams.Instance.IncrementPlaysCount();
+			Load("InGame");
+			manager = MonoBehaviorSingleton<GD_SyncManager>.Instance;
+			syncs = 0;
+			manager.SyncEvent += res => syncs++;
 			PlayerLoop.Frames((int)(manager.SyncInterval * 60) + 1);
-			Assert.Equal(2, syncs);
+			Assert.Equal(0, syncs);
+			Assert.Empty(PlayerLoop.Errors);
 		}
 
 		[Fact]
