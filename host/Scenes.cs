@@ -146,6 +146,7 @@ namespace Host
 			MissionsSetup.AddAll(new GameObject("Missions"));
 			RunScene.MenuPlayer();
 			MenuScenes.MainMenu();
+			new GameObject("GD_SyncManager").AddComponent<GD_SyncManager>();
 		}
 
 		private static void InGame()
@@ -155,6 +156,7 @@ namespace Host
 			TrackScenes.InGame();
 			TutorialScenes.AddIntroduction();
 			RunScene.Build();
+			new GameObject("GD_SyncManager").AddComponent<GD_SyncManager>();
 		}
 
 		/// <summary>
