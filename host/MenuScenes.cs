@@ -49,6 +49,7 @@ namespace Host
 			Button(menu, "SettingsButton", "Settings", 480, 300, "GoSettings");
 			Button(menu, "MoreGamesButton", "More games", 480, 200, "GoMoreGames");
 			Button(menu, "MissionsButton", "Missions", 480, 100, "GoMissions");
+			Button(menu, "LevelsButton", "Levels", 600, 250, "GoSelectLevel");
 
 			GameObject settings = Screen(root, "Settings");
 			Checkbox(settings, "GoreCheckbox", "Gore", 300, 480).gameObject.AddComponent<GoreCheckbox>();

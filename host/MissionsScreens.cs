@@ -33,6 +33,22 @@ namespace Host
 			MenuScenes.Button(missions, "BackButton", "Back", 660, 150, "Back");
 			root.AddComponent<MainMenuIncentives>();
 
+			// The level choice (state "SelectLevel", from the menu by "GoSelectLevel"): a location opens the "SelectDifficulty"
+			// popup. The tap-to-play panel shows itself in the menu state and starts the chosen run.
+			flow.States.Add(MenuScenes.State("SelectLevel", "SelectLevel"));
+			flow.Transitions.Add(MenuScenes.Move("", "GoSelectLevel", "SelectLevel"));
+			flow.Transitions.Add(MenuScenes.Move("SelectLevel", "Back", Loader.GetMainMenuLevelName()));
+			GameObject levels = MenuScenes.Screen(root, "SelectLevel");
+			foreach (LocationType location in new[] { LocationType.FrozenLane, LocationType.IcyCaves, LocationType.DangerCliffs })
+			{
+				MenuScenes.Button(levels, "Level" + location, location.ToString(), 240 + ((int)location - 5000) * 240, 400, "").gameObject.AddComponent<SelectLevel>().Location = location;
+			}
+			MenuScenes.Button(levels, "LevelsBackButton", "Back", 660, 150, "Back");
+			GameObject tap = MenuScenes.Child(root, "TapToPlay", 0, 0);
+			tap.AddComponent<GUI3D>();
+			tap.AddComponent<GUI3DTransition>().HideOffset = new Vector3(0f, -UnityEngine.Screen.height, 0f);
+			tap.AddComponent<TapToPlayPanelEnabler>().text = MenuScenes.Text(tap, "TapToPlayText", "Tap to play", 480, 40);
+
 			AddPopups(popups);
 			GUI3DPopup daily = YesNo(popups, "DailyReward");
 			DailyRewardPopup dailyPopup = daily.gameObject.AddComponent<DailyRewardPopup>();
