@@ -97,6 +97,25 @@ namespace Host
 			}
 			root.AddComponent<InGameIncentives>().IncentivesState = "Incentives";
 
+			// A mob run's result (GameLogic.EndGame's "GoMobResult"): MobResultScreen and its counters; a lost mob goes on to
+			// "TryAgain" (retry or the menu), a won one to its qualified popups.
+			flow.States.Add(MenuScenes.State("MobResult", "MobResult"));
+			flow.States.Add(MenuScenes.State("TryAgain", "TryAgain"));
+			flow.Transitions.Add(MenuScenes.Move("", "GoMobResult", "MobResult"));
+			flow.Transitions.Add(MenuScenes.Move("MobResult", "GoTryAgain", "TryAgain"));
+			GameObject mob = MenuScenes.Screen(root, "MobResult");
+			MobResultScreen mobResult = mob.AddComponent<MobResultScreen>();
+			mobResult.mobWonText = MenuScenes.Text(mob, "MobWon", "Challenge won", 480, 580);
+			mobResult.mobLostText = MenuScenes.Text(mob, "MobLost", "Challenge lost", 480, 580);
+			Counter<MetersCounter>(mob, "MobMeters", 500).AddPoints = MenuScenes.Text(mob, "MobMetersBonus", "", 700, 500);
+			Counter<SkulliesCounter>(mob, "MobSkullies", 420).AddValue = MenuScenes.Text(mob, "MobSkulliesBonus", "", 700, 420);
+			Counter<BucksCounter>(mob, "MobBucks", 340);
+			GameObject tryAgain = MenuScenes.Screen(root, "TryAgain");
+			MenuScenes.Button(tryAgain, "TryAgainRetryButton", "Retry", 360, 150, "GoHud").gameObject.AddComponent<ResetButton>();
+			MenuScenes.Button(tryAgain, "TryAgainMainMenuButton", "Main menu", 600, 150, "LoadMainMenu");
+			YesNo(popups, "MobQualifiedPlayAgain");
+			YesNo(popups, "MobQualifiedCompleted");
+
 			AddPopups(popups);
 		}
 
