@@ -48,7 +48,7 @@ namespace UnityEngine
 			});
 		}
 
-		private static readonly TimeSpan Settle = TimeSpan.FromSeconds(5);
+		private static readonly TimeSpan Settle = TimeSpan.FromSeconds(20);
 		private bool settled;
 
 		public bool isDone
