@@ -79,6 +79,10 @@ namespace Host
 			GUI3DPopup error = Popup(popups, "Error");
 			error.OkButton = Button(error.gameObject, "OkButton", "OK", 480, 200, "");
 			Popup(popups, "Processing");
+			// A finished mob's prize, claimed by FinishedMobsManager, is told in "MobFinished".
+			GUI3DPopup mobFinished = Popup(popups, "MobFinished");
+			mobFinished.OkButton = Button(mobFinished.gameObject, "OkButton", "OK", 480, 200, "");
+			root.AddComponent<FinishedMobsManager>();
 			MissionsScreens.AddMainMenu(root, popups);
 			VersusSetup.AddMainMenu(root, menu, popups);
 			ShopScreens.AddMainMenu(root, menu, popups);

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The challenge (mob) of the current run: the one a TestMobsBehaviour holds. SessionStarted
+/// The challenge (mob) of the current run: the one a TestMobsBehaviour holds, else the one
+/// LevelStartPreferences selected. SessionStarted
 /// starts each run with the mob neither won nor finished.
 /// </summary>
 public class MobMissionManager : MonoBehaviorSingleton<MobMissionManager>
@@ -14,11 +15,11 @@ public class MobMissionManager : MonoBehaviorSingleton<MobMissionManager>
 		get
 		{
 			TestMobsBehaviour testMobs = (TestMobsBehaviour)FindObjectOfType(typeof(TestMobsBehaviour));
-			if (testMobs != null)
+			if (testMobs != null && testMobs.testMobData != null)
 			{
 				return testMobs.testMobData;
 			}
-			return null;
+			return LevelStartPreferences.MobData;
 		}
 	}
 
