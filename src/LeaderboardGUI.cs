@@ -189,6 +189,8 @@ public class LeaderboardGUI : MonoBehaviorSingletonGUI3D<LeaderboardGUI>
 		}
 		
 		MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.OnChangeState += OnLeaderboardGUILoad;
+		// The screen wakes when its state is entered, after the state change was told.
+		OnLeaderboardGUILoad(MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.CurrentState);
 	}
 	
 	protected override void Destroy()
