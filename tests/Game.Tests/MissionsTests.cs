@@ -95,6 +95,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ACoinPickedUpInTheRunCountsForTheSkulliesMission()
+		{
+			Load("InGame");
+			PlayerLoop.Frames(2);
+			Mission skullies = Missions.GetActiveMission(2);
+			Assert.Equal("skullies", skullies.identifier);
+			PlayerAvatar player = CharHelper.GetAvatar();
+			TrackChunkBehavior chunk = MonoBehaviorSingleton<TrackManager>.Instance.CurrentPath.GetLastChunkBehavior();
+			Item coin = MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("skully", chunk.transform.position, Quaternion.identity, Vector3.one, false);
+			chunk.AddItem(coin);
+
+			PlayerLoop.Send(coin.gameObject, "OnTriggerEnter", player.collider);
+			Assert.Equal(1, skullies.progress);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void ARacerThatSpawnsInTheRunAndIsRunIntoCountsForTheNpcKillsMission()
+		{
+			Load("InGame");
+			Missions.GetActiveMission(0).SkipMission();
+			Missions.SessionStarted();
+			Mission kills = Missions.GetActiveMission(0);
+			Assert.Equal("npckills", kills.identifier);
+			PlayerLoop.Frames(200);
+			NpcAvatar racer = UnityEngine.Object.FindObjectsOfType<NpcAvatar>().First(a => a.gameObject.activeInHierarchy);
+
+			PlayerLoop.Send(racer.GetComponentInChildren<NpcTrigger>().gameObject, "OnTriggerEnter", CharHelper.GetAvatar().collider);
+			Assert.False(racer.Alive);
+			Assert.Equal(1, kills.progress);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
 		public void AMissionsProgressIsKeptAcrossRunsAndSessionMissionsRestart()
 		{
 			Load("InGame");
