@@ -234,5 +234,27 @@ namespace Game.Tests
 			Assert.Same(picked, mobs.CurrentMob);
 			Assert.Empty(PlayerLoop.Errors);
 		}
+
+		[Fact]
+		public void AMobRunWhoseMissionIsMetIsWonAndRecordedAsCompleted()
+		{
+			Load("Startup");
+			BeldeToData mob = Mob(61, "Run mob");
+			mob.Requirements.Vehicle = BeldeToVehicleType.NORMAL;
+			mob.Mission.MissionAmount = 60;
+			LevelStartPreferences.SelectMob(mob);
+			Load("InGame");
+			MonoBehaviorSingleton<PauseManager>.Instance.SetPause(false);
+
+			MobMissionManager mobs = MonoBehaviorSingleton<MobMissionManager>.Instance;
+			for (int i = 0; i < 60 * 60 && !mobs.CurrentMobFinished; i++)
+				PlayerLoop.Frame();
+
+			Assert.True(mobs.CurrentMobFinished);
+			Assert.True(mobs.CurrentMobWon);
+			Assert.Equal(ActionCode.MOB_FINISHED, CharHelper.GetAvatar().avatarStateMachine.GetCurrentState());
+			Assert.Contains(BeldeToCompletedMobs.GetCompletedMobs(), m => m.ChallengeId == 61);
+			Assert.Empty(PlayerLoop.Errors);
+		}
 	}
 }
