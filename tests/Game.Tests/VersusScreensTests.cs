@@ -1,0 +1,55 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The versus screens as the program joins them: the stage screen of the main menu, the race's HUD and result.</summary>
+	public class VersusScreensTests : GameTest
+	{
+		private static void Tap(string name)
+		{
+			GameObject go = GameObject.Find(name);
+			Assert.NotNull(go);
+			Vector3 place = go.GetComponent<GUI3DInteractiveObject>().RealPosition();
+			Input.SetMouse(place, 0, true);
+			PlayerLoop.Frame();
+			Input.SetMouse(place, 0, false);
+			PlayerLoop.Frames(30);
+		}
+
+		[Fact]
+		public void AStageChosenOnTheVersusScreenIsRacedAgainstItsGhostWithTheLightsAndPositionsShown()
+		{
+			Load("Startup");
+			Load("MainMenu");
+			DeclineIncentives();
+			Tap("VersusButton");
+			PlayerLoop.Frames(120);
+			Assert.Equal("Stage 1", GameObject.Find("StageText").GetComponent<GUI3DText>().Text);
+			Tap("RaceButton");
+			for (int i = 0; i < 300 && !MonoBehaviorSingleton<GhostManager>.IsAvailable(); i++)
+				PlayerLoop.Frame();
+			Assert.Equal(GameMode.VersusSinglePlayer, GameModeManager.GetMode());
+			Assert.Equal("versus1", VersusManager.Instance.CurrentVersus.id);
+			Assert.Single(GhostManager.Instance.GetGhosts());
+
+			VersusSemaphoreGUI lights = Object.FindObjectOfType<VersusSemaphoreGUI>();
+			VersusPositionsGUI bar = Object.FindObjectOfType<VersusPositionsGUI>();
+			PlayerLoop.Frames(60);
+			Assert.True(GameLogic.RaceTimePaused);
+			PlayerLoop.Frames(400);
+			// The lights went green and the race runs; on the bar the player is ahead of the ghost (to its right).
+			Assert.False(GameLogic.RaceTimePaused);
+			Assert.True(lights.greenLights[0].activeSelf);
+			Assert.True(bar.ghost1.IsVisible());
+			Assert.True(bar.player.transform.position.x > bar.ghost1.transform.position.x);
+			for (int i = 0; i < 60 * 120 && !MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusResult") && !MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusTryAgain"); i++)
+				PlayerLoop.Frame();
+			// Won: the result screen, and the next stage opens.
+			Assert.True(VersusManager.Instance.CurrentVersusWon);
+			Assert.True(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusResult"));
+			Assert.Equal(1, PlayerAccount.GameData.VersusSinglePlayerStage);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+	}
+}
