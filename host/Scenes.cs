@@ -21,6 +21,7 @@ namespace Host
 			Application.RegisterScene("PlayerInfoTesters", PlayerInfoTesters);
 			Application.RegisterScene("SolnoLioTesters", SolnoLioTesters);
 			Application.RegisterScene("SocialTester", SocialTester);
+			Application.RegisterScene("VersusTestMatch", () => new GameObject("VersusTestMatch").AddComponent<VersusTestMatchForm>());
 		}
 
 		/// <summary>The port of GarvaRoInfo's sandbox address (http://127.0.0.1:8888/garvarosff), where the host starts the server stand-in.</summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +51,54 @@ namespace Game.Tests
 			Assert.True(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusResult"));
 			Assert.Equal(1, PlayerAccount.GameData.VersusSinglePlayerStage);
 			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		private static void Press(string caption, string logged)
+		{
+			int from = Debug.Lines.Count;
+			GUIRecorder.QueuePress(caption);
+			for (int i = 0; i < 300 && !Debug.Lines.Skip(from).Any(l => l.Contains("---")); i++)
+				PlayerLoop.Frame();
+			Assert.Contains(Debug.Lines.Skip(from), l => l.Contains(logged));
+		}
+
+		/// <summary>The match test scene's form (VersusTestMatchForm, after Startup) against the server stand-in.</summary>
+		[Fact]
+		public void TheTestMatchFormSendsListsRepliesToAndRemovesAMatch()
+		{
+			Server.GameServer server = new Server.GameServer();
+			server.Start(0);
+			try
+			{
+				Load("Startup");
+				GarvaRoInfo.Instance.backendAddressSandbox = server.Url;
+				Load("VersusTestMatch");
+				VersusTestMatchForm form = Object.FindObjectOfType<VersusTestMatchForm>();
+				GamePlayer.FacebookPlayerId = "test1";
+				Press("Send Match", "--- SEND MATCH OK! ---");
+				// The form shows the new match's id in its versus id field; it is typed into the match id field (1).
+				string id = form.versusId;
+				Assert.NotEqual("versus33", id);
+
+				// The receiver (the form's default, test2) lists it and answers.
+				GamePlayer.FacebookPlayerId = "test2";
+				Press("Get Match List", "--- GET MATCH LIST OK! ---");
+				Press("Get Received Matches Descriptions", "--- GET RECEIVED MATCHES DESCRIPTIONS OK! ---");
+				GUIRecorder.QueueText(1, id);
+				PlayerLoop.Frame();
+				Press("Reply Match", "--- SEND MATCH REPLY OK! ---");
+
+				GamePlayer.FacebookPlayerId = "test1";
+				Press("Get Match List", "--- GET MATCH LIST OK! ---");
+				Assert.Equal(333, Assert.Single(VersusMatchListDataCache.GetMatchesList().FinishedMatches).ReceiverEndTimeMs);
+				Press("Remove Finished Match", "--- REMOVE FINISHED MATCHES OK! ---");
+				Assert.Empty(VersusMatchListDataCache.GetMatchesList().FinishedMatches);
+				Assert.Empty(PlayerLoop.Errors);
+			}
+			finally
+			{
+				server.Stop();
+			}
 		}
 	}
 }
