@@ -73,6 +73,26 @@ namespace Host
 			stages.raceDisabledButton = MenuScenes.Button(screen, "RaceDisabledButton", "Locked", 480, 150, "");
 			MenuScenes.Button(screen, "BackButton", "Back", 800, 80, "Back");
 
+			// The multiplayer screen, from the stage screen ("GoVersusMultiplayer"): its controls say "coming soon".
+			flow.States.Add(MenuScenes.State("VersusMultiplayer", "VersusMultiplayer"));
+			flow.Transitions.Add(MenuScenes.Move("Versus", "GoVersusMultiplayer", "VersusMultiplayer"));
+			flow.Transitions.Add(MenuScenes.Move("VersusMultiplayer", "Back", "Versus"));
+			MenuScenes.Button(screen, "MultiplayerButton", "Friends", 160, 80, "GoVersusMultiplayer");
+			GameObject friends = MenuScenes.Screen(root, "VersusMultiplayer");
+			VersusMultiplayerGUI match = friends.AddComponent<VersusMultiplayerGUI>();
+			match.gui3d = friends.GetComponent<GUI3D>();
+			match.friendSelector = MenuScenes.Button(friends, "FriendSelector", "Friend", 480, 480, "");
+			match.friendDataLoader = match.friendSelector.gameObject.AddComponent<SocialFriendDataLoader>();
+			match.buttonEasy = MenuScenes.Button(friends, "EasyButton", "Easy", 280, 360, "");
+			match.buttonNormal = MenuScenes.Button(friends, "NormalButton", "Normal", 480, 360, "");
+			match.buttonHard = MenuScenes.Button(friends, "HardButton", "Hard", 680, 360, "");
+			match.buttonSnowboard = MenuScenes.Button(friends, "SnowboardButton", "Snowboard", 280, 260, "");
+			match.buttonSnowmobile = MenuScenes.Button(friends, "SnowmobileButton", "Snowmobile", 480, 260, "");
+			match.buttonJetpack = MenuScenes.Button(friends, "JetpackButton", "Jetpack", 680, 260, "");
+			match.buttonRace = MenuScenes.Button(friends, "MatchRaceButton", "Race", 480, 150, "");
+			match.comingSoon = MenuScenes.Button(friends, "ComingSoonButton", "Coming soon", 480, 150, "");
+			MenuScenes.Button(friends, "BackButton", "Back", 800, 80, "Back");
+
 			YesNo(popups, "VersusSinglePlayerRequirements");
 			YesNo(popups, "SocialLogin").gameObject.AddComponent<SocialLoginPopup>();
 			YesNo(popups, "VersusPendingMatchAvailable").gameObject.AddComponent<VersusPendingMatchAvailablePopup>();

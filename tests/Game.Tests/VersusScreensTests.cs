@@ -53,6 +53,25 @@ namespace Game.Tests
 			Assert.Empty(PlayerLoop.Errors);
 		}
 
+		/// <summary>The friends' match screen, from the stage screen: its controls are not open yet, each says "coming soon".</summary>
+		[Fact]
+		public void TheMultiplayerScreenSaysComingSoon()
+		{
+			Load("Startup");
+			Load("MainMenu");
+			DeclineIncentives();
+			Tap("VersusButton");
+			PlayerLoop.Frames(120);
+			Tap("MultiplayerButton");
+			PlayerLoop.Frames(120);
+			Assert.True(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusMultiplayer"));
+			Assert.Null(GameObject.Find("MatchRaceButton"));
+			Tap("HardButton");
+			Assert.Equal("Error", GUI3DPopupManager.Instance.CurrentPopup.name);
+			Assert.Equal("Coming soon!", GUI3DPopupManager.Instance.CurrentPopup.TextField.Text);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
 		private static void Press(string caption, string logged)
 		{
 			int from = Debug.Lines.Count;
