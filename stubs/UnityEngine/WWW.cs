@@ -30,6 +30,7 @@ namespace UnityEngine
 				try
 				{
 					HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+					request.Headers.ConnectionClose = true;
 					if (postData != null)
 					{
 						request.Content = new ByteArrayContent(postData);

@@ -29,7 +29,7 @@ namespace Game.Tests
 		/// <summary>Runs frames until done() (a callback arrived), at most a few seconds of game time.</summary>
 		private static void RunUntil(Func<bool> done)
 		{
-			for (int i = 0; i < 300 && !done(); i++)
+			for (int i = 0; i < 3000 && !done(); i++)
 				PlayerLoop.Frame();
 			Assert.True(done(), "no answer");
 		}

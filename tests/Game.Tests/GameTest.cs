@@ -26,6 +26,8 @@ namespace Game.Tests
 				if (!field.IsLiteral && !field.IsInitOnly)
 					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
 			typeof(LevelStartPreferences).TypeInitializer?.Invoke(null, null);
+			// The player's progress is made and loaded when first asked for, as at a start of the program.
+			PlayerAccount.GameData = null;
 		}
 
 		/// <summary>Loads a scene by name, as the game does, and runs its first frame.</summary>

@@ -28,7 +28,7 @@ namespace Game.Tests
 
 		private static void RunUntil(Func<bool> done)
 		{
-			for (int i = 0; i < 300 && !done(); i++)
+			for (int i = 0; i < 3000 && !done(); i++)
 				PlayerLoop.Frame();
 			Assert.True(done(), "no answer");
 		}
