@@ -1,0 +1,167 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The run's other jobs, from the InGame scene: the end of a run without resurrect, the pause menu's restart, the perks
+	/// GameLogic applies, difficulty by distance and the mode's features, vehicles, birds, weather and the sun cycle.
+	/// </summary>
+	public class RunJobsTests : GameTest
+	{
+		private static GUI3DTransitionManager Flow
+		{
+			get { return MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager; }
+		}
+
+		private static void Tap(string name)
+		{
+			GameObject go = GameObject.Find(name);
+			Assert.NotNull(go);
+			Vector3 place = go.GetComponent<GUI3DInteractiveObject>().RealPosition();
+			Input.SetMouse(place, 0, true);
+			PlayerLoop.Frame();
+			Input.SetMouse(place, 0, false);
+			PlayerLoop.Frame();
+		}
+
+		private static PlayerAvatar StartRun()
+		{
+			ConfigParams.Instance.IncrementPlaysCount();
+			Load("InGame");
+			PlayerLoop.Frames(30);
+			return CharHelper.GetAvatar();
+		}
+
+		private static void HitObstacle(PlayerAvatar player)
+		{
+			GameObject rock = new GameObject("Rock");
+			rock.AddComponent<MeshCollider>();
+			rock.transform.position = player.trans.position + player.physics.Forward;
+			PlayerLoop.Send(player.gameObject, "OnCollisionEnter", new Collision(rock.GetComponent<Collider>()));
+		}
+
+		[Fact]
+		public void ADeathWithTheResurrectOfferLeftGoesToTheResultsWithTheCoinsCredited()
+		{
+			PlayerAvatar player = StartRun();
+			player.flags.collectedCoins = 7;
+			int cash = PlayerAccount.GameData.PlayerSoftCash;
+			HitObstacle(player);
+			PlayerLoop.Frames(120);
+			Assert.Equal("Resurrect", Flow.CurrentState);
+
+			PlayerLoop.Frames(70);
+			Tap("ClickToContinue");
+			PlayerLoop.Frames(60);
+			Assert.Equal("Result", Flow.CurrentState);
+			Assert.Equal(cash + 7, PlayerAccount.GameData.PlayerSoftCash);
+		}
+
+		[Fact]
+		public void ThePauseMenusRestartStartsANewRunFromTheStart()
+		{
+			PlayerAvatar player = StartRun();
+			PlayerLoop.Frames(300);
+			float ridden = player.physics.lastChunkBelowHitInfo.pathDistanceAbsolute;
+			MonoBehaviorSingleton<PauseManager>.Instance.SetPause(true);
+			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoInGameMenu", false);
+			PlayerLoop.Frames(40);
+
+			Tap("RestartButton");
+			PlayerLoop.Frames(60);
+
+			Assert.Equal("Hud", Flow.CurrentState);
+			Assert.False(PauseManager.Pause);
+			Assert.True(player.physics.lastChunkBelowHitInfo.pathDistanceAbsolute < ridden);
+			Assert.True(CharHelper.GetAvatarAlive());
+		}
+
+		[Fact]
+		public void TheHadesHatGivesAnExtraLifeEachNormalRun()
+		{
+			PlayerAvatar player = StartRun();
+			int lives = player.inventory.GetLives();
+
+			MonoBehaviorSingletonCreate<Shop>.Instance.Equip(4219);
+			MonoBehaviorSingleton<GameLogic>.Instance.Reset();
+
+			Assert.Equal(lives + 1, player.inventory.GetLives());
+		}
+
+		[Fact]
+		public void TheStageFollowsTheDistanceAndTheModeSetsTheFeatures()
+		{
+			PlayerAvatar player = StartRun();
+			int stage = MonoBehaviorSingleton<DifficultyParameters>.Instance.GetDifficultyByDistanceIndex();
+			Assert.True(GameModeManager.AllowResurrect());
+			Assert.True(GameModeManager.AllowWeathers());
+
+			PlayerLoop.Frames(60 * 40);
+
+			Assert.True(player.physics.lastChunkBelowHitInfo.pathDistanceAbsolute > 500f);
+			Assert.True(MonoBehaviorSingleton<DifficultyParameters>.Instance.GetDifficultyByDistanceIndex() > stage);
+		}
+
+		[Theory]
+		[InlineData("powerupJetpack", VehicleType.Jetpack)]
+		[InlineData("powerupSnowball", VehicleType.Snowball)]
+		[InlineData("powerupBird", VehicleType.Bird)]
+		public void APickedUpVehicleIsEquippedAndRunsOutOfFuel(string id, VehicleType type)
+		{
+			PlayerAvatar player = StartRun();
+			TrackChunkBehavior chunk = MonoBehaviorSingleton<TrackManager>.Instance.CurrentPath.GetLastChunkBehavior();
+			Item powerUp = MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem(id, chunk.transform.position, Quaternion.identity, Vector3.one, false);
+			PlayerLoop.Send(powerUp.gameObject, "OnTriggerEnter", player.collider);
+			PlayerLoop.Frames(2);
+			Assert.Equal(type, player.ActiveVehicleType);
+			float fuel = player.ActiveVehicle.fuel;
+
+			PlayerLoop.Frames(60);
+			Assert.True(player.ActiveVehicle.fuel < fuel);
+			PlayerLoop.Frames(60 * 60);
+			// Empty, it is let go at the next landing.
+			Input.PressKey(KeyCode.Space);
+			PlayerLoop.Frames(120);
+			Assert.Equal(VehicleType.None, player.ActiveVehicleType);
+		}
+
+		[Fact]
+		public void ABirdSpawnsBesideTheTrack()
+		{
+			StartRun();
+			Assert.Null(Object.FindObjectOfType<VehicleBird>());
+
+			PlayerLoop.Frames(60 * 8);
+
+			Assert.NotNull(Object.FindObjectOfType<VehicleBird>());
+		}
+
+		[Fact]
+		public void AWeatherStartsInTheRun()
+		{
+			StartRun();
+			WeatherManager weather = MonoBehaviorSingleton<WeatherManager>.Instance;
+			weather.minTimeBetweenWeathers = weather.maxTimeBetweenWeathers = 1f;
+			weather.Reset();
+			Assert.Null(weather.ActiveWeather);
+
+			PlayerLoop.Frames(90);
+
+			Assert.NotNull(weather.ActiveWeather);
+		}
+
+		[Fact]
+		public void TheSunSinksAsTheRunReachesTheNextDifficulty()
+		{
+			StartRun();
+			SunCycleManager sun = MonoBehaviorSingleton<SunCycleManager>.Instance;
+			Transform camera = MonoBehaviorSingleton<CameraFollowPlayer>.Instance.camera.transform;
+			float start = sun.sun.position.y - camera.position.y;
+
+			PlayerLoop.Frames(60 * 40);
+
+			Assert.True(sun.sun.position.y - camera.position.y < start - 1f);
+		}
+	}
+}
