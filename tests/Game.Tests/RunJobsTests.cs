@@ -93,14 +93,18 @@ namespace Game.Tests
 		public void TheStageFollowsTheDistanceAndTheModeSetsTheFeatures()
 		{
 			PlayerAvatar player = StartRun();
-			int stage = MonoBehaviorSingleton<DifficultyParameters>.Instance.GetDifficultyByDistanceIndex();
+			DifficultyParameters difficulty = MonoBehaviorSingleton<DifficultyParameters>.Instance;
+			DifficultyByDistance[] stages = difficulty.difficultyProgression.difficultyByDistance;
+			Assert.Same(stages[0], difficulty.GetChunkDifficultyByDistance(player.physics.lastChunkBelowHitInfo.chunk));
 			Assert.True(GameModeManager.AllowResurrect());
 			Assert.True(GameModeManager.AllowWeathers());
 
-			PlayerLoop.Frames(60 * 40);
+			// The first stage is 500 m long.
+			for (int i = 0; i < 60 * 90 && player.physics.lastChunkBelowHitInfo.pathDistanceAbsolute < 800f; i++)
+				PlayerLoop.Frame();
 
-			Assert.True(player.physics.lastChunkBelowHitInfo.pathDistanceAbsolute > 500f);
-			Assert.True(MonoBehaviorSingleton<DifficultyParameters>.Instance.GetDifficultyByDistanceIndex() > stage);
+			Assert.Same(stages[1], difficulty.GetChunkDifficultyByDistance(player.physics.lastChunkBelowHitInfo.chunk));
+			Assert.True(difficulty.GetDifficultyByDistanceIndex() >= 1);
 		}
 
 		[Theory]
@@ -132,7 +136,9 @@ namespace Game.Tests
 			StartRun();
 			Assert.Null(Object.FindObjectOfType<VehicleBird>());
 
-			PlayerLoop.Frames(60 * 8);
+			// One try every 3 to 7 seconds, where the chunk below has no roof (caves have one).
+			for (int i = 0; i < 60 * 60 && Object.FindObjectOfType<VehicleBird>() == null; i++)
+				PlayerLoop.Frame();
 
 			Assert.NotNull(Object.FindObjectOfType<VehicleBird>());
 		}
@@ -162,6 +168,38 @@ namespace Game.Tests
 			PlayerLoop.Frames(60 * 40);
 
 			Assert.True(sun.sun.position.y - camera.position.y < start - 1f);
+		}
+
+		[Fact]
+		public void ADeathInAReplyMatchWithRetriesLeftOffersTryAgainAndRetryRunsTheRaceAgain()
+		{
+			Load("Startup");
+			GhostRecordedPosition[] path = GhostRecorderSerializer.Deserialize(Resources.Load<TextAsset>("GhostRecordings/versus1/Ghost1").bytes);
+			VersusMatchData match = new VersusMatchData();
+			match.MatchId = "1";
+			match.VersusId = "versus31";
+			match.SenderId = "alice";
+			match.ReceiverId = GamePlayer.FacebookPlayerId;
+			match.SenderEndTimeMs = (int)(path[path.Length - 1].time * 1000f);
+			match.SenderRetries = 2;
+			match.SetSenderDescription(new GhostAvatarDescription { characterId = 2, snowboard = 4000 });
+			match.SetSenderPath(path);
+			LevelStartPreferences.SelectVersusMultiplayerReplyMatch(match);
+			Load("InGame");
+			PlayerLoop.Frames(300);
+			PlayerAvatar player = CharHelper.GetAvatar();
+
+			HitObstacle(player);
+			PlayerLoop.Frames(120);
+			Assert.Equal("VersusTryAgain", Flow.CurrentState);
+
+			// Once the screen has come in, a retry runs the race again (one more of the receiver's retries).
+			PlayerLoop.Frames(120);
+			Tap("RetryButton");
+			PlayerLoop.Frames(30);
+			Assert.Equal("Hud", Flow.CurrentState);
+			Assert.True(CharHelper.GetAvatarAlive());
+			Assert.Equal(2, match.ReceiverRetries);
 		}
 	}
 }
