@@ -122,7 +122,8 @@ namespace Game.Tests
 			float fuel = player.ActiveVehicle.fuel;
 
 			PlayerLoop.Frames(60);
-			Assert.True(player.ActiveVehicle.fuel < fuel);
+			// A bird also lets go by itself where the track ahead is roofed.
+			Assert.True(player.ActiveVehicle == null ? type == VehicleType.Bird : player.ActiveVehicle.fuel < fuel);
 			PlayerLoop.Frames(60 * 60);
 			// Empty, it is let go at the next landing.
 			Input.PressKey(KeyCode.Space);
