@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Brings a GUI object in (intro) and takes it out (outro) over Duration seconds of GUI time: hidden, it sits HideOffset away
 /// from where it was placed. Idle is the hidden pose before any intro (Reset goes back to it); Show and Hide are the ends of
-/// the intro and the outro. TransitionStartEvent comes before the state changes, TransitionEndEvent when an end is reached.
+/// the intro and the outro. TransitionStartEvent comes once the new state is set, TransitionEndEvent when an end is reached.
 /// </summary>
 public class GUI3DTransition : MonoBehaviour
 {
@@ -152,10 +152,10 @@ public class GUI3DTransition : MonoBehaviour
 		if (!Enabled)
 			return;
 		TakePose();
-		if (TransitionStartEvent != null)
-			TransitionStartEvent(new GUI3DOnTransitionStartEvent(this));
 		state = newState;
 		running = true;
+		if (TransitionStartEvent != null)
+			TransitionStartEvent(new GUI3DOnTransitionStartEvent(this));
 	}
 
 	private void Update()

@@ -231,7 +231,7 @@ namespace Game.Tests
 
 			Press(Place("AboutButton"));
 			Assert.True(GameObject.Find("AboutPopup").activeInHierarchy);
-			Assert.Contains("PopUp-in", Playing(Sound.GetGUIGroup()));
+			Assert.Equal(new[] { "PopUp-in" }, Playing(Sound.GetGUIGroup()));
 			Assert.Empty(PlayerLoop.Errors);
 		}
 	}
