@@ -20,7 +20,6 @@ namespace UnityEngine
 		public static string loadedLevelName { get; private set; } = "";
 		public static int loadedLevel { get { return levelNames.IndexOf(loadedLevelName); } }
 		public static string persistentDataPath { get { return System.IO.Path.GetTempPath(); } }
-		public static string lastOpenedURL { get; private set; }
 
 		/// <summary>Stand-in only: the host registers how each scene is built, by name (the order gives the level index).</summary>
 		public static void RegisterScene(string name, Action build)
@@ -56,7 +55,7 @@ namespace UnityEngine
 
 		internal static void ResetLevel() { pendingLevel = null; loadedLevelName = ""; }
 
-		public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL " + url); }
+		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 		public static void ExternalCall(string functionName, params object[] args) { Debug.Log("ExternalCall " + functionName); }
 		public static void Quit() { Debug.Log("Application.Quit"); }
 	}
