@@ -68,11 +68,18 @@ namespace Host
 			}) };
 			new GameObject("ItemPool").AddComponent<ItemPool>();
 
-			// Random items on the chunks: coins in groups, the race's traps where the mode has them.
+			// Random items on the chunks: coins in groups, the race's traps where the mode has them (bundles of jaw traps,
+			// solid, so the player that runs into one dies as on any obstacle).
 			ItemPlacerManager placers = new GameObject("ItemPlacerManager").AddComponent<ItemPlacerManager>();
 			ItemPlacerRandomOnTrack coins = Child(placers.gameObject, "Coins").AddComponent<ItemPlacerRandomOnTrack>();
 			coins.itemsIds = new[] { "skully", "buck" };
-			placers.itemPlacers = new ItemPlacer[] { coins };
+			factory.traps = new[] { ItemPrefab("trapjaw", ItemType.Trap, typeof(ItemTrapJaw), jaw => jaw.GetComponent<Collider>().isTrigger = false) };
+			ItemPlacerTrapsBundleTrack traps = Child(placers.gameObject, "Traps").AddComponent<ItemPlacerTrapsBundleTrack>();
+			ItemsBundle jaws = Child(traps.gameObject, "JawTraps").AddComponent<ItemsBundle>();
+			jaws.items = new[] { new ItemBundleReferenceData { itemId = "trapjaw", snapToFloor = true, scale = Vector3.one, rotation = Quaternion.identity } };
+			jaws.checkPointsBelowFloor = new Vector3[0];
+			traps.itemsBundles = new[] { jaws };
+			placers.itemPlacers = new ItemPlacer[] { coins, traps };
 			DecorationManager decorations = new GameObject("DecorationManager").AddComponent<DecorationManager>();
 			decorations.FlatDecorations = decorations.CaveDecorations = decorations.CliffDecorations = new GameObject[0];
 

@@ -89,6 +89,17 @@ public class PlayerAvatar : Avatar
 	}
 
 	/// <summary>
+	/// The camera follows once a frame, after the avatar has moved.
+	/// </summary>
+	public void LateUpdate()
+	{
+		if (CameraFollowPlayer.IsAvailable())
+		{
+			MonoBehaviorSingleton<CameraFollowPlayer>.Instance.UpdateCameraPosition();
+		}
+	}
+
+	/// <summary>
 	/// Gives the avatar a vehicle as a pick-up does: the state machine moves into the vehicle's
 	/// state on its next step, and that state builds it.
 	/// </summary>

@@ -171,6 +171,24 @@ namespace Game.Tests
 			Assert.True(sun.sun.position.y - camera.position.y < start - 1f);
 		}
 
+		/// <summary>Riding, the camera keeps behind the player and looks down the track; after a death it turns to the body.</summary>
+		[Fact]
+		public void TheCameraFollowsThePlayerAndWatchesTheBodyAfterADeath()
+		{
+			PlayerAvatar player = StartRun();
+			Transform camera = MonoBehaviorSingleton<CameraFollowPlayer>.Instance.camera.transform;
+			PlayerLoop.Frames(300);
+			Vector3 toPlayer = player.trans.position - camera.position;
+			Assert.InRange(toPlayer.magnitude, 1f, 15f);
+			Assert.True(Vector3.Dot(toPlayer.normalized, player.physics.Forward) > 0.5f);
+			Assert.True(Vector3.Dot(camera.forward, player.physics.Forward) > 0.5f);
+
+			HitObstacle(player);
+			PlayerLoop.Frames(40);
+			Vector3 toBody = (player.avatarDeadTransformToFollow.position - camera.position).normalized;
+			Assert.True(Vector3.Dot(camera.forward, toBody) > 0.99f);
+		}
+
 		[Fact]
 		public void ADeathInAReplyMatchWithRetriesLeftOffersTryAgainAndRetryRunsTheRaceAgain()
 		{

@@ -81,5 +81,32 @@ namespace Game.Tests
 			Assert.True(CharHelper.GetAvatarFlags().versusEndHit);
 			Assert.False(VersusManager.Instance.CurrentVersusWon);
 		}
+
+		/// <summary>The stage's trap bundles are laid only past its clear start, and running into a trap kills the player.</summary>
+		[Fact]
+		public void AStagesTrapsAreLaidPastItsClearStartAndKillThePlayer()
+		{
+			Load("Startup");
+			VersusSinglePlayerData stage = MonoBehaviorSingleton<VersusListManager>.Instance.singlePlayerVersus[0];
+			LevelStartPreferences.SelectVersusSinglerPlayer(stage);
+			Load("InGame");
+			PlayerLoop.Frames(10);
+			System.Collections.Generic.List<Item> traps = new System.Collections.Generic.List<Item>();
+			foreach (TrackChunkBehavior chunk in Object.FindObjectsOfType<TrackChunkBehavior>())
+				foreach (Item item in chunk.items)
+					if (item is ItemTrapJaw)
+					{
+						Assert.True(chunk.chunk.absoluteDistance >= stage.trapsBundlePlacerTrack.startingDistanceWithoutItems);
+						traps.Add(item);
+					}
+			Assert.NotEmpty(traps);
+
+			PlayerAvatar player = CharHelper.GetAvatar();
+			PlayerLoop.Send(player.gameObject, "OnCollisionEnter", new Collision(traps[0].GetComponent<Collider>()));
+			PlayerLoop.Frames(5);
+			Assert.False(player.Alive);
+			Assert.Equal(AvatarDeathType.Obstacle, player.flags.deathType);
+			Assert.Empty(PlayerLoop.Errors);
+		}
 	}
 }
