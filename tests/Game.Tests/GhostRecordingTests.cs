@@ -66,11 +66,12 @@ namespace Game.Tests
 			{
 				GhostRecordedPosition[] path = GhostRecorderSerializer.Deserialize(recording.bytes);
 				Assert.True(path.Length > 100);
-				Assert.Equal(0, path[0].chunkNumber);
+				// From where the player starts: the start piece (chunk 1, after the opening straight).
+				Assert.Equal(1, path[0].chunkNumber);
 				GhostRecordedPosition last = path[path.Length - 1];
 				// The finish flag: the start of the finish piece, after the start piece and six 150 m pieces (1050 m).
 				Assert.Equal(GhostRecorderAnimationFlags.OnFloor | GhostRecorderAnimationFlags.EndRaceHit, last.animationFlags);
-				Assert.Equal(7, last.chunkNumber);
+				Assert.Equal(8, last.chunkNumber);
 				Assert.Equal(0f, last.trackDistanceNormalized);
 				for (int i = 1; i < path.Length; i++)
 					Assert.True(path[i].time > path[i - 1].time);

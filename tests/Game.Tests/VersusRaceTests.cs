@@ -61,6 +61,10 @@ namespace Game.Tests
 			PlayerLoop.Frames(120);
 			Assert.True(GameLogic.RaceTimePaused);
 			Assert.InRange(VersusManager.Instance.StartDelayTimeNormalized, 0.4f, 0.6f);
+			// Meanwhile the camera pans along the line behind the riders.
+			Transform camera = MonoBehaviorSingleton<CameraFollowPlayer>.Instance.camera.transform;
+			Assert.InRange(Vector3.Distance(camera.position, CharHelper.GetAvatar().trans.position), 1f, 12f);
+			Assert.True(camera.position.z < CharHelper.GetAvatar().trans.position.z);
 			PlayerLoop.Frames(125);
 			Assert.False(GameLogic.RaceTimePaused);
 

@@ -39,10 +39,12 @@ namespace Game.Tests
 			PlayerLoop.Frames(60);
 			Assert.True(GameLogic.RaceTimePaused);
 			PlayerLoop.Frames(400);
-			// The lights went green and the race runs; on the bar the player is ahead of the ghost (to its right).
+			// The lights went green and the race runs; once at full speed, on the bar the player is ahead of the slower ghost
+			// (to its right).
 			Assert.False(GameLogic.RaceTimePaused);
 			Assert.True(lights.greenLights[0].activeSelf);
 			Assert.True(bar.ghost1.IsVisible());
+			PlayerLoop.Frames(600);
 			Assert.True(bar.player.transform.position.x > bar.ghost1.transform.position.x);
 			for (int i = 0; i < 60 * 120 && !MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusResult") && !MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusTryAgain"); i++)
 				PlayerLoop.Frame();
