@@ -144,6 +144,36 @@ namespace Game.Tests
 			Assert.Empty(PlayerLoop.Errors);
 		}
 
+		/// <summary>The finished match's popup in the main menu shows the result and removes the match from the server.</summary>
+		[Fact]
+		public void TheFinishedMatchPopupShowsTheResultAndRemovesTheMatch()
+		{
+			Send();
+			GamePlayer.FacebookPlayerId = "bob";
+			VersusMatchData match = Assert.Single(GetList().ReceivedMatches);
+			match.ReceiverRetries = 3;
+			match.ReceiverEndTimeMs = 75430;
+			bool? replied = null;
+			VersusMatchDataManager.SendMatchReplyToServer(match, res => replied = res);
+			RunUntil(() => replied != null);
+
+			GamePlayer.FacebookPlayerId = "alice";
+			VersusMatchData finished = Assert.Single(GetList().FinishedMatches);
+			Load("MainMenu");
+			DeclineIncentives();
+			GUI3DPopupManager.Instance.ShowPopup("VersusFinishedMatch", finished);
+			PlayerLoop.Frames(30);
+			VersusFinishedMatchGUI popup = UnityEngine.Object.FindObjectOfType<VersusFinishedMatchGUI>();
+			Assert.True(popup.youWon.IsVisible());
+			Assert.False(popup.youLost.IsVisible());
+			Assert.Equal("1:15.43", popup.friendTime.Text);
+			Assert.Equal("3 Attempts", popup.friendTries.Text);
+			RunUntil(() => VersusMatchListDataCache.GetMatchesList().FinishedMatches.Count == 0);
+			VersusMatchListDataCache.SetCacheInvalid();
+			Assert.Empty(GetList().FinishedMatches);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
 		[Fact]
 		public void OneRequestAtATimeAndAReplyOnlyFromTheReceiver()
 		{
