@@ -68,17 +68,33 @@ namespace Host
 			}) };
 			new GameObject("ItemPool").AddComponent<ItemPool>();
 
-			// Random items on the chunks: coins in groups, the race's traps where the mode has them (bundles of jaw traps,
-			// solid, so the player that runs into one dies as on any obstacle).
+			// Random items on the chunks: coins in groups, the race's traps where the mode has them: a bundle of a jaw trap
+			// (solid, so the player that runs into it dies as on any obstacle) and a weapon facing up the track, which fires
+			// its shot (solid) when the player enters its trigger.
 			ItemPlacerManager placers = new GameObject("ItemPlacerManager").AddComponent<ItemPlacerManager>();
 			ItemPlacerRandomOnTrack coins = Child(placers.gameObject, "Coins").AddComponent<ItemPlacerRandomOnTrack>();
 			coins.itemsIds = new[] { "skully", "buck" };
-			factory.traps = new[] { ItemPrefab("trapjaw", ItemType.Trap, typeof(ItemTrapJaw), jaw => jaw.GetComponent<Collider>().isTrigger = false) };
+			factory.traps = new[]
+			{
+				ItemPrefab("trapjaw", ItemType.Trap, typeof(ItemTrapJaw), jaw => jaw.GetComponent<Collider>().isTrigger = false),
+				ItemPrefab("trapweapon", ItemType.Trap, typeof(ItemWeapon), item =>
+				{
+					ItemWeapon weapon = (ItemWeapon)item;
+					weapon.shootFrom = Child(item.gameObject, "ShootFrom").transform;
+					GameObject shot = Child(item.gameObject, "Shot");
+					shot.AddComponent<Collider>();
+					weapon.shoots = new[] { shot.AddComponent<ItemWeaponShoot>() };
+				}),
+			};
 			ItemPlacerTrapsBundleTrack traps = Child(placers.gameObject, "Traps").AddComponent<ItemPlacerTrapsBundleTrack>();
-			ItemsBundle jaws = Child(traps.gameObject, "JawTraps").AddComponent<ItemsBundle>();
-			jaws.items = new[] { new ItemBundleReferenceData { itemId = "trapjaw", snapToFloor = true, scale = Vector3.one, rotation = Quaternion.identity } };
-			jaws.checkPointsBelowFloor = new Vector3[0];
-			traps.itemsBundles = new[] { jaws };
+			ItemsBundle jawAndWeapon = Child(traps.gameObject, "JawAndWeapon").AddComponent<ItemsBundle>();
+			jawAndWeapon.items = new[]
+			{
+				new ItemBundleReferenceData { itemId = "trapjaw", position = new Vector3(-2f, 0f, 0f), snapToFloor = true, scale = Vector3.one, rotation = Quaternion.identity },
+				new ItemBundleReferenceData { itemId = "trapweapon", position = new Vector3(2f, 0f, 20f), snapToFloor = true, scale = Vector3.one, rotation = Quaternion.Euler(0f, 180f, 0f) },
+			};
+			jawAndWeapon.checkPointsBelowFloor = new Vector3[0];
+			traps.itemsBundles = new[] { jawAndWeapon };
 			placers.itemPlacers = new ItemPlacer[] { coins, traps };
 			DecorationManager decorations = new GameObject("DecorationManager").AddComponent<DecorationManager>();
 			decorations.FlatDecorations = decorations.CaveDecorations = decorations.CliffDecorations = new GameObject[0];

@@ -194,7 +194,7 @@ namespace Host
 		}
 
 		/// <summary>
-		/// A race on the start piece, straight 150 m pieces for 1050 m, and the finish piece, with jaw traps past 300 m; on the board, no weather.
+		/// A race on the start piece, straight 150 m pieces for 1050 m, and the finish piece, with traps past 300 m; on the board, no weather.
 		/// </summary>
 		private static T Versus<T>(GameObject parent, string id, int seed) where T : VersusData
 		{
@@ -210,7 +210,7 @@ namespace Host
 			versus.track.seed = seed;
 			versus.track.length = 1050;
 			versus.track.itemsIds = new string[0];
-			versus.track.itemsTrackBundlesIds = new[] { "JawTraps" };
+			versus.track.itemsTrackBundlesIds = new[] { "JawAndWeapon" };
 			versus.track.itemsCaveWallBundlesIds = new string[0];
 			versus.track.itemsCaveCeilingBundlesIds = new string[0];
 			versus.boundaryMarkersPlacer = new VersusBoundaryMarkersPlacerData();

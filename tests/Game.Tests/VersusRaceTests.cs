@@ -86,27 +86,38 @@ namespace Game.Tests
 			Assert.False(VersusManager.Instance.CurrentVersusWon);
 		}
 
-		/// <summary>The stage's trap bundles are laid only past its clear start, and running into a trap kills the player.</summary>
+		/// <summary>
+		/// The stage's trap bundles are laid only past its clear start; a jaw is solid, and a weapon fires at the player who
+		/// enters its trigger, its shot killing them.
+		/// </summary>
 		[Fact]
-		public void AStagesTrapsAreLaidPastItsClearStartAndKillThePlayer()
+		public void AStagesTrapsAreLaidPastItsClearStartAndAWeaponsShotKillsThePlayer()
 		{
 			Load("Startup");
 			VersusSinglePlayerData stage = MonoBehaviorSingleton<VersusListManager>.Instance.singlePlayerVersus[0];
 			LevelStartPreferences.SelectVersusSinglerPlayer(stage);
 			Load("InGame");
 			PlayerLoop.Frames(10);
-			System.Collections.Generic.List<Item> traps = new System.Collections.Generic.List<Item>();
+			ItemWeapon weapon = null;
 			foreach (TrackChunkBehavior chunk in Object.FindObjectsOfType<TrackChunkBehavior>())
 				foreach (Item item in chunk.items)
-					if (item is ItemTrapJaw)
+					if (item.itemType == ItemType.Trap)
 					{
 						Assert.True(chunk.chunk.absoluteDistance >= stage.trapsBundlePlacerTrack.startingDistanceWithoutItems);
-						traps.Add(item);
+						Assert.Equal(item is ItemTrapJaw, !item.GetComponent<Collider>().isTrigger);
+						weapon = item as ItemWeapon ?? weapon;
 					}
-			Assert.NotEmpty(traps);
+			Assert.NotNull(weapon);
 
 			PlayerAvatar player = CharHelper.GetAvatar();
-			PlayerLoop.Send(player.gameObject, "OnCollisionEnter", new Collision(traps[0].GetComponent<Collider>()));
+			ItemWeaponShoot shot = weapon.shoots[0];
+			Vector3 rest = shot.transform.position;
+			PlayerLoop.Send(weapon.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
+			PlayerLoop.Frames(30);
+			Assert.True(shot.collider.enabled);
+			// It flies back up the track, toward the player.
+			Assert.True(Vector3.Dot(shot.transform.position - rest, player.physics.Forward) < -5f);
+			PlayerLoop.Send(player.gameObject, "OnCollisionEnter", new Collision(shot.collider));
 			PlayerLoop.Frames(5);
 			Assert.False(player.Alive);
 			Assert.Equal(AvatarDeathType.Obstacle, player.flags.deathType);
