@@ -96,6 +96,11 @@ public static class Program
 		{
 			set2.Add(Item("buck", 1, 0.5f, 0f));
 		}
+		if (level >= 2)
+		{
+			// From Hard on, a jaw trap (the host's "trapjaw") beside the coins.
+			set1.Add(Item("trapjaw", 1, 0.8f, -4f));
+		}
 		if (level == 1 && sidewall == SidewallMeshGeneratorType.Hill)
 		{
 			// A portal to the bonus track, and further on the place the portal brings the player back to.
