@@ -61,6 +61,11 @@ namespace Host
 			factory.pickups = new GameObject[Items.Length];
 			for (int i = 0; i < Items.Length; i++)
 				factory.pickups[i] = ItemPrefab(Items[i].id, Items[i].type, Items[i].component, null);
+			factory.misc = new[] { ItemPrefab("tree", ItemType.None, typeof(ItemShakeable), tree =>
+			{
+				((ItemShakeable)tree).model = Child(tree.gameObject, "Model");
+				((ItemShakeable)tree).model.AddComponent<MeshRenderer>();
+			}) };
 			factory.tutorial = new[] { ItemPrefab("tutorialdoor", ItemType.None, typeof(TutorialDoor), door =>
 			{
 				((TutorialDoor)door).door1 = Child(door.gameObject, "Door1").transform;

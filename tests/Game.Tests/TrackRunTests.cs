@@ -51,5 +51,26 @@ namespace Game.Tests
 			PlayerLoop.Frames(60);
 			Assert.True(player.ActiveVehicle.fuel < fuel);
 		}
+
+		/// <summary>The open track's trees shake when the player rides into one, and settle back after the shake.</summary>
+		[Fact]
+		public void ATreeRiddenIntoShakesAndSettles()
+		{
+			ConfigParams.Instance.IncrementPlaysCount();
+			Load("InGame");
+			PlayerLoop.Frames(2);
+			PlayerAvatar player = CharHelper.GetAvatar();
+			System.Console.WriteLine("SEGS " + string.Join(",", Object.FindObjectsOfType<TrackChunkBehavior>().Select(c => (c.chunk.segment == null ? "-" : c.chunk.segment.id) + ":" + c.items.Count + ":" + string.Join("/", c.items.Select(i => i.itemId)))));
+			ItemShakeable tree = Object.FindObjectsOfType<TrackChunkBehavior>().SelectMany(c => c.items).OfType<ItemShakeable>().First();
+			Quaternion rest = tree.model.transform.localRotation;
+
+			PlayerLoop.Send(tree.gameObject, "OnTriggerEnter", player.collider);
+			Assert.True(MonoBehaviorSingleton<ParticleSystemManager>.Instance.treeShakeSnow.isPlaying);
+			PlayerLoop.Frames(10);
+			Assert.True(Vector3.Distance(rest * Vector3.forward, tree.model.transform.localRotation * Vector3.forward) > 0.01f);
+			PlayerLoop.Frames(60);
+			Assert.True(Vector3.Distance(rest * Vector3.forward, tree.model.transform.localRotation * Vector3.forward) < 0.01f);
+			Assert.Empty(PlayerLoop.Errors);
+		}
 	}
 }

@@ -96,6 +96,12 @@ public static class Program
 		{
 			set2.Add(Item("buck", 1, 0.5f, 0f));
 		}
+		if (sidewall == SidewallMeshGeneratorType.Hill)
+		{
+			// Out in the open, trees near the edges (the host's "tree", which shakes when ridden into).
+			set1.Add(Item("tree", 0, 0.5f, -12f));
+			set2.Add(Item("tree", 1, 0.3f, 12f));
+		}
 		if (level >= 2)
 		{
 			// From Hard on, a jaw trap (the host's "trapjaw") beside the coins.
