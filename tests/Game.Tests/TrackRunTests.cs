@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The track in a run, through TrackManager and the player (not yet run: waits for the parts in README.md).
+	/// The track in a run, through TrackManager and the player.
 	/// </summary>
 	public class TrackRunTests : GameTest
 	{

@@ -5,7 +5,7 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// A versus race in the InGame scene (host VersusSetup): the start countdown, the ghost playing its recording back, the
-	/// finish. Written against the run's and the track's classes (issues 10-12); not run yet.
+	/// finish.
 	/// </summary>
 	public class VersusRaceTests : GameTest
 	{
