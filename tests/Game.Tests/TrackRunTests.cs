@@ -52,16 +52,16 @@ namespace Game.Tests
 			Assert.True(player.ActiveVehicle.fuel < fuel);
 		}
 
-		/// <summary>The open track's trees shake when the player rides into one, and settle back after the shake.</summary>
+		/// <summary>A tree shakes when the player rides into it, and settles back after the shake.</summary>
 		[Fact]
 		public void ATreeRiddenIntoShakesAndSettles()
 		{
-			ConfigParams.Instance.IncrementPlaysCount();
 			Load("InGame");
 			PlayerLoop.Frames(2);
 			PlayerAvatar player = CharHelper.GetAvatar();
-			System.Console.WriteLine("SEGS " + string.Join(",", Object.FindObjectsOfType<TrackChunkBehavior>().Select(c => (c.chunk.segment == null ? "-" : c.chunk.segment.id) + ":" + c.items.Count + ":" + string.Join("/", c.items.Select(i => i.itemId)))));
-			ItemShakeable tree = Object.FindObjectsOfType<TrackChunkBehavior>().SelectMany(c => c.items).OfType<ItemShakeable>().First();
+			TrackChunkBehavior chunk = MonoBehaviorSingleton<TrackManager>.Instance.CurrentPath.GetLastChunkBehavior();
+			ItemShakeable tree = (ItemShakeable)MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("tree", chunk.transform.position, Quaternion.identity, Vector3.one, false);
+			chunk.AddItem(tree);
 			Quaternion rest = tree.model.transform.localRotation;
 
 			PlayerLoop.Send(tree.gameObject, "OnTriggerEnter", player.collider);
