@@ -27,6 +27,7 @@ namespace Game.Tests
 			server.Stop();
 			Host.Scenes.ServerAddress = null;
 			Application.platform = RuntimePlatform.LinuxPlayer;
+			GooglePlusManager.Reset();
 			base.Dispose();
 		}
 
@@ -110,10 +111,8 @@ namespace Game.Tests
 		public void LeaderboardTesters()
 		{
 			Open("LeaderboardTesters");
-			// The Game Center tester works over the engine's own social platform.
-			Local platform = new Local();
-			Social.Active = platform;
-			platform.localUser.Authenticate(null);
+			// The Game Center tester works over the platform's social service (on Android, the Google Play one).
+			Social.localUser.Authenticate(null);
 			Social.ReportScore(300, "score", null);
 
 			Type("Leaderboard Type Manager", "User Id", "p1");
@@ -141,7 +140,7 @@ namespace Game.Tests
 			Press("Login");
 			Assert.True(Logged(logged, "Login: True"));
 			Press("Get Leaderboards");
-			Assert.True(Logged(logged, "1. local-user: 300"));
+			Assert.True(Logged(logged, "0. local-user: 300"));
 			Press("Show Leaderboards");
 			Assert.True(Logged(logged, "ShowLeaderboardUI"));
 			Assert.Empty(PlayerLoop.Errors);
@@ -233,11 +232,11 @@ namespace Game.Tests
 		[Fact]
 		public void SocialTester()
 		{
-			Local platform = new Local();
-			platform.AddAchievementDescription("first", "First run", "Ran once");
-			platform.AddFriend("f1", "Bob");
+			GooglePlusManager.Reset();
+			GooglePlusManager.friends.Add(new SocialUserFriend { Id = "f1", Name = "Bob" });
 			Open("SocialTester");
-			Social.Active = platform;
+			// The Android build's platform, Google Play.
+			((GPSPlatform)Social.Active).AddAchievementDescription("first", "First run", "Ran once");
 
 			Press("Authenticate");
 			Assert.Contains("[label] Status: authenticated", Screen);
@@ -251,7 +250,8 @@ namespace Game.Tests
 			Press("Submit Score");
 			Assert.Contains("[label] Score submitted!", Screen);
 			Press("Load Scores");
-			Assert.Contains("[label] > 2. 10", Screen);
+			Assert.Contains("[label] Rank: 1 of 1", Screen);
+			Assert.Contains("[label] > 1. 10", Screen);
 			Assert.Empty(PlayerLoop.Errors);
 		}
 	}

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.SocialPlatforms.Local: a social platform kept in memory (one local user, friends,
-// scores per leaderboard id, achievement progress). Callbacks run at once; the native UIs only log.
+// scores per leaderboard id, achievement progress). Callbacks run at once; the native UIs only log. A platform with
+// its own user (the game's GPSPlatform) keeps its scores and achievements here by overriding localUser and Authenticate.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms.Impl;
@@ -28,7 +29,7 @@ namespace UnityEngine.SocialPlatforms
 			descriptions.Add(new AchievementDescription(id, title, achievedDescription));
 		}
 
-		public ILocalUser localUser
+		public virtual ILocalUser localUser
 		{
 			get
 			{
@@ -37,7 +38,7 @@ namespace UnityEngine.SocialPlatforms
 			}
 		}
 
-		public void Authenticate(ILocalUser localUser, Action<bool> callback)
+		public virtual void Authenticate(ILocalUser localUser, Action<bool> callback)
 		{
 			LocalUser u = (LocalUser)this.localUser;
 			u.authenticated = !failAuthentication;
@@ -110,13 +111,13 @@ namespace UnityEngine.SocialPlatforms
 			if (callback != null) callback(true);
 		}
 
-		/// <summary>The board's scores, highest first, ranked from 1; empty for an unknown board.</summary>
+		/// <summary>The board's scores, highest first, ranked from 0 as the callers read them; empty for an unknown board.</summary>
 		private Score[] Ranked(string board)
 		{
 			List<Score> list;
 			if (board == null || !boards.TryGetValue(board, out list)) return new Score[0];
 			list.Sort((a, b) => b.value.CompareTo(a.value));
-			for (int i = 0; i < list.Count; i++) list[i].rank = i + 1;
+			for (int i = 0; i < list.Count; i++) list[i].rank = i;
 			return list.ToArray();
 		}
 

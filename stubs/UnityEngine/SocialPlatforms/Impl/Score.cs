@@ -20,7 +20,7 @@ namespace UnityEngine.SocialPlatforms.Impl
 		public DateTime date { get; internal set; }
 		public string formattedValue { get { return value.ToString(CultureInfo.InvariantCulture); } }
 		public string userID { get; internal set; }
-		/// <summary>One-based place on the board; 0 until the board is loaded.</summary>
+		/// <summary>Zero-based place on the board (the best is 0), set when the board is loaded.</summary>
 		public int rank { get; internal set; }
 	}
 }
