@@ -45,7 +45,7 @@ public class PlayerInfoBuyItemTester : MonoBehaviour {
 			
 			// The item price is parsed as an int, so a text like "1.5" throws here. An empty field
 			// gives 0.
-			PlayerInfoManager.Instance.AddItemBuyInfo(devId, Convert.ToInt32(itemId), Convert.ToInt32(price), new BlackLordRes(onPlayerInfoRes));
+			PlayerInfoManager.Instance.AddItemBuyInfo(devId, itemId == String.Empty ? 0 : Convert.ToInt32(itemId), price == String.Empty ? 0 : Convert.ToInt32(price), new BlackLordRes(onPlayerInfoRes));
 		}
 		if (GUI.Button(new Rect(10, curY + 44, 285, 40), "Buy Virtual Currency"))
 		{
@@ -53,7 +53,7 @@ public class PlayerInfoBuyItemTester : MonoBehaviour {
 			startOperationTime = DateTime.Now;
 			
 			// Here the price is parsed as a float and later sent in cents.
-			PlayerInfoManager.Instance.AddVirtualCurrencyBuyInfo(devId, Convert.ToInt32(itemId), Convert.ToSingle(price), new BlackLordRes(onPlayerInfoRes));
+			PlayerInfoManager.Instance.AddVirtualCurrencyBuyInfo(devId, itemId == String.Empty ? 0 : Convert.ToInt32(itemId), price == String.Empty ? 0 : Convert.ToSingle(price), new BlackLordRes(onPlayerInfoRes));
 		}
 		
 		GUI.EndGroup();

@@ -178,6 +178,11 @@ namespace Game.Tests
 			RunUntil(() => !Waiting);
 			Assert.Equal(new[] { "dev-1", "200", "150" }, Assert.Single(server.Received("pib")));
 			Assert.Equal(new[] { "dev-1", "200", "15000" }, Assert.Single(server.Received("pvcb")));
+			// An empty field gives 0.
+			Type("Buy Item and Virtual Currency", "Price", "");
+			Press("Buy Item");
+			RunUntil(() => !Waiting);
+			Assert.Equal(new[] { "dev-1", "200", "0" }, server.Received("pib")[1]);
 
 			Type("Insert or Update Variable", "Dev Id", "dev-1");
 			Type("Insert or Update Variable", "Var Name", "runs");
