@@ -52,6 +52,12 @@ namespace Host
 					if (((GUI3DText)o).Text.Length > 0 && o.transform.parent.GetComponent<GUI3DInteractiveObject>() == null)
 						s += " \"" + ((GUI3DText)o).Text + "\"";
 				}
+				else if (o is GUI3DPooledPageSliderItem<LeaderboardScoreData, LeaderboardPage>)
+				{
+					// A leaderboard row: its rank, name and score, as its prefab would draw them.
+					LeaderboardScoreData row = ((GUI3DPooledPageSliderItem<LeaderboardScoreData, LeaderboardPage>)o).Item;
+					s += " [" + row.rank + ". " + row.name + " " + row.score + "]";
+				}
 				else if (o is GUI3DInteractiveObject)
 				{
 					GUI3DText caption = o.GetComponentInChildren<GUI3DText>();

@@ -19,19 +19,34 @@ public static class GooglePlusManager
 	/// <summary>Stand-in only: the account signed in on this device (a local player unless a test sets another).</summary>
 	public static SocialUserData account = NewLocalAccount();
 
-	/// <summary>Stand-in only: the account's friends (its circles).</summary>
-	public static List<SocialUserFriend> friends = new List<SocialUserFriend>();
+	/// <summary>
+	/// Stand-in only: the account's friends (its circles): those the environment variable GAME_GOOGLEPLUS_FRIENDS names,
+	/// as "id:Name,id:Name" (a friend without a name is called by the id), unless a test gives others.
+	/// </summary>
+	public static List<SocialUserFriend> friends = FriendsFromSetting();
 
 	/// <summary>Stand-in only: when true, Login answers with loginDidFailEvent.</summary>
 	public static bool failLogin;
 
-	/// <summary>Stand-in only: signs out and puts back the local account with no friends.</summary>
+	/// <summary>Stand-in only: signs out and puts back the local account with the setting's friends.</summary>
 	public static void Reset()
 	{
 		loggedIn = false;
 		failLogin = false;
 		account = NewLocalAccount();
-		friends = new List<SocialUserFriend>();
+		friends = FriendsFromSetting();
+	}
+
+	private static List<SocialUserFriend> FriendsFromSetting()
+	{
+		List<SocialUserFriend> list = new List<SocialUserFriend>();
+		string setting = Environment.GetEnvironmentVariable("GAME_GOOGLEPLUS_FRIENDS");
+		foreach (string friend in (setting ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+		{
+			string[] idName = friend.Trim().Split(new[] { ':' }, 2);
+			list.Add(new SocialUserFriend { Id = idName[0], Name = idName[idName.Length - 1] });
+		}
+		return list;
 	}
 
 	private static SocialUserData NewLocalAccount()

@@ -20,6 +20,7 @@ namespace Game.Tests
 		public override void Dispose()
 		{
 			server.Stop();
+			Environment.SetEnvironmentVariable("GAME_GOOGLEPLUS_FRIENDS", null);
 			GooglePlusManager.Reset();
 			Host.Scenes.ServerAddress = null;
 			Application.platform = RuntimePlatform.LinuxPlayer;
@@ -47,8 +48,9 @@ namespace Game.Tests
 			Application.platform = RuntimePlatform.Android;
 			Host.Scenes.ServerAddress = server.Url;
 			string[] names = { "Al", "Bea", "Cy", "Di", "Ed", "Flo" };
-			for (int i = 0; i < names.Length; i++)
-				GooglePlusManager.friends.Add(new SocialUserFriend { Id = "f" + i, Name = names[i] });
+			// The signed-in account's friends, as the setting names them at the program's start.
+			Environment.SetEnvironmentVariable("GAME_GOOGLEPLUS_FRIENDS", string.Join(",", names.Select((name, i) => "f" + i + ":" + name)));
+			GooglePlusManager.Reset();
 			Load("Startup");
 			Social.localUser.Authenticate(null);
 			MonoBehaviorSingletonCreate<SocialFriendsManager>.Instance.RequestFriends();
