@@ -1,6 +1,6 @@
 /// <summary>
 /// The run's score, read by the result screens: metres ridden times the adrenaline level, kept in
-/// the avatar's flags; the best score is kept in the saved game data.
+/// the avatar's flags; the best score is kept in the saved game data and reported to the leaderboard.
 /// </summary>
 public class PlayerScore
 {
@@ -39,7 +39,8 @@ public class PlayerScore
 	}
 
 	/// <summary>
-	/// Keeps the score as the best one when it beats it.
+	/// Keeps the score as the best one when it beats it, and reports a best not sent yet to the game's
+	/// leaderboard ("score"); HighscoreSent records that the backend took it.
 	/// </summary>
 	public void SaveScore()
 	{
@@ -47,6 +48,11 @@ public class PlayerScore
 		if (data != null && Score > data.GetHighscore())
 		{
 			data.SetHighscore(Score);
+			data.HighscoreSent = false;
+		}
+		if (data != null && !data.HighscoreSent && data.GetHighscore() > 0 && SolnoLioLeaderboards.Instance != null)
+		{
+			SolnoLioLeaderboards.Instance.ReportScore("score", data.GetHighscore(), data.Level, (sent, error) => data.HighscoreSent = sent);
 		}
 	}
 }

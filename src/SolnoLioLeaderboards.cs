@@ -95,8 +95,9 @@ public class SolnoLioLeaderboards : MonoBehaviour {
         }
 	}
 	
-	// Add a new score to the leaderboard
-	public void ReportScore(string lbId, int newScore, int playerLevel){
+	// Add a new score to the leaderboard. onSent, when given, is told once the backend took it, or at once when one as
+	// good was already sent.
+	public void ReportScore(string lbId, int newScore, int playerLevel, SolnoLioCommandResult onSent = null){
 
 		if (!SolnoLioLeaderboardsAndAchievementsBackEnd.IsEnabled() || SolnoLioLeaderboardsAndAchievementsBackEnd.GetBackendBase() == null) return;
 		
@@ -110,6 +111,7 @@ public class SolnoLioLeaderboards : MonoBehaviour {
 				scoreEntries[lbIdx].score = newScore;
 				scoreEntries[lbIdx].playerLevel = playerLevel;
 				scoreEntries[lbIdx].submitted = false;
+				scoreEntries[lbIdx].onSent = onSent;
 				// Points the next pass at this board.
 				sendingScoreLbIdx = lbIdx;
 					if (!SolnoLioLeaderboardsAndAchievementsBackEnd.GetBackendBase().IsServiceAvailable()){
@@ -125,6 +127,7 @@ public class SolnoLioLeaderboards : MonoBehaviour {
 					}
 			}else{
 				Debug.Log( string.Format("[SolnoLio] Score is not better than a previous already sent.") );
+				if (scoreEntries[lbIdx].submitted && onSent != null) onSent(true, string.Empty);
 			}
 		}else
 			Debug.LogError( string.Format("[SolnoLio] The leaderboard {0} is not part of the game leaderboard list specified in SolnoLio gameObject.", lbId) );
@@ -145,6 +148,7 @@ public class SolnoLioLeaderboards : MonoBehaviour {
 			if (finishOk){
 				scoreEntries[sendingScoreLbIdx].submitted = true;
 				PlayerPrefs.DeleteKey(keyPref);
+				if (scoreEntries[sendingScoreLbIdx].onSent != null) scoreEntries[sendingScoreLbIdx].onSent(true, error);
 			}else{
 				scoreEntries[sendingScoreLbIdx].attempts++;
 				// The fifth failure drops the saved score. Earlier failures keep it as
@@ -182,6 +186,7 @@ public class SolnoLioLeaderboards : MonoBehaviour {
 		public int playerLevel;		
 		public bool submitted;
 		public int attempts;
+		public SolnoLioCommandResult onSent;
 		
 		public ScoreEntry(string lbName){
 			leaderboardName = lbName;

@@ -227,6 +227,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARunsNewBestGoesToTheLeaderboardAtTheRunsEndAndIsRecordedAsSent()
+		{
+			Start(RuntimePlatform.Android);
+			ConfigParams.Instance.IncrementPlaysCount();
+			Load("InGame");
+			PlayerLoop.Frames(300);
+			MonoBehaviorSingleton<GameLogic>.Instance.EndGameNoResurrect();
+			Assert.True(PlayerAccount.GameData.GetHighscore() > 0);
+			Assert.False(PlayerAccount.GameData.HighscoreSent);
+
+			// The result screen saves the run's score again as it counts it up (MetersCounter); the best is sent.
+			RunUntil(() => PlayerAccount.GameData.HighscoreSent);
+			Assert.Equal(PlayerAccount.GameData.GetHighscore(), ScoreById(GamePlayer.PlayerId, "score"));
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
 		public void TheReportsQueuedAreSentOneAfterAnother()
 		{
 			Start(RuntimePlatform.Android);
