@@ -15,6 +15,7 @@ namespace Host
 	///   load SCENE      load a scene by name
 	///   pause | resume  the application loses or regains focus
 	///   screen          print what the last frame drew
+	///   where NAME      print where the object with that name (or path, from its root) is on the screen
 	/// After each command that runs frames, the screen is printed when it changed.
 	/// </summary>
 	public static class Program
@@ -70,6 +71,7 @@ namespace Host
 				case "pause": PlayerLoop.Broadcast("OnApplicationFocus", false); PlayerLoop.Broadcast("OnApplicationPause", true); Frames(1); break;
 				case "resume": PlayerLoop.Broadcast("OnApplicationPause", false); PlayerLoop.Broadcast("OnApplicationFocus", true); Frames(1); break;
 				case "screen": PrintScreen(true); break;
+				case "where": Where(arg); break;
 				default:
 					if (int.TryParse(parts[0], out frames)) Frames(frames);
 					else Console.WriteLine("?? unknown command");
@@ -98,6 +100,13 @@ namespace Host
 			PlayerLoop.Send(target, "OnMouseUpAsButton");
 			PlayerLoop.Send(target, "OnMouseUp");
 			Frames(1);
+		}
+
+		private static void Where(string name)
+		{
+			GameObject target = GameObject.Find(name);
+			GUI3DObject obj = target != null ? target.GetComponent<GUI3DObject>() : null;
+			Console.WriteLine(target == null ? "?? no object named " + name : name + " at " + target.transform.position + (obj != null && !obj.IsVisible() ? " (hidden)" : ""));
 		}
 
 		private static void Frames(int count)

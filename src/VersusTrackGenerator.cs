@@ -109,6 +109,8 @@ public class VersusTrackGenerator : TrackGenerator
 		if (chunk.debugInfo.chunkNumber == 0 && chunk.segment == start && segmentsLaid == 1)
 		{
 			startFlagPosition = chunk.absoluteDistance;
+			// The finish is the race's length past the start, where its piece will be laid.
+			endFlagPosition = startFlagPosition + track.length;
 		}
 		if (chunk.debugInfo.chunkNumber == 0 && chunk.segment == end && endLaid)
 		{

@@ -46,8 +46,16 @@ namespace Game.Tests
 			Assert.True(bar.ghost1.IsVisible());
 			PlayerLoop.Frames(600);
 			Assert.True(bar.player.transform.position.x > bar.ghost1.transform.position.x);
+
+			// On to the finish, the player's marker never goes back, and ends at the bar's right end.
+			float x = bar.player.transform.position.x;
 			for (int i = 0; i < 60 * 120 && !MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusResult") && !MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusTryAgain"); i++)
+			{
 				PlayerLoop.Frame();
+				Assert.True(bar.player.transform.position.x >= x);
+				x = bar.player.transform.position.x;
+			}
+			Assert.Equal(bar.transform.position.x + bar.halfWidth, x, 0.01f);
 			// Won: the result screen, and the next stage opens.
 			Assert.True(VersusManager.Instance.CurrentVersusWon);
 			Assert.True(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusResult"));
