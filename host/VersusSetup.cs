@@ -139,6 +139,7 @@ namespace Host
 			flow.Transitions.Add(MenuScenes.Move("", "HideHud", "Hud"));
 			flow.Transitions.Add(MenuScenes.LoadScene("", "LoadMainMenu", Loader.GetMainMenuLevelName()));
 			flow.Transitions.Add(MenuScenes.LoadScene("", "LoadInGame", "InGame"));
+			AddPauseMenu(hud);
 
 			GameObject versus = new GameObject("Versus");
 			versus.AddComponent<VersusManager>();
@@ -172,6 +173,21 @@ namespace Host
 			positions.ghost1 = MenuScenes.Child(bar, "Ghost1", 480, 600).AddComponent<GUI3DObject>();
 			positions.ghost2 = MenuScenes.Child(bar, "Ghost2", 480, 600).AddComponent<GUI3DObject>();
 			positions.ghost3 = MenuScenes.Child(bar, "Ghost3", 480, 600).AddComponent<GUI3DObject>();
+		}
+
+		/// <summary>
+		/// The race's pause menu ("VersusInGameMenu", from the HUD by "GoVersusInGameMenu", which GameLogic.Pause runs in a
+		/// race): resume (with the HUD's countdown), restart and quit, as the run's own pause menu.
+		/// </summary>
+		private static void AddPauseMenu(GameObject root)
+		{
+			GUI3DTransitionManager flow = MenuScenes.Transitions(root);
+			flow.States.Add(MenuScenes.State("VersusInGameMenu", "VersusInGameMenu"));
+			flow.Transitions.Add(MenuScenes.Move("", "GoVersusInGameMenu", "VersusInGameMenu"));
+			GameObject menu = MenuScenes.Screen(root, "VersusInGameMenu");
+			MenuScenes.Button(menu, "VersusResumeButton", "Resume", 480, 400, "").gameObject.AddComponent<ResumeGameBackButton>();
+			MenuScenes.Button(menu, "VersusRestartButton", "Restart", 480, 300, "GoHud").gameObject.AddComponent<ResetButton>();
+			MenuScenes.Button(menu, "VersusQuitButton", "Quit", 480, 200, "LoadMainMenu").gameObject.AddComponent<MainMenuButton>();
 		}
 
 		private static VersusSinglePlayerData Stage(GameObject parent, string id, int number, int level, RewardsManager.RewardType reward, int amount, params GhostAvatarDescription[] riders)

@@ -19,7 +19,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AStageChosenOnTheVersusScreenIsRacedAgainstItsGhostWithTheLightsAndPositionsShown()
+		public void AStageChosenOnTheVersusScreenIsRacedAgainstItsGhostWithTheLightsAndPositionsShownThroughAPause()
 		{
 			Load("Startup");
 			Load("MainMenu");
@@ -46,6 +46,16 @@ namespace Game.Tests
 			Assert.True(bar.ghost1.IsVisible());
 			PlayerLoop.Frames(600);
 			Assert.True(bar.player.transform.position.x > bar.ghost1.transform.position.x);
+
+			// Losing focus pauses the race on its pause menu; its resume counts down on the HUD, then the race goes on.
+			float time = GameLogic.RaceTime;
+			PlayerLoop.Broadcast("OnApplicationFocus", false);
+			PlayerLoop.Frames(60);
+			Assert.True(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusInGameMenu"));
+			Tap("VersusResumeButton");
+			PlayerLoop.Frames(200);
+			Assert.False(PauseManager.Pause);
+			Assert.InRange(GameLogic.RaceTime, time + 0.1f, time + 1f);
 
 			// On to the finish, the player's marker never goes back, and ends at the bar's right end.
 			float x = bar.player.transform.position.x;
