@@ -54,7 +54,7 @@ namespace Host
 
 		/// <summary>
 		/// The shop's part of a run: the store's receiver and the gift popup the shield, snowball and spring buttons open when
-		/// the stock is out, with the "Processing" and "Error" popups its purchase shows.
+		/// the stock is out, with the "Processing" and "Error" popups its purchase shows, and the lost versus stage's gift.
 		/// </summary>
 		public static void AddInGame(GameObject popups)
 		{
@@ -62,6 +62,15 @@ namespace Host
 			YesNo(popups, "SpecialGiftPopup").gameObject.AddComponent<SpecialGiftPopup>();
 			MenuScenes.Popup(popups, "Processing");
 			Ok(popups, "Error");
+			SpecialGift5(popups);
+		}
+
+		/// <summary>
+		/// The gift bag offered after a lost versus stage (SpecialGiftManager), in the main menu and in a run.
+		/// </summary>
+		public static void SpecialGift5(GameObject popups)
+		{
+			YesNo(popups, "SpecialGift5Popup").gameObject.AddComponent<SpecialGift5Popup>();
 		}
 
 		// The card of one item, as the pool copies it: its name, icon, price, the states' labels and the tap area.
@@ -219,7 +228,7 @@ namespace Host
 			YesNo(popups, "SpecialGiftPopup").gameObject.AddComponent<SpecialGiftPopup>();
 			// SpecialGift2Popup and SpecialGift3Popup: MissionsScreens builds them (the incentives offer them too).
 			YesNo(popups, "SpecialGift4Popup").gameObject.AddComponent<SpecialGift4Popup>();
-			YesNo(popups, "SpecialGift5Popup").gameObject.AddComponent<SpecialGift5Popup>();
+			SpecialGift5(popups);
 			// The redeem-code popup: RedemptionCode draws its text field and sends the code to the redeem service, which
 			// the host's server stand-in answers.
 			GUI3DPopup redeem = YesNo(popups, "SpecialGift6Popup");

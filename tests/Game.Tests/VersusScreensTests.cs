@@ -73,6 +73,32 @@ namespace Game.Tests
 			Assert.Empty(PlayerLoop.Errors);
 		}
 
+		/// <summary>A stage lost alive (braking all the way) ends on the result screen with the gift offer; a no goes on to it.</summary>
+		[Fact]
+		public void AStageLostAliveOffersTheGiftOnItsResult()
+		{
+			Load("Startup");
+			Load("MainMenu");
+			DeclineIncentives();
+			Tap("VersusButton");
+			PlayerLoop.Frames(120);
+			Tap("RaceButton");
+			Input.SetKey(KeyCode.DownArrow, true);
+			for (int i = 0; i < 60 * 150 && GUI3DPopupManager.Instance?.CurrentPopup == null; i++)
+				PlayerLoop.Frame();
+			Input.SetKey(KeyCode.DownArrow, false);
+			Assert.False(VersusManager.Instance.CurrentVersusWon);
+			Assert.True(CharHelper.GetAvatarAlive());
+			Assert.True(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusResult"));
+			Assert.Equal("SpecialGift5Popup", GUI3DPopupManager.Instance.CurrentPopup.name);
+			DeclineIncentives();
+			Assert.Null(GUI3DPopupManager.Instance.CurrentPopup);
+			Tap("MainMenuButton");
+			PlayerLoop.Frames(60);
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
 		/// <summary>The friends' match screen, from the stage screen: its controls are not open yet, each says "coming soon".</summary>
 		[Fact]
 		public void TheMultiplayerScreenSaysComingSoon()
