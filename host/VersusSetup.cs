@@ -92,6 +92,7 @@ namespace Host
 			match.buttonRace = MenuScenes.Button(friends, "MatchRaceButton", "Race", 480, 150, "");
 			match.comingSoon = MenuScenes.Button(friends, "ComingSoonButton", "Coming soon", 480, 150, "");
 			MenuScenes.Button(friends, "BackButton", "Back", 800, 80, "Back");
+			AddMatchIcons(screen, friends);
 
 			YesNo(popups, "VersusSinglePlayerRequirements");
 			YesNo(popups, "SocialLogin").gameObject.AddComponent<SocialLoginPopup>();
@@ -112,6 +113,27 @@ namespace Host
 			GameObject matches = new GameObject("VersusMatches");
 			matches.AddComponent<VersusMatchListUpdater>();
 			matches.AddComponent<VersusMatchReplyRetrier>();
+		}
+
+		/// <summary>
+		/// The multiplayer matches' signs on the versus screens (each hides itself while multiplayer is off): on the stage
+		/// screen, the count of matches waiting for the player by the friends button and the pending matches button; on the
+		/// friends' screen, the free matches left today (or the gem a match costs) by the race button.
+		/// </summary>
+		private static void AddMatchIcons(GameObject stages, GameObject friends)
+		{
+			VersusMultiplayerNotificationsIcon waiting = MenuScenes.Child(stages, "MatchesWaiting", 0, 0).AddComponent<VersusMultiplayerNotificationsIcon>();
+			waiting.gui3d = stages.GetComponent<GUI3D>();
+			waiting.icon = MenuScenes.Child(waiting.gameObject, "MatchesWaitingIcon", 240, 110).AddComponent<GUI3DObject>();
+			waiting.counter = MenuScenes.Text(waiting.icon.gameObject, "MatchesWaitingCount", "", 240, 110);
+			GUI3DButton pending = MenuScenes.Button(stages, "PendingMatchesButton", "Matches", 160, 160, "");
+			pending.gameObject.AddComponent<VersusPendingMatchesButton>().button = pending;
+
+			VersusMultiplayerFreeMatchesAvailableIcon free = MenuScenes.Child(friends, "FreeMatches", 0, 0).AddComponent<VersusMultiplayerFreeMatchesAvailableIcon>();
+			free.gui3d = friends.GetComponent<GUI3D>();
+			free.frame = MenuScenes.Child(free.gameObject, "FreeMatchesFrame", 600, 150).AddComponent<GUI3DFrame>();
+			free.counter = MenuScenes.Text(free.frame.gameObject, "FreeMatchesCount", "", 600, 150);
+			free.gemIcon = MenuScenes.Child(free.frame.gameObject, "FreeMatchesGem", 600, 150).AddComponent<GUI3DObject>();
 		}
 
 		/// <summary>

@@ -174,6 +174,43 @@ namespace Game.Tests
 			Assert.Empty(PlayerLoop.Errors);
 		}
 
+		private static void Tap(string name)
+		{
+			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
+			Input.SetMouse(place, 0, true);
+			PlayerLoop.Frame();
+			Input.SetMouse(place, 0, false);
+			PlayerLoop.Frames(120);
+		}
+
+		/// <summary>
+		/// With multiplayer on, the versus screen counts the match waiting for the player, and the friends' screen shows the
+		/// free matches left today.
+		/// </summary>
+		[Fact]
+		public void WithMultiplayerOnTheVersusScreensShowTheMatchesWaitingAndTheFreeMatchesLeft()
+		{
+			Send();
+			GamePlayer.FacebookPlayerId = "bob";
+			GetList();
+			VersusMatchData[] described = null;
+			VersusMatchDataManager.GetReceivedMatchesDescriptions((res, matches) => described = matches);
+			RunUntil(() => described != null);
+			Load("MainMenu");
+			DeclineIncentives();
+			VersusMatchDataManager.USE_MULTIPLAYER = true;
+
+			Tap("VersusButton");
+			VersusMultiplayerNotificationsIcon waiting = UnityEngine.Object.FindObjectOfType<VersusMultiplayerNotificationsIcon>();
+			Assert.True(waiting.icon.IsVisible());
+			Assert.Equal("1", waiting.counter.Text);
+			Tap("MultiplayerButton");
+			VersusMultiplayerFreeMatchesAvailableIcon free = UnityEngine.Object.FindObjectOfType<VersusMultiplayerFreeMatchesAvailableIcon>();
+			Assert.True(free.frame.IsVisible());
+			Assert.Equal(PlayerAccount.GameData.MaxMultiplayerMatchesPerDay.ToString(), free.counter.Text);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
 		[Fact]
 		public void OneRequestAtATimeAndAReplyOnlyFromTheReceiver()
 		{
