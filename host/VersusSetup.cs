@@ -92,6 +92,7 @@ namespace Host
 			match.buttonRace = MenuScenes.Button(friends, "MatchRaceButton", "Race", 480, 150, "");
 			match.comingSoon = MenuScenes.Button(friends, "ComingSoonButton", "Coming soon", 480, 150, "");
 			MenuScenes.Button(friends, "BackButton", "Back", 800, 80, "Back");
+			AddMatchIcons(screen, friends);
 
 			YesNo(popups, "VersusSinglePlayerRequirements");
 			YesNo(popups, "SocialLogin").gameObject.AddComponent<SocialLoginPopup>();
@@ -112,6 +113,27 @@ namespace Host
 			GameObject matches = new GameObject("VersusMatches");
 			matches.AddComponent<VersusMatchListUpdater>();
 			matches.AddComponent<VersusMatchReplyRetrier>();
+		}
+
+		/// <summary>
+		/// The multiplayer matches' signs on the versus screens (each hides itself while multiplayer is off): on the stage
+		/// screen, the count of matches waiting for the player by the friends button and the pending matches button; on the
+		/// friends' screen, the free matches left today (or the gem a match costs) by the race button.
+		/// </summary>
+		private static void AddMatchIcons(GameObject stages, GameObject friends)
+		{
+			VersusMultiplayerNotificationsIcon waiting = MenuScenes.Child(stages, "MatchesWaiting", 0, 0).AddComponent<VersusMultiplayerNotificationsIcon>();
+			waiting.gui3d = stages.GetComponent<GUI3D>();
+			waiting.icon = MenuScenes.Child(waiting.gameObject, "MatchesWaitingIcon", 240, 110).AddComponent<GUI3DObject>();
+			waiting.counter = MenuScenes.Text(waiting.icon.gameObject, "MatchesWaitingCount", "", 240, 110);
+			GUI3DButton pending = MenuScenes.Button(stages, "PendingMatchesButton", "Matches", 160, 160, "");
+			pending.gameObject.AddComponent<VersusPendingMatchesButton>().button = pending;
+
+			VersusMultiplayerFreeMatchesAvailableIcon free = MenuScenes.Child(friends, "FreeMatches", 0, 0).AddComponent<VersusMultiplayerFreeMatchesAvailableIcon>();
+			free.gui3d = friends.GetComponent<GUI3D>();
+			free.frame = MenuScenes.Child(free.gameObject, "FreeMatchesFrame", 600, 150).AddComponent<GUI3DFrame>();
+			free.counter = MenuScenes.Text(free.frame.gameObject, "FreeMatchesCount", "", 600, 150);
+			free.gemIcon = MenuScenes.Child(free.frame.gameObject, "FreeMatchesGem", 600, 150).AddComponent<GUI3DObject>();
 		}
 
 		/// <summary>
@@ -139,6 +161,7 @@ namespace Host
 			flow.Transitions.Add(MenuScenes.Move("", "HideHud", "Hud"));
 			flow.Transitions.Add(MenuScenes.LoadScene("", "LoadMainMenu", Loader.GetMainMenuLevelName()));
 			flow.Transitions.Add(MenuScenes.LoadScene("", "LoadInGame", "InGame"));
+			AddPauseMenu(hud);
 
 			GameObject versus = new GameObject("Versus");
 			versus.AddComponent<VersusManager>();
@@ -172,6 +195,21 @@ namespace Host
 			positions.ghost1 = MenuScenes.Child(bar, "Ghost1", 480, 600).AddComponent<GUI3DObject>();
 			positions.ghost2 = MenuScenes.Child(bar, "Ghost2", 480, 600).AddComponent<GUI3DObject>();
 			positions.ghost3 = MenuScenes.Child(bar, "Ghost3", 480, 600).AddComponent<GUI3DObject>();
+		}
+
+		/// <summary>
+		/// The race's pause menu ("VersusInGameMenu", from the HUD by "GoVersusInGameMenu", which GameLogic.Pause runs in a
+		/// race): resume (with the HUD's countdown), restart and quit, as the run's own pause menu.
+		/// </summary>
+		private static void AddPauseMenu(GameObject root)
+		{
+			GUI3DTransitionManager flow = MenuScenes.Transitions(root);
+			flow.States.Add(MenuScenes.State("VersusInGameMenu", "VersusInGameMenu"));
+			flow.Transitions.Add(MenuScenes.Move("", "GoVersusInGameMenu", "VersusInGameMenu"));
+			GameObject menu = MenuScenes.Screen(root, "VersusInGameMenu");
+			MenuScenes.Button(menu, "VersusResumeButton", "Resume", 480, 400, "").gameObject.AddComponent<ResumeGameBackButton>();
+			MenuScenes.Button(menu, "VersusRestartButton", "Restart", 480, 300, "GoHud").gameObject.AddComponent<ResetButton>();
+			MenuScenes.Button(menu, "VersusQuitButton", "Quit", 480, 200, "LoadMainMenu").gameObject.AddComponent<MainMenuButton>();
 		}
 
 		private static VersusSinglePlayerData Stage(GameObject parent, string id, int number, int level, RewardsManager.RewardType reward, int amount, params GhostAvatarDescription[] riders)

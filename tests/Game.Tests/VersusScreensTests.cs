@@ -19,7 +19,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AStageChosenOnTheVersusScreenIsRacedAgainstItsGhostWithTheLightsAndPositionsShown()
+		public void AStageChosenOnTheVersusScreenIsRacedAgainstItsGhostWithTheLightsAndPositionsShownThroughAPause()
 		{
 			Load("Startup");
 			Load("MainMenu");
@@ -46,12 +46,56 @@ namespace Game.Tests
 			Assert.True(bar.ghost1.IsVisible());
 			PlayerLoop.Frames(600);
 			Assert.True(bar.player.transform.position.x > bar.ghost1.transform.position.x);
+
+			// Losing focus pauses the race on its pause menu; its resume counts down on the HUD, then the race goes on.
+			float time = GameLogic.RaceTime;
+			PlayerLoop.Broadcast("OnApplicationFocus", false);
+			PlayerLoop.Frames(60);
+			Assert.True(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusInGameMenu"));
+			Tap("VersusResumeButton");
+			PlayerLoop.Frames(200);
+			Assert.False(PauseManager.Pause);
+			Assert.InRange(GameLogic.RaceTime, time + 0.1f, time + 1f);
+
+			// On to the finish, the player's marker never goes back, and ends at the bar's right end.
+			float x = bar.player.transform.position.x;
 			for (int i = 0; i < 60 * 120 && !MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusResult") && !MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusTryAgain"); i++)
+			{
 				PlayerLoop.Frame();
+				Assert.True(bar.player.transform.position.x >= x);
+				x = bar.player.transform.position.x;
+			}
+			Assert.Equal(bar.transform.position.x + bar.halfWidth, x, 0.01f);
 			// Won: the result screen, and the next stage opens.
 			Assert.True(VersusManager.Instance.CurrentVersusWon);
 			Assert.True(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusResult"));
 			Assert.Equal(1, PlayerAccount.GameData.VersusSinglePlayerStage);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		/// <summary>A stage lost alive (braking all the way) ends on the result screen with the gift offer; a no goes on to it.</summary>
+		[Fact]
+		public void AStageLostAliveOffersTheGiftOnItsResult()
+		{
+			Load("Startup");
+			Load("MainMenu");
+			DeclineIncentives();
+			Tap("VersusButton");
+			PlayerLoop.Frames(120);
+			Tap("RaceButton");
+			Input.SetKey(KeyCode.DownArrow, true);
+			for (int i = 0; i < 60 * 150 && GUI3DPopupManager.Instance?.CurrentPopup == null; i++)
+				PlayerLoop.Frame();
+			Input.SetKey(KeyCode.DownArrow, false);
+			Assert.False(VersusManager.Instance.CurrentVersusWon);
+			Assert.True(CharHelper.GetAvatarAlive());
+			Assert.True(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusResult"));
+			Assert.Equal("SpecialGift5Popup", GUI3DPopupManager.Instance.CurrentPopup.name);
+			DeclineIncentives();
+			Assert.Null(GUI3DPopupManager.Instance.CurrentPopup);
+			Tap("MainMenuButton");
+			PlayerLoop.Frames(60);
+			Assert.Equal("MainMenu", Application.loadedLevelName);
 			Assert.Empty(PlayerLoop.Errors);
 		}
 
