@@ -58,7 +58,9 @@ namespace Host
 					string state = o is GUI3DCheckbox ? (((GUI3DCheckbox)o).Checked ? " [x]" : " [ ]") : "";
 					if (!((GUI3DInteractiveObject)o).IsEnabled())
 						state += " (disabled)";
-					s += " [" + o.name + (caption != null && caption.Text.Length > 0 ? " \"" + caption.Text + "\"" : "") + state + "]";
+					// Where the name alone reaches another object (every shop card's tap area is "Button"), the path from its parent.
+					string name = GameObject.Find(o.name) == o.gameObject ? o.name : o.transform.parent.name + "/" + o.name;
+					s += " [" + name + (caption != null && caption.Text.Length > 0 ? " \"" + caption.Text + "\"" : "") + state + "]";
 				}
 			}
 			return s;

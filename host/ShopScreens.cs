@@ -71,6 +71,7 @@ namespace Host
 			{
 				ShopItem item = card.AddComponent<ShopItem>();
 				card.AddComponent<PoolGameObject>();
+				card.AddComponent<CardName>();
 				item.ObjectSize = new Vector2(150, 120);
 				item.Icon = Local(card, "Icon", 0, 20).AddComponent<GUI3DObject>();
 				item.Name = Label(card, "Name", 0, 45);
@@ -110,6 +111,18 @@ namespace Host
 					item.UnequipBackground, item.EquippedBackground, item.SelectBackground, item.SelectedBackground, item.ComingSoon, item.DiscountIcon })
 					state.SetVisible(false);
 			});
+		}
+
+		// A card's object takes its item's name, so that a path ("Crown/Button") reaches its tap area, which every card names "Button".
+		// It is named in the frame's last call (OnGUI), so a card laid out in this frame has its name when the screen is printed.
+		private class CardName : MonoBehaviour
+		{
+			private void OnGUI()
+			{
+				ShopItem card = GetComponent<ShopItem>();
+				if (card.Item != null)
+					name = card.Item.Name;
+			}
 		}
 
 		// The shop screen: ShopGUI over a tab control; a tab's content is a page slider (3 x 2 cards a page) whose items its

@@ -162,15 +162,16 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
+			// A path of names: from a top object when it starts with "/", else from any object.
 			if (name.Contains("/"))
 			{
 				string[] parts = name.Trim('/').Split('/');
 				foreach (GameObject go in sceneObjects)
-					if (go.activeInHierarchy && go.transform.parent == null && go.name == parts[0])
+					if (go.activeInHierarchy && (go.transform.parent == null || !name.StartsWith("/")) && go.name == parts[0])
 					{
 						Transform t = go.transform;
 						for (int i = 1; i < parts.Length && t != null; i++) t = t.Find(parts[i]);
-						if (t != null) return t.gameObject;
+						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 					}
 				return null;
 			}

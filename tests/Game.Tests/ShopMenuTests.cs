@@ -183,7 +183,8 @@ namespace Game.Tests
 			Data.PlayerHardCash = 25;
 			OpenShop("Characters");
 
-			TapCard(2);
+			// A card is tapped by its path: the card bears its item's name, its tap area is "Button".
+			Tap("Guest 2/Button");
 			Assert.True(Shop.HasPurchasedItem(2));
 			Assert.Equal(1000, Data.PlayerSoftCash);
 			Assert.True(Shown(Card(2).Purchased));
