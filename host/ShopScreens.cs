@@ -5,10 +5,10 @@ namespace Host
 	/// <summary>
 	/// The shop's part of the main menu, under the menu's GUI root: the menu's "Shop" button, the "Shop" screen (state "Shop",
 	/// from the menu by "GoShop", back by "Back") with its tabs, each a page slider of the shop's cards (ShopItem) with its
-	/// page buttons and page dots, the daily offer button and its sale panel, the special gift button and the redeem-code
-	/// button; the "Preferences" screen before a run (state "Preferences", from the shop by "GoPreferences": the character,
-	/// the bonuses and the three consumables); the popups they open; and the store plug-in's receiver
-	/// (LihuiInAppAndroidManager).
+	/// page buttons and page dots, the daily offer button and its sale panel, the special gift button, the redeem-code
+	/// button and the wallet (PlayerSkullies: skullies and bucks); the "Preferences" screen before a run (state "Preferences",
+	/// from the shop by "GoPreferences": the character, the bonuses and the three consumables); the popups they open; and the
+	/// store plug-in's receiver (LihuiInAppAndroidManager).
 	/// </summary>
 	public static class ShopScreens
 	{
@@ -168,6 +168,11 @@ namespace Host
 			shopGui.tabBoosts = control.transform.Find("Boosts").GetComponent<GUI3DTab>();
 			shopGui.tabWorlds = control.transform.Find("Worlds").GetComponent<GUI3DTab>();
 			MenuScenes.Button(screen, "BackButton", "Back", 870, 60, "Back").ObjectSize = new Vector2(160, 60);
+			// The wallet: skullies and bucks.
+			MenuScenes.Text(screen, "SkulliesCaption", "Skullies:", 60, 620);
+			MenuScenes.Text(screen, "Skullies", "", 140, 620).gameObject.AddComponent<PlayerSkullies>();
+			MenuScenes.Text(screen, "BucksCaption", "Bucks:", 240, 620);
+			MenuScenes.Text(screen, "Bucks", "", 310, 620).gameObject.AddComponent<PlayerSkullies>().Type = PlayerSkullies.CashType.Hard;
 			return screen;
 		}
 
