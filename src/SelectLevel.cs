@@ -33,6 +33,12 @@ public class SelectLevel : MonoBehaviour
     private void OnRelease(GUI3DOnReleaseEvent evt)
     {
         Debug.Log("Current location: " + Location);
+        // A world is played once the shop has it as the player's, as its card asks (ShopItem.OnRelease): bought, or free.
+        ItemInfo world = Shop.Instance.GetItem((int)Location);
+        if (!world.Purchased && Shop.Instance.GetItemPrice(world) != 0)
+        {
+            return;
+        }
         DifficultyType difficulty = LevelStartPreferences.Difficulty;
         if (LevelStartPreferences.Location != Location)
         {

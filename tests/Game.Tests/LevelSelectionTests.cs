@@ -27,7 +27,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ALevelAndAnUnlockedDifficultyChosenInTheMenuStartThatRunAndALockedDifficultyIsRefused()
+		public void AnOwnedLevelAndAnUnlockedDifficultyChosenInTheMenuStartThatRunAndAnUnboughtLevelOrALockedDifficultyIsRefused()
 		{
 			Load("MainMenu");
 			DeclineIncentives();
@@ -39,9 +39,12 @@ namespace Game.Tests
 
 			Tap("LevelsButton");
 			Assert.Equal("SelectLevel", MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.CurrentState);
+			// A world not bought is not chosen.
 			Tap("LevelIcyCaves");
+			Assert.Null(GUI3DPopupManager.Instance.CurrentPopup);
+			Assert.Equal(LocationType.FrozenLane, LevelStartPreferences.Location);
+			Tap("LevelFrozenLane");
 			Assert.Equal("SelectDifficulty", GUI3DPopupManager.Instance.CurrentPopup.name);
-			Assert.Equal(LocationType.IcyCaves, LevelStartPreferences.Location);
 
 			Tap("Hard");
 			Assert.Equal("SelectDifficulty", GUI3DPopupManager.Instance.CurrentPopup.name);
@@ -57,9 +60,9 @@ namespace Game.Tests
 			Input.PressKey(KeyCode.JoystickButton11);
 			PlayerLoop.Frames(30);
 			Assert.Equal("InGame", Application.loadedLevelName);
-			Assert.Equal(LocationType.IcyCaves, LevelStartPreferences.Location);
+			Assert.Equal(LocationType.FrozenLane, LevelStartPreferences.Location);
 			Assert.Equal(DifficultyType.Normal, LevelStartPreferences.Difficulty);
-			Assert.Equal(LocationType.IcyCaves, DefaultTrackGenerator.Instance.ActiveLocation);
+			Assert.Equal(LocationType.FrozenLane, DefaultTrackGenerator.Instance.ActiveLocation);
 		}
 	}
 }
