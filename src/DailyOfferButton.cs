@@ -50,6 +50,8 @@ public class DailyOfferButton : MonoBehaviour
         if(res)
         {
             SalesManager.Instance.SetDailyOffer(doi);
+            // The cards show the new sale's prices, as they drop an ended one below.
+            Shop.Instance.RefreshItems();
             ShowDailyOffer();
         }
         else

@@ -316,10 +316,8 @@ namespace Game.Tests
 			Assert.Equal(4207, SalesManager.Instance.CurrentSale.itemId);
 			TapPopup("NoButton");
 
-			// Back in the shop, the hat is at half price, with its badge.
+			// The hat's card shows it at once at half price, with its badge.
 			Data.PlayerSoftCash = 4000;
-			BackToMenu();
-			OpenShop("Mounts");
 			ShopItem card = Card(4207);
 			Assert.True(Shown(card.DiscountIcon));
 			Assert.Equal("50%", card.PercentText.Text);
