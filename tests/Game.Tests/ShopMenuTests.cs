@@ -193,7 +193,6 @@ namespace Game.Tests
 			TapCard(2);
 			Assert.Equal(2, Shop.GetCurrentCharacter().Id);
 			Assert.True(Shown(Card(2).EquippedBackground));
-			Assert.Equal(2, PlayerPrefs.GetInt("ShopEquipped_Character", -1));
 
 			TapCard(8);
 			Assert.True(Shop.HasPurchasedItem(8));
@@ -222,6 +221,18 @@ namespace Game.Tests
 			TapCard(4203);
 			Assert.Null(Shop.GetCurrentHat());
 			Assert.Empty(PlayerLoop.Errors);
+
+			// The next start, from the same saved data (the host saves PlayerPrefs when the game quits): what was bought is
+			// owned, and what was put on is still on.
+			PlayerPrefs.Save();
+			PlayerLoop.Reset();
+			PlayerPrefs.Reload();
+			PlayerAccount.GameData = null;
+			Load("Startup");
+			Assert.True(Shop.HasPurchasedItem(4203));
+			Assert.Equal(2, Shop.GetCurrentCharacter().Id);
+			Assert.Equal(5001, Shop.GetCurrentWorld().Id);
+			Assert.Null(Shop.GetCurrentHat());
 		}
 
 		[Fact]
