@@ -5,10 +5,10 @@ namespace Host
 	/// <summary>
 	/// The shop's part of the main menu, under the menu's GUI root: the menu's "Shop" button, the "Shop" screen (state "Shop",
 	/// from the menu by "GoShop", back by "Back") with its tabs, each a page slider of the shop's cards (ShopItem) with its
-	/// page buttons and page dots, the daily offer button and its sale panel, the special gift button and the redeem-code
-	/// button; the "Preferences" screen before a run (state "Preferences", from the shop by "GoPreferences": the character,
-	/// the bonuses and the three consumables); the popups they open; and the store plug-in's receiver
-	/// (LihuiInAppAndroidManager).
+	/// page buttons and page dots, the daily offer button and its sale panel, the special gift button, the redeem-code
+	/// button and the wallet (PlayerSkullies: skullies and bucks); the "Preferences" screen before a run (state "Preferences",
+	/// from the shop by "GoPreferences": the character, the bonuses and the three consumables); the popups they open; and the
+	/// store plug-in's receiver (LihuiInAppAndroidManager).
 	/// </summary>
 	public static class ShopScreens
 	{
@@ -80,6 +80,7 @@ namespace Host
 			{
 				ShopItem item = card.AddComponent<ShopItem>();
 				card.AddComponent<PoolGameObject>();
+				card.AddComponent<CardName>();
 				item.ObjectSize = new Vector2(150, 120);
 				item.Icon = Local(card, "Icon", 0, 20).AddComponent<GUI3DObject>();
 				item.Name = Label(card, "Name", 0, 45);
@@ -119,6 +120,18 @@ namespace Host
 					item.UnequipBackground, item.EquippedBackground, item.SelectBackground, item.SelectedBackground, item.ComingSoon, item.DiscountIcon })
 					state.SetVisible(false);
 			});
+		}
+
+		// A card's object takes its item's name, so that a path ("Crown/Button") reaches its tap area, which every card names "Button".
+		// It is named in the frame's last call (OnGUI), so a card laid out in this frame has its name when the screen is printed.
+		private class CardName : MonoBehaviour
+		{
+			private void OnGUI()
+			{
+				ShopItem card = GetComponent<ShopItem>();
+				if (card.Item != null)
+					name = card.Item.Name;
+			}
 		}
 
 		// The shop screen: ShopGUI over a tab control; a tab's content is a page slider (3 x 2 cards a page) whose items its
@@ -164,6 +177,11 @@ namespace Host
 			shopGui.tabBoosts = control.transform.Find("Boosts").GetComponent<GUI3DTab>();
 			shopGui.tabWorlds = control.transform.Find("Worlds").GetComponent<GUI3DTab>();
 			MenuScenes.Button(screen, "BackButton", "Back", 870, 60, "Back").ObjectSize = new Vector2(160, 60);
+			// The wallet: skullies and bucks.
+			MenuScenes.Text(screen, "SkulliesCaption", "Skullies:", 60, 620);
+			MenuScenes.Text(screen, "Skullies", "", 140, 620).gameObject.AddComponent<PlayerSkullies>();
+			MenuScenes.Text(screen, "BucksCaption", "Bucks:", 240, 620);
+			MenuScenes.Text(screen, "Bucks", "", 310, 620).gameObject.AddComponent<PlayerSkullies>().Type = PlayerSkullies.CashType.Hard;
 			return screen;
 		}
 

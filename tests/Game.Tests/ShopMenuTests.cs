@@ -183,7 +183,8 @@ namespace Game.Tests
 			Data.PlayerHardCash = 25;
 			OpenShop("Characters");
 
-			TapCard(2);
+			// A card is tapped by its path: the card bears its item's name, its tap area is "Button".
+			Tap("Guest 2/Button");
 			Assert.True(Shop.HasPurchasedItem(2));
 			Assert.Equal(1000, Data.PlayerSoftCash);
 			Assert.True(Shown(Card(2).Purchased));
@@ -192,7 +193,6 @@ namespace Game.Tests
 			TapCard(2);
 			Assert.Equal(2, Shop.GetCurrentCharacter().Id);
 			Assert.True(Shown(Card(2).EquippedBackground));
-			Assert.Equal(2, PlayerPrefs.GetInt("ShopEquipped_Character", -1));
 
 			TapCard(8);
 			Assert.True(Shop.HasPurchasedItem(8));
@@ -221,6 +221,18 @@ namespace Game.Tests
 			TapCard(4203);
 			Assert.Null(Shop.GetCurrentHat());
 			Assert.Empty(PlayerLoop.Errors);
+
+			// The next start, from the same saved data (the host saves PlayerPrefs when the game quits): what was bought is
+			// owned, and what was put on is still on.
+			PlayerPrefs.Save();
+			PlayerLoop.Reset();
+			PlayerPrefs.Reload();
+			PlayerAccount.GameData = null;
+			Load("Startup");
+			Assert.True(Shop.HasPurchasedItem(4203));
+			Assert.Equal(2, Shop.GetCurrentCharacter().Id);
+			Assert.Equal(5001, Shop.GetCurrentWorld().Id);
+			Assert.Null(Shop.GetCurrentHat());
 		}
 
 		[Fact]
@@ -315,10 +327,8 @@ namespace Game.Tests
 			Assert.Equal(4207, SalesManager.Instance.CurrentSale.itemId);
 			TapPopup("NoButton");
 
-			// Back in the shop, the hat is at half price, with its badge.
+			// The hat's card shows it at once at half price, with its badge.
 			Data.PlayerSoftCash = 4000;
-			BackToMenu();
-			OpenShop("Mounts");
 			ShopItem card = Card(4207);
 			Assert.True(Shown(card.DiscountIcon));
 			Assert.Equal("50%", card.PercentText.Text);
