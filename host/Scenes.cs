@@ -43,6 +43,7 @@ namespace Host
 			sdks.AddComponent<ChromeUserName>();
 			// Google+ sign-in and profile, kept across the scenes.
 			new GameObject("SolnoLioGP").AddComponent<SolnoLioGP>();
+			PlatformSetup.AddStartup();
 			MenuScenes.Startup();
 
 			// The game server's settings (sandbox: the server stand-in) and the managers that talk to it.

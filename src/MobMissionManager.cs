@@ -101,5 +101,6 @@ public class MobMissionManager : MonoBehaviorSingleton<MobMissionManager>, IMiss
 			BeldeToCompletedMobs.AddCompletedMob(CurrentMob);
 		}
 		CharHelper.GetAvatar().avatarStateMachine.SwitchTo(ActionCode.MOB_FINISHED);
+		GameEventDispatcher.Dispatch(this, new GameEvent("mobfinished"));
 	}
 }
