@@ -16,6 +16,7 @@ namespace Host
 	///   pause | resume  the application loses or regains focus
 	///   screen          print what the last frame drew
 	///   where NAME      print where the object with that name (or path, from its root) is on the screen
+	///   sounds          print the sounds playing (there is no audio output)
 	/// After each command that runs frames, the screen is printed when it changed.
 	/// </summary>
 	public static class Program
@@ -72,6 +73,7 @@ namespace Host
 				case "resume": PlayerLoop.Broadcast("OnApplicationPause", false); PlayerLoop.Broadcast("OnApplicationFocus", true); Frames(1); break;
 				case "screen": PrintScreen(true); break;
 				case "where": Where(arg); break;
+				case "sounds": PlatformSetup.PrintSounds(); break;
 				default:
 					if (int.TryParse(parts[0], out frames)) Frames(frames);
 					else Console.WriteLine("?? unknown command");

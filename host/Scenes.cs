@@ -158,6 +158,7 @@ namespace Host
 			TrackScenes.InGame();
 			TutorialScenes.AddIntroduction();
 			RunScene.Build();
+			PlatformSetup.AddRunSounds();
 			new GameObject("GD_SyncManager").AddComponent<GD_SyncManager>();
 		}
 

@@ -5,12 +5,17 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The Startup scene's Tapjoy actions (TapjoyActionsManager).
+	/// The Startup scene's Tapjoy actions (TapjoyActionsManager) and the reaper's own loop (SMAudioSourceGlobal).
 	/// </summary>
 	public class PlatformAndSoundTests : MobServerTest
 	{
 		private const string First3LevelsAction = "YOUR_TAPJOY_ACTION_ID_FIRST3LEVELS_ANDROID";
 		private const string MobAction = "YOUR_TAPJOY_ACTION_ID_MOB_ANDROID";
+
+		private static string[] PlayingFx()
+		{
+			return MonoBehaviorSingleton<SoundManager>.Instance.GetFXGroup().GetChannels().Where(c => !c.Available).Select(c => c.PlayingSoundProp.name).ToArray();
+		}
 
 		private static void PlayMob(BeldeToData mob)
 		{
@@ -58,6 +63,21 @@ namespace Game.Tests
 			PlayMob(won);
 			Assert.True(MonoBehaviorSingleton<MobMissionManager>.Instance.CurrentMobWon);
 			Assert.Equal(new[] { MobAction }, TapjoyPlugin.completedActions.Distinct().ToArray());
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
+		public void TheReapersLoopSoundsWhileItIsOutAndStopsWhenItGoes()
+		{
+			// A fresh player's first run opens with the introduction: Grimmy waits by the outhouse; the chasing reaper is not out.
+			Load("InGame");
+			PlayerLoop.Frames(30);
+			Assert.Equal(new[] { "ReaperClose" }, PlayingFx().Where(n => n == "ReaperClose").ToArray());
+
+			// The next run has no introduction: its set goes, and the loop with it.
+			MonoBehaviorSingleton<GameLogic>.Instance.Reset();
+			PlayerLoop.Frame();
+			Assert.DoesNotContain("ReaperClose", PlayingFx());
 			Assert.Empty(PlayerLoop.Errors);
 		}
 	}
