@@ -260,6 +260,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			Animation.Reset();
 			Errors.Clear();
+			Time.Reset();
 			Application.ResetLevel();
 			Input.Reset();
 			GUIRecorder.Reset();
