@@ -57,6 +57,8 @@ namespace Host
 			garvaRo.AddComponent<ReceiptValidator>();
 			garvaRo.AddComponent<BeldeToManager>();
 			garvaRo.AddComponent<StartupQuery>();
+			// The start's query (SolnoLioConfig.Start sends it), which reads SolnoLioConfig from this object.
+			garvaRo.AddComponent<SolnoLioStartupQuery>();
 			VersusSetup.AddStartup(garvaRo);
 
 			// The leaderboards, achievements and player-info reports (SolnoLio) beside them: on the phones through the game's

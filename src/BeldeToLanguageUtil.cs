@@ -24,4 +24,19 @@ public class BeldeToLanguageUtil
 			return "en";
 		}
 	}
+
+	/// <summary>
+	/// The language whose code (GetLanguageString) is languageString; DEFAULT for any other.
+	/// </summary>
+	public static BeldeToLanguage GetLanguage(string languageString)
+	{
+		foreach (BeldeToLanguage language in System.Enum.GetValues(typeof(BeldeToLanguage)))
+		{
+			if (GetLanguageString(language) == languageString)
+			{
+				return language;
+			}
+		}
+		return BeldeToLanguage.DEFAULT;
+	}
 }

@@ -134,5 +134,8 @@ public class SolnoLioConfig : MonoBehaviour
 			GetComponent<SolnoLioLeaderboards>(),
 			editorTestPlayerName
 		);
+		// The startup query (SolnoLioStartupQuery, beside this component) in the player's language; its answer fills
+		// StartupInfoManager.
+		SolnoLioStartupQuery.SendStartupInfo(BeldeToLanguageUtil.GetLanguage(ConfigParams.Instance.locale), null);
 	}
 }

@@ -64,6 +64,21 @@ public class StartupQuery : MonoBehaviour
 		this.playerId = playerId;
 		this.language = language;
 		this.cmdFilter = cmdFilter;
+		CancelInvoke("getToken");
+		getToken();
+	}
+
+	/// <summary>
+	/// CmdGetToken keeps one request at a time, and a new one takes the place of a pending one: another manager's request
+	/// goes first, and this one is tried again each second.
+	/// </summary>
+	private void getToken()
+	{
+		if (CmdGetToken.IsWaiting())
+		{
+			Invoke("getToken", 1.0f);
+			return;
+		}
 		curCmd = CurCmd.GET_TOKEN;
 		CmdGetToken.GetToken(new BlackLordRes(getTokenRes));
 	}

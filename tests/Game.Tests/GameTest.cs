@@ -21,11 +21,15 @@ namespace Game.Tests
 			PlayerPrefs.Reload();
 			PlayerLoop.Reset();
 			Host.Scenes.RegisterAll();
-			// The game's choice of the next run (mode, race, tutorial) is static: each test starts from the program's start.
-			foreach (System.Reflection.FieldInfo field in typeof(LevelStartPreferences).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
-				if (!field.IsLiteral && !field.IsInitOnly)
-					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-			typeof(LevelStartPreferences).TypeInitializer?.Invoke(null, null);
+			// The game's choice of the next run (mode, race, tutorial) and the server's token request (one at a time) are
+			// static: each test starts from the program's start.
+			foreach (Type type in new[] { typeof(LevelStartPreferences), typeof(CmdGetToken) })
+			{
+				foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+					if (!field.IsLiteral && !field.IsInitOnly)
+						field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+				type.TypeInitializer?.Invoke(null, null);
+			}
 			// The player's progress is made and loaded when first asked for, as at a start of the program.
 			PlayerAccount.GameData = null;
 		}
