@@ -80,10 +80,7 @@ namespace Host
 			GUI3DPopup error = Popup(popups, "Error");
 			error.OkButton = Button(error.gameObject, "OkButton", "OK", 480, 200, "");
 			Popup(popups, "Processing");
-			// A finished mob's prize, claimed by FinishedMobsManager, is told in "MobFinished".
-			GUI3DPopup mobFinished = Popup(popups, "MobFinished");
-			mobFinished.OkButton = Button(mobFinished.gameObject, "OkButton", "OK", 480, 200, "");
-			root.AddComponent<FinishedMobsManager>();
+			MobScreens.AddMainMenu(root, menu, popups);
 			MissionsScreens.AddMainMenu(root, popups);
 			VersusSetup.AddMainMenu(root, menu, popups);
 			ShopScreens.AddMainMenu(root, menu, popups);

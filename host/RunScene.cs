@@ -152,6 +152,7 @@ namespace Host
 			modes.shieldBtn.AddComponent<ShieldBtn>();
 			modes.snowBallBtn = MenuScenes.Button(hud, "SnowBallButton", "Snowball", 880, 220, "").gameObject;
 			modes.snowBallBtn.AddComponent<SnowBallBtn>();
+			MobScreens.AddInGame(root, hud);
 
 			// The resurrect offer at the end of a run (GameLogic.EndGame: "GoResurrect").
 			flow.States.Add(MenuScenes.State("Resurrect", "Resurrect"));
