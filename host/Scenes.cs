@@ -199,7 +199,11 @@ namespace Host
 			BeldeToChallengeTestSelectorForm selector = selectorObject.AddComponent<BeldeToChallengeTestSelectorForm>();
 			selector.gs = new GUISkin();
 			selector.testMobsBehavior = testMobsBehaviour;
-			selector.gameObjectsToDestroyAfterSelection = new GameObject[] { selectorObject };
+			// Startup builds the objects it keeps across scenes again: those kept from the first start go with the selector.
+			System.Collections.Generic.List<GameObject> destroyed = new System.Collections.Generic.List<GameObject> { selectorObject };
+			foreach (Transform t in Object.FindObjectsOfType<Transform>())
+				if (t.parent == null && t.gameObject != testMobs && t.gameObject != selectorObject) destroyed.Add(t.gameObject);
+			selector.gameObjectsToDestroyAfterSelection = destroyed.ToArray();
 		}
 
 		// Mob challenge admin console (after Startup, which holds the challenge service), with the GUI's skins for the icon picker.

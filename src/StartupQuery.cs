@@ -108,6 +108,10 @@ public class StartupQuery : MonoBehaviour
 			return;
 		}
 		StartupInfo info = new StartupInfo(ht);
+		// A challenge picked in the test selector is the one played.
+		TestMobsBehaviour testMobs = FindObjectOfType<TestMobsBehaviour>();
+		if (testMobs != null && testMobs.testMobData != null)
+			info.mobCurrent = testMobs.testMobData;
 		// A mobs-only query keeps the settings the last full one brought.
 		if ((cmdFilter & FILTER_SETTINGS) == 0 && StartupInfoManager.StartupInfo != null)
 			info.interstitialsEnabled = StartupInfoManager.StartupInfo.interstitialsEnabled;

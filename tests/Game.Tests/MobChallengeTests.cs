@@ -223,6 +223,7 @@ namespace Game.Tests
 			Load("BeldeToTestSelector");
 			RunUntil(() => GUIRecorder.LastFrame.Contains("[field 1] Old mob") && GUIRecorder.LastFrame.Contains("[field 8] New mob"));
 
+			int logged = Debug.Lines.Count;
 			GUIRecorder.QueuePress("...");
 			List<string> levels = new List<string>();
 			for (int i = 0; i < 3; i++) {
@@ -240,8 +241,10 @@ namespace Game.Tests
 			Assert.InRange(picked.StartDate, DateUtil.ConvertToInt32(DateTime.UtcNow) - 60, DateUtil.ConvertToInt32(DateTime.UtcNow));
 			Assert.False(picked.Ended);
 
-			MobMissionManager mobs = new GameObject("MobMissionManager").AddComponent<MobMissionManager>();
-			Assert.Same(picked, mobs.CurrentMob);
+			// The new start's query makes it the current mob, and the objects kept from the first start are not doubled.
+			RunUntil(() => StartupInfoManager.StartupInfo != null && StartupInfoManager.StartupInfo.mobCurrent == picked);
+			Assert.DoesNotContain(Debug.Lines.Skip(logged), l => l.Contains("Two instances"));
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<BeldeToManager>());
 			Assert.Empty(PlayerLoop.Errors);
 		}
 
