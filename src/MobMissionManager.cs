@@ -4,7 +4,8 @@ using UnityEngine;
 /// The challenge (mob) of the current run: the one a TestMobsBehaviour holds, else the one
 /// LevelStartPreferences selected. SessionStarted
 /// starts each run with the mob neither won nor finished and its mission (a MissionInGameMob child) from zero;
-/// the mission met wins the mob, its time limit run out loses it, and either ends the run (MOB_FINISHED).
+/// the mission met wins the mob (recorded as completed and reported to the server), its time limit run out loses it,
+/// and either ends the run (MOB_FINISHED).
 /// </summary>
 public class MobMissionManager : MonoBehaviorSingleton<MobMissionManager>, IMissionProgressReceiver
 {
@@ -99,6 +100,8 @@ public class MobMissionManager : MonoBehaviorSingleton<MobMissionManager>, IMiss
 		if (won)
 		{
 			BeldeToCompletedMobs.AddCompletedMob(CurrentMob);
+			// The server counts the win, so that the prize can be claimed once the mob ends.
+			BeldeToManager.PlayerUpdate(CurrentMob.ChallengeId, null);
 		}
 		CharHelper.GetAvatar().avatarStateMachine.SwitchTo(ActionCode.MOB_FINISHED);
 	}

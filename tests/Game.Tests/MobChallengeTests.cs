@@ -249,12 +249,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AMobRunWhoseMissionIsMetIsWonAndRecordedAsCompleted()
+		public void AMobRunWhoseMissionIsMetIsWonRecordedAsCompletedAndReported()
 		{
-			Load("Startup");
 			BeldeToData mob = Mob(61, "Run mob");
 			mob.Requirements.Vehicle = BeldeToVehicleType.NORMAL;
 			mob.Mission.MissionAmount = 60;
+			Add(mob);
 			LevelStartPreferences.SelectMob(mob);
 			Load("InGame");
 			MonoBehaviorSingleton<PauseManager>.Instance.SetPause(false);
@@ -267,6 +267,9 @@ namespace Game.Tests
 			Assert.True(mobs.CurrentMobWon);
 			Assert.Equal(ActionCode.MOB_FINISHED, CharHelper.GetAvatar().avatarStateMachine.GetCurrentState());
 			Assert.Contains(BeldeToCompletedMobs.GetCompletedMobs(), m => m.ChallengeId == 61);
+			// The server counted the win.
+			RunUntil(() => !BeldeToManager.IsWaiting());
+			Assert.Equal(1, Status(61).QualifCurrent);
 			Assert.Empty(PlayerLoop.Errors);
 		}
 	}
