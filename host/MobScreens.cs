@@ -4,9 +4,9 @@ namespace Host
 {
 	/// <summary>
 	/// The mob challenges' screens. Main menu: the "Mob" screen (state "Mob", by "GoMob" from the menu's button or the
-	/// incentives, back by "Back"; with the player's balance), and the "MobFinished" popup. In a run: the mob's
-	/// description before it starts (state "MobDescription", by "GoMobDescription"), the mob's pause menu (state
-	/// "MobInGameMenu", by "GoMobInGameMenu"), and the mob's mission and time left on the HUD.
+	/// incentives, back by "Back"), and the "MobFinished" popup with the finished mob's prize, both with the player's
+	/// balance. In a run: the mob's description before it starts (state "MobDescription", by "GoMobDescription"), the
+	/// mob's pause menu (state "MobInGameMenu", by "GoMobInGameMenu"), and the mob's mission and time left on the HUD.
 	/// </summary>
 	public static class MobScreens
 	{
@@ -23,9 +23,13 @@ namespace Host
 			MenuScenes.Button(screen, "MobBackButton", "Back", 760, 150, "Back");
 			Balance(screen, 80);
 
-			// A finished mob's prize, claimed by FinishedMobsManager, is told in "MobFinished".
+			// A finished mob's prize, claimed by FinishedMobsManager.
 			GUI3DPopup finished = MenuScenes.Popup(popups, "MobFinished");
+			finished.Title.Text = "Challenge over";
+			finished.TextField.Text = "Your prize:";
 			finished.OkButton = MenuScenes.Button(finished.gameObject, "OkButton", "OK", 480, 200, "");
+			finished.gameObject.AddComponent<MobFinishedPopup>().Reward = Reward(finished.gameObject, 480, 280);
+			Balance(finished.gameObject, 130);
 			root.AddComponent<FinishedMobsManager>();
 		}
 

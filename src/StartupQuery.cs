@@ -112,6 +112,11 @@ public class StartupQuery : MonoBehaviour
 		TestMobsBehaviour testMobs = FindObjectOfType<TestMobsBehaviour>();
 		if (testMobs != null && testMobs.testMobData != null)
 			info.mobCurrent = testMobs.testMobData;
+		// A completed mob whose end moved on the server is kept with its new end (its prize is claimed after it); the
+		// player's data is loaded first.
+		if (info.mobCurrent != null && PlayerAccount.GameData != null
+			&& BeldeToCompletedMobs.GetCompletedMobs().Exists(m => m.ChallengeId == info.mobCurrent.ChallengeId && m.EndDate != info.mobCurrent.EndDate))
+			BeldeToCompletedMobs.UpdateExistingCompletedMob(info.mobCurrent);
 		// A mobs-only query keeps the settings the last full one brought.
 		if ((cmdFilter & FILTER_SETTINGS) == 0 && StartupInfoManager.StartupInfo != null)
 			info.interstitialsEnabled = StartupInfoManager.StartupInfo.interstitialsEnabled;

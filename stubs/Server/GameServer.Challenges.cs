@@ -4,8 +4,9 @@
 // reaches QualifObjective the challenge is COMPLETED (State 2) and, after it ends, those devices can claim its prize once.
 //
 // sq4 answers base64 of a JSON object with the parts cmdFilter asks for (bits): 1 the mobs ("nextMobDate": StartDate of
-// the next challenge to start, 0 if none; "mobCurrent": the running challenge or null), 2 the player's game data (none is
-// kept here: the game's data-store ops are not in its code), 4 the settings ("interstitialsEnabled").
+// the next challenge to start, 0 if none; "mobCurrent": the last challenge to have started, which may have ended since, or
+// null), 2 the player's game data (none is kept here: the game's data-store ops are not in its code), 4 the settings
+// ("interstitialsEnabled").
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -111,7 +112,7 @@ namespace Server
 			if ((filter & 1) != 0)
 			{
 				JsonObject next = challenges.Values.Where(x => Start(x) > DateTime.UtcNow).OrderBy(Start).FirstOrDefault();
-				JsonObject current = challenges.Values.Where(x => Running(x) || (testing && DateTime.UtcNow < End(x)))
+				JsonObject current = challenges.Values.Where(x => Start(x) <= DateTime.UtcNow || (testing && DateTime.UtcNow < End(x)))
 					.OrderByDescending(Start).FirstOrDefault();
 				info["nextMobDate"] = next == null ? 0 : Int(next, "StartDate", 0);
 				info["mobCurrent"] = current == null ? null : current.DeepClone();

@@ -9,42 +9,51 @@ namespace Game.Tests
 	public class FinishedMobsTests : MobServerTest
 	{
 		[Fact]
-		public void ACompletedMobWhoseEndHasPassedIsClaimedOnceAndItsRewardToldInTheMainMenu()
+		public void AWonMobWhoseEndWasMovedToThePastIsClaimedOnceAndItsPrizeToldAndCreditedOnceInTheMainMenu()
 		{
-			Social.Active = new Local();
-			Social.localUser.Authenticate(null);
-			// The player beats the mob while it runs; it has ended since.
+			// The player beats the mob while it runs.
 			BeldeToData mob = Mob(61, "Won");
 			Add(mob);
 			bool? won = null;
 			BeldeToManager.PlayerUpdate(61, (res, first) => won = first);
 			RunUntil(() => won != null);
 			Assert.True(won);
+			BeldeToCompletedMobs.AddCompletedMob(mob);
+			int bucks = PlayerAccount.GameData.PlayerHardCash;
+			// The admin console moves its start back, so it has ended (completed, as the win made it); the next start's query
+			// brings its new end.
 			mob.StartDate = DateUtil.ConvertToInt32(DateTime.UtcNow.AddDays(-5));
 			mob.State = BeldeToChallengeState.COMPLETED;
 			Add(mob);
-			BeldeToCompletedMobs.AddCompletedMob(mob);
+			PlayerLoop.Reset();
+			StartupInfoManager.StartupInfo = null;
+			Load("Startup");
+			RunUntil(() => StartupInfoManager.StartupInfo != null);
+			Social.Active = new Local();
+			Social.localUser.Authenticate(null);
 
+			// The gift bag offered first is declined; then, on the menu's first screen, the prize is told and credited.
 			Load("MainMenu");
-			// The gift bag offered first is declined (its No tapped); then, on the menu's first screen, the prize is told.
 			PlayerLoop.Frames(30);
-			Vector3 no = GUI3DPopupManager.Instance.CurrentPopup.CancelButton.RealPosition();
-			Input.SetMouse(no, 0, true);
-			PlayerLoop.Frame();
-			Input.SetMouse(no, 0, false);
+			Tap("NoButton");
 			RunUntil(() => GUI3DPopupManager.Instance.CurrentPopup != null && GUI3DPopupManager.Instance.CurrentPopup.name == "MobFinished");
-			PlayerLoop.Frames(60);
+			Assert.Equal("5 宝石!", GameObject.Find("RewardDescription").GetComponent<GUI3DText>().Text);
+			Assert.Equal(bucks + 5, PlayerAccount.GameData.PlayerHardCash);
+			Tap("OkButton");
+			PlayerLoop.Frames(30);
 
-			BeldeToRewardData reward;
-			Assert.Equal(61, BeldeToCompletedMobs.GetNextFinishedAndCompletedAndValidatedMob(out reward));
-			Assert.Equal(BeldeToRewardType.BUCKS, reward.RewardType);
-			Assert.Equal(5, reward.RewardItemCount);
-			// The server handed the prize out once: it is not there to claim again.
+			// The server handed the prize out once: it is not there to claim again, and the menu does not tell it again.
 			BeldeToClaimPrize again = null;
 			BeldeToManager.ClaimPrize(61, (res, p) => again = p);
 			RunUntil(() => again != null);
 			Assert.True(again.ChallengeIsFinished);
 			Assert.False(again.CanClaimPrize);
+			Load("MainMenu");
+			PlayerLoop.Frames(30);
+			DeclineIncentives();
+			PlayerLoop.Frames(120);
+			Assert.Null(GUI3DPopupManager.Instance.CurrentPopup);
+			Assert.Equal(bucks + 5, PlayerAccount.GameData.PlayerHardCash);
 			Assert.Empty(PlayerLoop.Errors);
 		}
 	}
