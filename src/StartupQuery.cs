@@ -64,6 +64,21 @@ public class StartupQuery : MonoBehaviour
 		this.playerId = playerId;
 		this.language = language;
 		this.cmdFilter = cmdFilter;
+		CancelInvoke("getToken");
+		getToken();
+	}
+
+	/// <summary>
+	/// CmdGetToken keeps one request at a time, and a new one takes the place of a pending one: another manager's request
+	/// goes first, and this one is tried again each second.
+	/// </summary>
+	private void getToken()
+	{
+		if (CmdGetToken.IsWaiting())
+		{
+			Invoke("getToken", 1.0f);
+			return;
+		}
 		curCmd = CurCmd.GET_TOKEN;
 		CmdGetToken.GetToken(new BlackLordRes(getTokenRes));
 	}
@@ -93,6 +108,15 @@ public class StartupQuery : MonoBehaviour
 			return;
 		}
 		StartupInfo info = new StartupInfo(ht);
+		// A challenge picked in the test selector is the one played.
+		TestMobsBehaviour testMobs = FindObjectOfType<TestMobsBehaviour>();
+		if (testMobs != null && testMobs.testMobData != null)
+			info.mobCurrent = testMobs.testMobData;
+		// A completed mob whose end moved on the server is kept with its new end (its prize is claimed after it); the
+		// player's data is loaded first.
+		if (info.mobCurrent != null && PlayerAccount.GameData != null
+			&& BeldeToCompletedMobs.GetCompletedMobs().Exists(m => m.ChallengeId == info.mobCurrent.ChallengeId && m.EndDate != info.mobCurrent.EndDate))
+			BeldeToCompletedMobs.UpdateExistingCompletedMob(info.mobCurrent);
 		// A mobs-only query keeps the settings the last full one brought.
 		if ((cmdFilter & FILTER_SETTINGS) == 0 && StartupInfoManager.StartupInfo != null)
 			info.interstitialsEnabled = StartupInfoManager.StartupInfo.interstitialsEnabled;

@@ -36,6 +36,16 @@ namespace Game.Tests
 			Assert.True(done(), "no answer");
 		}
 
+		/// <summary>A tap on a GUI object: the mouse pressed on its place on the screen, released on the next frame.</summary>
+		protected static void Tap(string name)
+		{
+			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
+			Input.SetMouse(place, 0, true);
+			PlayerLoop.Frame();
+			Input.SetMouse(place, 0, false);
+			PlayerLoop.Frame();
+		}
+
 		/// <summary>A valid challenge that started a day ago and runs for three days.</summary>
 		protected static BeldeToData Mob(int id, string title)
 		{
@@ -213,6 +223,7 @@ namespace Game.Tests
 			Load("BeldeToTestSelector");
 			RunUntil(() => GUIRecorder.LastFrame.Contains("[field 1] Old mob") && GUIRecorder.LastFrame.Contains("[field 8] New mob"));
 
+			int logged = Debug.Lines.Count;
 			GUIRecorder.QueuePress("...");
 			List<string> levels = new List<string>();
 			for (int i = 0; i < 3; i++) {
@@ -230,18 +241,20 @@ namespace Game.Tests
 			Assert.InRange(picked.StartDate, DateUtil.ConvertToInt32(DateTime.UtcNow) - 60, DateUtil.ConvertToInt32(DateTime.UtcNow));
 			Assert.False(picked.Ended);
 
-			MobMissionManager mobs = new GameObject("MobMissionManager").AddComponent<MobMissionManager>();
-			Assert.Same(picked, mobs.CurrentMob);
+			// The new start's query makes it the current mob, and the objects kept from the first start are not doubled.
+			RunUntil(() => StartupInfoManager.StartupInfo != null && StartupInfoManager.StartupInfo.mobCurrent == picked);
+			Assert.DoesNotContain(Debug.Lines.Skip(logged), l => l.Contains("Two instances"));
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<BeldeToManager>());
 			Assert.Empty(PlayerLoop.Errors);
 		}
 
 		[Fact]
-		public void AMobRunWhoseMissionIsMetIsWonAndRecordedAsCompleted()
+		public void AMobRunWhoseMissionIsMetIsWonRecordedAsCompletedAndReported()
 		{
-			Load("Startup");
 			BeldeToData mob = Mob(61, "Run mob");
 			mob.Requirements.Vehicle = BeldeToVehicleType.NORMAL;
 			mob.Mission.MissionAmount = 60;
+			Add(mob);
 			LevelStartPreferences.SelectMob(mob);
 			Load("InGame");
 			MonoBehaviorSingleton<PauseManager>.Instance.SetPause(false);
@@ -254,6 +267,9 @@ namespace Game.Tests
 			Assert.True(mobs.CurrentMobWon);
 			Assert.Equal(ActionCode.MOB_FINISHED, CharHelper.GetAvatar().avatarStateMachine.GetCurrentState());
 			Assert.Contains(BeldeToCompletedMobs.GetCompletedMobs(), m => m.ChallengeId == 61);
+			// The server counted the win.
+			RunUntil(() => !BeldeToManager.IsWaiting());
+			Assert.Equal(1, Status(61).QualifCurrent);
 			Assert.Empty(PlayerLoop.Errors);
 		}
 	}
