@@ -260,7 +260,6 @@ namespace UnityEngine
 			coroutines.Clear();
 			Animation.Reset();
 			Errors.Clear();
-			Time.Reset();
 			Application.ResetLevel();
 			Input.Reset();
 			GUIRecorder.Reset();

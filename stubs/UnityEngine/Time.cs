@@ -26,8 +26,5 @@ namespace UnityEngine
 		}
 
 		internal static void LevelLoaded() { levelLoadTime = time; }
-
-		// A new start (tests): the clocks from zero, so float rounding doesn't grow with what ran before.
-		internal static void Reset() { frameCount = 0; time = unscaledTime = realtimeSinceStartup = levelLoadTime = 0f; timeScale = 1f; }
 	}
 }
