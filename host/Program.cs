@@ -42,7 +42,7 @@ namespace Host
 				Console.WriteLine("> " + line);
 				Run(line);
 			}
-			PlayerLoop.Broadcast("OnApplicationQuit");
+			PlayerLoop.Quit();
 			PlayerPrefs.Save();
 			server.Stop();
 			return PlayerLoop.Errors.Count == 0 ? 0 : 1;

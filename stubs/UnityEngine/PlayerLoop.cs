@@ -59,6 +59,18 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Running()) Call(b, method, args);
 		}
 
+		/// <summary>
+		/// The application quits, as the engine does: OnApplicationQuit to every running behaviour, then every object goes
+		/// inactive (OnDisable) and is destroyed (OnDestroy).
+		/// </summary>
+		public static void Quit()
+		{
+			Broadcast("OnApplicationQuit");
+			List<GameObject> roots = GameObject.SceneObjects().FindAll(go => go.transform.parent == null);
+			foreach (GameObject go in roots) Disable(go);
+			foreach (GameObject go in roots) DestroyTree(go);
+		}
+
 		/// <summary>Calls a message (OnTriggerEnter, OnCollisionEnter, ...) on the running behaviours of one object, as the engine delivers it.</summary>
 		public static void Send(GameObject target, string method, params object[] args)
 		{
@@ -138,13 +150,10 @@ namespace UnityEngine
 			if (target.destroyed) return;
 			if (target is GameObject go)
 			{
-				for (int i = go.transform.childCount - 1; i >= 0; i--) DestroyNow(go.transform.GetChild(i).gameObject);
-				// The object goes inactive first (every behaviour's OnDisable, its siblings still there), then each is destroyed.
-				foreach (Component c in go.AllComponents())
-					if (c is MonoBehaviour b && b.enableState) { b.enableState = false; Call(b, "OnDisable"); }
-				foreach (Component c in go.AllComponents()) Dispose(c);
-				go.transform.SetParent(null, false);
-				go.OnDestroyed();
+				// The whole hierarchy goes inactive first (every behaviour's OnDisable, all of it still there), then each object
+				// is destroyed, children first.
+				Disable(go);
+				DestroyTree(go);
 			}
 			else if (target is Component c)
 			{
@@ -153,6 +162,22 @@ namespace UnityEngine
 				c.gameObject.RemoveComponent(c);
 			}
 			else target.OnDestroyed();
+		}
+
+		private static void Disable(GameObject go)
+		{
+			foreach (Component c in go.AllComponents())
+				if (c is MonoBehaviour b && b.enableState) { b.enableState = false; Call(b, "OnDisable"); }
+			for (int i = go.transform.childCount - 1; i >= 0; i--) Disable(go.transform.GetChild(i).gameObject);
+		}
+
+		private static void DestroyTree(GameObject go)
+		{
+			if (go.destroyed) return;
+			for (int i = go.transform.childCount - 1; i >= 0; i--) DestroyTree(go.transform.GetChild(i).gameObject);
+			foreach (Component c in go.AllComponents()) Dispose(c);
+			go.transform.SetParent(null, false);
+			go.OnDestroyed();
 		}
 
 		private static void Dispose(Component c)

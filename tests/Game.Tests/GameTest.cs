@@ -21,13 +21,29 @@ namespace Game.Tests
 			PlayerPrefs.Reload();
 			PlayerLoop.Reset();
 			Host.Scenes.RegisterAll();
+			StartOfProgram();
+		}
+
+		private static void StartOfProgram()
+		{
 			// The game's choice of the next run (mode, race, tutorial) is static: each test starts from the program's start.
 			foreach (System.Reflection.FieldInfo field in typeof(LevelStartPreferences).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
 				if (!field.IsLiteral && !field.IsInitOnly)
 					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
 			typeof(LevelStartPreferences).TypeInitializer?.Invoke(null, null);
-			// The player's progress is made and loaded when first asked for, as at a start of the program.
+			// The player's settings and progress are made and loaded when first asked for, as at a start of the program.
+			typeof(ConfigParams).GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 			PlayerAccount.GameData = null;
+		}
+
+		/// <summary>The program quits (the engine's quit, the PlayerPrefs written) and starts again with the same saved data.</summary>
+		protected static void Restart()
+		{
+			PlayerLoop.Quit();
+			PlayerPrefs.Save();
+			PlayerLoop.Reset();
+			PlayerPrefs.Reload();
+			StartOfProgram();
 		}
 
 		/// <summary>Loads a scene by name, as the game does, and runs its first frame.</summary>

@@ -1,0 +1,82 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The end of a run, from the start of the program: a fresh player's first run (the introduction, then the tutorial,
+	/// whose track ends at its first door) ends in a fall and the resurrect offer; then the results, the missions met, the
+	/// incentives and the main menu; what the run earned kept when the program quits; a respawn on the track; and the
+	/// sessions counted at a start.
+	/// </summary>
+	public class ResultFlowTests : GameTest
+	{
+		private static GUI3DTransitionManager Flow
+		{
+			get { return MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager; }
+		}
+
+		private static void Tap(string name)
+		{
+			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
+			Input.SetMouse(place, 0, true);
+			PlayerLoop.Frame();
+			Input.SetMouse(place, 0, false);
+			PlayerLoop.Frame();
+		}
+
+		private static void Frames(int most, System.Func<bool> until)
+		{
+			for (int i = 0; i < most && !until(); i++)
+				PlayerLoop.Frame();
+		}
+
+		/// <summary>Play from the main menu; the rider jumps each time it lands (ten jumps in the introduction meet the jump mission) when asked.</summary>
+		private static PlayerAvatar RideToTheResurrectOffer(bool jump)
+		{
+			Load("Startup");
+			PlayerLoop.Frames(40);
+			DeclineIncentives();
+			Tap("PlayButton");
+			Frames(60, () => Application.loadedLevelName == "InGame");
+			PlayerAvatar player = CharHelper.GetAvatar();
+			for (int i = 0; i < 4000 && Flow.CurrentState != "Resurrect"; i++)
+			{
+				if (jump && player.avatarStateMachine.GetCurrentState() == ActionCode.SLIDING)
+					Input.PressKey(KeyCode.Space);
+				PlayerLoop.Frame();
+			}
+			Assert.Equal("Resurrect", Flow.CurrentState);
+			return player;
+		}
+
+		[Fact]
+		public void TheRunsBestScoreIsKeptWhenTheProgramQuitsOnTheResults()
+		{
+			PlayerAvatar player = RideToTheResurrectOffer(false);
+			Frames(300, () => Flow.CurrentState == "Result" && !Flow.ExecutingTransition);
+			int score = player.score.Score;
+			Assert.True(score > 0);
+
+			Restart();
+			Load("Startup");
+			PlayerLoop.Frames(40);
+			Assert.Equal(score, PlayerAccount.GameData.GetHighscore());
+		}
+
+		[Fact]
+		public void LoadingTheMainMenuFromTheMissionsScreenThrowsNothing()
+		{
+			Load("Startup");
+			PlayerLoop.Frames(40);
+			DeclineIncentives();
+			Tap("MissionsButton");
+			PlayerLoop.Frames(40);
+			Assert.Equal("Missions", Flow.CurrentState);
+
+			Load("MainMenu");
+			PlayerLoop.Frames(10);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+	}
+}
