@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// The player's settings and play counters, kept in PlayerPrefs. LoadSettings reads them at start and counts the session;
+/// The player's settings and play counters, kept in PlayerPrefs. LoadSettings reads them at start and counts the session once;
 /// every change is written back at once.
 /// </summary>
 public class ConfigParams
@@ -33,6 +33,7 @@ public class ConfigParams
 	private string separator = ".";
 	private Quality quality = Quality.STANDARD;
 	private int deathsCount;
+	private bool sessionCounted;
 
 	public int sessionsCount { get; private set; }
 	public int PlaysCount { get; private set; }
@@ -65,9 +66,14 @@ public class ConfigParams
 		PlaysCount = PlayerPrefs.GetInt("PlaysCount", 0);
 		deathsCount = PlayerPrefs.GetInt("DeathsCount", 0);
 
-		// Each start of the game is one session.
-		sessionsCount = PlayerPrefs.GetInt("SessionsCount", 0) + 1;
-		PlayerPrefs.SetInt("SessionsCount", sessionsCount);
+		// Each start of the game is one session, counted by the first load (the shop loads the settings again).
+		sessionsCount = PlayerPrefs.GetInt("SessionsCount", 0);
+		if (!sessionCounted)
+		{
+			sessionCounted = true;
+			sessionsCount++;
+			PlayerPrefs.SetInt("SessionsCount", sessionsCount);
+		}
 
 		// The first start's date is kept, so the days since then can be counted.
 		string today = DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);

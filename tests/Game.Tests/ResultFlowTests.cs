@@ -78,5 +78,19 @@ namespace Game.Tests
 			PlayerLoop.Frames(10);
 			Assert.Empty(PlayerLoop.Errors);
 		}
+
+		[Fact]
+		public void EachStartCountsOneSession()
+		{
+			Load("Startup");
+			PlayerLoop.Frames(40);
+			DeclineIncentives();
+			Assert.Equal(1, PlayerPrefs.GetInt("SessionsCount", 0));
+
+			Restart();
+			Load("Startup");
+			PlayerLoop.Frames(40);
+			Assert.Equal(2, PlayerPrefs.GetInt("SessionsCount", 0));
+		}
 	}
 }
