@@ -63,7 +63,6 @@ namespace Host
 			{
 				GUI3DCheckbox box = Checkbox(quality, "Quality" + q, q.ToString(), x, 380);
 				box.gameObject.AddComponent<QualitySettingCheckbox>().QualitySetting = q;
-				box.StartCheckStatus = q == Quality.STANDARD;
 				x += 120;
 			}
 			Button(settings, "AboutButton", "About", 300, 280, "").gameObject.AddComponent<AboutButton>();
