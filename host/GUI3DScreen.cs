@@ -45,7 +45,9 @@ namespace Host
 			string s = "";
 			foreach (GUI3DObject o in gui.GetComponentsInChildren<GUI3DObject>())
 			{
-				if (o == gui || !o.IsVisible())
+				Vector3 at = o.transform.position;
+				// What a transition holds off the screen is not on it.
+				if (o == gui || !o.IsVisible() || at.x < 0f || at.x > UnityEngine.Screen.width || at.y < 0f || at.y > UnityEngine.Screen.height)
 					continue;
 				if (o is GUI3DText)
 				{

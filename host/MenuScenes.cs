@@ -86,6 +86,7 @@ namespace Host
 			MissionsScreens.AddMainMenu(root, popups);
 			VersusSetup.AddMainMenu(root, menu, popups);
 			ShopScreens.AddMainMenu(root, menu, popups);
+			ResultScreens.AddMainMenu(root, menu);
 			LeaderboardScreen.AddMainMenu(root, menu);
 			Finish(root);
 		}

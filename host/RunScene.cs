@@ -152,6 +152,7 @@ namespace Host
 			modes.shieldBtn.AddComponent<ShieldBtn>();
 			modes.snowBallBtn = MenuScenes.Button(hud, "SnowBallButton", "Snowball", 880, 220, "").gameObject;
 			modes.snowBallBtn.AddComponent<SnowBallBtn>();
+			ResultScreens.AddHud(hud, modes);
 
 			// The resurrect offer at the end of a run (GameLogic.EndGame: "GoResurrect").
 			flow.States.Add(MenuScenes.State("Resurrect", "Resurrect"));
@@ -177,6 +178,7 @@ namespace Host
 			TutorialScenes.AddInGame(root);
 			// The end of the run (result, missions complete, incentives) and the versus race's screens on the same root.
 			MissionsScreens.AddInGame(root, popups);
+			ResultScreens.AddInGame(root, popups);
 			VersusSetup.AddInGame(root);
 			ShopScreens.AddInGame(popups);
 			MenuScenes.Finish(root);

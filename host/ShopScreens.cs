@@ -65,7 +65,7 @@ namespace Host
 		}
 
 		// The card of one item, as the pool copies it: its name, icon, price, the states' labels and the tap area.
-		private static void RegisterCard()
+		internal static void RegisterCard()
 		{
 			Resources.RegisterPrefab(CardPrefab, card =>
 			{
@@ -114,7 +114,7 @@ namespace Host
 
 		// The shop screen: ShopGUI over a tab control; a tab's content is a page slider (3 x 2 cards a page) whose items its
 		// AvailableItems (on the tab) hands it, the page buttons and the page dots.
-		private static GameObject AddShop(GameObject root)
+		internal static GameObject AddShop(GameObject root)
 		{
 			GameObject screen = MenuScenes.Screen(root, "Shop");
 			ShopGUI shopGui = screen.AddComponent<ShopGUI>();

@@ -377,8 +377,11 @@ public class GUI3DPadController : MonoBehaviorSingletonGUI3D<GUI3DPadController>
                 }
                 else if (buttonDown)
                 {
-                    selectedObj.OnRelease();
-                    selectedObj.OnClick(Vector3.zero);
+                    // The release may close the object's popup, which unselects it, so the click goes to the object
+                    // that was released.
+                    GUI3DInteractiveObject released = selectedObj;
+                    released.OnRelease();
+                    released.OnClick(Vector3.zero);
                     buttonDown = false;
                 }
             }

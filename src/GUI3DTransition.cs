@@ -40,6 +40,12 @@ public class GUI3DTransition : MonoBehaviour
 
 	public Vector3 HideOffset = Vector3.zero;
 
+	/// <summary>
+	/// Once shown, it goes out again by itself after this many seconds of GUI time (a notice); 0 keeps it shown.
+	/// </summary>
+	public float StayTime;
+
+	private float shownTime;
 	private States state = States.Idle;
 	private bool running;
 	private bool posed;
@@ -58,9 +64,13 @@ public class GUI3DTransition : MonoBehaviour
 		protected set { state = value; }
 	}
 
+	/// <summary>
+	/// It starts in the hidden pose, Idle.
+	/// </summary>
 	private void Awake()
 	{
 		TakePose();
+		ApplyPose();
 	}
 
 	private void OnEnable()
@@ -154,6 +164,7 @@ public class GUI3DTransition : MonoBehaviour
 		TakePose();
 		state = newState;
 		running = true;
+		shownTime = 0f;
 		if (TransitionStartEvent != null)
 			TransitionStartEvent(new GUI3DOnTransitionStartEvent(this));
 	}
@@ -161,7 +172,11 @@ public class GUI3DTransition : MonoBehaviour
 	private void Update()
 	{
 		if (!running)
+		{
+			if (StayTime > 0f && state == States.Show && (shownTime += MonoBehaviorSingleton<GUI3DManager>.Instance.DeltaTime) >= StayTime)
+				StartOutroTransition();
 			return;
+		}
 		float step = Duration > 0f ? MonoBehaviorSingleton<GUI3DManager>.Instance.DeltaTime / Duration : 1f;
 		bool done = Step(step);
 		ApplyPose();

@@ -6,7 +6,7 @@ using UnityEngine;
 public class ResurrectButton : MonoBehaviour
 {
 	/// <summary>
-	/// Release handler is wired up but does nothing.
+	/// A release resurrects the player (the paid resurrect's screen, "GameResurrect", after the offer).
 	/// </summary>
 	private GUI3DInteractiveObject button;
 	
@@ -32,5 +32,6 @@ public class ResurrectButton : MonoBehaviour
 	
 	public void OnRelease(GUI3DOnReleaseEvent evt)
 	{
+		MonoBehaviorSingleton<GameLogic>.Instance.Resurrect();
 	}
 }

@@ -51,6 +51,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARunGoesFromTheResultsThroughTheMissionsMetAndTheIncentivesToTheMainMenu()
+		{
+			PlayerAvatar player = RideToTheResurrectOffer(true);
+			Assert.Equal(StringUtil.FormatNumbers(player.score.Score), ScoreGUI.Instance.ScoreText.Text);
+
+			Frames(300, () => Flow.CurrentState == "Result" && !Flow.ExecutingTransition);
+			GUI3DTransition hint = GameObject.Find("HighscoreHint").GetComponent<GUI3DTransition>();
+			Assert.NotEqual(GUI3DTransition.States.Show, hint.CurrentState);
+			Input.PressKey(KeyCode.Return);
+			PlayerLoop.Frames(30);
+			Assert.Equal(GUI3DTransition.States.Show, hint.CurrentState);
+			Assert.Equal(player.score.Score, PlayerAccount.GameData.GetHighscore());
+
+			Input.PressKey(KeyCode.Return);
+			PlayerLoop.Frames(60);
+			Assert.Equal("MissionComplete", Flow.CurrentState);
+			Tap("ContinueButton");
+			PlayerLoop.Frames(60);
+			Assert.Equal("Incentives", Flow.CurrentState);
+			Assert.Equal("SpecialGift2Popup", GUI3DPopupManager.Instance.CurrentPopup.name);
+
+			// Return says yes to the gift; the store answers unpaid and the incentives go on.
+			Input.PressKey(KeyCode.Return);
+			Frames(300, () => Application.loadedLevelName == "MainMenu");
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
 		public void TheRunsBestScoreIsKeptWhenTheProgramQuitsOnTheResults()
 		{
 			PlayerAvatar player = RideToTheResurrectOffer(false);
