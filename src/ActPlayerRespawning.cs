@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Back to life after a death with lives left, or a resurrect: the avatar is carried back to the
-/// middle of the track (SPLINE), dropped onto it (FALL) and rides on once it lands.
+/// middle of the track (SPLINE), dropped straight onto it (FALL), so that a death at the track's end
+/// or a hole's edge lands it on the track, and rides on once it lands.
 /// </summary>
 public class ActPlayerRespawning : AvatarAction
 {
@@ -61,14 +62,14 @@ public class ActPlayerRespawning : AvatarAction
 			if (ActionTime >= CARRY_TIME)
 			{
 				physics.UpdateLastChunkBelowInfo();
-				physics.velocity = physics.Forward * attributes.MinSpeed;
 				respawnState = ActRespawningState.FALL;
 			}
 			break;
 		case ActRespawningState.FALL:
-			Ride(dt, attributes.MinSpeed, GetAcceleration());
+			physics.Integrate(dt, true);
 			if (physics.IsOnFloor())
 			{
+				physics.velocity = physics.Forward * attributes.MinSpeed;
 				respawnState = ActRespawningState.DONE;
 				sm.SwitchTo(ActionCode.SLIDING);
 			}

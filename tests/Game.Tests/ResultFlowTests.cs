@@ -94,6 +94,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARespawnAtTheTracksEndLandsOnTheTrackAndAResurrectAboveFourGoesThroughItsScreen()
+		{
+			PlayerAvatar player = RideToTheResurrectOffer(false);
+			for (int resurrect = 0; resurrect < 2; resurrect++)
+			{
+				PlayerLoop.Frames(20);
+				LihuiInAppAndroid.PayForNextPurchase("2004");
+				Tap("ResurrectButton");
+				Frames(120, () => player.avatarStateMachine.GetCurrentState() != ActionCode.RESPAWNING);
+				Assert.True(player.physics.IsOnFloor());
+				Assert.Equal(ActionCode.SLIDING, player.avatarStateMachine.GetCurrentState());
+				Frames(600, () => Flow.CurrentState == "Resurrect" && !Flow.ExecutingTransition);
+			}
+
+			// The third resurrect costs 8: it goes through the paid resurrect's screen.
+			PlayerLoop.Frames(20);
+			LihuiInAppAndroid.PayForNextPurchase("2004");
+			Tap("ResurrectButton");
+			Frames(60, () => Flow.CurrentState == "GameResurrect" && !Flow.ExecutingTransition);
+			Tap("GameResurrectButton");
+			PlayerLoop.Frames(60);
+			Assert.Equal("Hud", Flow.CurrentState);
+			Assert.True(CharHelper.GetAvatarAlive());
+		}
+
+		[Fact]
 		public void LoadingTheMainMenuFromTheMissionsScreenThrowsNothing()
 		{
 			Load("Startup");
