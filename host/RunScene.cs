@@ -153,6 +153,7 @@ namespace Host
 			modes.snowBallBtn = MenuScenes.Button(hud, "SnowBallButton", "Snowball", 880, 220, "").gameObject;
 			modes.snowBallBtn.AddComponent<SnowBallBtn>();
 			MobScreens.AddInGame(root, hud);
+			ResultScreens.AddHud(hud, modes);
 
 			// The resurrect offer at the end of a run (GameLogic.EndGame: "GoResurrect").
 			flow.States.Add(MenuScenes.State("Resurrect", "Resurrect"));
@@ -178,6 +179,7 @@ namespace Host
 			TutorialScenes.AddInGame(root);
 			// The end of the run (result, missions complete, incentives) and the versus race's screens on the same root.
 			MissionsScreens.AddInGame(root, popups);
+			ResultScreens.AddInGame(root, popups);
 			VersusSetup.AddInGame(root);
 			ShopScreens.AddInGame(popups);
 			MenuScenes.Finish(root);
