@@ -110,7 +110,6 @@ namespace Game.Tests
 
 			// The third resurrect costs 8: it goes through the paid resurrect's screen.
 			PlayerLoop.Frames(20);
-			LihuiInAppAndroid.PayForNextPurchase("2004");
 			Tap("ResurrectButton");
 			Frames(60, () => Flow.CurrentState == "GameResurrect" && !Flow.ExecutingTransition);
 			Tap("GameResurrectButton");
