@@ -22,6 +22,8 @@ namespace Game.Tests
 			PlayerLoop.Reset();
 			Host.Scenes.RegisterAll();
 			StartOfProgram();
+			// A payment a test set up and its purchase never used is not left for the next test.
+			((System.Collections.Generic.HashSet<string>)typeof(LihuiInAppAndroid).GetField("paying", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
 		}
 
 		private static void StartOfProgram()
