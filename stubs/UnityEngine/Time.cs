@@ -14,15 +14,17 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static int frameCount { get; private set; }
 		private static float levelLoadTime;
+		// The clocks are summed in double, as the engine keeps them: a float sum of 1/60 s steps drifts by tenths of a second
+		// once a process has run for an hour of frames.
+		private static double clock, unscaledClock;
 
 		internal static void Advance()
 		{
 			frameCount++;
 			unscaledDeltaTime = FrameStep;
 			deltaTime = FrameStep * timeScale;
-			time += deltaTime;
-			unscaledTime += FrameStep;
-			realtimeSinceStartup += FrameStep;
+			time = (float)(clock += deltaTime);
+			unscaledTime = realtimeSinceStartup = (float)(unscaledClock += FrameStep);
 		}
 
 		internal static void LevelLoaded() { levelLoadTime = time; }
