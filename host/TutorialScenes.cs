@@ -144,7 +144,7 @@ namespace Host
 			reaper.adrenalineBarImage = Image(go, "AdrenalineBar", 480, 400);
 			GameObject tap = MenuScenes.Child(go, "TapToContinue", 0, 0);
 			reaper.tapToContinueTransition = Panel(tap);
-			MenuScenes.Text(tap, "Caption", "Tap to continue", 480, 240);
+			MenuScenes.Text(tap, "Caption", "", 480, 240).gameObject.AddComponent<TextPerPlatform>();
 		}
 
 		// The transition that brings a panel in and out as the code asks.

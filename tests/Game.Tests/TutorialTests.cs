@@ -153,6 +153,7 @@ namespace Game.Tests
 			Assert.NotEqual(GUI3DTransition.States.Show, reaper.tapToContinueTransition.CurrentState);
 			PlayerLoop.Frames(120);
 			Assert.Equal(GUI3DTransition.States.Show, reaper.tapToContinueTransition.CurrentState);
+			Assert.Equal("Tap to continue", reaper.tapToContinueTransition.GetComponentInChildren<GUI3DText>().Text);
 			Input.PressKey(KeyCode.Return);
 			PlayerLoop.Frames(30);
 			Assert.Equal(GUI3DTransition.States.Hide, reaper.transition.CurrentState);
