@@ -88,6 +88,7 @@ namespace Host
 			VersusSetup.AddMainMenu(root, menu, popups);
 			ShopScreens.AddMainMenu(root, menu, popups);
 			LeaderboardScreen.AddMainMenu(root, menu);
+			MenuComponents.AddMainMenu(root, menu, popups);
 			Finish(root);
 		}
 
