@@ -85,6 +85,7 @@ namespace Host
 			ShopScreens.AddMainMenu(root, menu, popups);
 			ResultScreens.AddMainMenu(root, menu);
 			LeaderboardScreen.AddMainMenu(root, menu);
+			MenuComponents.AddMainMenu(root, menu, popups);
 			Finish(root);
 		}
 
