@@ -75,7 +75,10 @@ namespace UnityEngine
 			foreach (GameObject go in GameObject.SceneObjects())
 				if (go.activeInHierarchy)
 					foreach (Component c in go.GetComponents(type)) found.Add(c);
-			return found.ToArray();
+			// An array of the type asked for, as the engine gives, so the caller may cast it to that type's array.
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(typed);
+			return typed;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
