@@ -33,7 +33,12 @@ namespace Host
 
 			GameObject player = new GameObject("Player");
 			player.layer = 12;
-			player.AddComponent<MeshCollider>();
+			// The rider's volume (about 1 m wide and 2 m tall, standing on its origin) and the kinematic body that lets the
+			// engine report its contacts.
+			BoxCollider body = player.AddComponent<BoxCollider>();
+			body.center = new Vector3(0f, 1f, 0f);
+			body.size = new Vector3(1f, 2f, 1f);
+			player.AddComponent<Rigidbody>().isKinematic = true;
 			player.AddComponent<AvatarFlags>();
 			player.AddComponent<AvatarAttributes>();
 			PlayerAvatar avatar = player.AddComponent<PlayerAvatar>();
@@ -86,11 +91,15 @@ namespace Host
 			new GameObject("NpcPool").AddComponent<NpcPool>().npcPrefabs = new[] { Resources.RegisterPrefab("Npcs/Eskimo", npc =>
 			{
 				npc.AddComponent<AvatarFlags>();
-				npc.AddComponent<AvatarAttributes>();
+				// A racer rides slower than the player, who catches up with it.
+				npc.AddComponent<AvatarAttributes>().MaxSpeed = 15f;
 				NpcAvatar racer = npc.AddComponent<NpcAvatar>();
 				racer.npcType = NpcType.Eskimo;
 				GameObject trigger = MenuScenes.Child(npc, "Trigger", 0, 0);
-				trigger.AddComponent<Collider>().isTrigger = true;
+				BoxCollider volume = trigger.AddComponent<BoxCollider>();
+				volume.center = new Vector3(0f, 1f, 0f);
+				volume.size = new Vector3(1f, 2f, 1f);
+				volume.isTrigger = true;
 				trigger.AddComponent<NpcTrigger>().avatar = racer;
 			}) };
 			new GameObject("NpcManager").AddComponent<NpcManager>();

@@ -5,23 +5,23 @@ namespace Host
 	/// <summary>
 	/// The track's part of the InGame scene: the track materials (children of TrackMaterialFactory), the lighting, the
 	/// track generators, the item factory with its pool and the item prefabs the segments and placers name (each a
-	/// blank GameObject with the game's item component and a trigger collider), and the effects (particles, the blood
-	/// splat pools, the tree shaker).
+	/// blank GameObject with the game's item component and a trigger collider of its model's size: a ball around the
+	/// item's origin, or a box standing on it), and the effects (particles, the blood splat pools, the tree shaker).
 	/// </summary>
 	public static class TrackScenes
 	{
-		/// <summary>Item ids with their type and component, as the segment library and the placers use them.</summary>
-		private static readonly (string id, ItemType type, System.Type component)[] Items =
+		/// <summary>Item ids with their type, component and size (the radius of the ball around the model), as the segment library and the placers use them.</summary>
+		private static readonly (string id, ItemType type, System.Type component, float radius)[] Items =
 		{
-			("skully", ItemType.Coin, typeof(PowerUp)),
-			("buck", ItemType.Buck, typeof(PowerUp)),
-			("treasure", ItemType.Treasure, typeof(PowerUp)),
-			("portal", ItemType.Portal, typeof(PowerUp)),
-			("meteorcrater", ItemType.None, typeof(Item)),
-			("meteor", ItemType.Trap, typeof(Item)),
-			("meteor2", ItemType.Trap, typeof(Item)),
-			("portalexit", ItemType.None, typeof(ItemPortalExit)),
-			("caveentrance", ItemType.None, typeof(Item)),
+			("skully", ItemType.Coin, typeof(PowerUp), 0.5f),
+			("buck", ItemType.Buck, typeof(PowerUp), 0.5f),
+			("treasure", ItemType.Treasure, typeof(PowerUp), 0.75f),
+			("portal", ItemType.Portal, typeof(PowerUp), 2f),
+			("meteorcrater", ItemType.None, typeof(Item), 2f),
+			("meteor", ItemType.Trap, typeof(Item), 1f),
+			("meteor2", ItemType.Trap, typeof(Item), 1f),
+			("portalexit", ItemType.None, typeof(ItemPortalExit), 1f),
+			("caveentrance", ItemType.None, typeof(Item), 1f),
 		};
 
 		public static void InGame()
@@ -60,13 +60,14 @@ namespace Host
 				factory.rocks = factory.platforms = factory.powerups = factory.rails = factory.treasure = factory.tutorial = factory.breakables = new GameObject[0];
 			factory.pickups = new GameObject[Items.Length];
 			for (int i = 0; i < Items.Length; i++)
-				factory.pickups[i] = ItemPrefab(Items[i].id, Items[i].type, Items[i].component, null);
-			factory.misc = new[] { ItemPrefab("tree", ItemType.None, typeof(ItemShakeable), tree =>
+				factory.pickups[i] = ItemPrefab(Items[i].id, Items[i].type, Items[i].component, Ball(Items[i].radius), null);
+			// A tree's trunk; a tutorial door is a gate across the track (34 m wide).
+			factory.misc = new[] { ItemPrefab("tree", ItemType.None, typeof(ItemShakeable), Box(1f, 6f, 1f), tree =>
 			{
 				((ItemShakeable)tree).model = Child(tree.gameObject, "Model");
 				((ItemShakeable)tree).model.AddComponent<MeshRenderer>();
 			}) };
-			factory.tutorial = new[] { ItemPrefab("tutorialdoor", ItemType.None, typeof(TutorialDoor), door =>
+			factory.tutorial = new[] { ItemPrefab("tutorialdoor", ItemType.None, typeof(TutorialDoor), Box(34f, 6f, 1f), door =>
 			{
 				((TutorialDoor)door).door1 = Child(door.gameObject, "Door1").transform;
 				((TutorialDoor)door).door2 = Child(door.gameObject, "Door2").transform;
@@ -75,19 +76,24 @@ namespace Host
 
 			// Random items on the chunks: coins in groups, the race's traps where the mode has them: a bundle of a jaw trap
 			// (solid, so the player that runs into it dies as on any obstacle) and a weapon facing up the track, which fires
-			// its shot (solid) when the player enters its trigger.
+			// its shot (solid) when the player enters its trigger, a zone the width of the track reaching 40 m up the track.
 			ItemPlacerManager placers = new GameObject("ItemPlacerManager").AddComponent<ItemPlacerManager>();
 			ItemPlacerRandomOnTrack coins = Child(placers.gameObject, "Coins").AddComponent<ItemPlacerRandomOnTrack>();
 			coins.itemsIds = new[] { "skully", "buck" };
 			factory.traps = new[]
 			{
-				ItemPrefab("trapjaw", ItemType.Trap, typeof(ItemTrapJaw), jaw => jaw.GetComponent<Collider>().isTrigger = false),
-				ItemPrefab("trapweapon", ItemType.Trap, typeof(ItemWeapon), item =>
+				ItemPrefab("trapjaw", ItemType.Trap, typeof(ItemTrapJaw), Box(1.5f, 0.5f, 1.5f), jaw => jaw.GetComponent<Collider>().isTrigger = false),
+				ItemPrefab("trapweapon", ItemType.Trap, typeof(ItemWeapon), go =>
+				{
+					BoxCollider zone = (BoxCollider)Box(34f, 4f, 40f)(go);
+					zone.center += new Vector3(0f, 0f, 20f);
+					return zone;
+				}, item =>
 				{
 					ItemWeapon weapon = (ItemWeapon)item;
 					weapon.shootFrom = Child(item.gameObject, "ShootFrom").transform;
 					GameObject shot = Child(item.gameObject, "Shot");
-					shot.AddComponent<Collider>();
+					Box(1f, 1f, 1f)(shot);
 					weapon.shoots = new[] { shot.AddComponent<ItemWeaponShoot>() };
 				}),
 			};
@@ -120,14 +126,15 @@ namespace Host
 			MeteorPool meteors = new GameObject("MeteorPool").AddComponent<MeteorPool>();
 			meteors.meteorPrefabs = new[] { Meteor("Effects/Meteor"), Meteor("Effects/MeteorItem"), Meteor("Effects/MeteorItemNear") };
 
-			// Vehicles: the power-ups on the track, the birds, and the prefabs VehicleFactory loads (its default paths).
+			// Vehicles: the power-ups on the track, the birds, and the prefabs VehicleFactory loads (its default paths); a free
+			// bird is caught by flying into it (a trigger).
 			new GameObject("PowerUpManager").AddComponent<PowerUpManager>();
 			new GameObject("BirdManager").AddComponent<BirdManager>();
 			new GameObject("VehicleFactory").AddComponent<VehicleFactory>();
-			VehiclePrefab<Vehicle>("Character/Jetpack/BasicJetpack", VehicleType.Jetpack, 101, v => { v.allowBraking = false; v.lockPositionY = false; });
-			VehiclePrefab<VehicleSnowmobile>("Character/Snowmobile/BasicSnowmobile", VehicleType.Snowmobile, 104, v => v.wheels = new Transform[0]);
-			VehiclePrefab<VehicleBird>("Character/Bird/Bird", VehicleType.Bird, 0, v => v.allowJumping = false);
-			VehiclePrefab<VehicleSnowball>("Character/Snowball/Snowball", VehicleType.Snowball, 103, v => v.allowStomping = false);
+			VehiclePrefab<Vehicle>("Character/Jetpack/BasicJetpack", VehicleType.Jetpack, 101, Box(1f, 1f, 0.5f), v => { v.allowBraking = false; v.lockPositionY = false; });
+			VehiclePrefab<VehicleSnowmobile>("Character/Snowmobile/BasicSnowmobile", VehicleType.Snowmobile, 104, Box(1.2f, 1f, 2.5f), v => v.wheels = new Transform[0]);
+			VehiclePrefab<VehicleBird>("Character/Bird/Bird", VehicleType.Bird, 0, Ball(0.75f), v => { v.allowJumping = false; v.collider.isTrigger = true; });
+			VehiclePrefab<VehicleSnowball>("Character/Snowball/Snowball", VehicleType.Snowball, 103, Ball(1.5f), v => v.allowStomping = false);
 			factory.powerups = new[]
 			{
 				PowerUpPrefab("powerupJetpack", VehicleType.Jetpack),
@@ -157,18 +164,18 @@ namespace Host
 		// A vehicle power-up: its vehicle type and the rotating model.
 		private static GameObject PowerUpPrefab(string id, VehicleType type)
 		{
-			return ItemPrefab(id, ItemType.Special, typeof(PowerUpVehicle), p =>
+			return ItemPrefab(id, ItemType.Special, typeof(PowerUpVehicle), Ball(1.5f), p =>
 			{
 				((PowerUpVehicle)p).vehicleTypeToEquip = type;
 				((PowerUpVehicle)p).rotateTransform = Child(p.gameObject, "Model").transform;
 			});
 		}
 
-		private static void VehiclePrefab<T>(string path, VehicleType type, int shopItemId, System.Action<T> setup) where T : Vehicle
+		private static void VehiclePrefab<T>(string path, VehicleType type, int shopItemId, System.Func<GameObject, Collider> volume, System.Action<T> setup) where T : Vehicle
 		{
 			Resources.RegisterPrefab(path, prefab =>
 			{
-				prefab.AddComponent<Collider>();
+				volume(prefab);
 				prefab.AddComponent<Rigidbody>().isKinematic = true;
 				T vehicle = prefab.AddComponent<T>();
 				vehicle.vehicleType = type;
@@ -213,11 +220,35 @@ namespace Host
 			return material.material;
 		}
 
-		private static GameObject ItemPrefab(string id, ItemType type, System.Type component, System.Action<Item> setup)
+		// A ball of that radius around the object's origin.
+		private static System.Func<GameObject, Collider> Ball(float radius)
+		{
+			return go =>
+			{
+				SphereCollider ball = go.AddComponent<SphereCollider>();
+				ball.radius = radius;
+				return ball;
+			};
+		}
+
+		// A box standing on the object's origin.
+		private static System.Func<GameObject, Collider> Box(float width, float height, float depth)
+		{
+			return go =>
+			{
+				BoxCollider box = go.AddComponent<BoxCollider>();
+				box.center = new Vector3(0f, height * 0.5f, 0f);
+				box.size = new Vector3(width, height, depth);
+				return box;
+			};
+		}
+
+		// The item's collider (a trigger unless its setup says otherwise) comes first, so the item finds it when it wakes.
+		private static GameObject ItemPrefab(string id, ItemType type, System.Type component, System.Func<GameObject, Collider> volume, System.Action<Item> setup)
 		{
 			return Resources.RegisterPrefab("Items/" + id, prefab =>
 			{
-				prefab.AddComponent<Collider>().isTrigger = true;
+				volume(prefab).isTrigger = true;
 				Item item = (Item)prefab.AddComponent(component);
 				item.itemId = id;
 				item.itemType = type;

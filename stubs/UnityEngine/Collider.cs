@@ -1,4 +1,4 @@
-// Stand-in for Unity's Collider: trigger flag, enabled and world bounds; there is no physics solver behind it.
+// Stand-in for Unity's Collider: trigger flag, enabled and world bounds, the volume whose overlaps Physics.Step reports.
 namespace UnityEngine
 {
 	public class Collider : Component

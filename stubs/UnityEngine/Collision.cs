@@ -1,4 +1,4 @@
-// Stand-in for Unity's Collision: what OnCollisionEnter receives; the host or a test fills it in.
+// Stand-in for Unity's Collision: what OnCollisionEnter receives, from the contacts of Physics.Step.
 namespace UnityEngine
 {
 	public class Collision

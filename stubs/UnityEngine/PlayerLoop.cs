@@ -21,7 +21,7 @@ namespace UnityEngine
 		/// <summary>Exceptions thrown by game callbacks; the engine logs them and goes on, as Unity does.</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
 
-		/// <summary>Runs one frame: Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, OnGUI, then the destroys and a pending level load.</summary>
+		/// <summary>Runs one frame: Start, FixedUpdate, the physics step's contacts, Update, Invoke, coroutines, LateUpdate, OnGUI, then the destroys and a pending level load.</summary>
 		public static void Frame()
 		{
 			Application.ApplyPendingLoad();
@@ -34,6 +34,7 @@ namespace UnityEngine
 					Call(b, "Start");
 				}
 			Each(running, "FixedUpdate");
+			Physics.Step();
 			Each(running, "Update");
 			RunInvokes();
 			RunCoroutines();
@@ -59,7 +60,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Running()) Call(b, method, args);
 		}
 
-		/// <summary>Calls a message (OnTriggerEnter, OnCollisionEnter, ...) on the running behaviours of one object, as the engine delivers it.</summary>
+		/// <summary>Calls a message (OnMouseDown, OnTriggerEnter, ...) on the running behaviours of one object, as the engine delivers it.</summary>
 		public static void Send(GameObject target, string method, params object[] args)
 		{
 			foreach (Component c in target.AllComponents())

@@ -102,11 +102,10 @@ namespace Game.Tests
 			Mission skullies = Missions.GetActiveMission(2);
 			Assert.Equal("skullies", skullies.identifier);
 			PlayerAvatar player = CharHelper.GetAvatar();
-			TrackChunkBehavior chunk = MonoBehaviorSingleton<TrackManager>.Instance.CurrentPath.GetLastChunkBehavior();
-			Item coin = MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("skully", chunk.transform.position, Quaternion.identity, Vector3.one, false);
-			chunk.AddItem(coin);
+			Item coin = MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("skully", player.trans.position + player.physics.Forward * 2f, Quaternion.identity, Vector3.one, false);
 
-			PlayerLoop.Send(coin.gameObject, "OnTriggerEnter", player.collider);
+			for (int i = 0; i < 30 && coin.gameObject.activeSelf; i++)
+				PlayerLoop.Frame();
 			Assert.Equal(1, skullies.progress);
 			Assert.Empty(PlayerLoop.Errors);
 		}
@@ -119,10 +118,18 @@ namespace Game.Tests
 			Missions.SessionStarted();
 			Mission kills = Missions.GetActiveMission(0);
 			Assert.Equal("npckills", kills.identifier);
-			PlayerLoop.Frames(200);
+			// The player keeps to the side, away from the birds that come in the track's middle.
+			Input.SetKey(KeyCode.LeftArrow, true);
+			PlayerLoop.Frames(15);
+			Input.SetKey(KeyCode.LeftArrow, false);
+			PlayerLoop.Frames(185);
 			NpcAvatar racer = UnityEngine.Object.FindObjectsOfType<NpcAvatar>().First(a => a.gameObject.activeInHierarchy);
 
-			PlayerLoop.Send(racer.GetComponentInChildren<NpcTrigger>().gameObject, "OnTriggerEnter", CharHelper.GetAvatar().collider);
+			// The racer, slower than the player, put a few metres ahead in the player's path: the player runs into it.
+			PlayerAvatar player = CharHelper.GetAvatar();
+			racer.trans.position = player.trans.position + player.physics.Forward * 2f;
+			for (int i = 0; i < 60 && racer.Alive; i++)
+				PlayerLoop.Frame();
 			Assert.False(racer.Alive);
 			Assert.Equal(1, kills.progress);
 			Assert.Empty(PlayerLoop.Errors);

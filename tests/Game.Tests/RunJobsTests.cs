@@ -29,16 +29,22 @@ namespace Game.Tests
 		{
 			ConfigParams.Instance.IncrementPlaysCount();
 			Load("InGame");
-			PlayerLoop.Frames(30);
+			// It keeps well to the left (6 m) of the track's middle, where the birds, power-ups and items come.
+			Input.SetKey(KeyCode.LeftArrow, true);
+			PlayerLoop.Frames(40);
+			Input.SetKey(KeyCode.LeftArrow, false);
+			PlayerLoop.Frames(15);
 			return CharHelper.GetAvatar();
 		}
 
+		/// <summary>A rock (solid) put in the rider's path; rides until it kills them.</summary>
 		private static void HitObstacle(PlayerAvatar player)
 		{
 			GameObject rock = new GameObject("Rock");
-			rock.AddComponent<MeshCollider>();
-			rock.transform.position = player.trans.position + player.physics.Forward;
-			PlayerLoop.Send(player.gameObject, "OnCollisionEnter", new Collision(rock.GetComponent<Collider>()));
+			rock.AddComponent<BoxCollider>().center = Vector3.up;
+			rock.transform.position = player.trans.position + player.physics.Forward * 3f;
+			for (int i = 0; i < 60 && player.Alive; i++)
+				PlayerLoop.Frame();
 		}
 
 		[Fact]
@@ -114,10 +120,10 @@ namespace Game.Tests
 		public void APickedUpVehicleIsEquippedAndRunsOutOfFuel(string id, VehicleType type)
 		{
 			PlayerAvatar player = StartRun();
-			TrackChunkBehavior chunk = MonoBehaviorSingleton<TrackManager>.Instance.CurrentPath.GetLastChunkBehavior();
-			Item powerUp = MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem(id, chunk.transform.position, Quaternion.identity, Vector3.one, false);
-			PlayerLoop.Send(powerUp.gameObject, "OnTriggerEnter", player.collider);
-			PlayerLoop.Frames(2);
+			// The power-up in the rider's path, ridden through.
+			MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem(id, player.trans.position + player.physics.Forward * 3f, Quaternion.identity, Vector3.one, false);
+			for (int i = 0; i < 60 && player.ActiveVehicleType != type; i++)
+				PlayerLoop.Frame();
 			Assert.Equal(type, player.ActiveVehicleType);
 			float fuel = player.ActiveVehicle.fuel;
 

@@ -21,16 +21,23 @@ namespace Game.Tests
 			// A player who has played before: the run starts on the main track (no introduction).
 			ConfigParams.Instance.IncrementPlaysCount();
 			Load("InGame");
-			PlayerLoop.Frames(30);
+			// It keeps well to the left (6 m) of the track's middle, where the birds, power-ups and items come.
+			Input.SetKey(KeyCode.LeftArrow, true);
+			PlayerLoop.Frames(40);
+			Input.SetKey(KeyCode.LeftArrow, false);
+			PlayerLoop.Frames(15);
 			player = CharHelper.GetAvatar();
 		}
 
+		/// <summary>A rock (solid) put in the rider's path; rides until the engine reports the hit (a death or a spent shield).</summary>
 		private void HitObstacle()
 		{
 			GameObject rock = new GameObject("Rock");
-			rock.AddComponent<MeshCollider>();
-			rock.transform.position = player.trans.position + player.physics.Forward;
-			PlayerLoop.Send(player.gameObject, "OnCollisionEnter", new Collision(rock.GetComponent<Collider>()));
+			rock.AddComponent<BoxCollider>().center = Vector3.up;
+			rock.transform.position = player.trans.position + player.physics.Forward * 3f;
+			int shields = player.flags.usedShieldsSinceLastDead;
+			for (int i = 0; i < 60 && player.Alive && player.flags.usedShieldsSinceLastDead == shields; i++)
+				PlayerLoop.Frame();
 		}
 
 		[Fact]
@@ -129,11 +136,21 @@ namespace Game.Tests
 		public void AReadyShieldTakesTheHitInstead()
 		{
 			StartRun();
-			player.flags.usedShieldsSinceLastDead = 0;
+			// A shield bought, raised with the HUD's shield button.
+			PlayerAccount.GameData.PurchaseItem(200, 0, 1);
+			Vector3 place = GameObject.Find("ShieldButton").GetComponent<GUI3DInteractiveObject>().RealPosition();
+			Input.SetMouse(place, 0, true);
+			PlayerLoop.Frame();
+			Input.SetMouse(place, 0, false);
+			// (A touch on the right of the screen is also a jump: the rider lands first.)
+			PlayerLoop.Frames(60);
+			Assert.Equal(0, player.flags.usedShieldsSinceLastDead);
 
 			HitObstacle();
 			PlayerLoop.Frame();
 			Assert.Equal(ActionCode.HIT_WALL, State);
+			// Bounced back, it steers past the rock and rides on.
+			Input.SetKey(KeyCode.LeftArrow, true);
 			PlayerLoop.Frames(60);
 
 			Assert.Equal(ActionCode.SLIDING, State);
@@ -151,7 +168,8 @@ namespace Game.Tests
 			MonoBehaviorSingleton<GameLogic>.Instance.Resurrect();
 			PlayerLoop.Frame();
 			Assert.Equal(ActionCode.RESPAWNING, State);
-			PlayerLoop.Frames(120);
+			for (int i = 0; i < 120 && State != ActionCode.SLIDING; i++)
+				PlayerLoop.Frame();
 
 			Assert.Equal(ActionCode.SLIDING, State);
 			Assert.True(player.Alive);
@@ -168,7 +186,9 @@ namespace Game.Tests
 			player.inventory.AddLife();
 
 			player.Kill((int)AvatarDeathType.Obstacle);
-			PlayerLoop.Frames(300);
+			PlayerLoop.Frame();
+			for (int i = 0; i < 300 && State != ActionCode.SLIDING; i++)
+				PlayerLoop.Frame();
 
 			Assert.Equal(ActionCode.SLIDING, State);
 			Assert.True(player.Alive);
@@ -190,7 +210,9 @@ namespace Game.Tests
 			player.trans.position -= player.physics.Up * 20f;
 			PlayerLoop.Frames(60);
 			Assert.Equal(ActionCode.SAFETY_SPRING, State);
-			PlayerLoop.Frames(120);
+			// It lands back on the track (a bird on the way may take it up again after).
+			for (int i = 0; i < 120 && !player.physics.IsOnFloor(); i++)
+				PlayerLoop.Frame();
 			Assert.True(player.Alive);
 			Assert.True(player.physics.IsOnFloor());
 			Assert.Equal(0, player.inventory.GetSafetySprings());

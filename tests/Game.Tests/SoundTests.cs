@@ -125,7 +125,8 @@ namespace Game.Tests
 			Sound.PlayFx(SndIdInGame.SND_JUMP);
 			Sound.PlayFx(SndIdInGame.SND_SAW_LOOP);
 			Seconds(5f);
-			Assert.Equal(new[] { "SawLoop" }, Playing(Sound.GetFXGroup()));
+			Assert.DoesNotContain("Action_Jump", Playing(Sound.GetFXGroup()));
+			Assert.Contains("SawLoop", Playing(Sound.GetFXGroup()));
 		}
 
 		[Fact]

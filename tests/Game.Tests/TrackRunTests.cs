@@ -35,17 +35,17 @@ namespace Game.Tests
 			Load("InGame");
 			PlayerLoop.Frames(2);
 			PlayerAvatar player = CharHelper.GetAvatar();
-			TrackChunkBehavior chunk = MonoBehaviorSingleton<TrackManager>.Instance.CurrentPath.GetLastChunkBehavior();
 
-			Item coin = MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("skully", chunk.transform.position, Quaternion.identity, Vector3.one, false);
-			chunk.AddItem(coin);
-			PlayerLoop.Send(coin.gameObject, "OnTriggerEnter", player.collider);
+			// Each put in the rider's path, and ridden through.
+			Item coin = MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("skully", player.trans.position + player.physics.Forward * 2f, Quaternion.identity, Vector3.one, false);
+			for (int i = 0; i < 30 && coin.gameObject.activeSelf; i++)
+				PlayerLoop.Frame();
 			Assert.Equal(1, player.flags.collectedCoins);
 			Assert.False(coin.gameObject.activeSelf);
 
-			Item powerUp = MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("powerupSnowmobile", chunk.transform.position, Quaternion.identity, Vector3.one, false);
-			PlayerLoop.Send(powerUp.gameObject, "OnTriggerEnter", player.collider);
-			PlayerLoop.Frames(2);
+			MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("powerupSnowmobile", player.trans.position + player.physics.Forward * 3f, Quaternion.identity, Vector3.one, false);
+			for (int i = 0; i < 30 && player.ActiveVehicleType != VehicleType.Snowmobile; i++)
+				PlayerLoop.Frame();
 			Assert.Equal(VehicleType.Snowmobile, player.ActiveVehicleType);
 			float fuel = player.ActiveVehicle.fuel;
 			PlayerLoop.Frames(60);
@@ -59,13 +59,13 @@ namespace Game.Tests
 			Load("InGame");
 			PlayerLoop.Frames(2);
 			PlayerAvatar player = CharHelper.GetAvatar();
-			TrackChunkBehavior chunk = MonoBehaviorSingleton<TrackManager>.Instance.CurrentPath.GetLastChunkBehavior();
-			ItemShakeable tree = (ItemShakeable)MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("tree", chunk.transform.position, Quaternion.identity, Vector3.one, false);
-			chunk.AddItem(tree);
+			ItemShakeable tree = (ItemShakeable)MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("tree", player.trans.position + player.physics.Forward * 3f, Quaternion.identity, Vector3.one, false);
 			Quaternion rest = tree.model.transform.localRotation;
 
-			PlayerLoop.Send(tree.gameObject, "OnTriggerEnter", player.collider);
-			Assert.True(MonoBehaviorSingleton<ParticleSystemManager>.Instance.treeShakeSnow.isPlaying);
+			ParticleSystem snow = MonoBehaviorSingleton<ParticleSystemManager>.Instance.treeShakeSnow;
+			for (int i = 0; i < 60 && !snow.isPlaying; i++)
+				PlayerLoop.Frame();
+			Assert.True(snow.isPlaying);
 			PlayerLoop.Frames(10);
 			Assert.True(Vector3.Distance(rest * Vector3.forward, tree.model.transform.localRotation * Vector3.forward) > 0.01f);
 			PlayerLoop.Frames(60);

@@ -110,9 +110,11 @@ namespace Game.Tests
 			path.CreateItemsInQueue(999);
 			TutorialDoor door = Assert.IsType<TutorialDoor>(step.items.Single(item => item.itemId == "tutorialdoor"));
 
-			// The player (layer 12) runs into the door's trigger, as the engine would report it: the door opens.
+			// A body on the player's layer (12) put in the door's trigger: the door opens.
 			GameObject player = new GameObject("Player") { layer = ItemActivable.PLAYER_LAYER };
-			PlayerLoop.Send(door.gameObject, "OnTriggerEnter", player.AddComponent<Collider>());
+			player.AddComponent<BoxCollider>();
+			player.AddComponent<Rigidbody>();
+			player.transform.position = door.transform.position;
 			PlayerLoop.Frames(90);
 
 			Assert.Equal(-7.5f, door.door1.localPosition.x, 3);

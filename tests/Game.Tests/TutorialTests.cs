@@ -51,15 +51,16 @@ namespace Game.Tests
 			Assert.True(Track.TutorialActive);
 		}
 
-		/// <summary>The player gets to the door of the step and runs into it (the engine's trigger report).</summary>
+		/// <summary>The player is put just before the door of the step and rides through it.</summary>
 		private static void PassDoor(int step)
 		{
 			TrackChunkBehavior chunk = Enumerable.Range(0, 100).Select(id => Track.CurrentPath.GetChunkBehavior(id))
 				.Last(c => c != null && c.chunk.segment != null && c.chunk.segment.id == "TutorialStep" + step);
 			TutorialDoor door = (TutorialDoor)chunk.items.Single(item => item.itemId == "tutorialdoor");
-			Component player = CharHelper.GetAvatar();
-			player.transform.position = door.transform.position;
-			PlayerLoop.Send(door.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
+			PlayerAvatar player = CharHelper.GetAvatar();
+			player.transform.position = door.transform.position - player.physics.Forward * 3f;
+			for (int i = 0; i < 60 && !door.itemActive; i++)
+				PlayerLoop.Frame();
 		}
 
 		[Fact]

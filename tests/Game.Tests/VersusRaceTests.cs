@@ -109,16 +109,15 @@ namespace Game.Tests
 					}
 			Assert.NotNull(weapon);
 
+			// The weapon put in the player's path, 60 m ahead and facing them: riding into its trigger fires the shot, which
+			// flies back up the track into the player.
 			PlayerAvatar player = CharHelper.GetAvatar();
-			ItemWeaponShoot shot = weapon.shoots[0];
-			Vector3 rest = shot.transform.position;
-			PlayerLoop.Send(weapon.gameObject, "OnTriggerEnter", player.GetComponent<Collider>());
-			PlayerLoop.Frames(30);
-			Assert.True(shot.collider.enabled);
-			// It flies back up the track, toward the player.
-			Assert.True(Vector3.Dot(shot.transform.position - rest, player.physics.Forward) < -5f);
-			PlayerLoop.Send(player.gameObject, "OnCollisionEnter", new Collision(shot.collider));
-			PlayerLoop.Frames(5);
+			weapon.transform.position = player.trans.position + player.physics.Forward * 60f;
+			weapon.transform.rotation = Quaternion.LookRotation(-player.physics.Forward, player.physics.Up);
+			for (int i = 0; i < 60 * 10 && player.Alive; i++)
+				PlayerLoop.Frame();
+			Assert.True(weapon.itemActive);
+			Assert.True(weapon.shoots[0].collider.enabled);
 			Assert.False(player.Alive);
 			Assert.Equal(AvatarDeathType.Obstacle, player.flags.deathType);
 			Assert.Empty(PlayerLoop.Errors);

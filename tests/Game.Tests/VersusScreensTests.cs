@@ -22,6 +22,8 @@ namespace Game.Tests
 		public void AStageChosenOnTheVersusScreenIsRacedAgainstItsGhostWithTheLightsAndPositionsShown()
 		{
 			Load("Startup");
+			// Riding straight on, the player would meet the stage's traps (VersusRaceTests rides into them): this race lays none.
+			MonoBehaviorSingleton<VersusListManager>.Instance.singlePlayerVersus[0].trapsBundlePlacerTrack.startingDistanceWithoutItems = float.MaxValue;
 			Load("MainMenu");
 			DeclineIncentives();
 			Tap("VersusButton");
