@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public class Avatar : MonoBehaviour
 {
-	public const float CONTACT_FRONTAL_DOT = 0.5f;
 	public const int TRACK_LAYER = 11;
 	public const int WALL_LAYER = 13;
 
@@ -266,9 +265,10 @@ public class Avatar : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A solid thing met on the way, as the engine reports it: a rail is ridden, a side wall hit
-	/// head on bounces the avatar back, anything else in the way kills it unless a shield is
-	/// ready, which is spent instead. The track itself and other riders are not obstacles.
+	/// A solid thing met on the way, as the engine reports it: a rail is ridden, a wall hit bounces
+	/// the avatar back (as the track's side walls do, AvatarPhysics.ResolveSideWalls), anything else
+	/// in the way kills it unless a shield is ready, which is spent instead. The track itself and
+	/// other riders are not obstacles.
 	/// </summary>
 	protected virtual void OnHit(Collider other)
 	{
@@ -291,11 +291,9 @@ public class Avatar : MonoBehaviour
 			rail.OnCollisionEnterWithAvatar(trans.position);
 			return;
 		}
-		Vector3 toOther = other.transform.position - trans.position;
-		bool frontal = Vector3.Dot(toOther.normalized, physics.Forward) > CONTACT_FRONTAL_DOT;
 		if (other.gameObject.layer == WALL_LAYER)
 		{
-			flags.hitWall |= frontal;
+			flags.hitWall = true;
 			return;
 		}
 		if (flags.usedShieldsSinceLastDead == 0)

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Moves the avatar down the track. The track is found through the chunks' own hit tests
 /// (TrackChunk.IsPointInside on the chunk below and the ones after it); the avatar stands on the
 /// chunk's surface while it has a floor there, and falls under gravity otherwise. Past the track's
-/// edge it bounces back off the side wall.
+/// edge it hits the side wall.
 /// </summary>
 public class AvatarPhysics
 {
@@ -304,8 +304,9 @@ public class AvatarPhysics
 	}
 
 	/// <summary>
-	/// Past the track's half width the side wall pushes the avatar back and the sideways speed it
-	/// hit with is kept for the side impact event.
+	/// Past the track's half width the side wall pushes the avatar back; run into, it is a wall hit
+	/// (as Avatar.OnHit has it for a wall), and the sideways speed it hit with is kept for the side
+	/// impact event.
 	/// </summary>
 	private void ResolveSideWalls()
 	{
@@ -329,6 +330,8 @@ public class AvatarPhysics
 			currentVelocity -= right * rightSpeed;
 			if (flags.sideImpactInvulnerabilityTime <= 0f)
 			{
+				// A fresh hit is a wall hit; the side impact after it throws the avatar off the wall.
+				flags.hitWall |= flags.sideImpactSpeed == 0f;
 				flags.sideImpactSpeed = rightSpeed;
 			}
 		}

@@ -243,16 +243,21 @@ namespace Game.Tests
 			StartRun();
 			ReaperManager reaper = MonoBehaviorSingleton<ReaperManager>.Instance;
 			int hits = MonoBehaviorSingleton<DifficultyParameters>.Instance.GetParametersByDifficulty().reaperMaxPlayerHitWalls;
-			for (int i = 0; i < hits; i++)
-			{
-				PlayerLoop.Frames(60);
-				player.flags.hitWall = true;
-				PlayerLoop.Frame();
-				Assert.Equal(ActionCode.HIT_WALL, State);
-			}
-			PlayerLoop.Frame();
-			Assert.True(reaper.Active);
 
+			// Steering into the side wall: each hit bounces the rider back (HIT_WALL).
+			Input.SetKey(KeyCode.RightArrow, true);
+			int wallHits = 0;
+			for (int i = 0; i < 60 * 10 && !reaper.Active; i++)
+			{
+				ActionCode before = State;
+				PlayerLoop.Frame();
+				if (State == ActionCode.HIT_WALL && before != ActionCode.HIT_WALL)
+					wallHits++;
+			}
+			Assert.True(reaper.Active);
+			Assert.Equal(hits, wallHits);
+
+			Input.SetKey(KeyCode.RightArrow, false);
 			Input.SetKey(KeyCode.DownArrow, true);
 			PlayerLoop.Frames(600);
 
