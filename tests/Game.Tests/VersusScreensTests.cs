@@ -18,12 +18,21 @@ namespace Game.Tests
 			PlayerLoop.Frames(30);
 		}
 
+		/// <summary>
+		/// The rider steers to the left of the track (about 6 m), where it passes stage 1's traps: every jaw and every gun's line
+		/// of fire lies to the right of it.
+		/// </summary>
+		private static void KeepLeftOfTheTraps()
+		{
+			Input.SetKey(KeyCode.LeftArrow, true);
+			PlayerLoop.Frames(40);
+			Input.SetKey(KeyCode.LeftArrow, false);
+		}
+
 		[Fact]
 		public void AStageChosenOnTheVersusScreenIsRacedAgainstItsGhostWithTheLightsAndPositionsShownThroughAPause()
 		{
 			Load("Startup");
-			// Riding straight on, the player would meet the stage's traps (VersusRaceTests rides into them): this race lays none.
-			MonoBehaviorSingleton<VersusListManager>.Instance.singlePlayerVersus[0].trapsBundlePlacerTrack.startingDistanceWithoutItems = float.MaxValue;
 			Load("MainMenu");
 			DeclineIncentives();
 			Tap("VersusButton");
@@ -41,6 +50,7 @@ namespace Game.Tests
 			PlayerLoop.Frames(60);
 			Assert.True(GameLogic.RaceTimePaused);
 			PlayerLoop.Frames(400);
+			KeepLeftOfTheTraps();
 			// The lights went green and the race runs; once at full speed, on the bar the player is ahead of the slower ghost
 			// (to its right).
 			Assert.False(GameLogic.RaceTimePaused);
@@ -75,7 +85,7 @@ namespace Game.Tests
 			Assert.Empty(PlayerLoop.Errors);
 		}
 
-		/// <summary>A stage lost alive (braking all the way) ends on the result screen with the gift offer; a no goes on to it.</summary>
+		/// <summary>A stage lost alive (clear of the traps, braking all the way) ends on the result screen with the gift offer; a no goes on to it.</summary>
 		[Fact]
 		public void AStageLostAliveOffersTheGiftOnItsResult()
 		{
@@ -85,6 +95,9 @@ namespace Game.Tests
 			Tap("VersusButton");
 			PlayerLoop.Frames(120);
 			Tap("RaceButton");
+			// The lights go green (4 s).
+			PlayerLoop.Frames(300);
+			KeepLeftOfTheTraps();
 			Input.SetKey(KeyCode.DownArrow, true);
 			for (int i = 0; i < 60 * 150 && GUI3DPopupManager.Instance?.CurrentPopup == null; i++)
 				PlayerLoop.Frame();
