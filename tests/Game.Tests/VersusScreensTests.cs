@@ -114,6 +114,39 @@ namespace Game.Tests
 			Assert.Empty(PlayerLoop.Errors);
 		}
 
+		/// <summary>
+		/// Riding straight on, stage 1's rider meets a jaw (a stage's only obstacles are its traps) and dies: try again is offered
+		/// (with the gift), and its retry races the stage again from the lights.
+		/// </summary>
+		[Fact]
+		public void ARiderKilledByATrapInAStageIsOfferedTryAgainAndItsRetryRacesAgain()
+		{
+			Load("Startup");
+			Load("MainMenu");
+			DeclineIncentives();
+			Tap("VersusButton");
+			PlayerLoop.Frames(120);
+			Tap("RaceButton");
+			for (int i = 0; i < 60 * 150 && GUI3DPopupManager.Instance?.CurrentPopup == null; i++)
+				PlayerLoop.Frame();
+			Assert.False(CharHelper.GetAvatarAlive());
+			Assert.Equal(AvatarDeathType.Obstacle, CharHelper.GetAvatarFlags().deathType);
+			Assert.True(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("VersusTryAgain"));
+			Assert.Equal("SpecialGift5Popup", GUI3DPopupManager.Instance.CurrentPopup.name);
+			DeclineIncentives();
+
+			Tap("RetryButton");
+			PlayerLoop.Frames(60);
+			Assert.True(MonoBehaviorSingleton<GUI3DManager>.Instance.IsActive("Hud"));
+			Assert.True(CharHelper.GetAvatarAlive());
+			Assert.True(GameLogic.RaceTimePaused);
+			float z = CharHelper.GetAvatar().trans.position.z;
+			PlayerLoop.Frames(400);
+			Assert.False(GameLogic.RaceTimePaused);
+			Assert.True(CharHelper.GetAvatar().trans.position.z > z + 50f);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
 		/// <summary>The friends' match screen, from the stage screen: its controls are not open yet, each says "coming soon".</summary>
 		[Fact]
 		public void TheMultiplayerScreenSaysComingSoon()
