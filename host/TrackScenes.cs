@@ -154,6 +154,7 @@ namespace Host
 			new GameObject("BloodSplatPool").AddComponent<BloodSplatPool>().prefab = Splat<BloodSplat>("Effects/BloodSplat");
 			new GameObject("StretchableBloodSplatPool").AddComponent<StretchableBloodSplatPool>().prefab = Splat<StretchableBloodSplat>("Effects/StretchableBloodSplat");
 			new GameObject("TreeShaker").AddComponent<TreeShaker>();
+			RunEffects.Track(particles);
 		}
 
 		private static GameObject Meteor(string path)
