@@ -59,6 +59,7 @@ namespace Host
 			GameObject snowboard = new GameObject("Snowboard");
 			snowboard.transform.parent = model.transform;
 			avatar.snowboard = snowboard;
+			RunEffects.Player(avatar);
 
 			new GameObject("CharHelper").AddComponent<CharHelper>().avatar = avatar;
 			new GameObject("CharBuilder").AddComponent<CharBuilder>();
@@ -119,6 +120,7 @@ namespace Host
 			weatherEffects.snowfall.snowfall = MenuScenes.Child(weatherEffects.snowfall.gameObject, "Snow", 0, 0).AddComponent<ParticleSystem>();
 			weatherEffects.snowfall.ashes = MenuScenes.Child(weatherEffects.snowfall.gameObject, "Ashes", 0, 0).AddComponent<ParticleSystem>();
 			weatherEffects.snowfall.rainfall = MenuScenes.Child(weatherEffects.snowfall.gameObject, "Rain", 0, 0).AddComponent<ParticleSystem>();
+			RunEffects.Camera(cameraObject);
 			FogShaderManager fog = new GameObject("FogShaderManager").AddComponent<FogShaderManager>();
 			fog.originalMaterialArray = new Material[0];
 			fog.fogMaterialArray = new Material[0];
@@ -191,6 +193,7 @@ namespace Host
 			ResultScreens.AddInGame(root, popups);
 			VersusSetup.AddInGame(root);
 			ShopScreens.AddInGame(popups);
+			RunEffects.Screens(root, popups);
 			MenuScenes.Finish(root);
 
 			new GameObject("GameLogic").AddComponent<GameLogic>();

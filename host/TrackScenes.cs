@@ -95,6 +95,7 @@ namespace Host
 					GameObject shot = Child(item.gameObject, "Shot");
 					Box(1f, 1f, 1f)(shot);
 					weapon.shoots = new[] { shot.AddComponent<ItemWeaponShoot>() };
+					RunEffects.ShotTrail(shot);
 				}),
 			};
 			ItemPlacerTrapsBundleTrack traps = Child(placers.gameObject, "Traps").AddComponent<ItemPlacerTrapsBundleTrack>();
@@ -182,6 +183,7 @@ namespace Host
 				vehicle.vehicleType = type;
 				vehicle.shopItemId = shopItemId;
 				setup(vehicle);
+				RunEffects.Vehicle(vehicle);
 			});
 		}
 

@@ -74,6 +74,10 @@ public class CharBuilder : MonoBehaviorSingleton<CharBuilder>
 		GhostAvatar ghost = ghostObject.AddComponent<GhostAvatar>();
 		ghost.avatarGameObject = model;
 		ghost.snowboard = snowboard;
+		// The ghost's model is animated from its recording.
+		GhostAnimation animation = ghostObject.AddComponent<GhostAnimation>();
+		animation.ghost = ghost;
+		animation.avatarAnimator = model.AddComponent<Animator>();
 
 		Shop shop = MonoBehaviorSingletonCreate<Shop>.Instance;
 		int[] gear = { description.hat, description.scarf, description.snowboard };

@@ -5,7 +5,10 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The run's data (RunEffects): power-ups spaced out, free birds over the rider's head.
+	/// The run's effects, as the host puts them on the player, the camera, the GUI and the track's prefabs (RunEffects): the
+	/// landing's snow splash, the sprint's particles and zoom, the camera's shake after a long fall, the world dimmed behind the
+	/// death's offer, the weapon shot's trail, the ghost's animation, the skully multiplier on the results; and the run's data:
+	/// power-ups spaced out, free birds over the rider's head.
 	/// </summary>
 	public class RunEffectsTests : GameTest
 	{
@@ -44,6 +47,131 @@ namespace Game.Tests
 			rock.AddComponent<BoxCollider>().center = Vector3.up;
 			rock.transform.position = player.trans.position + player.physics.Forward * 3f;
 			RunUntil(() => MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.CurrentState == "Resurrect", 240);
+		}
+
+		[Fact]
+		public void ALandingSplashesSnowWhereTheRiderComesDownAndSprintingStreamsParticles()
+		{
+			PlayerAvatar player = StartRun();
+			ParticleSystem splash = MonoBehaviorSingleton<ParticleSystemManager>.Instance.playerSnowSplash;
+			Assert.False(splash.isPlaying);
+			Input.PressKey(KeyCode.Space);
+			RunUntil(() => player.avatarStateMachine.GetCurrentState() == ActionCode.JUMPING, 10);
+			RunUntil(() => player.avatarStateMachine.GetCurrentState() == ActionCode.SLIDING, 120);
+			PlayerLoop.Frame();
+			Assert.True(splash.isPlaying);
+			Assert.InRange(Vector3.Distance(splash.transform.position, player.trans.position), 0f, 6f);
+
+			// Jump held on the floor is a sprint; the camera zooms in on it (CameraDollyZoomFx, which the camera requires).
+			ParticleSystem sprint = player.GetComponentInChildren<SprintParticles>().particleSystem;
+			Camera camera = MonoBehaviorSingleton<CameraFollowPlayer>.Instance.camera;
+			float fieldOfView = camera.fieldOfView;
+			Assert.False(sprint.enableEmission);
+			Input.SetKey(KeyCode.Space, true);
+			RunUntil(() => player.avatarStateMachine.GetCurrentState() == ActionCode.SPRINTING, 60);
+			PlayerLoop.Frames(10);
+			Assert.True(sprint.enableEmission);
+			Assert.True(camera.fieldOfView > fieldOfView + 1f);
+			Input.SetKey(KeyCode.Space, false);
+		}
+
+		[Fact]
+		public void ALongFallShakesTheCameraWhenTheRiderLands()
+		{
+			PlayerAvatar player = StartRun();
+			CameraFollowPlayer follow = MonoBehaviorSingleton<CameraFollowPlayer>.Instance;
+			MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("powerupJetpack", player.trans.position + player.physics.Forward * 3f, Quaternion.identity, Vector3.one, false);
+			RunUntil(() => player.ActiveVehicleType == VehicleType.Jetpack, 60);
+			// Four seconds up on the jetpack, then let go: a fall of some 35 m.
+			Input.SetKey(KeyCode.Space, true);
+			PlayerLoop.Frames(240);
+			Input.SetKey(KeyCode.Space, false);
+			PlayerLoop.Frames(30);
+			Assert.False(player.physics.IsOnFloor());
+			Assert.Equal(Vector3.zero, follow.shakeOffset);
+
+			RunUntil(() => player.physics.IsOnFloor(), 180);
+			PlayerLoop.Frames(2);
+			Assert.NotEqual(Vector3.zero, follow.shakeOffset);
+			PlayerLoop.Frames(60);
+			Assert.Equal(Vector3.zero, follow.shakeOffset);
+		}
+
+		[Fact]
+		public void TheWorldDimsBehindTheDeathsOffer()
+		{
+			PlayerAvatar player = StartRun();
+			// The scene's colour (a cave's is darker) at full brightness on the HUD.
+			Light light = MonoBehaviorSingleton<LightingManager>.Instance.sceneLight;
+			float bright = light.color.g;
+
+			DieOnARock(player);
+			PlayerLoop.Frames(10);
+			Assert.True(light.color.g < bright * 0.5f);
+		}
+
+		[Fact]
+		public void TheWeaponsShotTrailsAStreakThatStretchesAsItFliesAndGoesWhenItReachesTheRider()
+		{
+			PlayerAvatar player = StartRun();
+			Item weapon = MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem("trapweapon", player.trans.position + player.physics.Forward * 60f, Quaternion.LookRotation(-player.physics.Forward), Vector3.one, false);
+			StretchableBySpeed trail = weapon.GetComponentInChildren<StretchableBySpeed>();
+			PlayerLoop.Frames(2);
+			Assert.Equal(0f, trail.trail.transform.localScale.z);
+
+			// The rider enters the weapon's zone (40 m) and the shot comes.
+			RunUntil(() => trail.trail.transform.localScale.z > 0f, 180);
+			float stretch = trail.trail.transform.localScale.z;
+			PlayerLoop.Frames(5);
+			Assert.True(trail.trail.transform.localScale.z > stretch);
+			Assert.True(trail.trail.activeSelf);
+
+			// The shot kills the rider it reaches, and its streak passes it.
+			RunUntil(() => !player.Alive, 120);
+			RunUntil(() => !trail.trail.activeSelf, 10);
+		}
+
+		[Fact]
+		public void AGhostsAnimationPlaysItsRecordingBack()
+		{
+			Load("Startup");
+			GhostRecordedPosition[] path = GhostRecorderSerializer.Deserialize(Resources.Load<TextAsset>("GhostRecordings/versus1/Ghost1").bytes);
+			VersusMatchData match = new VersusMatchData();
+			match.MatchId = "1";
+			match.VersusId = "versus31";
+			match.SenderId = "alice";
+			match.ReceiverId = GamePlayer.FacebookPlayerId;
+			match.SenderEndTimeMs = (int)(path[path.Length - 1].time * 1000f);
+			match.SenderRetries = 1;
+			match.SetSenderDescription(new GhostAvatarDescription { characterId = 2, snowboard = 4000 });
+			match.SetSenderPath(path);
+			LevelStartPreferences.SelectVersusMultiplayerReplyMatch(match);
+			Load("InGame");
+			GhostAvatar ghost = Assert.Single(GhostManager.Instance.GetGhosts());
+			Animator animator = ghost.avatarGameObject.GetComponent<Animator>();
+
+			// At the line, ready to go; then riding down at its recorded speed.
+			PlayerLoop.Frames(60);
+			Assert.True(animator.GetBool("sprinting"));
+			PlayerLoop.Frames(60 * 8);
+			Assert.Equal(ActionCode.SLIDING, ghost.avatarStateMachine.GetCurrentState());
+			Assert.True(animator.GetBool("onfloor"));
+			Assert.Equal(ghost.ghostRecordingPlayer.currentSpeed / ghost.attributes.MaxSpeed, animator.GetFloat("normalizedSpeed"), 3);
+			Assert.True(animator.GetFloat("normalizedSpeed") > 0.5f);
+		}
+
+		[Fact]
+		public void TheResultsTellTheSkullyMultiplierBought()
+		{
+			PlayerAccount.GameData.PlayerHardCash = 20;
+			Assert.True(MonoBehaviorSingletonCreate<Shop>.Instance.Purchase(110));
+			PlayerAvatar player = StartRun();
+			DieOnARock(player);
+			PlayerLoop.Frames(70);
+			Tap("ClickToContinue");
+			RunUntil(() => MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.CurrentState == "Result", 120);
+
+			Assert.Equal("x2", GameObject.Find("SkullyMultiplier").GetComponent<GUI3DText>().Text);
 		}
 
 		[Fact]
