@@ -95,6 +95,7 @@ namespace Host
 					GameObject shot = Child(item.gameObject, "Shot");
 					Box(1f, 1f, 1f)(shot);
 					weapon.shoots = new[] { shot.AddComponent<ItemWeaponShoot>() };
+					RunEffects.ShotTrail(shot);
 				}),
 			};
 			ItemPlacerTrapsBundleTrack traps = Child(placers.gameObject, "Traps").AddComponent<ItemPlacerTrapsBundleTrack>();
@@ -154,6 +155,7 @@ namespace Host
 			new GameObject("BloodSplatPool").AddComponent<BloodSplatPool>().prefab = Splat<BloodSplat>("Effects/BloodSplat");
 			new GameObject("StretchableBloodSplatPool").AddComponent<StretchableBloodSplatPool>().prefab = Splat<StretchableBloodSplat>("Effects/StretchableBloodSplat");
 			new GameObject("TreeShaker").AddComponent<TreeShaker>();
+			RunEffects.Track(particles);
 		}
 
 		private static GameObject Meteor(string path)
@@ -181,6 +183,7 @@ namespace Host
 				vehicle.vehicleType = type;
 				vehicle.shopItemId = shopItemId;
 				setup(vehicle);
+				RunEffects.Vehicle(vehicle);
 			});
 		}
 
