@@ -4,8 +4,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The end of a run, from the start of the program: a fresh player's first run (the introduction, then the tutorial,
-	/// whose track ends at its first door) ends in a fall and the resurrect offer; then the results, the missions met, the
+	/// The end of a run, from the start of the program: a fresh player's first run (the introduction, then the tutorial)
+	/// ends when the reaper catches the rider, and the resurrect offer comes; then the results, the missions met, the
 	/// incentives and the main menu; what the run earned kept when the program quits; a respawn on the track; and the
 	/// sessions counted at a start.
 	/// </summary>
@@ -31,7 +31,7 @@ namespace Game.Tests
 				PlayerLoop.Frame();
 		}
 
-		/// <summary>Play from the main menu; the rider jumps each time it lands (ten jumps in the introduction meet the jump mission) when asked.</summary>
+		/// <summary>Play from the main menu, and ride into the reaper.</summary>
 		private static PlayerAvatar RideToTheResurrectOffer(bool jump)
 		{
 			Load("Startup");
@@ -40,14 +40,29 @@ namespace Game.Tests
 			Tap("PlayButton");
 			Frames(60, () => Application.loadedLevelName == "InGame");
 			PlayerAvatar player = CharHelper.GetAvatar();
+			RideIntoTheReaper(player, jump);
+			return player;
+		}
+
+		/// <summary>
+		/// The rider steers into the side wall until its hits bring the reaper, then brakes, so the reaper catches it; when asked,
+		/// it jumps each time it lands in the first ten seconds (the introduction's ten jumps meet the jump mission).
+		/// </summary>
+		private static void RideIntoTheReaper(PlayerAvatar player, bool jump)
+		{
+			ReaperManager reaper = MonoBehaviorSingleton<ReaperManager>.Instance;
 			for (int i = 0; i < 4000 && Flow.CurrentState != "Resurrect"; i++)
 			{
-				if (jump && player.avatarStateMachine.GetCurrentState() == ActionCode.SLIDING)
+				Input.SetKey(KeyCode.RightArrow, !reaper.Active);
+				Input.SetKey(KeyCode.DownArrow, reaper.Active);
+				if (jump && i < 600 && player.avatarStateMachine.GetCurrentState() == ActionCode.SLIDING)
 					Input.PressKey(KeyCode.Space);
 				PlayerLoop.Frame();
 			}
+			Input.SetKey(KeyCode.RightArrow, false);
+			Input.SetKey(KeyCode.DownArrow, false);
 			Assert.Equal("Resurrect", Flow.CurrentState);
-			return player;
+			Assert.Equal(AvatarDeathType.KilledByReaper, player.flags.deathType);
 		}
 
 		[Fact]
@@ -94,7 +109,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ARespawnAtTheTracksEndLandsOnTheTrackAndAResurrectAboveFourGoesThroughItsScreen()
+		public void ARespawnLandsOnTheTrackAndAResurrectAboveFourGoesThroughItsScreen()
 		{
 			PlayerAvatar player = RideToTheResurrectOffer(false);
 			for (int resurrect = 0; resurrect < 2; resurrect++)
@@ -105,7 +120,7 @@ namespace Game.Tests
 				Frames(120, () => player.avatarStateMachine.GetCurrentState() != ActionCode.RESPAWNING);
 				Assert.True(player.physics.IsOnFloor());
 				Assert.Equal(ActionCode.SLIDING, player.avatarStateMachine.GetCurrentState());
-				Frames(600, () => Flow.CurrentState == "Resurrect" && !Flow.ExecutingTransition);
+				RideIntoTheReaper(player, false);
 			}
 
 			// The third resurrect costs 8: it goes through the paid resurrect's screen.
