@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Thrown back out of a fall by a spring (a safety spring from stock, or the snowball's bounce):
-/// shot up past the track's middle, the avatar rides on once it lands.
+/// shot up past the track's middle, the avatar rides on once it lands, and is thrown up again each
+/// time it falls past the death depth, so that it gets over water, which has no floor to land on.
 /// </summary>
 public class ActSafetySpring : AvatarAction
 {
@@ -45,6 +46,11 @@ public class ActSafetySpring : AvatarAction
 		if (physics.IsOnFloor())
 		{
 			sm.SwitchTo(ActionCode.SLIDING_VEHICLE_SWITCH);
+		}
+		else if (physics.IsFallingIntoAbyss())
+		{
+			// Come down where the track has no floor (water): the spring throws it up again, further on.
+			sm.SwitchTo(ActionCode.SAFETY_SPRING);
 		}
 	}
 }

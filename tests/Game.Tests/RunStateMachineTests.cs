@@ -218,6 +218,35 @@ namespace Game.Tests
 			Assert.Equal(0, player.inventory.GetSafetySprings());
 		}
 
+		/// <summary>Rides on until the next chunk is water (which has no floor), and rides through the power-up put in its path there.</summary>
+		private void RideToWaterWith(string powerUp)
+		{
+			TrackPath path = MonoBehaviorSingleton<TrackManager>.Instance.CurrentPath;
+			for (int i = 0; i < 60 * 300; i++)
+			{
+				TrackChunkBehavior next = path.GetNextChunkBehavior(player.physics.lastChunkBelowHitInfo.chunk);
+				if (State == ActionCode.SLIDING && next != null && !next.chunk.trackMeshGenerator.hasFloor)
+					break;
+				PlayerLoop.Frame();
+			}
+			MonoBehaviorSingleton<ItemFactory>.Instance.CreateItem(powerUp, player.trans.position + player.physics.Forward * 3f, Quaternion.identity, Vector3.one, false);
+			for (int i = 0; i < 600 && player.Alive && State != ActionCode.SAFETY_SPRING; i++)
+				PlayerLoop.Frame();
+		}
+
+		[Fact]
+		public void ASnowballRolledIntoWaterIsThrownUpAgainEachTimeItSinksUntilItLandsPastIt()
+		{
+			StartRun();
+			RideToWaterWith("powerupSnowball");
+			Assert.Equal(ActionCode.SAFETY_SPRING, State);
+
+			for (int i = 0; i < 60 * 20 && State == ActionCode.SAFETY_SPRING; i++)
+				PlayerLoop.Frame();
+			Assert.True(player.physics.IsOnFloor());
+			Assert.True(player.physics.HasFloorBelow());
+		}
+
 		[Fact]
 		public void LosingFocusPausesAndTheCountdownResumes()
 		{
