@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Back to life after a death with lives left, or a resurrect: the avatar is carried back to the
-/// middle of the track (SPLINE), dropped straight onto it (FALL), so that a death at the track's end
-/// or a hole's edge lands it on the track, and rides on once it lands.
+/// middle of the track (SPLINE), past any water, dropped straight onto it (FALL), so that a death at
+/// the track's end or a hole's edge lands it on the track, and rides on once it lands.
 /// </summary>
 public class ActPlayerRespawning : AvatarAction
 {
@@ -46,6 +46,12 @@ public class ActPlayerRespawning : AvatarAction
 		}
 
 		TrackChunkHitInfo hit = physics.lastChunkBelowHitInfo;
+		// Water has no floor to land on: the avatar is carried on to the next chunk that has one.
+		TrackChunkBehavior next;
+		while (hit.chunk != null && !hit.chunk.trackMeshGenerator.hasFloor && (next = MonoBehaviorSingleton<TrackManager>.Instance.CurrentPath.GetNextChunkBehavior(hit.chunk)) != null)
+		{
+			hit = physics.lastChunkBelowHitInfo = next.chunk.CalculateHitInfo(0f);
+		}
 		carryFrom = avatar.trans.position;
 		carryTo = hit.chunk != null ? hit.waypoint.position + hit.waypoint.normal * DROP_HEIGHT : carryFrom + Vector3.up * DROP_HEIGHT;
 		physics.velocity = Vector3.zero;

@@ -248,6 +248,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARiderSunkInWaterIsRespawnedPastIt()
+		{
+			StartRun();
+			// A snowmobile does not skip on water: it sinks, a fall death.
+			RideToWaterWith("powerupSnowmobile");
+			Assert.Equal(ActionCode.DEAD_BY_FALL, State);
+			PlayerLoop.Frames(150);
+			LihuiInAppAndroid.PayForNextPurchase("2004");
+			Vector3 place = GameObject.Find("ResurrectButton").GetComponent<GUI3DInteractiveObject>().RealPosition();
+			Input.SetMouse(place, 0, true);
+			PlayerLoop.Frame();
+			Input.SetMouse(place, 0, false);
+
+			for (int i = 0; i < 300 && State != ActionCode.SLIDING; i++)
+				PlayerLoop.Frame();
+			Assert.Equal(ActionCode.SLIDING, State);
+			Assert.True(player.physics.HasFloorBelow());
+		}
+
+		[Fact]
 		public void LosingFocusPausesAndTheCountdownResumes()
 		{
 			StartRun();
