@@ -10,6 +10,7 @@ namespace Host
 	///   press CAPTION   press the on-screen button with that caption on the next frame
 	///   type N TEXT     type TEXT into the text field number N (as printed on the screen)
 	///   key NAME        press a key (a KeyCode name) for one frame
+	///   hold NAME       hold a key down (no frame runs) until "release NAME"
 	///   tap NAME        tap the object with that name: a GUI3D object through the pointer (pressed on its place, released on
 	///                   the next frame), any other through the mouse messages the engine sends it
 	///   load SCENE      load a scene by name
@@ -67,6 +68,8 @@ namespace Host
 					Frames(1);
 					break;
 				case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); Frames(1); break;
+				case "hold": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), arg), true); break;
+				case "release": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), arg), false); break;
 				case "tap": Tap(arg); break;
 				case "load": Application.LoadLevel(arg); Frames(1); break;
 				case "pause": PlayerLoop.Broadcast("OnApplicationFocus", false); PlayerLoop.Broadcast("OnApplicationPause", true); Frames(1); break;
