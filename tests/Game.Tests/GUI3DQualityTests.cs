@@ -9,15 +9,6 @@ namespace Game.Tests
 	/// </summary>
 	public class GUI3DQualityTests : GameTest
 	{
-		private static void Tap(string name)
-		{
-			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
-			Input.SetMouse(place, 0, true);
-			PlayerLoop.Frame();
-			Input.SetMouse(place, 0, false);
-			PlayerLoop.Frame();
-		}
-
 		[Fact]
 		public void TheQualityOptionSetsTheQuality()
 		{

@@ -52,6 +52,35 @@ namespace Game.Tests
 			StartOfProgram();
 		}
 
+		/// <summary>A tap on a GUI object by name (or path): pressed on its place on the screen, released on the next frame.</summary>
+		protected static void Tap(string name)
+		{
+			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
+			Input.SetMouse(place, 0, true);
+			PlayerLoop.Frame();
+			Input.SetMouse(place, 0, false);
+			PlayerLoop.Frame();
+		}
+
+		/// <summary>Stage 1's rider (its recording, at the given pace) as a friend's match sent to the player, chosen as the next run.</summary>
+		protected static VersusMatchData SelectReplyMatch(int retries, float pace = 1f)
+		{
+			GhostRecordedPosition[] path = GhostRecorderSerializer.Deserialize(Resources.Load<TextAsset>("GhostRecordings/versus1/Ghost1").bytes);
+			for (int i = 0; i < path.Length; i++)
+				path[i].time /= pace;
+			VersusMatchData match = new VersusMatchData();
+			match.MatchId = "1";
+			match.VersusId = "versus31";
+			match.SenderId = "alice";
+			match.ReceiverId = GamePlayer.FacebookPlayerId;
+			match.SenderEndTimeMs = (int)(path[path.Length - 1].time * 1000f);
+			match.SenderRetries = retries;
+			match.SetSenderDescription(new GhostAvatarDescription { characterId = 2, snowboard = 4000 });
+			match.SetSenderPath(path);
+			LevelStartPreferences.SelectVersusMultiplayerReplyMatch(match);
+			return match;
+		}
+
 		/// <summary>Loads a scene by name, as the game does, and runs its first frame.</summary>
 		protected static void Load(string scene)
 		{

@@ -16,15 +16,6 @@ namespace Game.Tests
 			get { return MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager; }
 		}
 
-		private static void Tap(string name)
-		{
-			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
-			Input.SetMouse(place, 0, true);
-			PlayerLoop.Frame();
-			Input.SetMouse(place, 0, false);
-			PlayerLoop.Frame();
-		}
-
 		private static void Frames(int most, System.Func<bool> until)
 		{
 			for (int i = 0; i < most && !until(); i++)

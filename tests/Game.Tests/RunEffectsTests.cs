@@ -31,15 +31,6 @@ namespace Game.Tests
 			Assert.True(done());
 		}
 
-		private static void Tap(string name)
-		{
-			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
-			Input.SetMouse(place, 0, true);
-			PlayerLoop.Frame();
-			Input.SetMouse(place, 0, false);
-			PlayerLoop.Frame();
-		}
-
 		/// <summary>A rock (solid) put in the rider's path; rides until it kills them, and on to the death's offer.</summary>
 		private static void DieOnARock(PlayerAvatar player)
 		{
@@ -135,17 +126,7 @@ namespace Game.Tests
 		public void AGhostsAnimationPlaysItsRecordingBack()
 		{
 			Load("Startup");
-			GhostRecordedPosition[] path = GhostRecorderSerializer.Deserialize(Resources.Load<TextAsset>("GhostRecordings/versus1/Ghost1").bytes);
-			VersusMatchData match = new VersusMatchData();
-			match.MatchId = "1";
-			match.VersusId = "versus31";
-			match.SenderId = "alice";
-			match.ReceiverId = GamePlayer.FacebookPlayerId;
-			match.SenderEndTimeMs = (int)(path[path.Length - 1].time * 1000f);
-			match.SenderRetries = 1;
-			match.SetSenderDescription(new GhostAvatarDescription { characterId = 2, snowboard = 4000 });
-			match.SetSenderPath(path);
-			LevelStartPreferences.SelectVersusMultiplayerReplyMatch(match);
+			VersusMatchData match = SelectReplyMatch(1);
 			Load("InGame");
 			GhostAvatar ghost = Assert.Single(GhostManager.Instance.GetGhosts());
 			Animator animator = ghost.avatarGameObject.GetComponent<Animator>();

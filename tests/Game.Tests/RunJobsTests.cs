@@ -199,17 +199,7 @@ namespace Game.Tests
 		public void ADeathInAReplyMatchWithRetriesLeftOffersTryAgainAndRetryRunsTheRaceAgain()
 		{
 			Load("Startup");
-			GhostRecordedPosition[] path = GhostRecorderSerializer.Deserialize(Resources.Load<TextAsset>("GhostRecordings/versus1/Ghost1").bytes);
-			VersusMatchData match = new VersusMatchData();
-			match.MatchId = "1";
-			match.VersusId = "versus31";
-			match.SenderId = "alice";
-			match.ReceiverId = GamePlayer.FacebookPlayerId;
-			match.SenderEndTimeMs = (int)(path[path.Length - 1].time * 1000f);
-			match.SenderRetries = 2;
-			match.SetSenderDescription(new GhostAvatarDescription { characterId = 2, snowboard = 4000 });
-			match.SetSenderPath(path);
-			LevelStartPreferences.SelectVersusMultiplayerReplyMatch(match);
+			VersusMatchData match = SelectReplyMatch(2);
 			Load("InGame");
 			PlayerLoop.Frames(300);
 			PlayerAvatar player = CharHelper.GetAvatar();

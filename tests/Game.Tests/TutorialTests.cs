@@ -21,15 +21,6 @@ namespace Game.Tests
 		}
 
 		/// <summary>A tap on a GUI object: the mouse pressed on its place on the screen, released on the next frame.</summary>
-		private static void Tap(string name)
-		{
-			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
-			Input.SetMouse(place, 0, true);
-			PlayerLoop.Frame();
-			Input.SetMouse(place, 0, false);
-			PlayerLoop.Frame();
-		}
-
 		/// <summary>The main menu's Play, from the start of the program.</summary>
 		private static void Play()
 		{

@@ -35,22 +35,8 @@ namespace Game.Tests
 		{
 			Load("Startup");
 			// Stage 1's rider at twice its pace (40 m/s), so it finishes well before the player can.
-			GhostRecordedPosition[] path = GhostRecorderSerializer.Deserialize(Resources.Load<TextAsset>("GhostRecordings/versus1/Ghost1").bytes);
-			for (int i = 0; i < path.Length; i++)
-				path[i].time /= 2f;
-			VersusMatchData match = new VersusMatchData();
-			match.MatchId = "1";
-			match.VersusId = "versus31";
-			match.SenderId = "alice";
-			match.ReceiverId = GamePlayer.FacebookPlayerId;
-			match.SenderEndTimeMs = (int)(path[path.Length - 1].time * 1000f);
-			match.SenderRetries = 1;
-			GhostAvatarDescription rider = new GhostAvatarDescription();
-			rider.characterId = 2;
-			rider.snowboard = 4000;
-			match.SetSenderDescription(rider);
-			match.SetSenderPath(path);
-			LevelStartPreferences.SelectVersusMultiplayerReplyMatch(match);
+			VersusMatchData match = SelectReplyMatch(1, 2f);
+			GhostRecordedPosition[] path = match.GetSenderPath();
 			Load("InGame");
 
 			GhostAvatar ghost = Assert.Single(GhostManager.Instance.GetGhosts());
