@@ -16,19 +16,7 @@ namespace Game.Tests
 			get { return MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager; }
 		}
 
-		/// <summary>A tap on a GUI object: the mouse pressed on its place on the screen, released on the next frame.</summary>
-		private static void Tap(string name)
-		{
-			GameObject go = GameObject.Find(name);
-			Assert.NotNull(go);
-			Vector3 place = go.GetComponent<GUI3DInteractiveObject>().RealPosition();
-			Input.SetMouse(place, 0, true);
-			PlayerLoop.Frame();
-			Input.SetMouse(place, 0, false);
-			PlayerLoop.Frame();
-		}
-
-		/// <summary>The same with a finger on a touch screen.</summary>
+		/// <summary>A tap on a GUI object with a finger on a touch screen.</summary>
 		private static void Touch(string name)
 		{
 			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();

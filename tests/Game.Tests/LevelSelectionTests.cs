@@ -17,7 +17,7 @@ namespace Game.Tests
 			ConfigParams.Instance.IncrementPlaysCount();
 		}
 
-		private static void Tap(string name)
+		private static new void Tap(string name)
 		{
 			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
 			Input.SetMouse(place, 0, true);

@@ -27,7 +27,7 @@ namespace Game.Tests
 			get { return GUI3DPopupManager.Instance.CurrentPopup; }
 		}
 
-		private static void Tap(string name)
+		private static new void Tap(string name)
 		{
 			Tap(GameObject.Find(name));
 		}

@@ -36,16 +36,6 @@ namespace Game.Tests
 			Assert.True(done(), "no answer");
 		}
 
-		/// <summary>A tap on a GUI object: the mouse pressed on its place on the screen, released on the next frame.</summary>
-		protected static void Tap(string name)
-		{
-			Vector3 place = GameObject.Find(name).GetComponent<GUI3DInteractiveObject>().RealPosition();
-			Input.SetMouse(place, 0, true);
-			PlayerLoop.Frame();
-			Input.SetMouse(place, 0, false);
-			PlayerLoop.Frame();
-		}
-
 		/// <summary>A valid challenge that started a day ago and runs for three days.</summary>
 		protected static BeldeToData Mob(int id, string title)
 		{

@@ -14,17 +14,6 @@ namespace Game.Tests
 			get { return MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager; }
 		}
 
-		private static void Tap(string name)
-		{
-			GameObject go = GameObject.Find(name);
-			Assert.NotNull(go);
-			Vector3 place = go.GetComponent<GUI3DInteractiveObject>().RealPosition();
-			Input.SetMouse(place, 0, true);
-			PlayerLoop.Frame();
-			Input.SetMouse(place, 0, false);
-			PlayerLoop.Frame();
-		}
-
 		private static PlayerAvatar StartRun()
 		{
 			ConfigParams.Instance.IncrementPlaysCount();

@@ -62,7 +62,7 @@ namespace Game.Tests
 			PlayerLoop.Frames(2);
 		}
 
-		private static void Tap(string name)
+		private static new void Tap(string name)
 		{
 			GameObject go = GameObject.Find(name);
 			Assert.NotNull(go);

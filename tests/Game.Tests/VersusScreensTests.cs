@@ -7,7 +7,7 @@ namespace Game.Tests
 	/// <summary>The versus screens as the program joins them: the stage screen of the main menu, the race's HUD and result.</summary>
 	public class VersusScreensTests : GameTest
 	{
-		private static void Tap(string name)
+		private static new void Tap(string name)
 		{
 			GameObject go = GameObject.Find(name);
 			Assert.NotNull(go);
