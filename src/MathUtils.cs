@@ -114,8 +114,14 @@ public class MathUtils
 		return Quaternion.Slerp(from, to, Mathf.Min(1f, maxDegreesDelta / angle));
 	}
 
+	/// <summary>
+	/// Mathf.SmoothDamp, except that when no time has passed (the frame that ends a pause) nothing
+	/// moves and the velocity stays as it was, where Mathf would divide 0 by 0.
+	/// </summary>
 	public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 	{
+		if (Time.deltaTime <= 0f)
+			return current;
 		return Mathf.SmoothDamp(current, target, ref currentVelocity, smoothTime);
 	}
 }

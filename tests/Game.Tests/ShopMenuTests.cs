@@ -412,6 +412,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AfterTheGiftIsDeclinedAndTheCountdownEndsTheCameraFollowsTheRider()
+		{
+			ConfigParams.Instance.IncrementPlaysCount();
+			Tap("PlayButton");
+			PlayerLoop.Frames(60);
+			Tap("ShieldButton");
+			TapPopup("NoButton");
+			RunUntil(() => !PauseManager.Pause);
+			PlayerLoop.Frames(120);
+
+			Vector3 camera = GameObject.Find("Main Camera").transform.position;
+			Assert.False(float.IsNaN(camera.x + camera.y + camera.z));
+			Assert.InRange(Vector3.Distance(camera, CharHelper.GetAvatar().transform.position), 1f, 30f);
+			Assert.Empty(PlayerLoop.Errors);
+		}
+
+		[Fact]
 		public void ARedeemCodeIsRefused()
 		{
 			GUI3DPopupManager.Instance.GetComponentsInChildren<RedemptionCode>(true)[0].RedeemAddress = "http://127.0.0.1:" + server.Port;
