@@ -4,7 +4,7 @@ using UnityEngine;
 /// The challenge (mob) of the current run: the one a TestMobsBehaviour holds, else the one
 /// LevelStartPreferences selected. SessionStarted
 /// starts each run with the mob neither won nor finished and its mission (a MissionInGameMob child) from zero;
-/// the mission met wins the mob (recorded as completed and reported to the server), its time limit run out loses it,
+/// the mission met wins the mob (recorded as completed, reported to the server and counted on the player's copy), its time limit run out loses it,
 /// and either ends the run (MOB_FINISHED).
 /// </summary>
 public class MobMissionManager : MonoBehaviorSingleton<MobMissionManager>, IMissionProgressReceiver
@@ -99,9 +99,11 @@ public class MobMissionManager : MonoBehaviorSingleton<MobMissionManager>, IMiss
 		currentMobWon = won;
 		if (won)
 		{
-			BeldeToCompletedMobs.AddCompletedMob(CurrentMob);
-			// The server counts the win, so that the prize can be claimed once the mob ends.
-			BeldeToManager.PlayerUpdate(CurrentMob.ChallengeId, null);
+			BeldeToData mob = CurrentMob;
+			BeldeToCompletedMobs.AddCompletedMob(mob);
+			// The server counts the win, so that the prize can be claimed once the mob ends; the player's copy counts it
+			// once the server took it, so that the result can tell whether the qualification objective is met.
+			BeldeToManager.PlayerUpdate(mob.ChallengeId, (res, firstTime) => { if (res) mob.QualifCurrent++; });
 		}
 		CharHelper.GetAvatar().avatarStateMachine.SwitchTo(ActionCode.MOB_FINISHED);
 		GameEventDispatcher.Dispatch(this, new GameEvent("mobfinished"));

@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the mob challenges (fmi, fmr, fmg, fmgl, fmgs, fmpu, fmcp) and the startup query (sq4).
 // A challenge is kept as the JSON object the admin console sent (BeldeToData.Encode), by its ChallengeId. It runs from
-// StartDate for ChallengeDurationInDays; each device that beats it while it runs counts in QualifCurrent, and once that
-// reaches QualifObjective the challenge is COMPLETED (State 2) and, after it ends, those devices can claim its prize once.
+// StartDate for ChallengeDurationInDays; each win while it runs counts in QualifCurrent (the answer says whether it is the
+// device's first), and once that reaches QualifObjective the challenge is COMPLETED (State 2) and, after it ends, the
+// devices that beat it can claim its prize once.
 //
 // sq4 answers base64 of a JSON object with the parts cmdFilter asks for (bits): 1 the mobs ("nextMobDate": StartDate of
 // the next challenge to start, 0 if none; "mobCurrent": the last challenge to have started, which may have ended since, or
@@ -80,10 +81,10 @@ namespace Server
 				case "fmpu":
 					if (c == null || !Running(c)) return Err("challenge not running");
 					if (!winners.ContainsKey(id)) winners[id] = new HashSet<string>();
-					if (!winners[id].Add(f[2])) return Res("already");
+					bool firstWin = winners[id].Add(f[2]);
 					c["QualifCurrent"] = Int(c, "QualifCurrent", 0) + 1;
 					if (Int(c, "QualifCurrent", 0) >= Int(c, "QualifObjective", 0)) c["State"] = STATE_COMPLETED;
-					return Res("ok");
+					return Res(firstWin ? "ok" : "already");
 				default: // fmcp
 					bool finished = c != null && DateTime.UtcNow >= End(c);
 					bool can = finished && Int(c, "State", STATE_COMPLETED) == STATE_COMPLETED && winners.ContainsKey(id) && winners[id].Contains(f[2])

@@ -123,7 +123,7 @@ namespace Game.Tests
 			RunUntil(() => updates.Count == 1);
 			BeldeToManager.PlayerUpdate(11, (res, first) => updates.Add((res, first)));
 			RunUntil(() => updates.Count == 2);
-			// The first win of this device counts; a second one is answered but is not a first win.
+			// Both wins of this device count; the second is not its first win.
 			Assert.Equal(new[] { (true, true), (true, false) }, updates);
 
 			// The status is kept 5 s: asked again at once, it is the cached one, without the win.
@@ -260,6 +260,15 @@ namespace Game.Tests
 			// The server counted the win.
 			RunUntil(() => !BeldeToManager.IsWaiting());
 			Assert.Equal(1, Status(61).QualifCurrent);
+
+			// The result's counting is ended by a tap and, the objective met (one win of one), it tells that the challenge is completed.
+			GUI3DTransitionManager flow = MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager;
+			RunUntil(() => flow.CurrentState == "MobResult");
+			Input.PressButton("Fire1");
+			PlayerLoop.Frame();
+			Input.PressButton("Fire1");
+			PlayerLoop.Frames(30);
+			Assert.Equal("MobQualifiedCompleted", GUI3DPopupManager.Instance.CurrentPopup.name);
 			Assert.Empty(PlayerLoop.Errors);
 		}
 	}
