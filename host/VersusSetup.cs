@@ -63,8 +63,9 @@ namespace Host
 			stages.vehicle = MenuScenes.Child(screen, "Vehicle", 300, 300);
 			stages.vehicleIcon = stages.vehicle.AddComponent<GUI3DObject>();
 			stages.versusreward = MenuScenes.Child(screen, "Reward", 700, 300).AddComponent<GUI3DObject>();
-			stages.VersusRewardIcon = MenuScenes.Child(screen, "RewardIcon", 650, 300).AddComponent<GUI3DObject>();
-			stages.VersusReward = MenuScenes.Text(screen, "RewardText", "", 760, 300);
+			// The prize's icon and text are in "Reward", which the component hides for a stage already won.
+			stages.VersusRewardIcon = MenuScenes.Child(stages.versusreward.gameObject, "RewardIcon", 650, 300).AddComponent<GUI3DObject>();
+			stages.VersusReward = MenuScenes.Text(stages.versusreward.gameObject, "RewardText", "", 760, 300);
 			stages.stageText = MenuScenes.Text(screen, "StageText", "", 480, 560);
 			stages.requirementsText = MenuScenes.Text(screen, "RequirementsText", "", 480, 240);
 			stages.prevStageButton = MenuScenes.Button(screen, "PrevStageButton", "<", 120, 400, "");
