@@ -40,6 +40,8 @@ namespace Game.Tests
 			// The player's settings and progress are made and loaded when first asked for, as at a start of the program.
 			typeof(ConfigParams).GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 			PlayerAccount.GameData = null;
+			// The engine's random numbers run from the same seed at each start, so a test does not depend on the tests before it.
+			UnityEngine.Random.seed = 0;
 		}
 
 		/// <summary>The program quits (the engine's quit, the PlayerPrefs written) and starts again with the same saved data.</summary>
