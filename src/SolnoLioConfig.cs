@@ -135,7 +135,14 @@ public class SolnoLioConfig : MonoBehaviour
 			editorTestPlayerName
 		);
 		// The startup query (SolnoLioStartupQuery, beside this component) in the player's language; its answer fills
-		// StartupInfoManager.
-		SolnoLioStartupQuery.SendStartupInfo(BeldeToLanguageUtil.GetLanguage(ConfigParams.Instance.locale), null);
+		// StartupInfoManager, and the game data it carries (iCloud's copy on iOS) is merged into the player's.
+		SolnoLioStartupQuery.SendStartupInfo(BeldeToLanguageUtil.GetLanguage(ConfigParams.Instance.locale), OnStartupQueryRes);
+	}
+
+	private static void OnStartupQueryRes(bool res, StartupInfo info)
+	{
+		if (info != null && !string.IsNullOrEmpty(info.playerGameData)) {
+			PlayerAccount.GameData.Sync(info.playerGameData);
+		}
 	}
 }
