@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
 using System.Globalization;
+using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Xunit;
@@ -19,8 +22,13 @@ namespace Game.Tests
 			Social.Active = new Local();
 		}
 
+		private readonly string cloudFile = Path.Combine(Path.GetTempPath(), "game-tests-cloud-" + Guid.NewGuid().ToString("N") + ".json");
+
 		public override void Dispose()
 		{
+			Environment.SetEnvironmentVariable("GAME_CLOUD", null);
+			File.Delete(cloudFile);
+			Host.Scenes.ServerAddress = null;
 			Application.platform = RuntimePlatform.LinuxPlayer;
 			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			base.Dispose();
@@ -33,6 +41,33 @@ namespace Game.Tests
 			ConfigParams.Instance.useCloud = true;
 			Social.localUser.Authenticate(null);
 			new GPGSDataStore().RemoveData(Social.localUser.id, (res, data) => { });
+		}
+
+		/// <summary>
+		/// The program quits and starts again at the Startup scene on the platform, with the cloud kept in the file GAME_CLOUD
+		/// names: what was only in the quitting program's memory, the cloud stand-ins' too, is gone. A new player starts with
+		/// no PlayerPrefs.
+		/// </summary>
+		private void StartAgainWithTheCloudFile(RuntimePlatform platform, bool newPlayer = false)
+		{
+			Environment.SetEnvironmentVariable("GAME_CLOUD", cloudFile);
+			Restart();
+			foreach (Type type in new[] { typeof(GPGSDataStore), typeof(iCloudBinding) })
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+					if (field.GetValue(null) is IDictionary memory) memory.Clear();
+			if (newPlayer) PlayerPrefs.DeleteAll();
+			Application.platform = platform;
+			Load("Startup");
+			PlayerLoop.Frames(40);
+			DeclineIncentives();
+		}
+
+		/// <summary>Settings, then a tap on the "Cloud" box (ICloudCheckbox).</summary>
+		private static void TickCloud()
+		{
+			MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("GoSettings", false);
+			PlayerLoop.Frames(40);
+			Tap("ICloudCheckbox");
 		}
 
 		private static bool? Sync(GameData gd)
@@ -192,6 +227,47 @@ namespace Game.Tests
 			GameData otherDevice = new GameData(GameData.EncryptionMagic, "another-device");
 			Sync(otherDevice);
 			Assert.Equal(42, otherDevice.PlayerHardCash);
+		}
+
+		[Fact]
+		public void OnAndroidSigningInAgainAfterARestartBringsBackTheCloudSave()
+		{
+			StartAgainWithTheCloudFile(RuntimePlatform.Android);
+			TickCloud();
+			PlayerAccount.GameData.PlayerSoftCash += 162;
+			Load("MainMenu");
+
+			// Nobody is signed in at the next start: the save loaded is the one from before the sign-in.
+			StartAgainWithTheCloudFile(RuntimePlatform.Android);
+			Assert.Equal(0, PlayerAccount.GameData.PlayerSoftCash);
+			TickCloud();
+			Assert.Equal(162, PlayerAccount.GameData.PlayerSoftCash);
+		}
+
+		[Fact]
+		public void OnAnIPhoneANewPlayerFindsTheICloudProgressAtTheMainMenuThroughTheStartupQuery()
+		{
+			Server.GameServer server = new Server.GameServer();
+			server.Start(0);
+			Host.Scenes.ServerAddress = server.Url;
+			try
+			{
+				StartAgainWithTheCloudFile(RuntimePlatform.IPhonePlayer);
+				TickCloud();
+				PlayerAccount.GameData.PlayerSoftCash += 162;
+				Load("MainMenu");
+
+				// A new player's first start with the same iCloud account: the startup query's answer brings iCloud's copy.
+				StartAgainWithTheCloudFile(RuntimePlatform.IPhonePlayer, true);
+				for (int i = 0; i < 600 && PlayerAccount.GameData.PlayerSoftCash == 0; i++)
+					PlayerLoop.Frame();
+				Assert.Equal(Loader.GetMainMenuLevelName(), Application.loadedLevelName);
+				Assert.Equal(162, PlayerAccount.GameData.PlayerSoftCash);
+			}
+			finally
+			{
+				server.Stop();
+			}
 		}
 
 		[Fact]
