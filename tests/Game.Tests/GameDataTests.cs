@@ -52,9 +52,8 @@ namespace Game.Tests
 		{
 			Environment.SetEnvironmentVariable("GAME_CLOUD", cloudFile);
 			Restart();
-			foreach (Type type in new[] { typeof(GPGSDataStore), typeof(iCloudBinding) })
-				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-					if (field.GetValue(null) is IDictionary memory) memory.Clear();
+			foreach (FieldInfo field in typeof(CloudStore).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+				if (field.GetValue(null) is IDictionary memory) memory.Clear();
 			if (newPlayer) PlayerPrefs.DeleteAll();
 			Application.platform = platform;
 			Load("Startup");

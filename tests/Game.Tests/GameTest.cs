@@ -83,6 +83,18 @@ namespace Game.Tests
 			return match;
 		}
 
+		/// <summary>The mob chosen as the next run, played in the InGame scene until it is finished (a minute at most).</summary>
+		protected static void PlayMob(BeldeToData mob)
+		{
+			LevelStartPreferences.SelectMob(mob);
+			Load("InGame");
+			MonoBehaviorSingleton<PauseManager>.Instance.SetPause(false);
+			MobMissionManager mobs = MonoBehaviorSingleton<MobMissionManager>.Instance;
+			for (int i = 0; i < 60 * 60 && !mobs.CurrentMobFinished; i++)
+				PlayerLoop.Frame();
+			Assert.True(mobs.CurrentMobFinished);
+		}
+
 		/// <summary>Loads a scene by name, as the game does, and runs its first frame.</summary>
 		protected static void Load(string scene)
 		{

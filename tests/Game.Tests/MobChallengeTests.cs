@@ -245,16 +245,9 @@ namespace Game.Tests
 			mob.Requirements.Vehicle = BeldeToVehicleType.NORMAL;
 			mob.Mission.MissionAmount = 60;
 			Add(mob);
-			LevelStartPreferences.SelectMob(mob);
-			Load("InGame");
-			MonoBehaviorSingleton<PauseManager>.Instance.SetPause(false);
+			PlayMob(mob);
 
-			MobMissionManager mobs = MonoBehaviorSingleton<MobMissionManager>.Instance;
-			for (int i = 0; i < 60 * 60 && !mobs.CurrentMobFinished; i++)
-				PlayerLoop.Frame();
-
-			Assert.True(mobs.CurrentMobFinished);
-			Assert.True(mobs.CurrentMobWon);
+			Assert.True(MonoBehaviorSingleton<MobMissionManager>.Instance.CurrentMobWon);
 			Assert.Equal(ActionCode.MOB_FINISHED, CharHelper.GetAvatar().avatarStateMachine.GetCurrentState());
 			Assert.Contains(BeldeToCompletedMobs.GetCompletedMobs(), m => m.ChallengeId == 61);
 			// The server counted the win.

@@ -17,17 +17,6 @@ namespace Game.Tests
 			return MonoBehaviorSingleton<SoundManager>.Instance.GetFXGroup().GetChannels().Where(c => !c.Available).Select(c => c.PlayingSoundProp.name).ToArray();
 		}
 
-		private static void PlayMob(BeldeToData mob)
-		{
-			LevelStartPreferences.SelectMob(mob);
-			Load("InGame");
-			MonoBehaviorSingleton<PauseManager>.Instance.SetPause(false);
-			MobMissionManager mobs = MonoBehaviorSingleton<MobMissionManager>.Instance;
-			for (int i = 0; i < 60 * 60 && !mobs.CurrentMobFinished; i++)
-				PlayerLoop.Frame();
-			Assert.True(mobs.CurrentMobFinished);
-		}
-
 		[Fact]
 		public void TheThirdLevelCompletesTapjoysFirstLevelsAction()
 		{
