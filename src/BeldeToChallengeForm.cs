@@ -627,6 +627,8 @@ public class BeldeToChallengeForm
         }
 
         BeldeToMainForm.Instance.ClearMessage();
+        if (!res)
+            BeldeToMainForm.Instance.ShowError("Error: " + str, 5);
     }
 
     private void UpdateOnServer()
@@ -651,6 +653,8 @@ public class BeldeToChallengeForm
     private void OnUpdateOnServerEnd(bool res, string str)
     {
         BeldeToMainForm.Instance.ClearMessage();
+        if (!res)
+            BeldeToMainForm.Instance.ShowError("Error: " + str, 5);
     }
 
     private void ReadFromServer()
