@@ -26,6 +26,7 @@ public class BeldeToChallengeListCache
 
 	public static void Invalidate()
 	{
-		cache.Clear();
+		cache = new List<BeldeToData>();
+		timestamp = DateTime.MinValue;
 	}
 }
