@@ -96,7 +96,7 @@ public class BloodSplat : MonoBehaviour, Poolable
             }
         
             // create the color structure
-            Color32 fadeColor = new Color32 (255, 255, 255, (byte)Mathf.RoundToInt(newScale * 255));
+            Color32 fadeColor = new Color32 (255, 255, 255, (byte)Mathf.RoundToInt(Mathf.Clamp01(newScale) * 255));
                 
             for (int i = 0; i < VERTEX_COUNT; ++i)
             {
