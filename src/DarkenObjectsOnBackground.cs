@@ -28,6 +28,14 @@ public class DarkenObjectsOnBackground : MonoBehaviour
             MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.OnChangeState += OnChangeState;
         }
 	}
+
+    void OnDestroy ()
+    {
+        if(colors != null && MonoBehaviorSingleton<GUI3DManager>.IsInitialized())
+        {
+            MonoBehaviorSingleton<GUI3DManager>.Instance.TransitionManager.OnChangeState -= OnChangeState;
+        }
+    }
 	#endregion
     #region event
     void OnChangeState (string state)
