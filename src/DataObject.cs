@@ -432,7 +432,7 @@ public class DataObject
 					continue;
 				for (int j = 0; j < arr.Length; ++j)
 				{
-					AddKey(arr[j]);
+					AddKey(arr[j] ?? "");
 				}
 			}
 			else if (dataObject.data[i].type == DataType.Object)
@@ -552,9 +552,9 @@ public class DataObject
 						string[] array = (string[])value.oValue;
 						bw.Write( array.Length );
 						for( int j = 0; j < array.Length; ++j ) {
-							// A null element has no table entry, so this lookup throws
-							// KeyNotFoundException.
-							bw.Write( (short)writeStringTrable[array[j]] );
+							// A null element is stored as an empty string, which UpdateKeys
+							// adds to the table.
+							bw.Write( (short)writeStringTrable[array[j] ?? ""] );
 						}
 					}
 				} break;
@@ -566,9 +566,9 @@ public class DataObject
 						DataObject[] array = (DataObject[])value.oValue;
 						bw.Write( array.Length );
 						for( int j = 0; j < array.Length; ++j ) {
-							// A null element would throw here, because UpdateKeys skips nulls but
-							// this loop does not.
-							array[j].ToBytes( bw );
+							// A null element is written as an empty object so the count and
+							// positions stay intact.
+							( array[j] ?? new DataObject() ).ToBytes( bw );
 						}
 					}
 				} break;
