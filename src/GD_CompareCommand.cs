@@ -55,13 +55,13 @@ public class GD_CompareCommand : GD_Command<GameData> {
                 // The first pass picks the nested type from the local value, and the second pass
                 // picks it from the server value.
                 if (local[key] is ArrayList) {
-                    if (!CheckEquals(server[key] as ArrayList, local[key] as ArrayList))
+                    if (!(server[key] is ArrayList) || !CheckEquals(server[key] as ArrayList, local[key] as ArrayList))
                         return false;
                 } else if (local[key] is Hashtable) {
-                    if (!CheckEquals(server[key] as Hashtable, local[key] as Hashtable))
+                    if (!(server[key] is Hashtable) || !CheckEquals(server[key] as Hashtable, local[key] as Hashtable))
                         return false;
                 } else {
-                    if (local[key].ToString() != server[key].ToString()) {
+                    if (AsText(local[key]) != AsText(server[key])) {
                         return false;
                     }
                 }
@@ -78,7 +78,7 @@ public class GD_CompareCommand : GD_Command<GameData> {
                     if (!CheckEquals(server[key] as Hashtable, local[key] as Hashtable))
                         return false;
                 } else {
-                    if (server[key].ToString() != local[key].ToString())
+                    if (AsText(server[key]) != AsText(local[key]))
                         return false;
                     }
             } else
@@ -98,14 +98,18 @@ public class GD_CompareCommand : GD_Command<GameData> {
             object objServer = server[i];
             object objLocal = local[i];
             if (objServer is Hashtable) {
-                if (!CheckEquals(objServer as Hashtable, objLocal as Hashtable))
+                if (!(objLocal is Hashtable) || !CheckEquals(objServer as Hashtable, objLocal as Hashtable))
                     return false;
             } else if (objServer is ArrayList) {
-                if (!CheckEquals(objServer as ArrayList, objLocal as ArrayList))
+                if (!(objLocal is ArrayList) || !CheckEquals(objServer as ArrayList, objLocal as ArrayList))
                     return false;
-            } else if (objServer.ToString() != objLocal.ToString())
+            } else if (AsText(objServer) != AsText(objLocal))
                 return false;
     }
         return true;
+    }
+
+    private static string AsText(object value) {
+        return value == null ? null : value.ToString();
     }
 }
