@@ -298,6 +298,10 @@ public class GUI3DPooledPage<T, PageType> : GUI3DObject where T : System.ICompar
             {
                 if (objects[i].poolObject != null)
                 {
+                    if (objects[i].guiObject != null && (objects[i].guiObject is IGUI3DInteractiveObject || objects[i].guiObject is IGUI3DObject) && GetPanel() != null)
+                    {
+                        GetPanel().RemoveGUI3DObject((IGUI3DObject)objects[i].guiObject);
+                    }
                     objects[i].poolObject.Recycle();
                     objects[i].poolObject = null;
                     objects[i].guiObject = null;
