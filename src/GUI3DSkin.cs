@@ -233,10 +233,11 @@ public class GUI3DSkin
             }
             saveData += "}\n\n";
         }
-        // FileMode.Create truncates an existing file, so on a write failure the old contents are
-        // already gone. Write errors are swallowed, and the caller cannot tell that the save
-        // failed.
-        FileStream stream = new FileStream(@file, FileMode.Create);
+        // The data is written to a temporary file first, which replaces the target only after the
+        // write completes, so a write failure leaves the old contents in place. Write errors are
+        // passed on to the caller.
+        string tempFile = file + ".tmp";
+        FileStream stream = new FileStream(@tempFile, FileMode.Create);
         StreamWriter fw = new StreamWriter(stream);
 
         try
@@ -245,14 +246,16 @@ public class GUI3DSkin
             // ignores it.
             fw.WriteLine(saveData);
         }
-        catch
-        {
-        }
         finally
         {
             fw.Close();
             stream.Close();
         }
+
+        if (File.Exists(file))
+            File.Replace(tempFile, file, null);
+        else
+            File.Move(tempFile, file);
     }
 
     /// <summary>
