@@ -86,16 +86,17 @@ public class GamePlayer
 	}
 	
 	
+	private static string facebookPlayerId = null;
 	public static string FacebookPlayerId
 	{
 		get
 		{
-		    if (playerId == null)
+		    if (facebookPlayerId == null)
 		    {
-		        playerId = PlayerPrefsWrapper.GetString("lastPlayerFacebookIdLoggedIn", DEFAULT_PLAYER_ID);
+		        facebookPlayerId = PlayerPrefsWrapper.GetString("lastPlayerFacebookIdLoggedIn", DEFAULT_PLAYER_ID);
 		    }
 		    
-		    return playerId;
+		    return facebookPlayerId;
 		}
 
 		set
@@ -103,7 +104,7 @@ public class GamePlayer
 			if (value != null && value != string.Empty)
 			{
 			    PlayerPrefsWrapper.SetString("lastPlayerFacebookIdLoggedIn", value);
-			    playerId = value;
+			    facebookPlayerId = value;
 			    PlayerPrefsWrapper.Save();
 			}
 			else

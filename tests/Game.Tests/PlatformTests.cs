@@ -240,6 +240,8 @@ namespace Game.Tests
 			// The result screen saves the run's score again as it counts it up (MetersCounter); the best is sent.
 			RunUntil(() => PlayerAccount.GameData.HighscoreSent);
 			Assert.Equal(PlayerAccount.GameData.GetHighscore(), ScoreById(GamePlayer.PlayerId, "score"));
+			// A player who never signed in sends it under the device's id, not the default Facebook id.
+			Assert.Equal(SystemInfo.deviceUniqueIdentifier, GamePlayer.PlayerId);
 			Assert.Empty(PlayerLoop.Errors);
 		}
 
