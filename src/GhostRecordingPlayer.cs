@@ -167,8 +167,8 @@ public class GhostRecordingPlayer : MonoBehaviour
 			Vector3 deltaPos = toPosition - fromPosition;
 			float deltaPosM = deltaPos.magnitude;			
 			currentSpeed = deltaPosM / (toRec.time - fromRec.time);
-			// Two samples at the same position give a zero magnitude and a NaN velocity here.
-			physics.velocity = deltaPos / deltaPosM * currentSpeed;
+			// Two samples at the same position give a zero velocity here.
+			physics.velocity = deltaPos / (toRec.time - fromRec.time);
 		}		
 	}
 	
