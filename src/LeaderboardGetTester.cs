@@ -40,9 +40,8 @@ public class LeaderboardGetTester : MonoBehaviour {
 	}
 	
 	void OnGUI() {
-		// The group is 180 pixels high, so anything drawn lower, including the taller box and
-		// later result rows, is clipped.
-		GUI.BeginGroup(new Rect(boxPosX, boxPosY, 800, 180));
+		// The group is 500 pixels high, matching the box, so the result rows are not clipped.
+		GUI.BeginGroup(new Rect(boxPosX, boxPosY, 800, 500));
 		
 		GUI.Box(new Rect(0, 0, 800, 500), string.Empty);
 		
