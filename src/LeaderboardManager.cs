@@ -235,6 +235,7 @@ public class LeaderboardManager : MonoBehaviour {
 					// this call returns.
 					addResultToCache = false;
 					PageCacheEntry entry = lbPageCache[currentKey];
+					curCmd = CurCmd.LB_GET_SCORES;
 					onLeaderboardGetScoresRes(true, entry.lbResult);
 				}
 				else {
@@ -253,6 +254,7 @@ public class LeaderboardManager : MonoBehaviour {
 				if (lbPageCache.ContainsKey(currentKey) && !lbPageCache[currentKey].IsExpired()) {
 					addResultToCache = false;
 					PageCacheEntry entry = lbPageCache[currentKey];
+					curCmd = CurCmd.LB_GET_SCORES_FRIENDS;
 					onLeaderboardGetScoresFriendsRes(true, entry.lbResult);
 				}
 				else {
@@ -274,8 +276,9 @@ public class LeaderboardManager : MonoBehaviour {
 				// Return the previous value.
 				else {
 					if (cmpGetTLTR.ber != null) {
-						// Returned at once without going to the server, so curCmd is left as it
-						// was.
+						// Returned at once without going to the server; curCmd is set so that a
+						// request made in the callback waits in the queue.
+						curCmd = CurCmd.GET_TIME_LEFT_TO_RESET;
 						cmpGetTLTR.ber(true, lastQueryTimeLeftToReset);
 					}
 					UnqueueCommand();
