@@ -134,13 +134,16 @@ public class LeaderboardTypeTester : MonoBehaviour {
 			
 		if (!addingLeadboard) {
 			if (GUI.Button(new Rect(10, posPosMult, 285, 40), "Save")) {
-				waitingData = true;
-				// Saving of the start time of the command
-				startOperationTime = DateTime.Now;
-				addingLeadboard = true;
-				int minScoreI = minScore != string.Empty ? Convert.ToInt32(minScore) : int.MinValue;
-				int maxScoreI = maxScore != string.Empty ? Convert.ToInt32(maxScore) : int.MaxValue;
-				LeaderboardTypeManager.Instance.Add(id, name, lowToHigh, minScoreI, maxScoreI, new BlackLordRes(onLeadboardTypeAddRes));
+				int minScoreI = int.MinValue;
+				int maxScoreI = int.MaxValue;
+				if ((minScore == string.Empty || int.TryParse(minScore, out minScoreI)) &&
+				    (maxScore == string.Empty || int.TryParse(maxScore, out maxScoreI))) {
+					waitingData = true;
+					// Saving of the start time of the command
+					startOperationTime = DateTime.Now;
+					addingLeadboard = true;
+					LeaderboardTypeManager.Instance.Add(id, name, lowToHigh, minScoreI, maxScoreI, new BlackLordRes(onLeadboardTypeAddRes));
+				}
 			}
 			if (GUI.Button(new Rect(305, posPosMult, 285, 40), "Cancel")) {
 				mode = Mode.START;
