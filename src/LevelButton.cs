@@ -10,7 +10,7 @@ public class LevelButton : MonoBehaviour
 	{
 		// An array assigned in the inspector takes precedence. Otherwise the checkboxes are
 		// collected from active children, including this object.
-		if (this.Checkbox == null)
+		if (this.Checkbox == null || this.Checkbox.Length == 0)
 		{
 			this.Checkbox = base.GetComponentsInChildren<GUI3DCheckbox>();
 		}
