@@ -573,6 +573,7 @@ public class MeshBuilder
 	{
 		Vector3[] normals = mesh.normals;
 		
+		if (trackEndOffset > 0)
 		{
 			normals[0] = startNormal;
 			normals[1] = startNormal;
