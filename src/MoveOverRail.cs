@@ -20,9 +20,9 @@ public class MoveOverRail : MonoBehaviour
 		if (movingOnRail)
 		{
 			accumTime += Time.deltaTime;
-			// accumTime keeps growing, so each frame's step grows and speed rises over time. After
-			// 1 s the step is about 0.3 per frame.
-			disTotal += accumTime * 0.3f;
+			// accumTime keeps growing, so speed rises over time. After
+			// 1 s the speed is about 18 per second (0.3 a frame at 60 fps).
+			disTotal += accumTime * 18f * Time.deltaTime;
 
 			transform.position = spline.GetPointAtDistance (disTotal); 
 		}
