@@ -77,6 +77,11 @@ public class PlayerAvatarEffects : MonoBehaviour
             // Resets the peak to the landing height so the next jump is measured from here.
             this.maxDistance = this.avatar.trans.position.y;
         }
+        else
+        {
+            // While grounded, the peak follows the current height.
+            this.maxDistance = this.avatar.trans.position.y;
+        }
 
         this.prevOnFloor = onFloor;
     }
