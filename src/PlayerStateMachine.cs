@@ -420,9 +420,9 @@ public class PlayerStateMachine : AvatarStateMachine
         AddEventTransition(ActionCode.SNOWBALL_JUMPING, ActionCode.PORTAL_ENTER, new EvnPortalEnterHit());
         AddEventTransition(ActionCode.SNOWBALL_JUMPING, ActionCode.PORTAL_EXIT, new EvnPortalExitHit());
 
-        // The snowball hit leads from SNOWBALL_JUMPING to plain ON_AIR, unlike the other snowball
-        // states, where it stays within the snowball state.
-        AddEventTransition(ActionCode.SNOWBALL_JUMPING, ActionCode.ON_AIR, new EvnSnowballHit());
+        // The snowball hit leads from SNOWBALL_JUMPING to SNOWBALL_ON_AIR, staying within the
+        // snowball state as in the other snowball states.
+        AddEventTransition(ActionCode.SNOWBALL_JUMPING, ActionCode.SNOWBALL_ON_AIR, new EvnSnowballHit());
         AddEventTransition(ActionCode.SNOWBALL_JUMPING, ActionCode.SNOWBALL_EQUIP_JETPACK, new EvnJetpackHit());
         AddEventTransition(ActionCode.SNOWBALL_JUMPING, ActionCode.SNOWBALL_SLIDING, new EvnOnFloor());
         AddEventTransition(ActionCode.SNOWBALL_JUMPING, ActionCode.SLIDING, new EvnSnowballDestroyed());
