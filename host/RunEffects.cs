@@ -101,7 +101,7 @@ namespace Host
 		{
 			PowerUpManager powerUps = Object.FindObjectOfType<PowerUpManager>();
 			// PowerUpManager's own example (last = 100, min = 50, max = 300): a power-up at least every 300 m, or by its timer
-			// on a chunk that starts within 50 m of the last one.
+			// on a chunk at least 50 m past the last one.
 			powerUps.minDistanceBetweenPowerups = 50f;
 			powerUps.maxDistanceBetweenPowerups = 300f;
 			// The code gives no time: 300 m at the rider's top speed (AvatarAttributes.MaxSpeed 25 m/s) is 12 s; from 8 to 16 s.

@@ -111,12 +111,12 @@ public class PowerUpManager : MonoBehaviorSingleton<PowerUpManager>
                 // track adds a chunk different from the one last used.
                 if (lastPowerUpTrackChunkBehavior != MonoBehaviorSingleton<TrackManager>.Instance.CurrentPath.GetLastChunkBehavior())
                 {
-                    // A powerup is placed when the timer has run out and the chunk is less than
+                    // A powerup is placed when the timer has run out and the chunk is at least
                     // minDistanceBetweenPowerups past the last spawn, or whenever it is more than
                     // maxDistanceBetweenPowerups past it. Example: last = 100, min = 50, max =
-                    // 300. A chunk at 120 with the timer expired spawns one, a chunk at 401 always
-                    // does, and one at 200 does not.
-                    bool addNewPowerUp = (nextPowerUpTime<0 && nextDistancePosToAdd < lastPowerUpDistance + minDistanceBetweenPowerups) || nextDistancePosToAdd>(lastPowerUpDistance+maxDistanceBetweenPowerups);
+                    // 300. A chunk at 200 with the timer expired spawns one, a chunk at 401 always
+                    // does, and one at 120 does not.
+                    bool addNewPowerUp = (nextPowerUpTime<0 && nextDistancePosToAdd >= lastPowerUpDistance + minDistanceBetweenPowerups) || nextDistancePosToAdd>(lastPowerUpDistance+maxDistanceBetweenPowerups);
 
                     if (addNewPowerUp)
                     {
