@@ -179,12 +179,6 @@ public class Rail : Item
 	{
 		UpdatePath ();
 		
-		// Outside the editor, renderer.material gives this object its own material copy to tint.
-		if (!Application.isEditor)
-		{
-			renderer.material.color = railColor;
-		}
-		
 		Mesh railMesh = getMesh (splineStepCount, meshSize);
 		MeshRenderer meshRenderer = GetComponent<MeshRenderer> ();
 		if (meshRenderer == null)
@@ -192,11 +186,20 @@ public class Rail : Item
 			meshRenderer = gameObject.AddComponent<MeshRenderer> ();
 		}
 		meshRenderer.sharedMaterial = railMaterial;
+		// Outside the editor, renderer.material gives this object its own material copy to tint.
+		if (!Application.isEditor)
+		{
+			meshRenderer.material.color = railColor;
+		}
 
 		MeshFilter meshFilter = GetComponent<MeshFilter> ();
 		if (meshFilter == null)
 		{
 			meshFilter = gameObject.AddComponent<MeshFilter> ();
+		}
+		if (!Application.isPlaying && meshFilter.sharedMesh != null && meshFilter.sharedMesh != railMesh)
+		{
+			DestroyImmediate (meshFilter.sharedMesh);
 		}
 		meshFilter.mesh = railMesh;
 		
@@ -210,6 +213,7 @@ public class Rail : Item
 			
 			// With full quality and scale 1, the visual mesh is reused as the collider. Otherwise
 			// a separate one is built; for example, 100 steps at LOD 0.5 gives 50 rings.
+			Mesh oldColliderMesh = col.sharedMesh;
 			if (qualityLodForCollider == 1 && colliderScale == 1)
 			{
 				//When the quality is 100% and the scale to apply to the collider is 1, then use the same mesh than the
@@ -220,6 +224,10 @@ public class Rail : Item
 			{
 				col.sharedMesh = getMesh ((int)(splineStepCount * qualityLodForCollider), meshSize * colliderScale);
 			}
+			if (!Application.isPlaying && oldColliderMesh != null && oldColliderMesh != col.sharedMesh)
+			{
+				DestroyImmediate (oldColliderMesh);
+			}
 			col.isTrigger = false;
 		}
 		else
@@ -227,7 +235,14 @@ public class Rail : Item
 			MeshCollider col = gameObject.GetComponent<MeshCollider> ();
 			if (col != null)
 			{
-				Destroy (col);
+				if (Application.isPlaying)
+				{
+					Destroy (col);
+				}
+				else
+				{
+					DestroyImmediate (col);
+				}
 			}
 		}
 	}
