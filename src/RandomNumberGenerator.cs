@@ -95,6 +95,7 @@ public class RandomTable
 	static int count = 0;
 	static int id = 0;
 	static int seed;
+	static readonly object valueLock = new object();
 
 	static int RandomCount = 10000;
 
@@ -157,17 +158,19 @@ public class RandomTable
 		get { 
 			// If Initialize was never called, the first read seeds the table from the current
 			// Unity seed.
-			if( randoms == null ) {
-				Seed = UnityEngine.Random.seed;
+			lock( valueLock ) {
+				if( randoms == null ) {
+					Seed = UnityEngine.Random.seed;
+				}
+				float rnd = randoms[ id ];
+				id++;
+				// After 10000 reads the sequence wraps and repeats from the first entry.
+				if( id >= count ) {
+					id = 0;
+				}
+					
+				return rnd;  
 			}
-			float rnd = randoms[ id ];
-			id++;
-			// After 10000 reads the sequence wraps and repeats from the first entry.
-			if( id >= count ) {
-				id = 0;
-			}
-				
-			return rnd;  
 		}
 	}
 
