@@ -120,6 +120,11 @@ public class RewardGUI : MonoBehaviour
 		this.CloverMesh.SetActive(false);
 		this.ScarfMesh.SetActive(false);
 		this.ItemIcon.SetVisible(false);
+		if ((bool)this.model)
+		{
+			UnityEngine.Object.Destroy((UnityEngine.Object)this.model);
+			this.model = null;
+		}
 		switch (rewardType)
 		{
 		case RewardsManager.RewardType.Bucks:
