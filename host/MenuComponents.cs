@@ -25,8 +25,8 @@ namespace Host
 			Profile(menu);
 			GameObject preferences = root.transform.Find("Preferences").gameObject;
 			MenuScenes.Button(preferences, "RiderButton", "Rider", 200, 560, "GoSelectCharacter");
-			// Play from here asks for the difficulty first. A choice (SelectDifficulty) is kept and closes the popup; the run
-			// starts from the close of an incentive due then, otherwise from Play or the tap-to-play panel.
+			// Play from here asks for the difficulty first. A choice (SelectDifficulty) starts the run, after the close of an
+			// incentive due then.
 			MenuScenes.Button(preferences, "StartRunButton", "Play", 480, 120, "LoadInGame").gameObject.AddComponent<ChangeDifficultyButton>();
 			SelectCharacter(root, popups);
 

@@ -100,6 +100,10 @@ public class SelectDifficulty : MonoBehaviour
                 {
                     IncentivesManager.ShowCurrentIncentive(new GUI3DPopupManager.OnCloseCallback(this.OnClose));
                 }
+                else
+                {
+                    this.OnClose(GUI3DPopupManager.PopupResult.Yes);
+                }
             }
         }
     }

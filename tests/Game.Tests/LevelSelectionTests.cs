@@ -52,10 +52,13 @@ namespace Game.Tests
 
 			Tap("Normal");
 			Assert.Null(GUI3DPopupManager.Instance.CurrentPopup);
-			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Equal("InGame", Application.loadedLevelName);
+			Assert.Equal(DifficultyType.Normal, LevelStartPreferences.Difficulty);
 
 			// Back in the menu the tap-to-play panel shows and a tap (the pad's start button) plays the chosen run.
-			Tap("LevelsBackButton");
+			Load("MainMenu");
+			DeclineIncentives();
+			PlayerLoop.Frames(60);
 			Assert.Equal(GUI3DTransition.States.Show, GameObject.Find("TapToPlay").GetComponent<GUI3DTransition>().CurrentState);
 			Input.PressKey(KeyCode.JoystickButton11);
 			PlayerLoop.Frames(30);

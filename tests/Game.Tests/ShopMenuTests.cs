@@ -199,6 +199,15 @@ namespace Game.Tests
 			Assert.Equal(5, Data.PlayerHardCash);
 			Assert.Equal(1000, Data.PlayerSoftCash);
 
+			// A hat can be taken off again.
+			Data.PlayerSoftCash = 2000;
+			Tap("Mounts");
+			TapCard(4203);
+			TapCard(4203);
+			Assert.Equal(4203, Shop.GetCurrentHat().Id);
+			TapCard(4203);
+			Assert.Null(Shop.GetCurrentHat());
+
 			// A world is selected, and the difficulty is asked.
 			Data.PlayerSoftCash = 20000;
 			Tap("Worlds");
@@ -211,15 +220,8 @@ namespace Game.Tests
 			TapPopup("Easy");
 			PlayerLoop.Frames(30);
 			Assert.Null(Popup);
-
-			// A hat can be taken off again.
-			Data.PlayerSoftCash = 2000;
-			Tap("Mounts");
-			TapCard(4203);
-			TapCard(4203);
-			Assert.Equal(4203, Shop.GetCurrentHat().Id);
-			TapCard(4203);
-			Assert.Null(Shop.GetCurrentHat());
+			// The choice starts the run in that world.
+			Assert.Equal("InGame", Application.loadedLevelName);
 			Assert.Empty(PlayerLoop.Errors);
 
 			// The next start, from the same saved data (the host saves PlayerPrefs when the game quits): what was bought is
