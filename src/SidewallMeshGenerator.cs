@@ -531,6 +531,8 @@ public class SidewallMeshGeneratorHill : SidewallMeshGenerator {
 						                         uvRight, uvLeftBottom, uvLeft, uvRightBottom);
 				}
 
+				sidewallLengthFrom = sidewallLength;
+
 				lastUVoffset = u;
 				lastUVsign = Mathf.Sign (uoffset);
 		}
