@@ -67,7 +67,8 @@ public class SkipMissionButton : MonoBehaviour
             // Fetched again because the popup may have changed the mission at this index; a null
             // mission then hides the button.
             this.mission = MissionsManager.Instance.GetActiveMission(MissionIdx);
-            if (this.mission == null || mission.completed)
+            MissionShop missionShop = this.mission as MissionShop;
+            if (this.mission == null || mission.completed || (missionShop != null && missionShop.missionType != MissionShopType.Skip))
             {
                 this.button.SetVisible(false);
             }

@@ -204,6 +204,17 @@ namespace Game.Tests
 			PlayerLoop.Frames(30);
 			Assert.Equal("npckills", Missions.GetActiveMission(0).identifier);
 			Assert.Equal(2, Data.PlayerHardCash);
+
+			// A shop mission that is not a skip one takes the slot: it is not offered for skipping.
+			Data.PlayerHardCash = 100;
+			for (int i = 0; i < 2; i++)
+			{
+				skip.OnRelease();
+				Popup.OkButton.OnRelease();
+				PlayerLoop.Frames(30);
+			}
+			Assert.Equal("buyshield", Missions.GetActiveMission(0).identifier);
+			Assert.False(skip.IsVisible());
 			Assert.Empty(PlayerLoop.Errors);
 		}
 
