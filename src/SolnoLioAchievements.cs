@@ -234,8 +234,8 @@ public class SolnoLioAchievements : MonoBehaviour {
 						}
 						ach2.isHidden = ach1.isHidden;
 						// Server values replace the local ones for every achievement the server
-						// returns.
-						ach2.completed = ach1.completed;
+						// returns, except that a local completion still pending submission is kept.
+						ach2.completed = ach1.completed || (ach2.completed && !ach2.submitted);
 						ach2.lastReportedDate = ach1.lastReportedDate;
 						ach2.percentComplete = ach1.percentComplete;
 					}
