@@ -348,9 +348,10 @@ public class SoundChannel
         if (!audio.isPlaying)
         {
             Stop();
+            stop = true;
         }
 
-        // True only when the intro ended with no loop to follow, which tells the fade steps that
+        // True when the channel was stopped during this step, which tells the fade steps that
         // the channel is already idle.
         return stop;
     }
