@@ -27,6 +27,10 @@ public abstract class SoundList : MonoBehaviour
         }
         for (int i = 0; i < _sounds.Count; i++)
         {
+            // Unused padding slots are null and are skipped.
+            if (_sounds[i] == null)
+                continue;
+
             // Sounds flagged preload load their clip at start.
             if (_sounds[i].preload)
                 _sounds[i].GetAudioClip();
@@ -43,7 +47,7 @@ public abstract class SoundList : MonoBehaviour
         for (int i = 0; i < _sounds.Count; i++)
         {
             // The match ignores case and gives null when nothing matches.
-            if(String.Compare(name.ToLower(), _sounds[i].name.ToLower())== 0)
+            if(_sounds[i] != null && String.Compare(name.ToLower(), _sounds[i].name.ToLower())== 0)
             {
                 return _sounds[i];
             }
@@ -69,7 +73,7 @@ public abstract class SoundList : MonoBehaviour
     {
         for(int i = 0; i < _sounds.Count; i++)
         {
-            if(String.Compare(_sounds[i].name.ToLower(), soundName.ToLower()) == 0)
+            if(_sounds[i] != null && String.Compare(_sounds[i].name.ToLower(), soundName.ToLower()) == 0)
                return _sounds[i].id;
         }
         
@@ -88,11 +92,11 @@ public abstract class SoundList : MonoBehaviour
 
         SoundProp sp = new SoundProp(sndId, name, priority, loop, type, volume, duration, minDistance, maxDistance, true);
 
-        // Pads with nulls up to sndId so that the list index equals the id. Unused slots stay
+        // Pads with nulls up to sndId % 1000 so that the list index equals id % 1000. Unused slots stay
         // null.
-        while (_sounds.Count <= sndId)
+        while (_sounds.Count <= sndId % 1000)
             _sounds.Add(null);
-        _sounds[sndId] = sp;
+        _sounds[sndId % 1000] = sp;
     }
 
     protected void AddSoundPropLazy(int sndId, string name, int priority = PRI_HIGH, bool loop = false, SndType type = SndType.SND_FX, 
@@ -101,9 +105,9 @@ public abstract class SoundList : MonoBehaviour
 
 
         SoundProp sp = new SoundProp(sndId, name, priority, loop, type, volume, duration, minDistance, maxDistance, false);
-        while (_sounds.Count <= sndId)
+        while (_sounds.Count <= sndId % 1000)
             _sounds.Add(null);
-        _sounds[sndId] = sp;
+        _sounds[sndId % 1000] = sp;
         
     }
 }
