@@ -155,7 +155,7 @@ public class SoundManager : MonoBehaviorSingleton<SoundManager>
         // The thousands part of the id picks the list, e.g. 3042 gives list 3, slot 42. Ids past
         // the loaded lists give null.
         int listIdx = (int)System.Math.Floor(sndId / 1000f);
-        if (listIdx < _soundLists.Length)
+        if (listIdx < _soundLists.Length && _soundLists[listIdx] != null)
             return _soundLists[listIdx].GetSoundProp(sndId);
         else return null;
     }
@@ -317,7 +317,10 @@ public class SoundManager : MonoBehaviorSingleton<SoundManager>
 
             if (soundListTmp != null)
             {
-                _soundLists = new SoundList[soundListTmp.Length];
+                int maxIdx = -1;
+                foreach (SoundList sl in soundListTmp)
+                    maxIdx = System.Math.Max(maxIdx, (int)System.Math.Floor(sl.GetFirstIdNum() / 1000f));
+                _soundLists = new SoundList[maxIdx + 1];
                 foreach (SoundList sl in soundListTmp)
                 {
                     // Each list is stored at the index given by its first id divided by 1000.
@@ -343,7 +346,7 @@ public class SoundManager : MonoBehaviorSingleton<SoundManager>
         for (int i = 0; i < _soundLists.Length; i++)
         {
             // Matches the component's concrete class name exactly.
-            if (_soundLists[i].GetType().Name == name)
+            if (_soundLists[i] != null && _soundLists[i].GetType().Name == name)
                 return true;
         }
         return false;
