@@ -64,7 +64,10 @@ public class SunCycleManager : MonoBehaviorSingleton<SunCycleManager>
         {
             // Lower quality brings the sun closer.
             this.distanceToCenter = 290f;
-            this.flare.enabled = false;
+            if (this.flare)
+            {
+                this.flare.enabled = false;
+            }
         }
 
         if (QualityManager.HasHighQualityShading())
