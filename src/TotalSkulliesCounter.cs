@@ -19,7 +19,8 @@ public class TotalSkulliesCounter : MonoBehaviour
 		float sc = MonoBehaviorSingletonCreate<Shop>.Instance.GetSoftCashAddition();
 		// Computes the same rounded-up bonus as SkulliesCounter so the total matches what that
 		// counter adds to the balance.
-		addedValue = (int)Math.Ceiling(CharHelper.GetAvatarFlags().collectedCoins * sc);
+		if (CharHelper.GetAvatarFlags() != null)
+			addedValue = (int)Math.Ceiling(CharHelper.GetAvatarFlags().collectedCoins * sc);
 		
 		if (GameDataBase<GameData>.Instance != null)
 		{
