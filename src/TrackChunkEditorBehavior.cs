@@ -38,7 +38,10 @@ public class TrackChunkEditorBehavior : MonoBehaviour
 		for(int i = transform.childCount - 1; i >= 0; i--)
 		{
 			// Walks backward so removing children doesn't shift the indices still to visit.
-			Destroy(transform.GetChild(i).gameObject);
+			if(Application.isPlaying)
+				Destroy(transform.GetChild(i).gameObject);
+			else
+				DestroyImmediate(transform.GetChild(i).gameObject);
 		}
 	}
 
