@@ -23,8 +23,8 @@ namespace Host
 			effects.turbo = Child(effects.gameObject, "Turbo").AddComponent<TurboEffect>();
 			effects.turbo.meshRenderer = effects.turbo.gameObject.AddComponent<MeshRenderer>();
 			effects.turbo.meshRenderer.sharedMaterial = new Material((Shader)null) { name = "Turbo" };
-			// The nitro is the snowmobile's (VehicleSnowmobile): its riding states, braking first, where TurboEffect shows none.
-			effects.turbo.states = new[] { ActionCode.SNOWMOBILE_BRAKING, ActionCode.SNOWMOBILE_SLIDING, ActionCode.SNOWMOBILE_JUMPING, ActionCode.SNOWMOBILE_DOUBLE_JUMPING, ActionCode.SNOWMOBILE_ON_AIR };
+			// The nitro is the snowmobile's (VehicleSnowmobile): its riding states; braking shows none.
+			effects.turbo.states = new[] { ActionCode.SNOWMOBILE_SLIDING, ActionCode.SNOWMOBILE_JUMPING, ActionCode.SNOWMOBILE_DOUBLE_JUMPING, ActionCode.SNOWMOBILE_ON_AIR };
 			effects.coinFX = Child(effects.gameObject, "CoinFX").AddComponent<CoinPickupEffect>();
 			Particles(effects.coinFX.gameObject, "Sparkle");
 			effects.magnetFX = Child(effects.gameObject, "MagnetFX").AddComponent<MagnetParticleEffect>();

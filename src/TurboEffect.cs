@@ -29,7 +29,7 @@ public class TurboEffect : MonoBehaviour
     {
         ActionCode currentState = this.avatar.avatarStateMachine.GetCurrentState();
         // Also requires nitro fuel above zero.
-        if (this.avatar.flags.nitroFuel > 0f && System.Array.IndexOf<ActionCode>(this.states, currentState) > 0)
+        if (this.avatar.flags.nitroFuel > 0f && System.Array.IndexOf<ActionCode>(this.states, currentState) >= 0)
         {
             this.effectEnabled = true;
         }
