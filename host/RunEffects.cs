@@ -23,8 +23,8 @@ namespace Host
 			effects.turbo = Child(effects.gameObject, "Turbo").AddComponent<TurboEffect>();
 			effects.turbo.meshRenderer = effects.turbo.gameObject.AddComponent<MeshRenderer>();
 			effects.turbo.meshRenderer.sharedMaterial = new Material((Shader)null) { name = "Turbo" };
-			// The nitro is the snowmobile's (VehicleSnowmobile): its riding states, braking first, where TurboEffect shows none.
-			effects.turbo.states = new[] { ActionCode.SNOWMOBILE_BRAKING, ActionCode.SNOWMOBILE_SLIDING, ActionCode.SNOWMOBILE_JUMPING, ActionCode.SNOWMOBILE_DOUBLE_JUMPING, ActionCode.SNOWMOBILE_ON_AIR };
+			// The nitro is the snowmobile's (VehicleSnowmobile): its riding states; braking shows none.
+			effects.turbo.states = new[] { ActionCode.SNOWMOBILE_SLIDING, ActionCode.SNOWMOBILE_JUMPING, ActionCode.SNOWMOBILE_DOUBLE_JUMPING, ActionCode.SNOWMOBILE_ON_AIR };
 			effects.coinFX = Child(effects.gameObject, "CoinFX").AddComponent<CoinPickupEffect>();
 			Particles(effects.coinFX.gameObject, "Sparkle");
 			effects.magnetFX = Child(effects.gameObject, "MagnetFX").AddComponent<MagnetParticleEffect>();
@@ -101,7 +101,7 @@ namespace Host
 		{
 			PowerUpManager powerUps = Object.FindObjectOfType<PowerUpManager>();
 			// PowerUpManager's own example (last = 100, min = 50, max = 300): a power-up at least every 300 m, or by its timer
-			// on a chunk that starts within 50 m of the last one.
+			// on a chunk at least 50 m past the last one.
 			powerUps.minDistanceBetweenPowerups = 50f;
 			powerUps.maxDistanceBetweenPowerups = 300f;
 			// The code gives no time: 300 m at the rider's top speed (AvatarAttributes.MaxSpeed 25 m/s) is 12 s; from 8 to 16 s.
