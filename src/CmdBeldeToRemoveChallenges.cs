@@ -19,9 +19,9 @@ public class CmdBeldeToRemoveChallenges
       str = str + (object) challengeIds[index] + ", ";
     string json = str + (object) challengeIds[challengeIds.Count - 1] + "]";
     Debug.Log((object) string.Format("json: {0}", (object) json));
-    string input1 = StringUtil.EncodeTo64(json);
-    string input2 = StringUtil.EncodeTo64(Hasher.Hash(string.Format("{0}.{1}", (object) token, (object) input1)));
-    string data = string.Format("{0}.{1}.{2}", (object) token, (object) input1, (object) input2);
+    string encodedJson = StringUtil.EncodeTo64(json);
+    string hashedToken = StringUtil.EncodeTo64(Hasher.Hash(string.Format("{0}.{1}", (object) token, (object) encodedJson)));
+    string data = string.Format("{0}.{1}.{2}", (object) token, (object) encodedJson, (object) hashedToken);
     WWWForm form = new WWWForm();
     form.AddField("op", "fmr");
     form.AddField("dt", data);
@@ -35,37 +35,37 @@ public class CmdBeldeToRemoveChallenges
   {
     if (!CmdBeldeToRemoveChallenges.waiting)
       return;
-    float num = Time.realtimeSinceStartup - CmdBeldeToRemoveChallenges.lastTime;
+    float timePassedInSeconds = Time.realtimeSinceStartup - CmdBeldeToRemoveChallenges.lastTime;
     CmdBeldeToRemoveChallenges.lastTime = Time.realtimeSinceStartup;
     if (CmdBeldeToRemoveChallenges.www.isDone)
     {
       CmdBeldeToRemoveChallenges.waiting = false;
       if (CmdBeldeToRemoveChallenges.www.error == null)
       {
-        string str1 = StringUtil.ASCIIGetString(CmdBeldeToRemoveChallenges.www.bytes);
-        if (str1 != null)
+        string resultString = StringUtil.ASCIIGetString(CmdBeldeToRemoveChallenges.www.bytes);
+        if (resultString != null)
         {
-          int num1 = str1.IndexOf("[res]");
-          if (num1 != -1)
+          int resIndex = resultString.IndexOf("[res]");
+          if (resIndex != -1)
           {
-            string str2 = str1.Substring(num1 + "[res]".Length, str1.IndexOf("[/res]") - num1 - "[/res]".Length + 1);
-            CmdBeldeToRemoveChallenges.beRes(true, str2);
+            string response = resultString.Substring(resIndex + "[res]".Length, resultString.IndexOf("[/res]") - resIndex - "[/res]".Length + 1);
+            CmdBeldeToRemoveChallenges.beRes(true, response);
           }
           else
           {
-            int num2 = str1.IndexOf("[err]");
-            if (num2 != -1)
+            int errIndex = resultString.IndexOf("[err]");
+            if (errIndex != -1)
             {
-              string str2 = str1.Substring(num2 + "[err]".Length, str1.IndexOf("[/err]") - num2 - "[/err]".Length + 1);
+              string error = resultString.Substring(errIndex + "[err]".Length, resultString.IndexOf("[/err]") - errIndex - "[/err]".Length + 1);
               if (BlackLordInfo.Instance.showDebugMessages)
-                Debug.Log((object) string.Format("CmdBeldeToRemoveChallenges. Response: {0}", (object) str2));
-              CmdBeldeToRemoveChallenges.beRes(false, str2);
+                Debug.Log((object) string.Format("CmdBeldeToRemoveChallenges. Response: {0}", (object) error));
+              CmdBeldeToRemoveChallenges.beRes(false, error);
             }
             else
             {
               if (BlackLordInfo.Instance.showDebugMessages)
-                Debug.Log((object) string.Format("CmdBeldeToRemoveChallenges. Error parsing the response from server. Response: {0}", (object) str1));
-              CmdBeldeToRemoveChallenges.beRes(false, string.Format("Error parsing the response from server. Response: {0} Error: {1}", str1, CmdBeldeToRemoveChallenges.www.error));
+                Debug.Log((object) string.Format("CmdBeldeToRemoveChallenges. Error parsing the response from server. Response: {0}", (object) resultString));
+              CmdBeldeToRemoveChallenges.beRes(false, string.Format("Error parsing the response from server. Response: {0} Error: {1}", resultString, CmdBeldeToRemoveChallenges.www.error));
             }
           }
         }
@@ -85,7 +85,7 @@ public class CmdBeldeToRemoveChallenges
     }
     else
     {
-      CmdBeldeToRemoveChallenges.accumTime += num;
+      CmdBeldeToRemoveChallenges.accumTime += timePassedInSeconds;
       if ((double) CmdBeldeToRemoveChallenges.accumTime <= (double) BlackLordInfo.Instance.timeout)
         return;
       if (BlackLordInfo.Instance.showDebugMessages)
