@@ -49,11 +49,11 @@ public class BeldeToCompletedMobs
 	public static void RemoveCompletedMob(int challengeId)
 	{
 		List<BeldeToCompletedData> completedMobs = GetCompletedMobs();
-		for (int num = completedMobs.Count - 1; num >= 0; num--)
+		for (int i = completedMobs.Count - 1; i >= 0; i--)
 		{
-			if (completedMobs[num].ChallengeId == challengeId)
+			if (completedMobs[i].ChallengeId == challengeId)
 			{
-				completedMobs[num].Removed = true;
+				completedMobs[i].Removed = true;
 			}
 		}
 		if (GetLastFinishedValidatedMobId() == challengeId)
@@ -107,9 +107,9 @@ public class BeldeToCompletedMobs
 		List<BeldeToCompletedData> completedMobs = GetCompletedMobs();
 		foreach (BeldeToCompletedData item in completedMobs)
 		{
-			DateTime t = DateUtil.ConvertToDateTime(item.EndDate);
-			DateTime t2 = DateTime.UtcNow;
-			TimeSpan timeSpan = t - t2;
+			DateTime endTime = DateUtil.ConvertToDateTime(item.EndDate);
+			DateTime now = DateTime.UtcNow;
+			TimeSpan timeSpan = endTime - now;
 			if (timeSpan.Ticks < 0)
 			{
 				return item;
@@ -171,8 +171,8 @@ public class BeldeToCompletedMobs
 		hashtable["rewardType"] = (int)rewardType;
 		hashtable["rewardItemId"] = rewardItemId;
 		hashtable["rewardItemCount"] = rewardItemCount;
-		string o = MiniJSON.jsonEncode(hashtable);
-		byte[] bytes = Encoding.ASCII.GetBytes(o);
+		string json = MiniJSON.jsonEncode(hashtable);
+		byte[] bytes = Encoding.ASCII.GetBytes(json);
 		byte[] data = XOREncryption.Encrypt(bytes, key);
 		string value = StringUtil.EncodeTo64(data);
 		PlayerPrefsWrapper.SetString("LastFinishedValidatedMobData", value);
@@ -188,19 +188,19 @@ public class BeldeToCompletedMobs
 	private static int GetLastFinishedValidatedMobId(out BeldeToRewardData reward)
 	{
 		int result = -1;
-		string @string = PlayerPrefsWrapper.GetString("LastFinishedValidatedMobData", string.Empty);
+		string saved = PlayerPrefsWrapper.GetString("LastFinishedValidatedMobData", string.Empty);
 		reward = null;
 		try
 		{
-			if (@string != string.Empty)
+			if (saved != string.Empty)
 			{
-				byte[] data = StringUtil.DecodeFrom64ToByteArray(@string);
-				byte[] data2 = XOREncryption.Decrypt(data, key);
-				string json = StringUtil.ASCIIGetString(data2);
-				object obj = MiniJSON.jsonDecode(json);
-				if (obj is Hashtable)
+				byte[] data = StringUtil.DecodeFrom64ToByteArray(saved);
+				byte[] decrypted = XOREncryption.Decrypt(data, key);
+				string json = StringUtil.ASCIIGetString(decrypted);
+				object decoded = MiniJSON.jsonDecode(json);
+				if (decoded is Hashtable)
 				{
-					Hashtable hashtable = (Hashtable)obj;
+					Hashtable hashtable = (Hashtable)decoded;
 					if (hashtable.ContainsKey("id") && hashtable.ContainsKey("rewardType") && hashtable.ContainsKey("rewardItemId") && hashtable.ContainsKey("rewardItemCount"))
 					{
 						result = Convert.ToInt32(hashtable["id"]);

@@ -135,9 +135,9 @@ public class GlowWhenInState : MonoBehaviour
         }
     }
 
-    void OnChangeState (string obj)
+    void OnChangeState (string state)
     {
-        CheckForGlow(obj);
+        CheckForGlow(state);
     }
 
     void SetButtonColor(Color color)

@@ -22,9 +22,9 @@ public class ICloudCheckbox : MonoBehaviour
         {
             this.checkbox = base.GetComponent<GUI3DCheckbox>();
         }
-        bool flag =  ConfigParams.Instance.useCloud;
-        flag = flag && UnityEngine.Social.localUser.authenticated;
-        this.checkbox.StartCheckStatus = flag;
+        bool showChecked =  ConfigParams.Instance.useCloud;
+        showChecked = showChecked && UnityEngine.Social.localUser.authenticated;
+        this.checkbox.StartCheckStatus = showChecked;
         this.checkbox.Checked = this.checkbox.StartCheckStatus;
         this.checkbox.CheckboxChangeEvent += new GUI3DCheckbox.OnCheckboxChangeEvent(this.OnChange);
     }

@@ -87,11 +87,11 @@ public class MonoBehaviorSingletonCreate<T> : MonoBehaviour where T : MonoBehavi
 					}
 					else
 					{
-						GameObject obj = new GameObject();
+						GameObject singletonObject = new GameObject();
 						// AddComponent runs Awake at once, which sets the instance and calls
 						// Initialize, so the check below skips a second call.
-						instance = (MonoBehaviorSingletonCreate<T>) obj.AddComponent<T>();
-						obj.name = instance.GetType().ToString();
+						instance = (MonoBehaviorSingletonCreate<T>) singletonObject.AddComponent<T>();
+						singletonObject.name = instance.GetType().ToString();
 						destroyed = false;
 					}
 				}

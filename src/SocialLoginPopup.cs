@@ -64,13 +64,13 @@ public class SocialLoginPopup : MonoBehaviour
 		this.OnRequestSuccess(((GPSUser)Social.localUser).UserData);
 	}
 
-	private void OnLoginFailed(string obj)
+	private void OnLoginFailed(string error)
 	{
-		Debug.Log("Login Failed: " + obj);
+		Debug.Log("Login Failed: " + error);
 		GUI3DPopupManager.Instance.ShowPopup("Error", GUI3DLocalization.Instance.GetText("LoginSocial", "CouldntLoginGooglePlus", "!BAD_TEXT!"));
 	}
 
-	private void OnRequestSuccess(SocialUserData obj)
+	private void OnRequestSuccess(SocialUserData userData)
 	{
 		GUI3DPopupManager.Instance.ShowPopup("Processing");
 		// The account data is replaced with a fresh instance, loaded locally and then synced.
@@ -87,7 +87,7 @@ public class SocialLoginPopup : MonoBehaviour
 		Loader.LoadLevel(Loader.GetMainMenuLevelName());
 	}
 
-	private void OnRequestFailed(string obj)
+	private void OnRequestFailed(string error)
 	{
 		GUI3DPopupManager.Instance.CloseCurrentPopup(GUI3DPopupManager.PopupResult.No);
 		GUI3DPopupManager.Instance.ShowPopup("Error", GUI3DLocalization.Instance.GetText("LoginSocial", "CouldntRequestUserInfo", "!BAD_TEXT!"));

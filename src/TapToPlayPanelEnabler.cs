@@ -47,11 +47,11 @@ public class TapToPlayPanelEnabler : MonoBehaviour
 		}
 		// A moved stick suppresses pad fire, so steering does not start a run. JoystickButton11
 		// and the MogaInput start button always count.
-		bool flag = this.pad.HasMovedStick();
-		bool flag2 = Input.GetKeyDown(KeyCode.JoystickButton11);
-		flag2 = (flag2 || (MonoBehaviorSingleton<MogaInput>.Instance.IsConnected() && MonoBehaviorSingleton<MogaInput>.Instance.GetButtonStartDown()));
+		bool movedStick = this.pad.HasMovedStick();
+		bool startPressed = Input.GetKeyDown(KeyCode.JoystickButton11);
+		startPressed = (startPressed || (MonoBehaviorSingleton<MogaInput>.Instance.IsConnected() && MonoBehaviorSingleton<MogaInput>.Instance.GetButtonStartDown()));
 		// A run starts only when the panel is fully shown.
-		if (this.transition.CurrentState == GUI3DTransition.States.Show && (flag2 || (GUI3DPadController.CheckPadFire() && !flag)))
+		if (this.transition.CurrentState == GUI3DTransition.States.Show && (startPressed || (GUI3DPadController.CheckPadFire() && !movedStick)))
 		{
 			LevelStartPreferences.SelectLocation(LevelStartPreferences.Location, LevelStartPreferences.Difficulty);
 			// A player with zero plays gets the tutorial flag before the level loads.

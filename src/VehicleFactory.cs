@@ -84,28 +84,28 @@ public class VehicleFactory : MonoBehaviorSingleton<VehicleFactory>
 
 	public string GetVehiclePath(VehicleType vehicleType)
 	{
-		string text;
+		string prefabName;
 		// Priority: mob gear, then fixed skin id, then the fixed snowball name, then the player's
 		// selected accessory.
 		if (vehicleAliasGearInfo.ContainsKey(vehicleType))
 		{
-			text = MonoBehaviorSingleton<AccessoryManager>.Instance.GetAccessoryUnskinned(vehicleAliasGearInfo[vehicleType]);
+			prefabName = MonoBehaviorSingleton<AccessoryManager>.Instance.GetAccessoryUnskinned(vehicleAliasGearInfo[vehicleType]);
 		}
 		else if (vehicleAliasSkinId.ContainsKey(vehicleType))
 		{
-			text = vehicleAliasSkinId[vehicleType];
+			prefabName = vehicleAliasSkinId[vehicleType];
 		}
 		else if (vehicleType == VehicleType.Snowball)
 		{
-			text = "Snowball";
+			prefabName = "Snowball";
 		}
 		else
 		{
 			string vehicleAccesoryType = GetVehicleAccesoryType(vehicleType);
-			text = MonoBehaviorSingleton<AccessoryManager>.Instance.GetSelectedAccessoryUnskinned(vehicleAccesoryType);
+			prefabName = MonoBehaviorSingleton<AccessoryManager>.Instance.GetSelectedAccessoryUnskinned(vehicleAccesoryType);
 		}
 		string prefabRootPath = GetPrefabRootPath(vehicleType);
-		string text2 = prefabRootPath + text;
+		string text2 = prefabRootPath + prefabName;
 		return text2;
 	}
 
@@ -136,7 +136,7 @@ public class VehicleFactory : MonoBehaviorSingleton<VehicleFactory>
 		string vehicleAccesoryType = GetVehicleAccesoryType(vehicleType);
 		GameObject gameObject = null;
 		Texture texture = null;
-		bool flag = false;
+		bool reskin = false;
 		// A customization is used only for snowmobile, jetpack and bird, and reskins only when
 		// both prefab and skin are set.
 		if (customization != null)
@@ -158,7 +158,7 @@ public class VehicleFactory : MonoBehaviorSingleton<VehicleFactory>
 			}
 			if ((bool)gameObject && (bool)texture)
 			{
-				flag = true;
+				reskin = true;
 			}
 		}
 		if (!gameObject)
@@ -171,7 +171,7 @@ public class VehicleFactory : MonoBehaviorSingleton<VehicleFactory>
 			{
 				if (vehicleAliasGearInfo.ContainsKey(vehicleType))
 				{
-					flag = true;
+					reskin = true;
 					texture = MonoBehaviorSingleton<AccessoryManager>.Instance.GetAccessorySkinTexture(vehicleAliasGearInfo[vehicleType]);
 					if (!texture)
 					{
@@ -181,12 +181,12 @@ public class VehicleFactory : MonoBehaviorSingleton<VehicleFactory>
 				else if (vehicleAliasSkinId.ContainsKey(vehicleType))
 				{
 					// A fixed skin id prefab keeps its own textures.
-					flag = false;
+					reskin = false;
 					texture = null;
 				}
 				else
 				{
-					flag = true;
+					reskin = true;
 					texture = MonoBehaviorSingleton<AccessoryManager>.Instance.GetSelectedAccessorySkinTexture(vehicleAccesoryType);
 					if (!texture)
 					{
@@ -208,7 +208,7 @@ public class VehicleFactory : MonoBehaviorSingleton<VehicleFactory>
 					result.vehicleRenderers[i].sharedMaterial = result.highQualityMaterial;
 				}
 			}
-			if (flag && (bool)texture)
+			if (reskin && (bool)texture)
 			{
 				CharBuilder.RecursiveReskin(result.transform, texture, true);
 			}

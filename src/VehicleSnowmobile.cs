@@ -143,7 +143,7 @@ public class VehicleSnowmobile : Vehicle
 		base.Update();
 		// True while the avatar is airborne; stays false once unequipped, so the wheels then
 		// settle toward full spin.
-		bool flag = false;
+		bool inAir = false;
 		if (unequiped)
 		{
 			destroyTime += Time.deltaTime;
@@ -165,12 +165,12 @@ public class VehicleSnowmobile : Vehicle
 		}
 		else if ((bool)avatar)
 		{
-			flag = !avatar.physics.IsOnFloor();
+			inAir = !avatar.physics.IsOnFloor();
 			// Mathf.Repeat keeps the offset in 0 to 1; the tracks scroll at 0.5 per second on the
 			// ground and 0.3 in the air, and stay still while waiting for a versus start.
 			if ((bool)tracksMaterial && avatar.avatarStateMachine.GetCurrentState() != ActionCode.WAITING_VERSUS_START)
 			{
-				if (!flag)
+				if (!inAir)
 				{
 					tracksMaterial.SetTextureOffset("_MainTex", new Vector2(Mathf.Repeat((0f - Time.time) * 0.5f, 1f), 0f));
 				}
@@ -192,16 +192,16 @@ public class VehicleSnowmobile : Vehicle
 				{
 					// Effects go off on take-off and come back with a splash 2.5 ahead and 2 up
 					// only on the frame of landing.
-					if (flag && !wasOnAir)
+					if (inAir && !wasOnAir)
 					{
 						fxContainer.SetActive(false);
 					}
-					else if (!flag && wasOnAir)
+					else if (!inAir && wasOnAir)
 					{
 						fxContainer.SetActive(true);
 						MonoBehaviorSingleton<ParticleSystemManager>.Instance.PlayMediumSnowSplash(base.transform.position + base.transform.forward * 2.5f + Vector3.up * 2f, true);
 					}
-					wasOnAir = flag;
+					wasOnAir = inAir;
 				}
 			}
 		}
@@ -212,7 +212,7 @@ public class VehicleSnowmobile : Vehicle
 		else
 		{
 			// Eases the wheel spin toward 0.25 in the air and 1 on the ground.
-			rotationVelocity = MathUtils.SmoothDamp(rotationVelocity, flag ? 0.25f : 1f, ref rotationAcceleration, Time.deltaTime * 5f);
+			rotationVelocity = MathUtils.SmoothDamp(rotationVelocity, inAir ? 0.25f : 1f, ref rotationAcceleration, Time.deltaTime * 5f);
 		}
 		for (int i = 0; i < wheels.Length; i++)
 		{

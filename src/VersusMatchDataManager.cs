@@ -418,13 +418,13 @@ public class VersusMatchDataManager : MonoBehaviour
 
         if (res)
         {
-            object obj = MiniJSON.jsonDecode(json);
+            object decoded = MiniJSON.jsonDecode(json);
 
             // A response that does not decode to an array is ignored, but it still counts as
             // success and the cache is marked valid.
-            if (obj is ArrayList)
+            if (decoded is ArrayList)
             {
-                ArrayList array = (ArrayList)obj;
+                ArrayList array = (ArrayList)decoded;
 
                 // Each element is cast to Hashtable; an element of any other type throws and the
                 // callback is never called.

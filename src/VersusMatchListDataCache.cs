@@ -115,11 +115,11 @@ public class VersusMatchListDataCache
         {
             // The description is Base64 of JSON; text that does not decode to an object leaves the
             // match unchanged.
-            object obj = MiniJSON.jsonDecode(StringUtil.DecodeFrom64(descriptionBase64));
+            object decoded = MiniJSON.jsonDecode(StringUtil.DecodeFrom64(descriptionBase64));
 
-            if (obj is Hashtable)
+            if (decoded is Hashtable)
             {                    
-                match.DeserializeDescriptionFromJson((Hashtable)obj);
+                match.DeserializeDescriptionFromJson((Hashtable)decoded);
             }
         }
 

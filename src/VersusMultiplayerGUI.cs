@@ -320,10 +320,10 @@ public class VersusMultiplayerGUI : MonoBehaviour
 		else if (PlayerAccount.GameData.AvailableMultiplayerMatchesCount <= 0)
 		{
 			string title = GUI3DLocalization.Instance.GetText("Popups", "ChallengeAFriend", "!BAD_TEXT!");
-			string text1 = GUI3DLocalization.Instance.GetText("Popups", "SpendGemToRace", "!BAD_TEXT!");
-			string text2 = string.Format(text1, PlayerAccount.GameData.MultiplayerMatchCostInGems, PlayerAccount.GameData.MaxMultiplayerMatchesPerDay);
+			string format = GUI3DLocalization.Instance.GetText("Popups", "SpendGemToRace", "!BAD_TEXT!");
+			string message = string.Format(format, PlayerAccount.GameData.MultiplayerMatchCostInGems, PlayerAccount.GameData.MaxMultiplayerMatchesPerDay);
 			
-			GUI3DPopupManager.Instance.ShowPopup("Confirm", text2, title,
+			GUI3DPopupManager.Instance.ShowPopup("Confirm", message, title,
 				GUI3DGlobalParameters.Instance.GetSkinType("Objects", "Hard_Cash_Icon"), OnConfirmRaceClose);
 		}
 		// race
