@@ -16,12 +16,12 @@ public class CmdBeldeToRemoveChallenges
     CmdBeldeToRemoveChallenges.beRes = cbfn;
     string str = "[ ";
     for (int index = 0; index < challengeIds.Count - 1; ++index)
-      str = str + (object) challengeIds[index] + ", ";
-    string json = str + (object) challengeIds[challengeIds.Count - 1] + "]";
-    Debug.Log((object) string.Format("json: {0}", (object) json));
+      str = str + challengeIds[index] + ", ";
+    string json = str + challengeIds[challengeIds.Count - 1] + "]";
+    Debug.Log(string.Format("json: {0}", json));
     string encodedJson = StringUtil.EncodeTo64(json);
-    string hashedToken = StringUtil.EncodeTo64(Hasher.Hash(string.Format("{0}.{1}", (object) token, (object) encodedJson)));
-    string data = string.Format("{0}.{1}.{2}", (object) token, (object) encodedJson, (object) hashedToken);
+    string hashedToken = StringUtil.EncodeTo64(Hasher.Hash(string.Format("{0}.{1}", token, encodedJson)));
+    string data = string.Format("{0}.{1}.{2}", token, encodedJson, hashedToken);
     WWWForm form = new WWWForm();
     form.AddField("op", "fmr");
     form.AddField("dt", data);
@@ -58,13 +58,13 @@ public class CmdBeldeToRemoveChallenges
             {
               string error = resultString.Substring(errIndex + "[err]".Length, resultString.IndexOf("[/err]") - errIndex - "[/err]".Length + 1);
               if (BlackLordInfo.Instance.showDebugMessages)
-                Debug.Log((object) string.Format("CmdBeldeToRemoveChallenges. Response: {0}", (object) error));
+                Debug.Log(string.Format("CmdBeldeToRemoveChallenges. Response: {0}", error));
               CmdBeldeToRemoveChallenges.beRes(false, error);
             }
             else
             {
               if (BlackLordInfo.Instance.showDebugMessages)
-                Debug.Log((object) string.Format("CmdBeldeToRemoveChallenges. Error parsing the response from server. Response: {0}", (object) resultString));
+                Debug.Log(string.Format("CmdBeldeToRemoveChallenges. Error parsing the response from server. Response: {0}", resultString));
               CmdBeldeToRemoveChallenges.beRes(false, string.Format("Error parsing the response from server. Response: {0} Error: {1}", resultString, CmdBeldeToRemoveChallenges.www.error));
             }
           }
@@ -72,24 +72,24 @@ public class CmdBeldeToRemoveChallenges
         else
         {
           if (BlackLordInfo.Instance.showDebugMessages)
-            Debug.Log((object) string.Format("CmdBeldeToRemoveChallenges. Server Response: null"));
+            Debug.Log(string.Format("CmdBeldeToRemoveChallenges. Server Response: null"));
           CmdBeldeToRemoveChallenges.beRes(false, "The response was null");
         }
       }
       else
       {
         if (BlackLordInfo.Instance.showDebugMessages)
-          Debug.Log((object) string.Format("CmdBeldeToRemoveChallenges. Error parsing the response from server. Error: {0}", (object) CmdBeldeToRemoveChallenges.www.error));
+          Debug.Log(string.Format("CmdBeldeToRemoveChallenges. Error parsing the response from server. Error: {0}", CmdBeldeToRemoveChallenges.www.error));
         CmdBeldeToRemoveChallenges.beRes(false, CmdBeldeToRemoveChallenges.www.error);
       }
     }
     else
     {
       CmdBeldeToRemoveChallenges.accumTime += timePassedInSeconds;
-      if ((double) CmdBeldeToRemoveChallenges.accumTime <= (double) BlackLordInfo.Instance.timeout)
+      if (CmdBeldeToRemoveChallenges.accumTime <= BlackLordInfo.Instance.timeout)
         return;
       if (BlackLordInfo.Instance.showDebugMessages)
-        Debug.Log((object) "CmdBeldeToRemoveChallenges. Command timeout");
+        Debug.Log("CmdBeldeToRemoveChallenges. Command timeout");
       CmdBeldeToRemoveChallenges.waiting = false;
       CmdBeldeToRemoveChallenges.beRes(false, CmdBeldeToRemoveChallenges.www.error);
     }

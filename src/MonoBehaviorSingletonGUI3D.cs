@@ -11,17 +11,17 @@ public class MonoBehaviorSingletonGUI3D< T >: UnityEngine.MonoBehaviour, IGUI3DI
 	static private bool awakeCalled = false;
 	static public T Instance {
 		get {
-			// The cast to UnityEngine.Object makes the check use Unity's overloaded null test, so
-			// a destroyed native object also counts as null.
-			if( (UnityEngine.Object)instance == null || destroyed || needInitialization ) {
-				if( (UnityEngine.Object)instance == null || destroyed ) {
+			// The check uses Unity's overloaded null test, so a destroyed native object also counts
+			// as null.
+			if( instance == null || destroyed || needInitialization ) {
+				if( instance == null || destroyed ) {
 					var obj = UnityEngine.Object.FindObjectOfType(typeof( MonoBehaviorSingletonGUI3D<T> )) as MonoBehaviorSingletonGUI3D<T>;
-					if( (UnityEngine.Object)obj != null ) {
+					if( obj != null ) {
 						instance = obj;
 						destroyed = false;
 					}
 				}
-				if( (UnityEngine.Object)instance != null && !destroyed ) {
+				if( instance != null && !destroyed ) {
 					if( needInitialization ) {
 						needInitialization = false;
 						initializedAtLeastOnce = true;
@@ -59,10 +59,10 @@ public class MonoBehaviorSingletonGUI3D< T >: UnityEngine.MonoBehaviour, IGUI3DI
 		awakeCalled = true;
 		// The first Awake claims the slot. A second live instance only logs an error and does not
 		// replace the first.
-		if( (UnityEngine.Object)instance == null || destroyed ) {
+		if( instance == null || destroyed ) {
 			instance = this;
 			destroyed = false;
-		} else if( (UnityEngine.Object)instance != this ) {
+		} else if( instance != this ) {
 			UnityEngine.Debug.LogError("Two instances of the same singleton '" +this +"'");
 		}
 		if( needInitialization ) {

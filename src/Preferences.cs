@@ -93,8 +93,7 @@ public class Preferences : MonoBehaviour
             object[] additionalParams = new object[] { info };
             // HD art is used only when the quality level has HD icons and both HD group and name
             // are non-empty; otherwise it falls back to the normal picture.
-            bool flag = QualityManager.HasHDIcons() && (((info.HdPictureGroup != null) && (info.HdPictureGroup != string.Empty)) && ((info.HdPictureName != null) && (info.HdPictureName != string.Empty)));
-            if (flag)
+            if (QualityManager.HasHDIcons() && (((info.HdPictureGroup != null) && (info.HdPictureGroup != string.Empty)) && ((info.HdPictureName != null) && (info.HdPictureName != string.Empty))))
             {
                 skinType2 = GUI3DGlobalParameters.Instance.GetSkinType(info.HdPictureGroup, info.HdPictureName);
                 GUI3DSkinType type = GUI3DGlobalParameters.Instance.GetSkinType(info.PictureGroup, info.PictureName);

@@ -105,8 +105,7 @@ public class VehicleFactory : MonoBehaviorSingleton<VehicleFactory>
 			prefabName = MonoBehaviorSingleton<AccessoryManager>.Instance.GetSelectedAccessoryUnskinned(vehicleAccesoryType);
 		}
 		string prefabRootPath = GetPrefabRootPath(vehicleType);
-		string text2 = prefabRootPath + prefabName;
-		return text2;
+		return prefabRootPath + prefabName;
 	}
 
 	public void LoadVehicle(VehicleType vehicleType)
