@@ -148,19 +148,19 @@ public class BeldeToCompletedMobs
 	{
 		if (GetLastKnownMobId() != challengeId)
 		{
-			PlayerPrefsWrapper.SetInt("LastKnownMobId", challengeId);
+			PlayerPrefsWrapper.SetInt(LAST_KNOWN_MOB_ID_KEY, challengeId);
 			PlayerPrefsWrapper.Save();
 		}
 	}
 
 	public static int GetLastKnownMobId()
 	{
-		return PlayerPrefsWrapper.GetInt("LastKnownMobId", -1);
+		return PlayerPrefsWrapper.GetInt(LAST_KNOWN_MOB_ID_KEY, -1);
 	}
 
 	private static void ClearLastFinishedValidatedMobId()
 	{
-		PlayerPrefsWrapper.SetString("LastFinishedValidatedMobData", string.Empty);
+		PlayerPrefsWrapper.SetString(LAST_FINISHED_VALIDATED_MOB_DATA_KEY, string.Empty);
 		PlayerPrefsWrapper.Save();
 	}
 
@@ -175,7 +175,7 @@ public class BeldeToCompletedMobs
 		byte[] bytes = Encoding.ASCII.GetBytes(json);
 		byte[] data = XOREncryption.Encrypt(bytes, key);
 		string value = StringUtil.EncodeTo64(data);
-		PlayerPrefsWrapper.SetString("LastFinishedValidatedMobData", value);
+		PlayerPrefsWrapper.SetString(LAST_FINISHED_VALIDATED_MOB_DATA_KEY, value);
 		PlayerPrefsWrapper.Save();
 	}
 
@@ -188,7 +188,7 @@ public class BeldeToCompletedMobs
 	private static int GetLastFinishedValidatedMobId(out BeldeToRewardData reward)
 	{
 		int result = -1;
-		string saved = PlayerPrefsWrapper.GetString("LastFinishedValidatedMobData", string.Empty);
+		string saved = PlayerPrefsWrapper.GetString(LAST_FINISHED_VALIDATED_MOB_DATA_KEY, string.Empty);
 		reward = null;
 		try
 		{
@@ -269,7 +269,7 @@ public class BeldeToCompletedMobs
 				}
 				else
 				{
-					nextValidationTime = Time.realtimeSinceStartup + 300f;
+					nextValidationTime = Time.realtimeSinceStartup + MIN_SECONDS_BETWEEN_NON_FINISHED_VALIDATIONS;
 				}
 			}
 			else
@@ -280,7 +280,7 @@ public class BeldeToCompletedMobs
 		}
 		else
 		{
-			nextValidationTime = Time.realtimeSinceStartup + 60f;
+			nextValidationTime = Time.realtimeSinceStartup + MIN_SECONDS_BETWEEN_QUERY_ERRORS;
 		}
 		validationMob = null;
 	}

@@ -25,7 +25,7 @@ public class BeldeToDataCache
 		if (cache.ContainsKey(challengeId))
 		{
 			BeldeToDataCacheEntry beldeToDataCacheEntry = cache[challengeId];
-			if ((DateTime.Now - beldeToDataCacheEntry.timestamp).TotalSeconds < 20.0)
+			if ((DateTime.Now - beldeToDataCacheEntry.timestamp).TotalSeconds < EXPIRATION_TIME_SECS)
 			{
 				return beldeToDataCacheEntry.mobData;
 			}

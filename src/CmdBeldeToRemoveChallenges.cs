@@ -45,10 +45,10 @@ public class CmdBeldeToRemoveChallenges
         string resultString = StringUtil.ASCIIGetString(CmdBeldeToRemoveChallenges.www.bytes);
         if (resultString != null)
         {
-          int resIndex = resultString.IndexOf("[res]");
+          int resIndex = resultString.IndexOf(RES_BEGIN);
           if (resIndex != -1)
           {
-            string response = resultString.Substring(resIndex + "[res]".Length, resultString.IndexOf("[/res]") - resIndex - "[/res]".Length + 1);
+            string response = resultString.Substring(resIndex + RES_BEGIN.Length, resultString.IndexOf(RES_END) - resIndex - RES_END.Length + 1);
             CmdBeldeToRemoveChallenges.beRes(true, response);
           }
           else

@@ -168,7 +168,7 @@ public class SocialChecker : MonoBehaviour
 	{
 		// Waits at most 5 real-time seconds, unaffected by Time.timeScale. After that the wait is
 		// dropped and the menu flow continues.
-		if (waitingInterstitial && Time.realtimeSinceStartup - lastTime >= 5f)
+		if (waitingInterstitial && Time.realtimeSinceStartup - lastTime >= TimeOut)
 		{
 			waitingInterstitial = false;
 			SolnoLioTapJoy.getFullScreenAdSucceeded -= OnFullScreenAdSucceeded;

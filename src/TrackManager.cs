@@ -195,7 +195,7 @@ public class TrackManager : MonoBehaviorSingleton<TrackManager>
         // An empty path gets a 100-unit straight run plus one generated chunk so there is ground
         // to stand on.
         if (CurrentPath.ChunksAliveCount == 0) {
-            CurrentPath.AddStraightChunk(100f);
+            CurrentPath.AddStraightChunk(CHUNK_BEHIND_FIRST_CHUNK_LEN);
             CurrentPath.AddChunk();
         }
 
@@ -321,8 +321,8 @@ public class TrackManager : MonoBehaviorSingleton<TrackManager>
                 int blue = 0;
                 // Five samples from 10 units behind to 50 ahead (-10, 5, 20, 35, 50), each adding
                 // track and sidewall colour, so 10 colours are summed and divided by 10.
-                for (int i = 0; i <= 4; i++) {
-                    float distance = Mathf.Lerp(-10f, 50f, (float)i / 4f);
+                for (int i = 0; i <= IN_CAVE_LIGHTING_SAMPLING_COUNT; i++) {
+                    float distance = Mathf.Lerp(IN_CAVE_LIGHTING_SAMPLING_DISTANCE_BEFORE, IN_CAVE_LIGHTING_SAMPLING_DISTANCE_AFTER, (float)i / IN_CAVE_LIGHTING_SAMPLING_COUNT);
                     TrackChunkHitInfo trackChunkHitInfo = distance >= 0f ? CurrentPath.GetChunkAheadInfo(chunk, waypoint.trackDistanceAbsolute, distance) : CurrentPath.GetChunkBehindInfo(chunk, waypoint.trackDistanceAbsolute, -distance);
                     red += trackChunkHitInfo.waypoint.trackColor.r;
                     green += trackChunkHitInfo.waypoint.trackColor.g;
