@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Host
 {
 	/// <summary>
-	/// The screens and popups of issue 13, put under a GUI root of MenuScenes (its screens, its "Popups" and its transition
+	/// The missions' screens and popups, put under a GUI root of MenuScenes (its screens, its "Popups" and its transition
 	/// manager) with the scripts the code finds on them, and the states and transitions between them.
 	/// </summary>
 	public static class MissionsScreens
@@ -121,7 +121,7 @@ namespace Host
 
 		/// <summary>
 		/// The popups both scenes open: skip a mission, a tagged mission, an incentive ("Info"), the difficulty choice, and the
-		/// gift bags the incentives offer (the shop's popup scripts, issue 9, go on those).
+		/// gift bags the incentives offer (the shop's popup scripts go on those).
 		/// </summary>
 		private static void AddPopups(GameObject popups)
 		{

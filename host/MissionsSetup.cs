@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Host
 {
 	/// <summary>
-	/// The objects of issue 13 that the MainMenu and InGame scene builders place: the missions under
+	/// The missions' objects that the MainMenu and InGame scene builders place: the missions under
 	/// MissionsManager (their inspector fields), the level-up and its bonus rewards, and the incentive
 	/// pacing. Called while a scene is built, so the fields are set before Awake.
 	/// </summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Host
 {
 	/// <summary>
-	/// The start-up, platform and sound objects of issue 27: Tapjoy's pay-per-action and, on iOS, iCloud's change
+	/// The start-up, platform and sound objects: Tapjoy's pay-per-action and, on iOS, iCloud's change
 	/// messages in the Startup scene (both keep their objects across the scenes), and the run's objects that play a
 	/// sound of their own (SMAudioSourceGlobal, with the id of the loop the in-game sound list gives them).
 	/// </summary>

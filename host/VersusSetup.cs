@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Host
 {
 	/// <summary>
-	/// Issue 14's scene objects: the versus races and the match manager (Startup, kept across scenes), the versus screens
+	/// The versus scene objects: the versus races and the match manager (Startup, kept across scenes), the versus screens
 	/// of the main menu, and the race's managers and HUD in game.
 	/// </summary>
 	public static class VersusSetup
