@@ -49,11 +49,11 @@ public class BeldeToCompletedMobs
 	public static void RemoveCompletedMob(int challengeId)
 	{
 		List<BeldeToCompletedData> completedMobs = GetCompletedMobs();
-		for (int num = completedMobs.Count - 1; num >= 0; num--)
+		for (int i = completedMobs.Count - 1; i >= 0; i--)
 		{
-			if (completedMobs[num].ChallengeId == challengeId)
+			if (completedMobs[i].ChallengeId == challengeId)
 			{
-				completedMobs[num].Removed = true;
+				completedMobs[i].Removed = true;
 			}
 		}
 		if (GetLastFinishedValidatedMobId() == challengeId)
@@ -107,9 +107,9 @@ public class BeldeToCompletedMobs
 		List<BeldeToCompletedData> completedMobs = GetCompletedMobs();
 		foreach (BeldeToCompletedData item in completedMobs)
 		{
-			DateTime t = DateUtil.ConvertToDateTime(item.EndDate);
-			DateTime t2 = DateTime.UtcNow;
-			TimeSpan timeSpan = t - t2;
+			DateTime endTime = DateUtil.ConvertToDateTime(item.EndDate);
+			DateTime now = DateTime.UtcNow;
+			TimeSpan timeSpan = endTime - now;
 			if (timeSpan.Ticks < 0)
 			{
 				return item;
@@ -148,19 +148,19 @@ public class BeldeToCompletedMobs
 	{
 		if (GetLastKnownMobId() != challengeId)
 		{
-			PlayerPrefsWrapper.SetInt("LastKnownMobId", challengeId);
+			PlayerPrefsWrapper.SetInt(LAST_KNOWN_MOB_ID_KEY, challengeId);
 			PlayerPrefsWrapper.Save();
 		}
 	}
 
 	public static int GetLastKnownMobId()
 	{
-		return PlayerPrefsWrapper.GetInt("LastKnownMobId", -1);
+		return PlayerPrefsWrapper.GetInt(LAST_KNOWN_MOB_ID_KEY, -1);
 	}
 
 	private static void ClearLastFinishedValidatedMobId()
 	{
-		PlayerPrefsWrapper.SetString("LastFinishedValidatedMobData", string.Empty);
+		PlayerPrefsWrapper.SetString(LAST_FINISHED_VALIDATED_MOB_DATA_KEY, string.Empty);
 		PlayerPrefsWrapper.Save();
 	}
 
@@ -171,11 +171,11 @@ public class BeldeToCompletedMobs
 		hashtable["rewardType"] = (int)rewardType;
 		hashtable["rewardItemId"] = rewardItemId;
 		hashtable["rewardItemCount"] = rewardItemCount;
-		string o = MiniJSON.jsonEncode(hashtable);
-		byte[] bytes = Encoding.ASCII.GetBytes(o);
+		string json = MiniJSON.jsonEncode(hashtable);
+		byte[] bytes = Encoding.ASCII.GetBytes(json);
 		byte[] data = XOREncryption.Encrypt(bytes, key);
 		string value = StringUtil.EncodeTo64(data);
-		PlayerPrefsWrapper.SetString("LastFinishedValidatedMobData", value);
+		PlayerPrefsWrapper.SetString(LAST_FINISHED_VALIDATED_MOB_DATA_KEY, value);
 		PlayerPrefsWrapper.Save();
 	}
 
@@ -188,19 +188,19 @@ public class BeldeToCompletedMobs
 	private static int GetLastFinishedValidatedMobId(out BeldeToRewardData reward)
 	{
 		int result = -1;
-		string @string = PlayerPrefsWrapper.GetString("LastFinishedValidatedMobData", string.Empty);
+		string saved = PlayerPrefsWrapper.GetString(LAST_FINISHED_VALIDATED_MOB_DATA_KEY, string.Empty);
 		reward = null;
 		try
 		{
-			if (@string != string.Empty)
+			if (saved != string.Empty)
 			{
-				byte[] data = StringUtil.DecodeFrom64ToByteArray(@string);
-				byte[] data2 = XOREncryption.Decrypt(data, key);
-				string json = StringUtil.ASCIIGetString(data2);
-				object obj = MiniJSON.jsonDecode(json);
-				if (obj is Hashtable)
+				byte[] data = StringUtil.DecodeFrom64ToByteArray(saved);
+				byte[] decrypted = XOREncryption.Decrypt(data, key);
+				string json = StringUtil.ASCIIGetString(decrypted);
+				object decoded = MiniJSON.jsonDecode(json);
+				if (decoded is Hashtable)
 				{
-					Hashtable hashtable = (Hashtable)obj;
+					Hashtable hashtable = (Hashtable)decoded;
 					if (hashtable.ContainsKey("id") && hashtable.ContainsKey("rewardType") && hashtable.ContainsKey("rewardItemId") && hashtable.ContainsKey("rewardItemCount"))
 					{
 						result = Convert.ToInt32(hashtable["id"]);
@@ -269,7 +269,7 @@ public class BeldeToCompletedMobs
 				}
 				else
 				{
-					nextValidationTime = Time.realtimeSinceStartup + 300f;
+					nextValidationTime = Time.realtimeSinceStartup + MIN_SECONDS_BETWEEN_NON_FINISHED_VALIDATIONS;
 				}
 			}
 			else
@@ -280,7 +280,7 @@ public class BeldeToCompletedMobs
 		}
 		else
 		{
-			nextValidationTime = Time.realtimeSinceStartup + 60f;
+			nextValidationTime = Time.realtimeSinceStartup + MIN_SECONDS_BETWEEN_QUERY_ERRORS;
 		}
 		validationMob = null;
 	}
