@@ -37,9 +37,9 @@ public class RewardGUI : MonoBehaviour
 	/// </summary>
 	public void OnDisable()
 	{
-		if ((bool)model)
+		if (model)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)model);
+			UnityEngine.Object.Destroy(model);
 			model = null;
 		}
 	}
@@ -120,9 +120,9 @@ public class RewardGUI : MonoBehaviour
 		this.CloverMesh.SetActive(false);
 		this.ScarfMesh.SetActive(false);
 		this.ItemIcon.SetVisible(false);
-		if ((bool)this.model)
+		if (this.model)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)this.model);
+			UnityEngine.Object.Destroy(this.model);
 			this.model = null;
 		}
 		switch (rewardType)
@@ -146,34 +146,34 @@ public class RewardGUI : MonoBehaviour
 					// The resource path is "Character/<Tag>/<prefab without skin suffix>". For
 					// example, Tag "Hat" gives "Character/Hat/<name>", while "AirMount" gear is
 					// stored under "Character/Bird/".
-					string text = $"Character/";
-					string text2 = AccessoryManager.UnskinString(gearInfo.Prefab);
+					string folder = $"Character/";
+					string prefabName = AccessoryManager.UnskinString(gearInfo.Prefab);
 					if (gearInfo.Tag == "AirMount")
 					{
-						text += "Bird/";
+						folder += "Bird/";
 					}
 					else
 					{
-						text = text + gearInfo.Tag + "/";
+						folder = folder + gearInfo.Tag + "/";
 					}
-					GameObject gameObject = Resources.Load(text + text2) as GameObject;
-					if (gameObject != null)
+					GameObject prefab = Resources.Load(folder + prefabName) as GameObject;
+					if (prefab != null)
 					{
-						this.model = (UnityEngine.Object.Instantiate(gameObject) as GameObject);
+						this.model = (UnityEngine.Object.Instantiate(prefab) as GameObject);
 						if (this.model != null)
 						{
 							// Every script is stripped from the copy and its children, including
 							// inactive ones, so the preview runs no gameplay logic. Destroy is
 							// deferred to the end of the frame.
 							MonoBehaviour[] components = this.model.GetComponents<MonoBehaviour>();
-							foreach (MonoBehaviour obj in components)
+							foreach (MonoBehaviour script in components)
 							{
-								UnityEngine.Object.Destroy((UnityEngine.Object)obj);
+								UnityEngine.Object.Destroy(script);
 							}
 							components = this.model.GetComponentsInChildren<MonoBehaviour>(true);
-							foreach (MonoBehaviour obj2 in components)
+							foreach (MonoBehaviour childScript in components)
 							{
-								UnityEngine.Object.Destroy((UnityEngine.Object)obj2);
+								UnityEngine.Object.Destroy(childScript);
 							}
 							this.model.layer = LayerMask.NameToLayer("GUISpecial");
 							string texturePathFromItemInfo = AccessoryManager.GetTexturePathFromItemInfo(gearInfo);
