@@ -23,11 +23,11 @@ public class GD_CompareCommand : GD_Command<GameData> {
         if (server != null && local != null) {
             // The cast throws InvalidCastException if server is not a Hashtable. Nothing here
             // catches it.
-            Hashtable obj = (Hashtable)server;
-            obj["Highscore"] = gd.GetHighscore();
-            obj["HighscoreSent"] = gd.HighscoreSent;
-            obj["Percent"] = gd.Percent;
-            server = obj;
+            Hashtable serverTable = (Hashtable)server;
+            serverTable["Highscore"] = gd.GetHighscore();
+            serverTable["HighscoreSent"] = gd.HighscoreSent;
+            serverTable["Percent"] = gd.Percent;
+            server = serverTable;
 
             if (CheckEquals((Hashtable)server, (Hashtable)local)) {
                 if (OnResult != null)
