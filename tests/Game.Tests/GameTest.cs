@@ -28,10 +28,11 @@ namespace Game.Tests
 
 		private static void StartOfProgram()
 		{
-			// The game's choice of the next run (mode, race, tutorial), the server's token request (one at a time), whether
-			// the shop's gift button saw the starter pack bought and the player's ids are static: each test starts from the
-			// program's start.
-			foreach (Type type in new[] { typeof(LevelStartPreferences), typeof(CmdGetToken), typeof(DisableConsoleButton), typeof(GamePlayer) })
+			// The game's choice of the next run (mode, race, tutorial), the server's requests kept one at a time (the token; the
+			// player's item buys, currency buys and variables, which refuse a new call while one waits), whether the shop's gift
+			// button saw the starter pack bought and the player's ids are static: each test starts from the program's start.
+			foreach (Type type in new[] { typeof(LevelStartPreferences), typeof(CmdGetToken), typeof(CmdPlayerItemBuy), typeof(CmdPlayerVirtualCurrencyBuy),
+				typeof(CmdPlayerInsertVar), typeof(DisableConsoleButton), typeof(GamePlayer) })
 			{
 				foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
 					if (!field.IsLiteral && !field.IsInitOnly)

@@ -294,9 +294,7 @@ namespace Game.Tests
 			RunUntil(() => Debug.Lines.FindIndex(logged, l => l.Contains("Cmd: ADD_DEV_INFO exceeds the number of attemps")) >= 0);
 			server = new Server.GameServer();
 			server.Start(port);
-			// Until the game has read the reply (its queue empties), not just until the server has the report: a reply left
-			// unread keeps CmdPlayerItemBuy waiting into the next test.
-			RunUntil(() => Debug.Lines.FindIndex(logged, l => l.Contains("[SolnoLio] No more commands to process.")) >= 0);
+			RunUntil(() => server.Received("pib").Count > 0);
 
 			Assert.Empty(server.Received("adi"));
 			Assert.Equal("200", Assert.Single(server.Received("pib"))[1]);
