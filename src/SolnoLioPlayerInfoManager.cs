@@ -314,12 +314,12 @@ public class SolnoLioPlayerInfoManager : MonoBehaviour {
 
 	
 	/// <summary>
-	/// When the device has no network this returns with curCmd unchanged. After a fresh enqueue it
-	/// stays null, so the next Add tries again. After a dropped command it still points at the
-	/// dropped one, so later Adds only queue.
+	/// When the device has no network this leaves curCmd null and the queue as it is, so the next
+	/// Add tries again, also after a dropped command.
 	/// </summary>
 	private void UnqueueCommand() {
 		if(Application.internetReachability==NetworkReachability.NotReachable) {
+			curCmd = null;
 			return;
 		}
 		

@@ -299,5 +299,26 @@ namespace Game.Tests
 			Assert.Empty(server.Received("adi"));
 			Assert.Equal("200", Assert.Single(server.Received("pib"))[1]);
 		}
+
+		[Fact]
+		public void AReportDroppedWhileTheDeviceIsOfflineLetsTheNextReportsGoOnceItIsBack()
+		{
+			Start(RuntimePlatform.Android);
+			int port = server.Port;
+			server.Stop();
+			SolnoLioPlayerInfoManager.Instance.AddDevInfo("dev-1", "Android", "Pixel", "14");
+			Application.internetReachability = NetworkReachability.NotReachable;
+			SolnoLioPlayerInfoManager.Instance.AddItemBuyInfo("dev-1", 200, 150);
+			int logged = Debug.Lines.Count;
+			RunUntil(() => Debug.Lines.FindIndex(logged, l => l.Contains("Cmd: ADD_DEV_INFO exceeds the number of attemps")) >= 0);
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			server = new Server.GameServer();
+			server.Start(port);
+			SolnoLioPlayerInfoManager.Instance.InsertVar("dev-1", "runs", "3", null, null);
+			RunUntil(() => server.PlayerVar("dev-1", "runs") != null);
+
+			Assert.Equal("200", Assert.Single(server.Received("pib"))[1]);
+			Assert.Equal(new[] { "3" }, server.PlayerVar("dev-1", "runs"));
+		}
 	}
 }
