@@ -256,12 +256,12 @@ public class SolnoLioPlayerInfoManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// If PlayerInfoManager.Instance is null this returns without calling onCmdFinish. curCmd stays
-	/// set, so later Add calls only enqueue and nothing is sent until some other completion
-	/// arrives.
+	/// If PlayerInfoManager.Instance is null (before the backend manager wakes) curCmd stays set and
+	/// is sent again after the wait between attempts, so later Add calls queue behind it.
 	/// </summary>
 	private void processCommand(){
 		if(PlayerInfoManager.Instance==null) {
+			Invoke("processCommand", WAIT_TIME_BETWEEN_ATTEMPS);
 			return;
 		}
 		
