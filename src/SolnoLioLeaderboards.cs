@@ -14,7 +14,8 @@ public class SolnoLioLeaderboards : MonoBehaviour {
 	public bool[] lowToHighOrder; // For sorting. true=lower values are better.
 
 	SolnoLioCommandResult cmdResult; // Command result to be sent to 
-	int sendingScoreLbIdx; // Which score, corresponding to one of the leaderboards, it's being sent to the backend
+	int sendingScoreLbIdx; // Which score, corresponding to one of the leaderboards, the next pass sends to the backend first
+	int sentScoreLbIdx; // Which score, corresponding to one of the leaderboards, is awaiting the backend's answer
 	ScoreEntry[] scoreEntries; // Internal array of scores. Each one of the scores corresponds to a leaderboard (identified by its name/id)
 	float accumTime; // Accumulation of time to know when check if we should send a score to the backend
 	bool checkScoreQueue; // If it's true and the accumulation of time executes the check, then the next score is sent to the backend
@@ -48,6 +49,7 @@ public class SolnoLioLeaderboards : MonoBehaviour {
 					for (int i=sendingScoreLbIdx;i<scoreEntries.Length;i++){
 						if (!scoreEntries[i].submitted){
 							sendingScoreLbIdx = i;
+							sentScoreLbIdx = i;
 							SolnoLioLeaderboardsAndAchievementsBackEnd.GetBackendLeaderboards().ReportScore(
 								scoreEntries[i].leaderboardName,scoreEntries[i].score,scoreEntries[i].playerLevel,
 								new SolnoLioCommandResult(onScoreReportFinish));
@@ -142,28 +144,29 @@ public class SolnoLioLeaderboards : MonoBehaviour {
 	// Internal - Callback from a score report
 	private void onScoreReportFinish(bool finishOk, string error){
 		
-		if (sendingScoreLbIdx < leaderboardsIds.Length){
-			string keyPref = string.Format("user:{0}:lb:{1}", GamePlayer.PlayerName, leaderboardsIds[sendingScoreLbIdx]);
+		if (sentScoreLbIdx < leaderboardsIds.Length){
+			string keyPref = string.Format("user:{0}:lb:{1}", GamePlayer.PlayerName, leaderboardsIds[sentScoreLbIdx]);
 							
 			if (finishOk){
-				scoreEntries[sendingScoreLbIdx].submitted = true;
+				scoreEntries[sentScoreLbIdx].submitted = true;
 				PlayerPrefs.DeleteKey(keyPref);
-				if (scoreEntries[sendingScoreLbIdx].onSent != null) scoreEntries[sendingScoreLbIdx].onSent(true, error);
+				if (scoreEntries[sentScoreLbIdx].onSent != null) scoreEntries[sentScoreLbIdx].onSent(true, error);
 			}else{
-				scoreEntries[sendingScoreLbIdx].attempts++;
+				scoreEntries[sentScoreLbIdx].attempts++;
 				// The fifth failure drops the saved score. Earlier failures keep it as
 				// "score,level" for a later session.
-				if (scoreEntries[sendingScoreLbIdx].attempts == 5){ 
+				if (scoreEntries[sentScoreLbIdx].attempts == 5){ 
 					PlayerPrefs.DeleteKey(keyPref);
 				}else{
-					string value = string.Format("{0},{1}", scoreEntries[sendingScoreLbIdx].score, scoreEntries[sendingScoreLbIdx].playerLevel);
+					string value = string.Format("{0},{1}", scoreEntries[sentScoreLbIdx].score, scoreEntries[sentScoreLbIdx].playerLevel);
 					PlayerPrefs.SetString(keyPref, value);
 				}
 			}
 		}
-		// Advances whether the send worked or not. A failed board is retried only after the scan
-		// restarts from 0.
-		sendingScoreLbIdx++;
+		// Advances whether the send worked or not, so a failed board is retried only after the scan
+		// restarts from 0. A new score that pointed the next pass at another board meanwhile keeps
+		// that board next.
+		if (sendingScoreLbIdx == sentScoreLbIdx) sendingScoreLbIdx++;
 		checkScoreQueue = true;
 	}
 
