@@ -685,9 +685,19 @@ public abstract class ShopBase<T> : MonoBehaviorSingletonCreate<T> where T : Sho
         equipListeners += listener;
     }
 
+    public void RemoveEquipEventListener(Action<ItemInfo> listener)
+    {
+        equipListeners -= listener;
+    }
+
     public void AddUnequipEventListener(Action<ItemInfo, bool> listener)
     {
         unequipListeners += listener;
+    }
+
+    public void RemoveUnequipEventListener(Action<ItemInfo, bool> listener)
+    {
+        unequipListeners -= listener;
     }
 
     public void AddSelectEventListener(Action<ItemInfo> listener)
@@ -695,9 +705,19 @@ public abstract class ShopBase<T> : MonoBehaviorSingletonCreate<T> where T : Sho
         selectListeners += listener;
     }
 
+    public void RemoveSelectEventListener(Action<ItemInfo> listener)
+    {
+        selectListeners -= listener;
+    }
+
     public void AddUnselectEventListener(Action<ItemInfo> listener)
     {
         unselectListeners += listener;
+    }
+
+    public void RemoveUnselectEventListener(Action<ItemInfo> listener)
+    {
+        unselectListeners -= listener;
     }
 
     #endregion

@@ -48,6 +48,19 @@ public class ShopPageSliderItem : GUI3DPooledPageSliderItem<ItemInfo, ShopPage>
 	{
 	}
 
+	private void OnDestroy()
+	{
+		if (shop != null)
+		{
+			shop.RemoveRefreshEventListener(Refresh);
+			shop.RemoveEquipEventListener(OnEquip);
+			shop.RemoveUnequipEventListener(OnUnequip);
+			
+			shop.RemoveSelectEventListener(OnSelect);
+			shop.RemoveUnselectEventListener(OnUnselect);
+		}
+	}
+
 	public override void ActivePage()
 	{
 		base.ActivePage();

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -153,6 +154,14 @@ namespace Game.Tests
 			Assert.Equal("Upgrades", ShopGUI.Instance.tabControl.ActiveTab.name);
 			Assert.Equal("Magnet", Card(106).Name.Text);
 			Assert.Empty(PlayerLoop.Errors);
+
+			// The shop lives on across the scenes; the cards, destroyed with the menu, no longer hear it.
+			Load("MainMenu");
+			foreach (string field in new[] { "refreshListeners", "equipListeners", "unequipListeners", "selectListeners", "unselectListeners" })
+			{
+				Delegate listeners = (Delegate)typeof(ShopBase<Shop>).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Shop);
+				Assert.DoesNotContain(listeners?.GetInvocationList() ?? new Delegate[0], l => l.Target is ShopPageSliderItem card && !card);
+			}
 		}
 
 		[Fact]
