@@ -15,19 +15,20 @@ public class ItemPlacerRandomBundleOnTrack : ItemPlacerRandomBundle
         TrackChunkHitInfo hitInfo = chunk.CalculateHitInfo(chunk.Length() * rnd.value);
 
         //If the minimum distance we computed is smaller than the 20% of the half width, set this distance to be the 20% of the half width
-        if (bundle.minSidewallDistance < hitInfo.waypoint.halfWidth * 0.2f)
+        float minSidewallDistance = bundle.minSidewallDistance;
+        if (minSidewallDistance < hitInfo.waypoint.halfWidth * 0.2f)
         {
-            // Writes back to the bundle, so the margin only ever grows across calls.
-            bundle.minSidewallDistance = hitInfo.waypoint.halfWidth * 0.2f;
+            // Kept for this placement only, so the bundle's own margin stays as configured.
+            minSidewallDistance = hitInfo.waypoint.halfWidth * 0.2f;
         }
 
         //If the half width is smaller than the minimum sidewall distance, exit, the item can not be spawned
-        if (hitInfo.waypoint.halfWidth < bundle.minSidewallDistance)
+        if (hitInfo.waypoint.halfWidth < minSidewallDistance)
             return false;
 
         // Maps rnd.value in 0..1 to -1..1 across the usable width, e.g. half width 10 and margin 2
         // gives -8..8.
-        float displacement = ((rnd.value - .5f) * 2f) * (hitInfo.waypoint.halfWidth - bundle.minSidewallDistance);
+        float displacement = ((rnd.value - .5f) * 2f) * (hitInfo.waypoint.halfWidth - minSidewallDistance);
         hitInfo.waypoint.GetTrackPositionAndNormal(displacement, out position, out normal);
 
         if (CheckCollision(position + bundle.spanwerCheckOffset, bundle.spanwerCheckRadius))
