@@ -139,7 +139,8 @@ public class BackendLeaderboardsGameCenter : BackendLeaderboardsBase
     {
         blLeaderboardData = new List<GameLeaderboard>();
 
-        for ( int i = 0 ; i < scores.Length ; i ++ )
+        // A failed load delivers no array: the cache is left empty and the caller told of the failure.
+        for ( int i = 0 ; scores != null && i < scores.Length ; i ++ )
         {
             blLeaderboardData.Add(new GameLeaderboard( scores [i].rank, scores [i].userID, scores [i].userID, (int)scores [i].value, 1, scores[i].leaderboardID, scores [i].date)); 
         }
