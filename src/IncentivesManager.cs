@@ -75,11 +75,12 @@ public class Incentive
 
 	/// <summary>
 	/// ViewsCount grows by PenaltyPerView, not by one. It is added to the priority score, where
-	/// lower wins, so views push an incentive down. A penalty of 0 leaves it unchanged.
+	/// lower wins, so views push an incentive down. A penalty of 0 leaves it unchanged, except on a
+	/// show-once incentive, which grows by at least one so that it is not shown again.
 	/// </summary>
 	public void OnShow()
 	{
-		ViewsCount += PenaltyPerView;
+		ViewsCount += ShowOnlyOnce ? Mathf.Max(PenaltyPerView, 1) : PenaltyPerView;
 		ViewsCountThisSession++;
 	}
 
